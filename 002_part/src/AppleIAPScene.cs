@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Adds nothing to PurchaseScene.
+/// </summary>
+public class AppleIAPScene : PurchaseScene {	
+}

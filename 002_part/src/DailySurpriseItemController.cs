@@ -1,0 +1,47 @@
+using UnityEngine;
+
+/// <summary>
+/// One row of the daily reward list, showing either fixed awards or a lucky draw.
+/// </summary>
+public class DailySurpriseItemController : HNViewController
+{
+    public UILabel dayNo;
+    public GameObject award;
+
+    public GameObject lucyDraw;
+
+    public UISprite oddBg;
+    public GameObject item1Image;
+    public UILabel item1NumLabel;
+    public GameObject item2Image;
+    public GameObject lucyDrawItemImage;
+    public GameObject lucyDrawItemsGroup;
+    public GameObject lucyDrawBg;
+
+    public void SetItemSlug(string item1Slug, string item2Slug)
+    {
+        item1Image.GetComponent<ImageLoader>().Slug = item1Slug;
+        item2Image.GetComponent<ImageLoader>().Slug = item2Slug;
+    }
+
+    public void InitImages(string itemSlug)
+    {
+        lucyDrawItemImage.GetComponent<ImageLoader>().Slug = itemSlug;
+    }
+
+    /// <summary>
+    /// Shows the draw items, hides the background 0.3 seconds later and starts the draw animation.
+    /// </summary>
+    public void ShowAnim()
+    {
+        NGUITools.SetActive(lucyDrawItemsGroup.gameObject, true);
+        Invoke("HideUI", 0.3f);
+
+        lucyDraw.GetComponent<Animation>().Play();
+    }
+
+    private void HideUI()
+    {
+        NGUITools.SetActive(lucyDrawBg.gameObject, false);
+    }
+}

@@ -1,0 +1,85 @@
+using System;
+using System.Net.Sockets;
+
+/// <summary>
+/// Tags below TAG_PAYLOAD label fixed-size header fields, each one uint long; the write tags carry
+/// no data.
+/// </summary>
+public enum ASYNC_SOCKET_TAG
+{
+	NO_TAG				= 0,
+	TAG_SIZE			= 1,			// (length: sizeof(uint))	Size
+	TAG_VER				= 2,			// (length: sizeof(uint))	Version
+	TAG_TIME			= 3,			// (length: sizeof(uint))	Time
+	TAG_PAYLOAD			= 100,			// (length: variable)	Payload
+	
+	/// <summary>
+	/// The two write tags differ only in whether a response is awaited after the last message.
+	/// </summary>
+	TAG_WRITE_LAST      = 101,          // (length: 0)          Indicate last send message
+	TAG_WRITE_LAST_S    = 102,          // (length: 0)          Indicate last send message without waiting for response
+	
+	TAG_DISCONNECT      = 999,
+};
+
+// -----------------------------------------
+// Exceptions
+// -----------------------------------------
+public class RecvBufferNoEnoughSizeException : Exception
+{
+	public RecvBufferNoEnoughSizeException() { }
+	public RecvBufferNoEnoughSizeException( string message ) : base( message ) { }
+	public RecvBufferNoEnoughSizeException( string message, Exception inner ) : base( message, inner ) { }
+}
+
+// -----------------------------------------
+// Strings
+// -----------------------------------------
+public class GameManagerStrings
+{
+	/// <summary>
+	/// Format templates; the placeholder count in each must match the arguments supplied, or
+	/// string.Format throws.
+	/// </summary>
+	public static string LogPrefix = "[SocketGameManager][{0}] {1}";
+	
+	public static string DnsResolutionSuccess = "DNS resolution: {0} => {1}";
+	public static string DnsResolutionFailed = "DNS resolution failed: {0}. Reason: {1}";
+	public static string SocketConnectionSuccess = "Connected to {0}:{1}";
+	public static string SocketConnectionFailed = "Failed to connected to {0}:{1}. Reason: {2}";
+	public static string SocketConnectionLost = "Connection to {0}:{1} is lost. Reason: {2}";
+	public static string SocketSendBeginFailed = "Failed to send message {0}. Reason: {1}";
+	public static string SocketSendEndFailed = "Failed to end sending message. Reason: {0}";
+	public static string SocketRecvFailed = "Failed to receive type {0}. Reason: {1}";
+	public static string SocketRecvBufferNoEnoughSize = "Recv buffer size {0} is not big enough to recieve required length {1}";
+
+	public static string SendPacketLog = ">> packet length: {0} bytes data: {1}";
+	public static string SendPacketLenLog = ">> packet length: {0}";
+	public static string SendMessageLog = ">> {0}";
+	public static string RecvPacketLog = "<< packet length: {0} bytes data: {1}";
+	public static string RecvPacketLenLog = "<< packet length: {0}";
+	public static string RecvMessageLog = "<< {0}";
+	
+	public static string SocketUnknownTag = "Unknown socket protocol (tag={0})";
+	public static string UnknownMessageId = "Unknown message id {0}";
+	public static string NoMessageHandlerFound = "Can not find handler for message {0}";
+	
+	/// <summary>
+	/// Times print with two decimals, so 12.345 shows as 12.35.
+	/// </summary>
+	public static string PongLogServerTimeOffset = "Ping: time={0:0.00} ms serverTimeOffset={1:0.00} ms ms avgLatency={2:0.00} ms";
+	public static string PongLogServerTimeOffset2 = "Estimated serverTimeOffset={0} ms";
+	
+	public static string NoIOSMessageHandlerFound = "Can not find handler for ios message {0}";
+	public static string RecvIOSMessageLog = "Receive iOS message << {0}";
+}
+
+// -----------------------------------------
+// DNS resolution exception class
+// -----------------------------------------
+public class DnsResolutionException : Exception
+{
+	public DnsResolutionException() { }
+	public DnsResolutionException( string message ) : base( message ) { }
+	public DnsResolutionException( string message, Exception inner ) : base( message, inner ) { }
+}

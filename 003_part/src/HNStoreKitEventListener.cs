@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Intentionally empty component.
+/// </summary>
+public class HNStoreKitEventListener : MonoBehaviour
+{
+}

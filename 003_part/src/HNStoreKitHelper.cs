@@ -1,0 +1,8 @@
+#if !UNITY_EDITOR && UNITY_IPHONE
+
+
+public class HNStoreKitHelper : HNShopBaseHelper
+{
+
+}
+#endif
