@@ -3,6 +3,7 @@ public enum EReadDirection
     ELeftToRight,
     ERightToLeft,
     ENone,
+    Left
 }
 
 /// <summary>
@@ -29,6 +30,23 @@ public enum APNS_TYPE
     DAILY_RANK = 22,
     GUN_EXPIRE = 23,
     LADDER_DROP = 24,
+    FRIEND_INVITATION,
+    FRIEND_REQUEST,
+    GETTING_STARTED_FACEBOOK_PROFILE_RENEWL,
+    GETTING_STARTED_FACEBOOK_REWARD_CLAIM_REMINDER,
+    MONDAY_EVENING_SUNDAY_SITNGO_HAS_ENDED,
+    MONDAY_EVENING_SUNDAY_SITNGO_IS_STARTING,
+    MONDAY_EVENING_SUNDAY_SITNGO_NEW_MATCH_READY,
+    MONDAY_EVENING_SUNDAY_SITNGO_RANK_DROPPED_OUT_OF_TOP_X,
+    MONDAY_EVENING_SUNDAY_SITNGO_RANK_WAS_CHANGED,
+    PLAY_ABOUT_TO_BEAT_MY_HIGH_SCORE,
+    PLAY_CARDS_PLAYED_BY_FRIEND,
+    PLAY_FRIEND_ASK_FOR_PLAY,
+    PLAY_HIGH_SCORE_HAS_BEEN_BEATEN,
+    RECONNECT,
+    REMATCH_TOURNAMENT_NEW_MATCH_READY,
+    SHITTALK_BACK,
+    WHIMSY_ENERGY_FULL
 }
 
 /// <summary>
@@ -71,6 +89,16 @@ public enum BJAction
     HIT_OR_STAND = 2,
     BET_OR_FOLD = 3,
     BET_OR_CHECK_OR_SURRENDER = 4,
+    Bet,
+    Call,
+    CallRaiseFold,
+    CheckCallBet,
+    Hit,
+    HitStay,
+    None,
+    OfferBet,
+    Stand,
+    Start
 }
 
 /// <summary>
@@ -105,6 +133,16 @@ public enum BJError
     ALREADY_HAD_ONE = 32,
     UNKNOWN_ERROR = 33,
     HACK = 34,
+    BJ_PURCHASE_NOT_ENOUGH_CURRENCY,
+    BUY_UNDEFINED_DURATION_SHOP_ITEM,
+    GIVE_GIFT_CAN_NOT_BUY_ITEM_BY_SELF,
+    GIVE_GIFT_FAIL_WHEN_ALREADY_GIVEN,
+    INVALID_ROOM_ID,
+    NO_QUICK_MATCHABLE_TABLE,
+    NoMoreChipsToAdd,
+    NotEnoughChips,
+    PLAYER_HAS_NO_ENOUGH_CHIPS,
+    RoomNotAvailable
 }
 
 public enum BJFromWhere
@@ -113,6 +151,10 @@ public enum BJFromWhere
     ReSignIn = 1,
     GamePlay = 2,
     FAQ = 3,
+    FIRST_TIME,
+    FROM_ACCOUNT,
+    FROM_GAME,
+    FROM_RULE
 }
 
 public enum BJGameType
@@ -122,6 +164,7 @@ public enum BJGameType
     BLACKJACK_POKER_SAME_PLAYER_UNTIL_STAND = 2,
     BLACKJACK_POKER = 3,
     TEXAS_HOLD_EM = 4,
+    NORMAL
 }
 
 /// <summary>
@@ -173,6 +216,15 @@ public enum BJTutorialLevel
     /// Alias of LEVEL4; parsing or printing the value 4 may return either name.
     /// </summary>
     LAST_LEVEL = 4,
+    GAME,
+    Level1,
+    Level2,
+    Level3,
+    Level4,
+    None,
+    Step3,
+    Step4,
+    WinningOrTie
 }
 
 public enum BJWhy
@@ -247,6 +299,12 @@ public enum DUEL_RESULT_CODE
     CHALLENGE_TIMEOUT = 5,
     DUEL_TIMEOUT = 6,
     CANNOT_CHALLENGE = 7,
+    DRAW_GUN_BROKE,
+    DRAW_NO_CARD_FORFEIT,
+    DRAW_SAME_CARD,
+    NORMAL_END,
+    NORMAL_KILL,
+    TIMEOUT
 }
 
 /// <summary>
@@ -263,6 +321,9 @@ public enum GANG_APPLY_CODE
     GANG_APPLY_FORBIDDEN = 7,
     TOO_MANY_PENDING_APPLICATIONS = 8,
     UNKNOWN = 9,
+    ALREADY_SENT_INVITATION,
+    SUCCEED,
+    TARGET_GANG_NOT_FOUND
 }
 
 public enum GANG_CANCEL_JOIN_ROBBERY_CODE
@@ -277,6 +338,7 @@ public enum GANG_CATEGORY
 {
     REAL_PLAYER_GANG = 0,
     NPC_GANG = 1,
+    GAME_GANG
 }
 
 public enum GANG_CREATION_CODE
@@ -295,6 +357,8 @@ public enum GANG_CREATION_CODE
     NOT_REACH_REQUIRED_LEVEL = 12,
     ALREADY_MEMBER_OF_GANG = 13,
     UNKNOWN = 14,
+    OK,
+    SC_GANG_CREATION_OK
 }
 
 public enum GANG_EDIT_CODE
@@ -309,5 +373,6 @@ public enum GANG_EDIT_CODE
     NOT_ENOUGH_WAMPUM = 8,
     OPERATOR_WITHOUT_PRIVILEGE = 9,
     OPERATOR_NOT_MEMBER_OF_GANG = 10,
-    UNKNOWN = 11
+    UNKNOWN = 11,
+    OK
 }

@@ -13,6 +13,11 @@ public enum CharacterPhysicalCondition
     DEAD_BEAT = 0,
     EXHAUSTED = 1,
     SPIRITED = 2,
+    BE_INJURED,
+    DEAD,
+    HEALTHY,
+    LIE_ON_FLOOR,
+    NORMAL
 }
 
 /// <summary>
@@ -24,6 +29,8 @@ public enum CHANGE_USERNAME_CODE
     NAME_EXISTED = 2,
     NAME_INVALID = 3,
     FAILED = 4,
+    SC_CHANGE_USERNAME_SUCCESS,
+    USERNAME_OCCUPIED_BUT_GENDER_DIFF
 }
 
 public enum CHAT_MESSAGE_STATE
@@ -34,6 +41,7 @@ public enum CHAT_MESSAGE_STATE
     UNFETCH = 0,
     FETCHED_AND_UNREAD = 1,
     READ = 2,
+    CHAT_MESSAGE_READ
 }
 
 public enum COMPARISON_OPERATOR_TYPE
@@ -52,6 +60,10 @@ public enum COMPETITION_LEAGUE
     LEAGUE_2 = 2,
     LEAGUE_3 = 3,
     LEAGUE_4 = 4,
+    BRONZE,
+    GOLD,
+    IRON,
+    SILVER
 }
 
 public enum COMPETITION_TYPE
@@ -108,6 +120,7 @@ public enum FB_LINKED_RESULT_CODE
     UNKNOWN_ERROR = 1,
     ALREADY_REWARDED = 2,
     NOT_LINKED_TO_FB = 3,
+    FB_LINKED_SUCCESS
 }
 
 /// <summary>

@@ -1,27 +1,6 @@
 using System;
 using System.Net.Sockets;
 
-/// <summary>
-/// Tags below TAG_PAYLOAD label fixed-size header fields, each one uint long; the write tags carry
-/// no data.
-/// </summary>
-public enum ASYNC_SOCKET_TAG
-{
-	NO_TAG				= 0,
-	TAG_SIZE			= 1,			// (length: sizeof(uint))	Size
-	TAG_VER				= 2,			// (length: sizeof(uint))	Version
-	TAG_TIME			= 3,			// (length: sizeof(uint))	Time
-	TAG_PAYLOAD			= 100,			// (length: variable)	Payload
-	
-	/// <summary>
-	/// The two write tags differ only in whether a response is awaited after the last message.
-	/// </summary>
-	TAG_WRITE_LAST      = 101,          // (length: 0)          Indicate last send message
-	TAG_WRITE_LAST_S    = 102,          // (length: 0)          Indicate last send message without waiting for response
-	
-	TAG_DISCONNECT      = 999,
-};
-
 // -----------------------------------------
 // Exceptions
 // -----------------------------------------

@@ -1,0 +1,26 @@
+// Replacement for the Apache Thrift C# runtime, written from the game's callers.
+using System.IO;
+
+namespace Thrift.Transport
+{
+	public abstract class TTransport
+	{
+		public abstract int Read(byte[] buf, int off, int len);
+		public abstract void Write(byte[] buf, int off, int len);
+
+		public int ReadAll(byte[] buf, int off, int len)
+		{
+			int got = 0;
+			while (got < len)
+			{
+				int n = Read(buf, off + got, len - got);
+				if (n <= 0)
+				{
+					throw new EndOfStreamException("Transport ended after " + got + " of " + len + " bytes");
+				}
+				got += n;
+			}
+			return got;
+		}
+	}
+}

@@ -1,0 +1,312 @@
+// Stand-in for the Unity engine: the built-in components and assets. Art, sound and meshes are blank;
+// animations and sounds keep their playing state over the stand-in's frames.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class Renderer : Component
+	{
+		public bool enabled = true;
+		public Material material = new Material((Shader)null);
+		public Material sharedMaterial { get { return material; } set { material = value; } }
+		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
+		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
+		public bool castShadows, receiveShadows;
+		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	public class Shader : Object
+	{
+		public int renderQueue = 2000;
+
+		public static Shader Find(string name) { return new Shader { name = name }; }
+	}
+
+	public class Texture : Object
+	{
+		public int width, height;
+	}
+
+	public class Texture2D : Texture
+	{
+		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
+		public void ReadPixels(Rect source, int destX, int destY) { }
+		public void Apply() { }
+		public byte[] EncodeToPNG() { return new byte[0]; }
+		public bool LoadImage(byte[] data) { return data != null; }
+	}
+
+	public enum TextureFormat { Alpha8, ARGB4444, RGB24, RGBA32, ARGB32, RGB565, RGBA4444, PVRTC_RGB2, PVRTC_RGBA2, PVRTC_RGB4, PVRTC_RGBA4 }
+
+	public class RenderTexture : Texture
+	{
+		public static RenderTexture active;
+
+		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
+		public bool Create() { return true; }
+		public void Release() { }
+	}
+
+	public class Cubemap : Texture { }
+
+	public class Material : Object
+	{
+		public Shader shader;
+		public Color color = Color.white;
+		public Texture mainTexture;
+		public int renderQueue = 2000;
+		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
+		readonly Dictionary<string, object> props = new Dictionary<string, object>();
+
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
+
+		public void SetColor(string name, Color value) { props[name] = value; if (name == "_Color") color = value; }
+		public Color GetColor(string name) { return props.TryGetValue(name, out object v) ? (Color)v : name == "_Color" ? color : Color.white; }
+		public void SetFloat(string name, float value) { props[name] = value; }
+		public float GetFloat(string name) { return props.TryGetValue(name, out object v) ? (float)v : 0f; }
+		public void SetTexture(string name, Texture value) { props[name] = value; if (name == "_MainTex") mainTexture = value; }
+		public Texture GetTexture(string name) { return props.TryGetValue(name, out object v) ? (Texture)v : name == "_MainTex" ? mainTexture : null; }
+		public void SetVector(string name, Vector4 value) { props[name] = value; }
+		public bool HasProperty(string name) { return true; }
+	}
+
+	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+
+	public class Camera : Behaviour
+	{
+		public static Camera main { get { return GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>(); } }
+
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth, aspect = 1.5f;
+		public bool orthographic;
+		public int cullingMask = -1;
+		public Color backgroundColor;
+		public CameraClearFlags clearFlags;
+		public RenderTexture targetTexture;
+		public Rect rect = new Rect(0f, 0f, 1f, 1f);
+		public float pixelWidth { get { return Screen.width; } }
+		public float pixelHeight { get { return Screen.height; } }
+
+		public Matrix4x4 projectionMatrix = Matrix4x4.identity;
+
+		public void Render() { }
+
+		// A simple pinhole camera looking along the transform's forward.
+		public Vector3 WorldToScreenPoint(Vector3 p)
+		{
+			Vector3 v = transform.InverseTransformPoint(p);
+			if (orthographic) return new Vector3(Screen.width / 2f + v.x / orthographicSize * Screen.height / 2f, Screen.height / 2f + v.y / orthographicSize * Screen.height / 2f, v.z);
+			float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f), z = v.z == 0f ? 1e-5f : v.z;
+			return new Vector3(Screen.width / 2f + v.x * f / z, Screen.height / 2f + v.y * f / z, v.z);
+		}
+
+		public Vector3 ScreenToWorldPoint(Vector3 s)
+		{
+			if (orthographic) return transform.TransformPoint(new Vector3((s.x - Screen.width / 2f) * orthographicSize * 2f / Screen.height, (s.y - Screen.height / 2f) * orthographicSize * 2f / Screen.height, s.z));
+			float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
+			return transform.TransformPoint(new Vector3((s.x - Screen.width / 2f) * s.z / f, (s.y - Screen.height / 2f) * s.z / f, s.z));
+		}
+
+		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
+		public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
+		public Ray ScreenPointToRay(Vector3 s) { Vector3 o = transform.position; return new Ray(o, ScreenToWorldPoint(new Vector3(s.x, s.y, 1f)) - o); }
+	}
+
+	public static class GeometryUtility
+	{
+		/// <summary>The six planes (left, right, bottom, top, near, far) of the camera's view, normals inward.</summary>
+		public static Plane[] CalculateFrustumPlanes(Camera cam)
+		{
+			Transform t = cam.transform;
+			Vector3 p = t.position, f = t.forward, r = t.right, u = t.up;
+			float v = cam.fieldOfView * Mathf.Deg2Rad / 2f, h = Mathf.Atan(Mathf.Tan(v) * cam.aspect);
+			return new[] {
+				new Plane(Quaternion.AngleAxis(-h * Mathf.Rad2Deg, u) * r, p), new Plane(Quaternion.AngleAxis(h * Mathf.Rad2Deg, u) * -r, p),
+				new Plane(Quaternion.AngleAxis(v * Mathf.Rad2Deg, r) * u, p), new Plane(Quaternion.AngleAxis(-v * Mathf.Rad2Deg, r) * -u, p),
+				new Plane(f, p + f * cam.nearClipPlane), new Plane(-f, p + f * cam.farClipPlane) };
+		}
+
+		public static bool TestPlanesAABB(Plane[] planes, Bounds b)
+		{
+			foreach (Plane pl in planes)
+			{
+				Vector3 far = b.center + new Vector3(pl.normal.x >= 0f ? b.extents.x : -b.extents.x, pl.normal.y >= 0f ? b.extents.y : -b.extents.y, pl.normal.z >= 0f ? b.extents.z : -b.extents.z);
+				if (pl.GetDistanceToPoint(far) < 0f) return false;
+			}
+			return true;
+		}
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled = true, isTrigger;
+		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center, size = Vector3.one;
+		public override Bounds bounds { get { return new Bounds(transform.TransformPoint(center), Vector3.Scale(transform.lossyScale, size)); } }
+	}
+
+	public class ParticleSystem : Component
+	{
+		bool playing;
+
+		public bool isPlaying { get { return playing; } }
+		public bool loop, playOnAwake = true;
+		public float duration = 1f, startSpeed, startSize = 1f, startLifetime = 1f, emissionRate, playbackSpeed = 1f;
+		public Color startColor = Color.white;
+		public bool enableEmission = true;
+
+		public void Play() { playing = true; }
+		public void Play(bool withChildren) { playing = true; }
+		public void Stop() { playing = false; }
+		public void Clear() { }
+		public void Emit(int count) { }
+	}
+
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+	public enum AnimationBlendMode { Blend, Additive }
+
+	public enum PlayMode { StopSameLayer, StopAll = 4 }
+
+	public class AnimationClip : Object
+	{
+		public float length = 1f;
+		public WrapMode wrapMode;
+	}
+
+	public class AnimationState
+	{
+		internal AnimationClip clipRef;
+		public string name;
+		public bool enabled;
+		public float time, speed = 1f, weight, length;
+		public int layer;
+		public WrapMode wrapMode;
+		public AnimationBlendMode blendMode;
+		public AnimationClip clip { get { return clipRef; } }
+		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
+		public void AddMixingTransform(Transform mix) { }
+		public void AddMixingTransform(Transform mix, bool recursive) { }
+	}
+
+	/// <summary>Keeps its clips as named states; Play marks one playing until its length has passed, unless it loops.</summary>
+	public class Animation : Behaviour, IEnumerable
+	{
+		readonly List<AnimationState> states = new List<AnimationState>();
+		float playStart;
+		AnimationState playingState;
+
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		public WrapMode wrapMode;
+
+		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
+		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
+		public int GetClipCount() { return states.Count; }
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			states.RemoveAll(s => s.name == newName);
+			states.Add(new AnimationState { clipRef = clip, name = newName, length = clip.length, wrapMode = clip.wrapMode });
+		}
+
+		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
+
+		public bool isPlaying { get { return playingState != null && IsPlaying(playingState.name); } }
+
+		public bool IsPlaying(string name)
+		{
+			AnimationState s = this[name];
+			if (s == null || s != playingState || !s.enabled) return false;
+			WrapMode m = s.wrapMode == WrapMode.Default ? wrapMode : s.wrapMode;
+			return m == WrapMode.Loop || m == WrapMode.PingPong || m == WrapMode.ClampForever || Time.time - playStart < s.length / Math.Max(0.0001f, Math.Abs(s.speed));
+		}
+
+		public bool Play() { return clip != null ? Play(clip.name) : states.Count > 0 && Play(states[0].name); }
+
+		public bool Play(string name) { return Play(name, PlayMode.StopSameLayer); }
+
+		public bool Play(string name, PlayMode mode)
+		{
+			AnimationState s = this[name];
+			if (s == null) return false;
+			foreach (AnimationState o in states) o.enabled = false;
+			s.enabled = true;
+			s.time = 0f;
+			playingState = s;
+			playStart = Time.time;
+			return true;
+		}
+
+		public void CrossFade(string name) { Play(name); }
+		public void CrossFade(string name, float fadeLength) { Play(name); }
+		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
+		public void Blend(string name) { AnimationState s = this[name]; if (s != null) s.enabled = true; }
+		public void Blend(string name, float targetWeight) { Blend(name); }
+		public void Blend(string name, float targetWeight, float fadeLength) { Blend(name); }
+		public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
+		public void Stop() { foreach (AnimationState s in states) s.enabled = false; playingState = null; }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; if (s == playingState) playingState = null; } }
+		public void Sample() { }
+	}
+
+	public class AudioClip : Object
+	{
+		public float length;
+	}
+
+	public class AudioSource : Behaviour
+	{
+		bool playing;
+		float started;
+
+		public AudioClip clip;
+		public bool loop, playOnAwake = true, mute;
+		public float volume = 1f, pitch = 1f;
+
+		public bool isPlaying { get { return playing && (loop || clip == null || Time.time - started < clip.length); } }
+		public void Play() { playing = true; started = Time.time; }
+		public void Play(ulong delay) { Play(); }
+		public void Stop() { playing = false; }
+		public void Pause() { playing = false; }
+		public void PlayOneShot(AudioClip clip) { }
+		public void PlayOneShot(AudioClip clip, float volumeScale) { }
+	}
+
+	public struct RaycastHit
+	{
+		public Vector3 point, normal;
+		public float distance;
+		public Collider collider;
+		public Transform transform { get { return collider != null ? collider.transform : null; } }
+	}
+
+	/// <summary>The Android Java bridge: on the desktop player there is no Java side, so calls answer nothing.</summary>
+	public class AndroidJavaObject : IDisposable
+	{
+		public AndroidJavaObject(string className, params object[] args) { }
+		public void Call(string methodName, params object[] args) { }
+		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public T Get<T>(string fieldName) { return default(T); }
+		public T GetStatic<T>(string fieldName) { return default(T); }
+		public void CallStatic(string methodName, params object[] args) { }
+		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public void Dispose() { }
+	}
+
+	public class AndroidJavaClass : AndroidJavaObject
+	{
+		public AndroidJavaClass(string className) : base(className) { }
+	}
+}

@@ -1,0 +1,238 @@
+// Stand-in for the Unity engine: time, application and levels, logging, screen, PlayerPrefs,
+// Resources, yield instructions, IMGUI and attributes.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+	public static class Time
+	{
+		public static float time { get; internal set; }
+		public static float deltaTime { get; internal set; }
+		public static float realtimeSinceStartup { get; internal set; }
+		public static int frameCount { get; internal set; }
+		public static float timeScale = 1f;
+		public static float fixedDeltaTime = 0.02f;
+		public static float timeSinceLevelLoad { get { return time; } }
+	}
+
+	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+
+	public static class Application
+	{
+		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
+		public static bool isEditor { get { return false; } }
+		public static string loadedLevelName { get; internal set; }
+		public static int loadedLevel { get; internal set; } = -1;
+		public static bool isLoadingLevel { get { return false; } }
+		public static int targetFrameRate = 30;
+		public static string unityVersion { get { return "4.3.4f1"; } }
+		public static string dataPath { get { return AppContext.BaseDirectory; } }
+		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
+		public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
+		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
+
+		public static void LoadLevel(string name) { Engine.LoadLevel(name, false); }
+		public static void LoadLevelAdditive(string name) { Engine.LoadLevel(name, true); }
+		public static AsyncOperation LoadLevelAsync(string name) { Engine.LoadLevel(name, false); return new AsyncOperation(); }
+		public static AsyncOperation LoadLevelAdditiveAsync(string name) { Engine.LoadLevel(name, true); return new AsyncOperation(); }
+		public static void Quit() { Engine.QuitRequested = true; }
+		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+	}
+
+	public static class Debug
+	{
+		public static bool isDebugBuild { get { return true; } }
+
+		public static void Log(object message) { Console.WriteLine(message); }
+		public static void Log(object message, Object context) { Log(message); }
+		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
+		public static void LogWarning(object message, Object context) { LogWarning(message); }
+		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
+		public static void LogError(object message, Object context) { LogError(message); }
+		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
+		public static void Break() { }
+	}
+
+	public static class SystemInfo
+	{
+		public static bool supportsGyroscope { get { return false; } }
+	}
+
+	public class Gyroscope
+	{
+		public bool enabled;
+		public Quaternion attitude = Quaternion.identity;
+	}
+
+	public static class Input
+	{
+		public static readonly Gyroscope gyro = new Gyroscope();
+	}
+
+	public static class Screen
+	{
+		public static int width { get { return 960; } }
+		public static int height { get { return 640; } }
+		public static float dpi { get { return 160f; } }
+		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
+		public static int sleepTimeout;
+	}
+
+	/// <summary>Key/value settings kept in a file in the working folder (Folder), written at each change.</summary>
+	public static class PlayerPrefs
+	{
+		static Dictionary<string, string> values;
+		static string folder = Directory.GetCurrentDirectory();
+
+		public static string Folder
+		{
+			get { return folder; }
+			set { folder = value; values = null; }
+		}
+
+		static string FilePath { get { return Path.Combine(folder, "PlayerPrefs.txt"); } }
+
+		static Dictionary<string, string> Values
+		{
+			get
+			{
+				if (values != null) return values;
+				values = new Dictionary<string, string>();
+				if (File.Exists(FilePath))
+					foreach (string line in File.ReadAllLines(FilePath))
+					{
+						int eq = line.IndexOf('=');
+						if (eq > 0) values[Uri.UnescapeDataString(line.Substring(0, eq))] = Uri.UnescapeDataString(line.Substring(eq + 1));
+					}
+				return values;
+			}
+		}
+
+		static void Set(string key, string value) { Values[key] = value; Save(); }
+
+		public static void Save()
+		{
+			Directory.CreateDirectory(folder);
+			File.WriteAllLines(FilePath, Values.Select(kv => Uri.EscapeDataString(kv.Key) + "=" + Uri.EscapeDataString(kv.Value)));
+		}
+
+		public static void SetString(string key, string value) { Set(key, value ?? ""); }
+		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
+		public static void SetFloat(string key, float value) { Set(key, value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
+		public static string GetString(string key, string defaultValue = "") { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
+		public static int GetInt(string key, int defaultValue = 0) { return Values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue; }
+		public static float GetFloat(string key, float defaultValue = 0f) { return Values.TryGetValue(key, out string v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : defaultValue; }
+		public static bool HasKey(string key) { return Values.ContainsKey(key); }
+		public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
+		public static void DeleteAll() { Values.Clear(); Save(); }
+	}
+
+	public class YieldInstruction { }
+
+	public class Coroutine : YieldInstruction { }
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+		internal float until;
+
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	public class AsyncOperation : YieldInstruction, IWaitable
+	{
+		internal int readyFrame = Time.frameCount + 1;
+
+		public bool isDone { get { return Time.frameCount >= readyFrame; } }
+		public float progress { get { return isDone ? 1f : 0f; } }
+	}
+
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public enum Space { World, Self }
+
+	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class SerializeField : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class HideInInspector : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public RequireComponent(Type type) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+	}
+
+	/// <summary>Immediate-mode GUI buttons; a typed click on a button's text presses it in the next OnGUI pass.</summary>
+	public static class GUILayout
+	{
+		public static void BeginArea(Rect screenRect) { }
+		public static void EndArea() { }
+		public static void BeginHorizontal() { }
+		public static void EndHorizontal() { }
+		public static void BeginVertical() { }
+		public static void EndVertical() { }
+		public static void Label(string text) { GUIInput.Shown(text); }
+		public static bool Button(string text) { return GUIInput.Pressed(text); }
+	}
+
+	public static class GUI
+	{
+		public static void Label(Rect position, string text) { GUIInput.Shown(text); }
+		public static bool Button(Rect position, string text) { return GUIInput.Pressed(text); }
+	}
+}
+
+namespace UnityEngine.StandIn
+{
+	/// <summary>The IMGUI side of the typed input: `click TEXT` on an OnGUI button, `show` of its texts.</summary>
+	public static class GUIInput
+	{
+		static string pending;
+		static readonly List<string> shown = new List<string>(), current = new List<string>();
+
+		/// <summary>Asks for a press of the OnGUI button with this text in the next frame.</summary>
+		public static void Click(string text) { pending = text; }
+
+		/// <summary>The button and label texts of the last OnGUI pass.</summary>
+		public static IList<string> Texts { get { return shown; } }
+
+		internal static void Shown(string text) { current.Add(text); }
+
+		internal static bool Pressed(string text)
+		{
+			current.Add(text);
+			if (pending == null || pending != text) return false;
+			pending = null;
+			return true;
+		}
+
+		internal static void EndFrame()
+		{
+			shown.Clear();
+			shown.AddRange(current);
+			current.Clear();
+		}
+	}
+}
