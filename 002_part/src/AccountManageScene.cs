@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using LogSystem;
 using APNSMessageDefinition;
 using TMessageDefinition;
 
@@ -888,8 +887,8 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
 
     if (TutorialUtils.CurrentFixedStep == Convert.ToInt32(TutorialUtils.TUTORIAL_FIXED_STEPS.PRESS_START))
 	  {
-      LogSystem.LogSystem.LogTutorialStage(TUTORIAL_SUBSTAGE._5_LOGIN_INFO, msg.Result_code == SIGN_UP_CODE.SUCCESS? TUTORIAL_ACTION._14_LOGIN_SUCCEED: TUTORIAL_ACTION._15_LOGIN_FAILED, TUTORIAL_CLICK_TYPE._1_DOWN);
-      LogSystem.LogSystem.LogOpenClientStage(OPEN_CLIENT_STAGE._0_UI, OPEN_CLIENT_SUB_STAGE._12_START);
+      LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE._5_LOGIN_INFO, msg.Result_code == SIGN_UP_CODE.SUCCESS? LogSystem.TUTORIAL_ACTION._14_LOGIN_SUCCEED: LogSystem.TUTORIAL_ACTION._15_LOGIN_FAILED, LogSystem.TUTORIAL_CLICK_TYPE._1_DOWN);
+      LogSystem.LogOpenClientStage(LogSystem.OPEN_CLIENT_STAGE._0_UI, LogSystem.OPEN_CLIENT_SUB_STAGE._12_START);
 	  }
     return true;
   }
@@ -949,7 +948,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
 
     if (TutorialUtils.CurrentFixedStep == Convert.ToInt32(TutorialUtils.TUTORIAL_FIXED_STEPS.PRESS_START))
 	  {
-		  LogSystem.LogSystem.LogTutorialStage(TUTORIAL_SUBSTAGE._10_UPDATE_CONTENT_FINISH, TUTORIAL_ACTION._17_UPDATE_CONTENT_SUCCEED, TUTORIAL_CLICK_TYPE._1_DOWN);
+		  LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE._10_UPDATE_CONTENT_FINISH, LogSystem.TUTORIAL_ACTION._17_UPDATE_CONTENT_SUCCEED, LogSystem.TUTORIAL_CLICK_TYPE._1_DOWN);
 	  }
   }
 
@@ -1207,7 +1206,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
       string optionalDefaultPageName = null;
       APNS_TYPE notificationType;
       NotificationHandler.ExtractNavigationParameters(notification, out notificationType, out nextLevelName, out optionalDefaultPageName);
-      LogSystem.LogSystem.LogClickedNotification(notificationType);
+      LogSystem.LogClickedNotification(notificationType);
       if (nextLevelName == GameUtils.SALOON_LEVEL_NAME || nextLevelName == null) {  // May be old version, APNS only works with versions that have the GM feature. 
         SaloonScene.defaultOpenGUIPageName = optionalDefaultPageName;
         SaloonScene.defaultOpenGUIPageData = notification;
@@ -1261,7 +1260,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
 
     if (TutorialUtils.CurrentFixedStep==Convert.ToInt32(TutorialUtils.TUTORIAL_FIXED_STEPS.PRESS_START) || TutorialUtils.CurrentFixedStep == Convert.ToInt32(TutorialUtils.TUTORIAL_FIXED_STEPS.CONTINUE_TUTORIAL))
     {
-      LogSystem.LogSystem.LogTutorialStage(TUTORIAL_SUBSTAGE._1_GET_SESSION, TUTORIAL_ACTION._2_NO_SSO_ACCOUNT, TUTORIAL_CLICK_TYPE._7_NONE);//Anonymous session only enters start but not quick start
+      LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE._1_GET_SESSION, LogSystem.TUTORIAL_ACTION._2_NO_SSO_ACCOUNT, LogSystem.TUTORIAL_CLICK_TYPE._7_NONE);//Anonymous session only enters start but not quick start
     }
 
     HappyUserServiceController.instance.AnonymousSession(OnAnonymousSessionsCompleted);
@@ -1307,7 +1306,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
     Block();
 
     if (TutorialUtils.CurrentFixedStep==Convert.ToInt32(TutorialUtils.TUTORIAL_FIXED_STEPS.PRESS_START)) {
-      LogSystem.LogSystem.LogTutorialStage(TUTORIAL_SUBSTAGE._6_READY_TO_LOGIN, TUTORIAL_ACTION._13_FIRST_LOGIN, TUTORIAL_CLICK_TYPE._1_DOWN);
+      LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE._6_READY_TO_LOGIN, LogSystem.TUTORIAL_ACTION._13_FIRST_LOGIN, LogSystem.TUTORIAL_CLICK_TYPE._1_DOWN);
     }
 
     HNMessageHandler.instance.SendSSOSignInMessage(sessionID);
@@ -1324,7 +1323,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
     Block();
     
     if (TutorialUtils.CurrentFixedStep==Convert.ToInt32(TutorialUtils.TUTORIAL_FIXED_STEPS.PRESS_START)) {
-      LogSystem.LogSystem.LogTutorialStage(TUTORIAL_SUBSTAGE._5_LOGIN_INFO, TUTORIAL_ACTION._13_FIRST_LOGIN, TUTORIAL_CLICK_TYPE._1_DOWN);
+      LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE._5_LOGIN_INFO, LogSystem.TUTORIAL_ACTION._13_FIRST_LOGIN, LogSystem.TUTORIAL_CLICK_TYPE._1_DOWN);
     }
 
     HNMessageHandler.instance.SendSSOSignUpMessage(sessionID, string.Empty);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using CAS;
 
 /// <summary>
 /// Third scripted hand: the player deals, is coached not to bet, hits, then folds to the opponent's

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using CAS;
 
 /// <summary>
 /// One scripted player turn. The two index arrays refer to positions in buttonTypes: which buttons
@@ -32,7 +33,7 @@ public struct CASTutorialTip
 	public bool showContinueButton;
 	public float delay;
 	
-	public CASTutorialTip(string tip, CASTipEvent tipEvent, bool showContinueButton, float delay = 2.0f)
+	public CASTutorialTip(string tip, CASTipEvent tipEvent, bool showContinueButton = false, float delay = 2.0f)
 	{
 		this.tipKey = tip;
 		this.tipEvent = tipEvent;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using CAS;
 
 public class CASBJPokerTutorialViewController : CASBJPokerViewController
 {
@@ -154,11 +155,11 @@ public class CASBJPokerTutorialViewController : CASBJPokerViewController
 		switch (tip.tipEvent)
 		{
 		case CASTipEvent.ShowOpponentStatusBox:
-			hudViewController.ShowPlayerStatusBox(Role.Opponent, true, animate:true);
+			hudViewController.ShowPlayerStatusBox(Role.Opponent, true, withAnimation:true);
 			animatingStatusBox = Role.Opponent;
 			break;
 		case CASTipEvent.ShowPlayerStatusBox:
-			hudViewController.ShowPlayerStatusBox(Role.Me, true, animate:true);
+			hudViewController.ShowPlayerStatusBox(Role.Me, true, withAnimation:true);
 			animatingStatusBox = Role.Me;
 			break;
 		case CASTipEvent.HighlightDealerIcon:

@@ -220,7 +220,7 @@ public class CASMainGame2DViewController : HNViewController {
         isMyStatusBoxUp = false;
     }
 
-    public void ShowPlayerStatusBox(CAS.Role role, bool show, bool withAnimation) {
+    public void ShowPlayerStatusBox(CAS.Role role, bool show, bool withAnimation = false) {
         if (role == CAS.Role.None) {
             return;
         }

@@ -51,7 +51,9 @@ public class CASSound : MonoBehaviour {
 		OpponentQuits			= 24,
 		TimeRunningOut		= 25,
 		PlayerTimeout			= 26,
-		OpponentTimeout		= 27
+		OpponentTimeout		= 27,
+		PlayerRatting = PlayerTimeout,
+		OpponentRatted = OpponentTimeout
 	};
 
 	/// <summary>

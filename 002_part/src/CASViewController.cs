@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using CAS;
 
 /**
  * Abstract base class for view controllers that interact with the Blackjack
@@ -271,20 +272,20 @@ public abstract class CASViewController : HNBaseBehaviour
         }
     }
 
-    protected virtual void UpdatePlayerMoney(long money, Role role, bool updateChipStack=true)
+    protected virtual void UpdatePlayerMoney(long money, Role role, bool instant=true)
     {
         string str = NumberToString(money);
         if (role == Role.Me)
         {
             player.money = money;
-            if(player.chipStackObject!=null && updateChipStack)
+            if(player.chipStackObject!=null && instant)
                 player.chipStackObject.Update(money);
             hudViewController.UpdatePlayerMoneyLabel(str, Role.Me);
         }
         else if(opponent != null)
         {
             opponent.money = money;
-            if(opponent.chipStackObject!=null && updateChipStack)
+            if(opponent.chipStackObject!=null && instant)
                 opponent.chipStackObject.Update(money);
             hudViewController.UpdatePlayerMoneyLabel(str, Role.Opponent);
         }

@@ -111,12 +111,12 @@ public class HideoutScene : HN3DMoveableScene {
         HNPlayerStateManager.MarkBusy();
 
         if (!myDetailTab) {
-            myDetailTab = MyDetailTab.Open(false, "SaloonGui");
+            myDetailTab = MyDetailTab.Open(false, new string[]{"SaloonGui"});
             myDetailTab.Enable = false;
         }
 
         if (!navBar) {
-            navBar = NavigationBar.Open(IsMyHideout() ? NavBarType.MyGang : NavBarType.OthersGang, "SaloonGui");
+            navBar = NavigationBar.Open(IsMyHideout() ? NavBarType.MyGang : NavBarType.OthersGang, new string[]{"SaloonGui"});
             navBar.Enable = false;
             navBar.UpdateGangRank(gangId);
         }

@@ -163,7 +163,7 @@ public class LadderCompetitionSceneViewController : HNViewController
             string moneyString = info.Value == 0 ? "0" : info.Value.ToString("#,###");
             string playerName = string.Empty;
             string tag = null;
-            GameUtils.ExtractPlayerNameAndGangTag(info.Name, ref playerName, ref tag);
+            GameUtils.ExtractPlayerNameAndGangTag(info.Name, out playerName, out tag);
             ladderItem.UpdateContent(info.Rank, moneyString, playerName, tag, info.Badge_info);
 
             itemTopPosition -= ladderItem.itemHeight / 2;

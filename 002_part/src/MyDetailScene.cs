@@ -180,7 +180,7 @@ class MyDetailScene : PlayerDetailScene, IAccountEventHandler {
     /// <summary>
     /// The profile always shows the local player's own info.
     /// </summary>
-    public static MyDetailScene Open(HNSceneManager.SCENE_TRANSITION transition) {
+    public static MyDetailScene Open(HNSceneManager.SCENE_TRANSITION transition = HNSceneManager.SCENE_TRANSITION.NONE) {
         GameObject prefab =
             (GameObject)GameObject.Instantiate(WWWResourceManager.Instance().GetNGUIPrefab("SaloonGui", "MyDetailScene"));
         MyDetailScene controller = prefab.GetComponent<MyDetailScene>();

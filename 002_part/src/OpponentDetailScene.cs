@@ -669,7 +669,7 @@ public class OpponentDetailScene : PlayerDetailScene
 		ChallengeEnabled = enabled;
 	}
 	
-	public static void PrepareToOpen(long id, HNSceneManager.SCENE_TRANSITION transition)
+	public static void PrepareToOpen(long id, HNSceneManager.SCENE_TRANSITION transition = HNSceneManager.SCENE_TRANSITION.NONE)
 	{
 		// During a duel, cached data is never used and the player is always fetched from the
 		// server.
@@ -685,7 +685,7 @@ public class OpponentDetailScene : PlayerDetailScene
 		}
 	}
 	
-	public static OpponentDetailScene Open(HNPlayer player, HNSceneManager.SCENE_TRANSITION transition, bool isBossScene = false)
+	public static OpponentDetailScene Open(HNPlayer player, HNSceneManager.SCENE_TRANSITION transition = HNSceneManager.SCENE_TRANSITION.NONE, bool isBossScene = false)
 	{
 		GameObject obj = Object.Instantiate(WWWResourceManager.Instance().GetNGUIPrefab("SaloonGui", "OpponentDetailScene")) as GameObject;
 		OpponentDetailScene scene = obj.GetComponent<OpponentDetailScene>();

@@ -314,7 +314,7 @@ public class PlayerDetailScene : HNNGUIScene
         }
 
         attr.life = playerInfo.Life;
-        attr.speed = playerInfo.Dodge_ratio;
+        attr.speed = (float)playerInfo.Dodge_ratio;
         attr.winCount = playerInfo.Win_count;
         // Win rate is 0 with no games played; 3 wins in 4 games gives 0.75.
         int total = playerInfo.Win_count + playerInfo.Lose_count;

@@ -92,7 +92,7 @@ public class SSOLoginSelectScene : HNNGUIScene
         if (UserContext.instance != null && UserContext.instance.saveCharacterInfo != null && UserContext.instance.saveCharacterInfo.Dialog != null)
         {
             TDialog dialog = UserContext.instance.saveCharacterInfo.Dialog;
-            AlertDialogData data = new AlertDialogData(null, this.OnAlertDialogButtonClicked);
+            AlertDialogData data = new AlertDialogData(null, OnAlertDialogButtonClicked);
             data.title = dialog.Title;
             data.message = dialog.Desc;
             data.confirmButtonTitle = dialog.Yes_btn;

@@ -28,6 +28,7 @@ public class StoreScene : HNNGUIScene
 	private bool isProcessingEvent = false;
 	private bool resourceUpdateDone = false;
 	public static string storeItemLink = null;
+	public static readonly string ScreenName = "StoreScene";
 	private bool needAutoPopup = false;
 	private bool autoPopupMark = false;
 	private string popupItemSlug;
@@ -1854,7 +1855,7 @@ public class StoreScene : HNNGUIScene
 		Open(newStoreItemLink);
 	}
 
-	public static void Open(string newStoreItemLink) {
+	public static void Open(string newStoreItemLink = "") {
 		HNDebug.Log("StoreScene.Open : " + newStoreItemLink);;
 		storeItemLink = newStoreItemLink;
 		AvatarAssetManager.Instance.reduceUpdateFrequcy = false;

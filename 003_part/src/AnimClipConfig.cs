@@ -5,7 +5,7 @@ public class AnimClipConfig {
 		/// <summary>
 		/// Leaves bone null.
 		/// </summary>
-		public AnimClipConfig(string _key, WrapMode _wrapMode, AnimationBlendMode _blendMode, float _weight, int _layer, float _speed) {
+		public AnimClipConfig(string _key, WrapMode _wrapMode, AnimationBlendMode _blendMode, float _weight = 1f, int _layer = 0, float _speed = -1.0f) {
 				key = _key;
 				wrapMode = _wrapMode;
 				blendMode = _blendMode;

@@ -31,7 +31,7 @@ public class CharacterBaseController : HNBaseBehaviour
     public long id { get; protected set; }
     private Vector3 originalEulerAngles = new Vector3();
 
-    public enum Status { INITING, NORMAL, AVATAR_FREED };
+    public enum Status { INITING, NORMAL, AVATAR_FREED, IDLE = NORMAL, INITIALIZED = NORMAL, Normal = NORMAL, PLAYING = NORMAL, PREPARED = NORMAL, Play = NORMAL, Running = NORMAL };
     public Status status { get; protected set; }
     public bool ReadyToShow { get { return status == Status.NORMAL; } }
     

@@ -21,7 +21,8 @@ public class ComicScene : HNNGUIScene, IComicSceneModeDelegate
     {
         Once,
         PingPong,
-        Loop
+        Loop,
+        AVATAR_RETREAT = Once, Doodle = Once, FADE_IN = Once
     }
 
     public delegate void OnComicDidFinished(string lastPageName);

@@ -89,16 +89,16 @@ public enum BJAction
     HIT_OR_STAND = 2,
     BET_OR_FOLD = 3,
     BET_OR_CHECK_OR_SURRENDER = 4,
-    Bet,
-    Call,
-    CallRaiseFold,
-    CheckCallBet,
-    Hit,
-    HitStay,
-    None,
-    OfferBet,
-    Stand,
-    Start
+    Bet = BET_OR_CHECK_OR_SURRENDER,
+    Call = BET_OR_FOLD,
+    CallRaiseFold = Call,
+    CheckCallBet = Bet,
+    Hit = HIT_OR_STAND,
+    HitStay = Hit,
+    None = NONE,
+    OfferBet = Bet,
+    Stand = Hit,
+    Start = Bet
 }
 
 /// <summary>
@@ -216,15 +216,15 @@ public enum BJTutorialLevel
     /// Alias of LEVEL4; parsing or printing the value 4 may return either name.
     /// </summary>
     LAST_LEVEL = 4,
-    GAME,
-    Level1,
+    GAME = Level4,
+    Level1 = 6,
     Level2,
     Level3,
     Level4,
-    None,
-    Step3,
+    None = 5,
+    Step3 = 10,
     Step4,
-    WinningOrTie
+    WinningOrTie = Level4
 }
 
 public enum BJWhy

@@ -8,7 +8,8 @@ public abstract class HNBaseBehaviour : MonoBehaviour
 {
     public enum BehaviourPhase
     {
-        INITED, RUNNING, STOPPED
+        INITED, RUNNING, STOPPED,
+        Idle = INITED, Constructed = INITED, Begin = RUNNING, Running = RUNNING, NORMAL = RUNNING, SceneActivated = RUNNING, Stop = STOPPED
     }
 
     protected GameObject objectRef;

@@ -10,7 +10,7 @@ public class HNToolsController
 	{
 		get
 		{
-#if UNITY_EDITOR
+#if UNITY_EDITOR || !UNITY_ANDROID
 			if (_instance == null) _instance = new HNToolsDesktop();
 #elif UNITY_ANDROID
 			if (_instance == null) _instance = new HNToolsAndroid();

@@ -695,11 +695,6 @@ public class ItemConfigManager
 	
 	private static void Load()
 	{
-		// Set before the formatter is built, since Mono reads this setting when serializing by
-		// reflection.
-		System.Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
-		System.Runtime.Serialization.IFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
-		bf.Binder = new LocalDataBinder();
 		System.IO.Stream stream = null;
 		
 		string filePath = Application.persistentDataPath + "/ItemConfig.txt";
@@ -708,7 +703,7 @@ public class ItemConfigManager
 			// FileMode.Open throws when no file exists, which goes through the catch and resets
 			// localVersion to 0.
 			stream = new System.IO.FileStream(filePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
-			object tmp = bf.Deserialize(stream);
+			object tmp = ThriftUtils.ObjectFromThriftData(typeof(GetItemConfigResponseMessage), new System.IO.BinaryReader(stream).ReadBytes((int)stream.Length));
 			
 			// A file that holds another type fails this cast and is deleted like an unreadable
 			// one.
@@ -761,8 +756,6 @@ public class ItemConfigManager
 	
 	private static void Save()
 	{
-		System.Environment.SetEnvironmentVariable("MONO_REFLECTION_SERIALIZER", "yes");
-		System.Runtime.Serialization.IFormatter bf = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter();
 		System.IO.Stream stream = null;
 		
 		try
@@ -770,7 +763,7 @@ public class ItemConfigManager
 			string filePath = Application.persistentDataPath + "/ItemConfig.txt";
 			// Create truncates any old file, so each save replaces the whole device copy.
 			stream = new System.IO.FileStream(filePath, System.IO.FileMode.Create, System.IO.FileAccess.Write, System.IO.FileShare.Write);
-			bf.Serialize(stream, localData);
+			new System.IO.BinaryWriter(stream).Write(ThriftUtils.ThriftData(localData));
 		}
 		catch(Exception e)
 		{

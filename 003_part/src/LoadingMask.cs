@@ -75,7 +75,7 @@ public class LoadingMask : HNNGUIScene
 	/// forceShow keeps the mask on top, and keepable stops it auto-hiding when other cameras
 	/// appear. Both are reset by Hide.
 	/// </summary>
-	public void Show(bool forceShow, bool showTip = true, bool keepable = false)
+	public void Show(bool forceShow = false, bool showTip = true, bool keepable = false)
 	{
 		this.forceShow = forceShow;
 		this.keepable = keepable;

@@ -90,6 +90,10 @@ public class MessengerEventType
 
 	public static readonly string REMOVE_ALL_SHITLIST_PEOPLE_MESSAGE = "RemoveAllShitlistPeopleMessage";
 
+	public static readonly string ALERT_DIALOG_POP_OUT_START = "AlertDialogPopOutStart";
+
+	public static readonly string ALERT_DIALOG_POP_OFF_END = "AlertDialogPopOffEnd";
+
 	/// <summary>
 	/// Runs once, on first use of the class, after all field initializers, so every value is set
 	/// before it is read. A duplicate is only reported; nothing throws and both names keep their

@@ -16,7 +16,8 @@ public class TutorialMask : HNBaseBehaviour {
 	{
 		TOP,
 		CENTER,
-		BOTTOM
+		BOTTOM,
+		TOP_LEFT
 	}
 	
 	private static TutorialMask instance = null;

@@ -21,8 +21,65 @@ namespace UnityEngine
 
 	public class MeshRenderer : Renderer { }
 
+	public class ParticleSystemRenderer : Renderer { }
+
+	public class TextMesh : Component
+	{
+		public string text;
+		public Color color = Color.white;
+	}
+
+	public class SkinnedMeshRenderer : Renderer
+	{
+		public Transform[] bones = new Transform[0];
+		public Bounds localBounds;
+		public Mesh sharedMesh;
+		public bool updateWhenOffscreen;
+	}
+
+	public class MeshFilter : Component
+	{
+		public Mesh mesh, sharedMesh;
+	}
+
+	public class Mesh : Object
+	{
+		public Vector3[] vertices = new Vector3[0];
+		public Vector2[] uv = new Vector2[0];
+		public int[] triangles = new int[0];
+
+		public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; }
+		public void RecalculateNormals() { }
+		public void Optimize() { }
+
+		/// <summary>Appends each mesh's vertices, placed by its matrix, and its triangles.</summary>
+		public void CombineMeshes(CombineInstance[] combine)
+		{
+			List<Vector3> v = new List<Vector3>();
+			List<Vector2> u = new List<Vector2>();
+			List<int> t = new List<int>();
+			foreach (CombineInstance c in combine)
+			{
+				if (c.mesh == null) continue;
+				int first = v.Count;
+				v.AddRange(c.mesh.vertices.Select(p => c.transform.MultiplyPoint3x4(p)));
+				u.AddRange(c.mesh.uv);
+				t.AddRange(c.mesh.triangles.Select(i => i + first));
+			}
+			vertices = v.ToArray(); uv = u.ToArray(); triangles = t.ToArray();
+		}
+	}
+
+	public struct CombineInstance
+	{
+		public Mesh mesh;
+		public Matrix4x4 transform;
+	}
+
 	public class Shader : Object
 	{
+		public int maximumLOD = -1;
+		public bool isSupported { get { return true; } }
 		public int renderQueue = 2000;
 
 		public static Shader Find(string name) { return new Shader { name = name }; }
@@ -36,6 +93,7 @@ namespace UnityEngine
 	public class Texture2D : Texture
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
+		public TextureFormat format = TextureFormat.RGBA32;
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
@@ -45,9 +103,14 @@ namespace UnityEngine
 
 	public enum TextureFormat { Alpha8, ARGB4444, RGB24, RGBA32, ARGB32, RGB565, RGBA4444, PVRTC_RGB2, PVRTC_RGBA2, PVRTC_RGB4, PVRTC_RGBA4 }
 
+	public enum RenderTextureFormat { ARGB32, Depth, ARGBHalf, RGB565, ARGB4444, Default = 7 }
+
 	public class RenderTexture : Texture
 	{
 		public static RenderTexture active;
+
+		public static RenderTexture GetTemporary(int width, int height, int depthBuffer, RenderTextureFormat format) { return new RenderTexture(width, height, depthBuffer); }
+		public static void ReleaseTemporary(RenderTexture temp) { }
 
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
 		public bool Create() { return true; }
@@ -62,6 +125,7 @@ namespace UnityEngine
 		public Color color = Color.white;
 		public Texture mainTexture;
 		public int renderQueue = 2000;
+		public bool SetPass(int pass) { return true; }
 		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
 		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 
@@ -83,6 +147,8 @@ namespace UnityEngine
 	public class Camera : Behaviour
 	{
 		public static Camera main { get { return GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>(); } }
+		public static Camera[] allCameras { get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); } }
+		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 
 		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth, aspect = 1.5f;
 		public bool orthographic;
@@ -97,6 +163,18 @@ namespace UnityEngine
 		public Matrix4x4 projectionMatrix = Matrix4x4.identity;
 
 		public void Render() { }
+		public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.identity; }
+		public Matrix4x4 cameraToWorldMatrix { get { return transform.localToWorldMatrix; } }
+
+		public void CopyFrom(Camera other)
+		{
+			fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane; orthographicSize = other.orthographicSize;
+			depth = other.depth; aspect = other.aspect; orthographic = other.orthographic; cullingMask = other.cullingMask; backgroundColor = other.backgroundColor;
+			clearFlags = other.clearFlags; rect = other.rect; projectionMatrix = other.projectionMatrix;
+			transform.position = other.transform.position; transform.rotation = other.transform.rotation;
+		}
+
+		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 
 		// A simple pinhole camera looking along the transform's forward.
 		public Vector3 WorldToScreenPoint(Vector3 p)
@@ -115,6 +193,7 @@ namespace UnityEngine
 		}
 
 		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
+		public Vector3 ViewportToScreenPoint(Vector3 v) { return new Vector3(v.x * Screen.width, v.y * Screen.height, v.z); }
 		public Vector3 ViewportToWorldPoint(Vector3 v) { return ScreenToWorldPoint(new Vector3(v.x * Screen.width, v.y * Screen.height, v.z)); }
 		public Ray ScreenPointToRay(Vector3 s) { Vector3 o = transform.position; return new Ray(o, ScreenToWorldPoint(new Vector3(s.x, s.y, 1f)) - o); }
 	}
@@ -179,6 +258,31 @@ namespace UnityEngine
 
 	public enum PlayMode { StopSameLayer, StopAll = 4 }
 
+	public struct Keyframe
+	{
+		public float time, value;
+
+		public Keyframe(float time, float value) { this.time = time; this.value = value; }
+	}
+
+	/// <summary>A curve through its keys, straight between them and flat past the ends.</summary>
+	public class AnimationCurve
+	{
+		public Keyframe[] keys;
+
+		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
+
+		public float Evaluate(float time)
+		{
+			if (keys == null || keys.Length == 0) return 0f;
+			if (time <= keys[0].time) return keys[0].value;
+			for (int i = 1; i < keys.Length; i++)
+				if (time <= keys[i].time)
+					return Mathf.Lerp(keys[i - 1].value, keys[i].value, (time - keys[i - 1].time) / (keys[i].time - keys[i - 1].time));
+			return keys[keys.Length - 1].value;
+		}
+	}
+
 	public class AnimationClip : Object
 	{
 		public float length = 1f;
@@ -198,6 +302,7 @@ namespace UnityEngine
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 		public void AddMixingTransform(Transform mix) { }
 		public void AddMixingTransform(Transform mix, bool recursive) { }
+		public static implicit operator bool(AnimationState state) { return state != null; }
 	}
 
 	/// <summary>Keeps its clips as named states; Play marks one playing until its length has passed, unless it loops.</summary>
@@ -256,9 +361,16 @@ namespace UnityEngine
 		public void Blend(string name, float targetWeight) { Blend(name); }
 		public void Blend(string name, float targetWeight, float fadeLength) { Blend(name); }
 		public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
+		public AnimationState CrossFadeQueued(string name) { return PlayQueued(name); }
 		public void Stop() { foreach (AnimationState s in states) s.enabled = false; playingState = null; }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; if (s == playingState) playingState = null; } }
 		public void Sample() { }
+		public void Rewind() { foreach (AnimationState s in states) s.time = 0f; }
+	}
+
+	public class GUIText : Behaviour
+	{
+		public string text;
 	}
 
 	public class AudioClip : Object
@@ -292,17 +404,52 @@ namespace UnityEngine
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
-	/// <summary>The Android Java bridge: on the desktop player there is no Java side, so calls answer nothing.</summary>
+	/// <summary>Casts against the bounds of the enabled colliders of the active objects, nearest first.</summary>
+	public static class Physics
+	{
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
+		{
+			RaycastHit[] hits = RaycastAll(ray);
+			hitInfo = hits.Length > 0 ? hits[0] : new RaycastHit();
+			return hits.Length > 0;
+		}
+
+		public static RaycastHit[] RaycastAll(Ray ray)
+		{
+			List<RaycastHit> hits = new List<RaycastHit>();
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+			{
+				if (!c.enabled) continue;
+				Bounds b = c.bounds;
+				float near = 0f, far = float.MaxValue;
+				bool miss = false;
+				for (int i = 0; i < 3 && !miss; i++)
+				{
+					float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
+					if (Math.Abs(d) < 1e-6f) { miss = o < lo || o > hi; continue; }
+					float t1 = (lo - o) / d, t2 = (hi - o) / d;
+					near = Math.Max(near, Math.Min(t1, t2));
+					far = Math.Min(far, Math.Max(t1, t2));
+					miss = near > far;
+				}
+				if (!miss) hits.Add(new RaycastHit { collider = c, distance = near, point = ray.GetPoint(near) });
+			}
+			return hits.OrderBy(h => h.distance).ToArray();
+		}
+	}
+
+	/// <summary>The Android Java bridge: on the desktop player there is no Java side, so calls answer nothing: default values, and a blank Java object where one is asked for.</summary>
 	public class AndroidJavaObject : IDisposable
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
-		public T Get<T>(string fieldName) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return Nothing<T>(); }
+		public T Get<T>(string fieldName) { return Nothing<T>(); }
+		public T GetStatic<T>(string fieldName) { return Nothing<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Nothing<T>(); }
 		public void Dispose() { }
+		static T Nothing<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T); }
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -28,6 +28,9 @@ namespace UnityEngine.StandIn
 		/// <summary>Runs at the end of each frame, before destroys: the input stand-in hooks in here.</summary>
 		public static event Action FrameEnded;
 
+		/// <summary>Runs when a level replaces the loaded one, after its objects are gone and before the new level's root is made.</summary>
+		public static event Action LevelLoading;
+
 		/// <summary>Removes every object and pending work, as a new player start.</summary>
 		public static void Reset()
 		{
@@ -340,6 +343,7 @@ namespace UnityEngine.StandIn
 			pendingLevel = null;
 			if (!pendingAdditive)
 				foreach (GameObject go in roots.ToList()) if (!go.keepOnLoad) DestroyNow(go);
+			if (!pendingAdditive) LevelLoading?.Invoke();
 			if (!levelNames.Contains(name)) levelNames.Add(name);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = levelNames.IndexOf(name);

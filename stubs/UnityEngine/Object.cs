@@ -8,10 +8,13 @@ using UnityEngine.StandIn;
 
 namespace UnityEngine
 {
+	public enum HideFlags { None = 0, DontSave = 52 }
+
 	public class Object
 	{
 		internal bool destroyed;
 		string _name;
+		public HideFlags hideFlags;
 
 		public virtual string name { get { return _name; } set { _name = value; } }
 
@@ -187,6 +190,7 @@ namespace UnityEngine
 		public Camera camera { get { return GetComponent<Camera>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
+		public GUIText guiText { get { return GetComponent<GUIText>(); } }
 
 		public static GameObject Find(string name) { return Engine.Find(name); }
 
@@ -292,6 +296,11 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject { return Activator.CreateInstance<T>(); }
+	}
+
 	public class Transform : Component, IEnumerable
 	{
 		internal readonly List<Transform> children = new List<Transform>();
@@ -360,9 +369,9 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
-		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 
 		public Vector3 TransformPoint(Vector3 p)
 		{
@@ -413,5 +422,7 @@ namespace UnityEngine
 
 		public void LookAt(Vector3 worldPosition) { Vector3 d = worldPosition - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
 		public void LookAt(Transform target) { LookAt(target.position); }
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp) { LookAt(worldPosition); }
+		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position); }
 	}
 }

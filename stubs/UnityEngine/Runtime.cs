@@ -40,8 +40,14 @@ namespace UnityEngine
 		public static AsyncOperation LoadLevelAsync(string name) { Engine.LoadLevel(name, false); return new AsyncOperation(); }
 		public static AsyncOperation LoadLevelAdditiveAsync(string name) { Engine.LoadLevel(name, true); return new AsyncOperation(); }
 		public static void Quit() { Engine.QuitRequested = true; }
+		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
 		public static void OpenURL(string url) { Debug.Log("OpenURL " + url); }
+		public delegate void LogCallback(string condition, string stackTrace, LogType type);
+		internal static LogCallback logCallback;
+		public static void RegisterLogCallback(LogCallback handler) { logCallback = handler; }
 	}
+
+	public enum LogType { Error, Assert, Warning, Log, Exception }
 
 	public static class Debug
 	{
@@ -53,15 +59,62 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); }
+		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); Application.logCallback?.Invoke(exception.Message, exception.StackTrace ?? "", LogType.Exception); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void Break() { }
 	}
 
+	public enum DeviceType { Unknown, Handheld, Console, Desktop }
+
+	/// <summary>The desktop player's machine: no phone sensors, no graphics device.</summary>
+	public static class QualitySettings
+	{
+		public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
+		public static void SetQualityLevel(int index, bool applyExpensiveChanges) { }
+		public static BlendWeights blendWeights = BlendWeights.FourBones;
+	}
+
+	public enum BlendWeights { OneBone = 1, TwoBones = 2, FourBones = 4 }
+
+	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+
+	public class UnityException : Exception
+	{
+		public UnityException(string message) : base(message) { }
+	}
+
+	/// <summary>Low-level drawing: nothing is drawn on the stand-in.</summary>
+	public static class GL
+	{
+		public const int TRIANGLES = 4, QUADS = 7;
+		public static void PushMatrix() { }
+		public static void PopMatrix() { }
+		public static void LoadOrtho() { }
+		public static void Begin(int mode) { }
+		public static void End() { }
+		public static void Color(Color c) { }
+		public static void Vertex3(float x, float y, float z) { }
+	}
+
+	public static class StackTraceUtility
+	{
+		public static string ExtractStackTrace() { return Environment.StackTrace; }
+	}
+
 	public static class SystemInfo
 	{
 		public static bool supportsGyroscope { get { return false; } }
+		public static string deviceUniqueIdentifier { get { return Environment.MachineName; } }
+		public static string deviceModel { get { return "PC"; } }
+		public static DeviceType deviceType { get { return DeviceType.Desktop; } }
+		public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
+		public static string processorType { get { return System.Runtime.InteropServices.RuntimeInformation.ProcessArchitecture.ToString(); } }
+		public static int processorCount { get { return Environment.ProcessorCount; } }
+		public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes >> 20); } }
+		public static readonly bool supportsAccelerometer, supportsVibration, supportsLocationService, supportsShadows, supportsRenderTextures, supportsImageEffects, supportsVertexPrograms;
+		public static readonly string graphicsDeviceName = "None", graphicsDeviceVersion = "None";
+		public static readonly int graphicsDeviceID, graphicsMemorySize, graphicsShaderLevel, graphicsPixelFillrate = -1, supportedRenderTargetCount;
 	}
 
 	public class Gyroscope
@@ -73,6 +126,8 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static readonly Gyroscope gyro = new Gyroscope();
+		public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
+		public static bool multiTouchEnabled;
 	}
 
 	public static class Screen
@@ -161,6 +216,19 @@ namespace UnityEngine
 
 	public enum Space { World, Self }
 
+	/// <summary>Unity's built-in layers keep their numbers; every other name gets the next free layer from 8 on first use.</summary>
+	public struct LayerMask
+	{
+		static readonly List<string> layerNames = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
+
+		public static int NameToLayer(string layerName)
+		{
+			if (string.IsNullOrEmpty(layerName)) return -1;
+			if (!layerNames.Contains(layerName)) { if (layerNames.Count == 32) return -1; layerNames.Add(layerName); }
+			return layerNames.IndexOf(layerName);
+		}
+	}
+
 	public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
 
 	[AttributeUsage(AttributeTargets.Field)]
@@ -187,6 +255,7 @@ namespace UnityEngine
 	/// <summary>Immediate-mode GUI buttons; a typed click on a button's text presses it in the next OnGUI pass.</summary>
 	public static class GUILayout
 	{
+		public static float HorizontalSlider(float value, float leftValue, float rightValue, params GUILayoutOption[] options) { return value; }
 		public static void BeginArea(Rect screenRect) { }
 		public static void EndArea() { }
 		public static void BeginHorizontal() { }
@@ -195,12 +264,48 @@ namespace UnityEngine
 		public static void EndVertical() { }
 		public static void Label(string text) { GUIInput.Shown(text); }
 		public static bool Button(string text) { return GUIInput.Pressed(text); }
+		public static bool Button(string text, params GUILayoutOption[] options) { return GUIInput.Pressed(text); }
+		public static void Label(string text, params GUILayoutOption[] options) { GUIInput.Shown(text); }
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { GUIInput.Shown(text); }
+		public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
+		public static void FlexibleSpace() { }
+		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
+		public static GUILayoutOption Height(float height) { return new GUILayoutOption(); }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar) { return scrollPosition; }
+		public static void EndScrollView() { }
+		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
+		public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUIInput.Pressed(text); }
+		public static bool Toggle(bool value, string text, params GUILayoutOption[] options) { return GUIInput.Pressed(text) ? !value : value; }
+		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] options)
+		{
+			for (int i = 0; i < texts.Length; i++) if (GUIInput.Pressed(texts[i])) return i;
+			return selected;
+		}
+	}
+
+	public class GUILayoutOption { }
+
+	public class GUIStyle
+	{
+		public float fixedWidth;
+		public static GUIStyle none { get { return new GUIStyle(); } }
+		public static implicit operator GUIStyle(string name) { return new GUIStyle(); }
+	}
+
+	public class GUISkin
+	{
+		public GUIStyle verticalScrollbar = new GUIStyle();
 	}
 
 	public static class GUI
 	{
 		public static void Label(Rect position, string text) { GUIInput.Shown(text); }
 		public static bool Button(Rect position, string text) { return GUIInput.Pressed(text); }
+		public static bool Toggle(Rect position, bool value, string text) { return GUIInput.Pressed(text) ? !value : value; }
+		public static Matrix4x4 matrix = Matrix4x4.identity;
+		public static readonly GUISkin skin = new GUISkin();
+		public static string TextField(Rect position, string text) { return text; }
 	}
 }
 

@@ -1,0 +1,6 @@
+public enum AvatarAnimState
+{
+	Idle,
+	Sit,
+	Random
+}

@@ -1,0 +1,100 @@
+using System;
+using Thrift.Protocol;
+
+[Serializable]
+public class BJNextGameMessage : TBase
+{
+  private long _gameId;
+  private bool _wantAnotherGame;
+
+  [Serializable]
+  public struct Isset {
+    public bool gameId;
+    public bool wantAnotherGame;
+  }
+
+  public BJNextGameMessage() {
+  }
+
+  public long GameId {
+    get {
+      return _gameId;
+    }
+    set {
+      __isset.gameId = true;
+      this._gameId = value;
+    }
+  }
+
+  public bool WantAnotherGame {
+    get {
+      return _wantAnotherGame;
+    }
+    set {
+      __isset.wantAnotherGame = true;
+      this._wantAnotherGame = value;
+    }
+  }
+
+  public Isset __isset;
+
+  public void Read (TProtocol iprot)
+  {
+    TField field;
+    iprot.ReadStructBegin();
+    while (true)
+    {
+      field = iprot.ReadFieldBegin();
+      if (field.Type == TType.Stop) { 
+        break;
+      }
+      switch (field.ID)
+      {
+        case 1:
+          if (field.Type == TType.I64) {
+            GameId = iprot.ReadI64();
+          } else { 
+            TProtocolUtil.Skip(iprot, field.Type);
+          }
+          break;
+        case 2:
+          if (field.Type == TType.Bool) {
+            WantAnotherGame = iprot.ReadBool();
+          } else { 
+            TProtocolUtil.Skip(iprot, field.Type);
+          }
+          break;
+        default: 
+          TProtocolUtil.Skip(iprot, field.Type);
+          break;
+      }
+      iprot.ReadFieldEnd();
+    }
+    iprot.ReadStructEnd();
+  }
+
+  public void Write(TProtocol oprot) {
+    TStruct struc = new TStruct("BJNextGameMessage");
+    oprot.WriteStructBegin(struc);
+    TField field = new TField();
+    if (__isset.gameId) {
+      field.Name = "gameId";
+      field.Type = TType.I64;
+      field.ID = 1;
+      oprot.WriteFieldBegin(field);
+      oprot.WriteI64(GameId);
+      oprot.WriteFieldEnd();
+    }
+    if (__isset.wantAnotherGame) {
+      field.Name = "wantAnotherGame";
+      field.Type = TType.Bool;
+      field.ID = 2;
+      oprot.WriteFieldBegin(field);
+      oprot.WriteBool(WantAnotherGame);
+      oprot.WriteFieldEnd();
+    }
+    oprot.WriteFieldStop();
+    oprot.WriteStructEnd();
+  }
+
+}

@@ -1,0 +1,38 @@
+using System;
+using Thrift.Protocol;
+
+[Serializable]
+public class BJOpponentDisconnectedMessage : TBase
+{
+  public BJOpponentDisconnectedMessage() {
+  }
+
+  public void Read (TProtocol iprot)
+  {
+    TField field;
+    iprot.ReadStructBegin();
+    while (true)
+    {
+      field = iprot.ReadFieldBegin();
+      if (field.Type == TType.Stop) { 
+        break;
+      }
+      switch (field.ID)
+      {
+        default: 
+          TProtocolUtil.Skip(iprot, field.Type);
+          break;
+      }
+      iprot.ReadFieldEnd();
+    }
+    iprot.ReadStructEnd();
+  }
+
+  public void Write(TProtocol oprot) {
+    TStruct struc = new TStruct("BJOpponentDisconnectedMessage");
+    oprot.WriteStructBegin(struc);
+    oprot.WriteFieldStop();
+    oprot.WriteStructEnd();
+  }
+
+}

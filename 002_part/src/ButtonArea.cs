@@ -1,0 +1,11 @@
+/// <summary>
+/// The places of the casino HUD's action buttons.
+/// </summary>
+public enum ButtonArea
+{
+	Left,
+	Middle,
+	Right,
+	RightBig,
+	Bottom
+}

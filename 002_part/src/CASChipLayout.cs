@@ -1,0 +1,6 @@
+public enum CASChipLayout
+{
+	Decreasing,
+	HighValuesInCenter,
+	HighValuesOnEnds
+}

@@ -1,0 +1,7 @@
+public enum CASGamePlayStatus
+{
+	None,
+	Playing,
+	EndOfHand,
+	Finished
+}

@@ -1,0 +1,5 @@
+public enum CASGameRole
+{
+	Player,
+	Dealer
+}

@@ -1,0 +1,6 @@
+public enum CASNumberFormat
+{
+	Normal,
+	NormalUntilMillion,
+	MaxThreeDigits
+}

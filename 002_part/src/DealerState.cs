@@ -1,0 +1,5 @@
+public enum DealerState
+{
+	Dealer,
+	NonDealer
+}

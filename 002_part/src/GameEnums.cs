@@ -1,0 +1,7 @@
+public class GameEnums
+{
+	public enum TPlayerState
+	{
+		OfflineHospital
+	}
+}

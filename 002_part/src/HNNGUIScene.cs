@@ -1,0 +1,161 @@
+using System.Collections;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// An NGUI screen. While it is enabled (the top of the stack) the clicks its view controller
+/// broadcasts reach HandleUIEvent, which calls the scene's public method "On" + event name.
+/// </summary>
+public class HNNGUIScene : HNScene
+{
+	private static readonly string[] MY_DETAIL_TAB_GUI_ASSETS = { "SaloonGui", "DuelGui" };
+
+	/// <summary>
+	/// Keeps the scene when the stack grows past its limit and the oldest screens are popped.
+	/// </summary>
+	public bool bDisableAutoDeleted;
+
+	/// <summary>
+	/// The player's detail tab is opened over the scene when it first appears.
+	/// </summary>
+	public bool needMyDetailTab;
+
+	public HNNGUIiHud mMyDetailTab;
+
+	protected Transform backButton;
+
+	private HNViewController mViewController;
+
+	private bool listening;
+
+	public HNViewController viewController
+	{
+		get
+		{
+			if (mViewController == null)
+			{
+				mViewController = GetComponentInChildren<HNViewController>();
+			}
+			return mViewController;
+		}
+		set { mViewController = value; }
+	}
+
+	public override bool Enable
+	{
+		get { return isEnabled; }
+		set
+		{
+			isEnabled = value;
+			if (mMyDetailTab != null)
+			{
+				mMyDetailTab.Enable = value;
+			}
+			if (value && !listening)
+			{
+				listening = true;
+				AddEventListener();
+			}
+			else if (!value && listening)
+			{
+				listening = false;
+				RemoveEventListener();
+			}
+		}
+	}
+
+	/// <summary>
+	/// The first screen of a level, made by the level rather than opened and pushed, puts itself on
+	/// the stack a frame later.
+	/// </summary>
+	public override void Awake()
+	{
+		if (HNSceneManager.instance != null && HNSceneManager.instance.currentScene == null)
+		{
+			StartCoroutine(PushAsLevelScene());
+		}
+	}
+
+	public override void SceneWillAppear()
+	{
+		base.SceneWillAppear();
+		if (needMyDetailTab && mMyDetailTab == null && HNSceneDelegates.openMyDetailTab != null)
+		{
+			mMyDetailTab = HNSceneDelegates.openMyDetailTab(true, MY_DETAIL_TAB_GUI_ASSETS);
+			if (mMyDetailTab != null)
+			{
+				mMyDetailTab.transform.parent = TransformRef;
+				mMyDetailTab.Enable = isEnabled;
+			}
+		}
+	}
+
+	public override void SceneDidClose()
+	{
+		base.SceneDidClose();
+		Destroy(gameObject);
+	}
+
+	public override void OnLevelWillUnload()
+	{
+		base.OnLevelWillUnload();
+		Enable = false;
+	}
+
+	public virtual void AddEventListener()
+	{
+		Messenger.AddListener<string>(MessengerEventType.UI_EVENT, HandleUIEvent);
+		Messenger.AddListener<string, GameObject>(MessengerEventType.UI_EVENT_WITH_OBJECT, HandleUIEventWithObject);
+	}
+
+	public virtual void RemoveEventListener()
+	{
+		Messenger.RemoveListener<string>(MessengerEventType.UI_EVENT, HandleUIEvent);
+		Messenger.RemoveListener<string, GameObject>(MessengerEventType.UI_EVENT_WITH_OBJECT, HandleUIEventWithObject);
+	}
+
+	public virtual void HandleUIEvent(string eventName)
+	{
+		SendUIEvent(this, eventName, null);
+	}
+
+	public virtual void HandleUIEventWithObject(string eventName, GameObject sender)
+	{
+		SendUIEvent(this, eventName, sender);
+	}
+
+	private IEnumerator PushAsLevelScene()
+	{
+		yield return null;
+		if (HNSceneManager.instance.currentScene == null)
+		{
+			HNSceneManager.instance.PushScene(this);
+		}
+	}
+
+	/// <summary>
+	/// Calls target's public "On" + eventName taking no argument, or taking the sender when there
+	/// is one; an event with no such method is ignored.
+	/// </summary>
+	internal static void SendUIEvent(MonoBehaviour target, string eventName, GameObject sender)
+	{
+		foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+		{
+			if (method.Name != "On" + eventName)
+			{
+				continue;
+			}
+			ParameterInfo[] parameters = method.GetParameters();
+			if (parameters.Length == 0)
+			{
+				method.Invoke(target, null);
+				return;
+			}
+			if (parameters.Length == 1 && sender != null && parameters[0].ParameterType.IsInstanceOfType(sender))
+			{
+				method.Invoke(target, new object[] { sender });
+				return;
+			}
+		}
+	}
+}

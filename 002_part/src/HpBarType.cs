@@ -1,0 +1,5 @@
+public enum HpBarType
+{
+	player,
+	opponent
+}

@@ -1,0 +1,73 @@
+using System;
+using Thrift.Protocol;
+
+[Serializable]
+public class ListJournalMessage : TBase
+{
+  private long _player_id;
+
+  [Serializable]
+  public struct Isset {
+    public bool player_id;
+  }
+
+  public ListJournalMessage() {
+  }
+
+  public long Player_id {
+    get {
+      return _player_id;
+    }
+    set {
+      __isset.player_id = true;
+      this._player_id = value;
+    }
+  }
+
+  public Isset __isset;
+
+  public void Read (TProtocol iprot)
+  {
+    TField field;
+    iprot.ReadStructBegin();
+    while (true)
+    {
+      field = iprot.ReadFieldBegin();
+      if (field.Type == TType.Stop) { 
+        break;
+      }
+      switch (field.ID)
+      {
+        case 1:
+          if (field.Type == TType.I64) {
+            Player_id = iprot.ReadI64();
+          } else { 
+            TProtocolUtil.Skip(iprot, field.Type);
+          }
+          break;
+        default: 
+          TProtocolUtil.Skip(iprot, field.Type);
+          break;
+      }
+      iprot.ReadFieldEnd();
+    }
+    iprot.ReadStructEnd();
+  }
+
+  public void Write(TProtocol oprot) {
+    TStruct struc = new TStruct("ListJournalMessage");
+    oprot.WriteStructBegin(struc);
+    TField field = new TField();
+    if (__isset.player_id) {
+      field.Name = "player_id";
+      field.Type = TType.I64;
+      field.ID = 1;
+      oprot.WriteFieldBegin(field);
+      oprot.WriteI64(Player_id);
+      oprot.WriteFieldEnd();
+    }
+    oprot.WriteFieldStop();
+    oprot.WriteStructEnd();
+  }
+
+}

@@ -1,0 +1,5 @@
+using Thrift.Protocol;
+
+public interface MessageObject : TBase
+{
+}

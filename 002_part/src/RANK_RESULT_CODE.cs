@@ -1,0 +1,4 @@
+public enum RANK_RESULT_CODE
+{
+	OK = 1
+}

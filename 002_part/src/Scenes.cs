@@ -1,0 +1,6 @@
+public enum Scenes
+{
+	PreSaloonScene,
+	SaloonScene,
+	HideoutScene
+}

@@ -1,0 +1,5 @@
+public enum StatusIcon
+{
+	BetIcon,
+	HitIcon
+}

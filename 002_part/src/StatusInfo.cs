@@ -1,0 +1,5 @@
+public class StatusInfo
+{
+	public int status_code;
+	public string message;
+}

@@ -1,0 +1,5 @@
+public enum TChatType
+{
+	personal = 1,
+	gang = 2
+}

@@ -1,0 +1,4 @@
+public class TokenInfo
+{
+	public string token;
+}

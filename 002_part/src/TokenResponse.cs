@@ -1,0 +1,4 @@
+public class TokenResponse : BaseResponse
+{
+	public TokenInfo Token { get; set; }
+}

@@ -1,0 +1,38 @@
+using System;
+using Thrift.Protocol;
+
+[Serializable]
+public class UpToLevel2Message : TBase
+{
+  public UpToLevel2Message() {
+  }
+
+  public void Read (TProtocol iprot)
+  {
+    TField field;
+    iprot.ReadStructBegin();
+    while (true)
+    {
+      field = iprot.ReadFieldBegin();
+      if (field.Type == TType.Stop) { 
+        break;
+      }
+      switch (field.ID)
+      {
+        default: 
+          TProtocolUtil.Skip(iprot, field.Type);
+          break;
+      }
+      iprot.ReadFieldEnd();
+    }
+    iprot.ReadStructEnd();
+  }
+
+  public void Write(TProtocol oprot) {
+    TStruct struc = new TStruct("UpToLevel2Message");
+    oprot.WriteStructBegin(struc);
+    oprot.WriteFieldStop();
+    oprot.WriteStructEnd();
+  }
+
+}

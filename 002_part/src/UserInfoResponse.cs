@@ -1,0 +1,4 @@
+public class UserInfoResponse : BaseResponse
+{
+	public ServiceContext Context { get; set; }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WeaponTextureLoader
+{
+	public delegate void OnTextureLoaded(Texture texture);
+}

@@ -1,0 +1,4 @@
+public class BaseResponse
+{
+	public StatusInfo Status { get; set; }
+}

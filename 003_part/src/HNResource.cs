@@ -1,0 +1,4 @@
+public class HNResource
+{
+	public const string AssetBundleSuffix = ".assetbundle";
+}

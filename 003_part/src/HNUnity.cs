@@ -1,0 +1,4 @@
+// The game's namespace for its Unity helpers; the mask and character scripts import it.
+namespace HNUnity
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Implemented by the comic scene, whose normal and animated modes it serves.
+/// </summary>
+public interface IComicSceneModeDelegate
+{
+}

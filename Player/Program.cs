@@ -1,0 +1,61 @@
+// The start: does the Unity player's part. Loads the first level, runs frames until quit, prints the
+// game's log, and reads typed commands in place of touches:
+//   click NAME|PATH, type NAME TEXT, show, quit.
+// Usage: Player [SERVER_HOST:PORT] [PREFS_FOLDER]   (default 127.0.0.1:8950 and the working folder)
+using System;
+using System.Collections.Concurrent;
+using System.Threading;
+using NGUI.StandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+public static class Program
+{
+	public static void Main(string[] args)
+	{
+		Start(args.Length > 0 ? args[0] : "127.0.0.1:8950", args.Length > 1 ? args[1] : null);
+		ConcurrentQueue<string> commands = new ConcurrentQueue<string>();
+		new Thread(() => { string line; while ((line = Console.ReadLine()) != null) commands.Enqueue(line); commands.Enqueue("quit"); }) { IsBackground = true }.Start();
+		while (!Engine.QuitRequested)
+		{
+			Engine.Tick();
+			while (commands.TryDequeue(out string command)) Run(command);
+			Thread.Sleep((int)(Engine.FrameStep * 1000));
+		}
+	}
+
+	/// <summary>Points the game at the server stand-in and the prefs folder, then loads the first level.</summary>
+	public static void Start(string server, string prefsFolder)
+	{
+		Engine.Reset();
+		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;
+		string[] hostPort = server.Split(':');
+		Settings.ServerListUrl = "http://" + hostPort[0] + ":" + (int.Parse(hostPort[1]) + 1) + "/serverlist";
+		Application.LoadLevel("LoadingScene");
+	}
+
+	/// <summary>One typed command; what it answers goes to standard output.</summary>
+	public static void Run(string command)
+	{
+		string[] words = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0) return;
+		switch (words[0])
+		{
+			case "click":
+				if (words.Length < 2 || !TypedInput.Click(command.Trim().Substring(6).Trim())) Console.WriteLine("nothing to click there");
+				break;
+			case "type":
+				if (words.Length < 2 || !TypedInput.Type(words[1], words.Length > 2 ? words[2] : "")) Console.WriteLine("no input there");
+				break;
+			case "show":
+				foreach (string line in TypedInput.Show()) Console.WriteLine(line);
+				break;
+			case "quit":
+				Application.Quit();
+				break;
+			default:
+				Console.WriteLine("commands: click NAME|PATH, type NAME TEXT, show, quit");
+				break;
+		}
+	}
+}

@@ -1,0 +1,111 @@
+// Replacement for the NGUI toolkit: its touch input. Typed commands (the Player's `click`, `type`, `show`,
+// and the tests) reach the UI the way NGUI's camera delivers touches.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace NGUI.StandIn
+{
+	public static class TypedInput
+	{
+		/// <summary>
+		/// Touches the active object named so, or whose path ends with the given `A/B/C`: OnPress(true), selection,
+		/// OnPress(false), OnClick, as NGUI sends them (UIEventListener and UICheckbox answer these messages). Objects with a
+		/// collider come first, the top screen first. An object whose colliders are all off takes no touch. With no such
+		/// object, an OnGUI button of that text is pressed in the next frame. False when nothing took the click.
+		/// </summary>
+		public static bool Click(string nameOrPath)
+		{
+			GameObject go = Find(nameOrPath, g => true).FirstOrDefault(Touchable);
+			if (go == null)
+			{
+				if (!GUIInput.Texts.Contains(nameOrPath)) return false;
+				GUIInput.Click(nameOrPath);
+				return true;
+			}
+			go.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+			UICamera.selectedObject = go;
+			if (go != null) go.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			if (go != null) go.SendMessage("OnClick", null, SendMessageOptions.DontRequireReceiver);
+			return true;
+		}
+
+		/// <summary>
+		/// Types into the UIInput on the object named so (or on its children): selects it, sets its text (cut at maxChars)
+		/// and submits it as the return key does. False when there is no such input.
+		/// </summary>
+		public static bool Type(string nameOrPath, string text)
+		{
+			UIInput input = Find(nameOrPath, g => g.GetComponentInChildren<UIInput>() != null).Where(Touchable)
+				.Select(g => g.GetComponentInChildren<UIInput>()).FirstOrDefault();
+			if (input == null) return false;
+			input.selected = true;
+			input.text = text;
+			input.Submit();
+			return true;
+		}
+
+		/// <summary>
+		/// What a person would see: the texts of the active labels (not empty, not faded out), then `[click] NAME` for each
+		/// active object that takes touches, then `[gui] TEXT` for the last OnGUI pass. The top screen comes first: the
+		/// roots of the scene in the reverse order of their making, each root's objects in hierarchy order.
+		/// </summary>
+		public static List<string> Show()
+		{
+			List<GameObject> all = Ordered();
+			List<string> lines = new List<string>();
+			foreach (GameObject g in all)
+				foreach (UILabel l in g.GetComponents<UILabel>())
+					if (l.enabled && l.text.Trim().Length > 0 && Alpha(l) > 0f) lines.Add(l.text);
+			List<GameObject> clickable = all.Where(g => Touchable(g) && (g.GetComponents<Collider>().Length > 0 || g.GetComponents<UIButton>().Length > 0 || g.GetComponents<UIEventListener>().Length > 0)).ToList();
+			foreach (GameObject g in clickable) lines.Add("[click] " + ShortName(g, clickable));
+			foreach (string t in GUIInput.Texts) lines.Add("[gui] " + t);
+			return lines;
+		}
+
+		static List<GameObject> Ordered()
+		{
+			List<GameObject> active = Object.FindObjectsOfType(typeof(GameObject)).Cast<GameObject>().ToList();
+			List<Transform> roots = active.Select(g => g.transform.root).Distinct().Reverse().ToList();
+			return roots.SelectMany(r => active.Where(g => g.transform.root == r)).ToList();
+		}
+
+		static IEnumerable<GameObject> Find(string nameOrPath, System.Func<GameObject, bool> which)
+		{
+			string path = nameOrPath.Trim().Trim('/');
+			List<GameObject> found = Ordered().Where(g => Matches(g, path) && which(g)).ToList();
+			return found.Where(g => g.GetComponents<Collider>().Length > 0).Concat(found.Where(g => g.GetComponents<Collider>().Length == 0));
+		}
+
+		static bool Touchable(GameObject g)
+		{
+			Collider[] colliders = g.GetComponents<Collider>();
+			return colliders.Length == 0 || colliders.Any(c => c.enabled);
+		}
+
+		static float Alpha(UIWidget w)
+		{
+			float a = w.alpha;
+			for (Transform t = w.transform; t != null; t = t.parent)
+				foreach (UIPanel p in t.GetComponents<UIPanel>()) a *= p.alpha;
+			return a;
+		}
+
+		static bool Matches(GameObject g, string path) { return ("/" + PathOf(g)).EndsWith("/" + path); }
+
+		static string PathOf(GameObject g) { return g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name; }
+
+		// The name, or the shortest end of the path that tells it from the others listed.
+		static string ShortName(GameObject g, List<GameObject> others)
+		{
+			string[] parts = PathOf(g).Split('/');
+			for (int n = 1; n < parts.Length; n++)
+			{
+				string tail = string.Join("/", parts.Skip(parts.Length - n));
+				if (others.Count(o => Matches(o, tail)) == 1) return tail;
+			}
+			return PathOf(g);
+		}
+	}
+}

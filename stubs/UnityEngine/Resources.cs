@@ -1,0 +1,78 @@
+// Stand-in for the Unity engine: Resources (text files from a Resources folder beside the running
+// program, placeholders for prefabs that aren't shipped), TextAsset and the asset cache (Caching).
+using System;
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine.StandIn;
+
+namespace UnityEngine
+{
+	public class TextAsset : Object
+	{
+		readonly string _text;
+
+		internal TextAsset(string text) { _text = text; }
+
+		public string text { get { return _text; } }
+		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text); } }
+	}
+
+	public static class Resources
+	{
+		static readonly string[] textExtensions = { ".txt", ".bytes", ".json", ".xml", ".csv" };
+		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
+
+		public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+		/// <summary>
+		/// A text file under Resources/ gives a TextAsset; any other path a GameObject or Object
+		/// is asked for gives a blank prefab named after it (see Engine.Placeholder).
+		/// </summary>
+		public static Object Load(string path, Type systemTypeInstance)
+		{
+			if (loaded.TryGetValue(path, out Object cached) && cached != null && systemTypeInstance.IsInstanceOfType(cached)) return cached;
+			Object asset = null;
+			foreach (string extension in textExtensions)
+			{
+				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + extension);
+				if (File.Exists(file)) { asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) }; break; }
+			}
+			if (asset == null && (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))) asset = PlaceholderPrefab(Path.GetFileName(path));
+			if (asset == null || !systemTypeInstance.IsInstanceOfType(asset)) return null;
+			loaded[path] = asset;
+			return asset;
+		}
+
+		static GameObject PlaceholderPrefab(string name)
+		{
+			Engine.creatingAsset = true;
+			try
+			{
+				GameObject go = new GameObject(name) { isPlaceholder = true };
+				foreach (string typeName in new[] { name, name + "ViewController", name + "Controller" })
+				{
+					Type t = Engine.FindType(typeName);
+					if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract) { go.AddComponent(t); break; }
+				}
+				return go;
+			}
+			finally { Engine.creatingAsset = false; }
+		}
+
+		/// <summary>An editor-only load: a player build finds nothing.</summary>
+		public static Object LoadAssetAtPath(string assetPath, Type type) { return null; }
+
+		/// <summary>Loaded assets are blank and hold nothing, so there is nothing to free.</summary>
+		public static void UnloadAsset(Object assetToUnload) { }
+
+		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation(); }
+	}
+
+	/// <summary>The asset bundle cache: always ready, and nothing is kept in it.</summary>
+	public static class Caching
+	{
+		public static bool ready { get { return true; } }
+
+		public static bool CleanCache() { return true; }
+	}
+}
