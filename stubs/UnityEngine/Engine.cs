@@ -91,7 +91,15 @@ namespace UnityEngine.StandIn
 				.Where(m => m.enabled && !m.destroyed && m.awoken).ToList();
 		}
 
+		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
+
 		internal static MethodInfo FindMethod(Type type, string name)
+		{
+			if (methods.TryGetValue((type, name), out MethodInfo found)) return found;
+			return methods[(type, name)] = LookUpMethod(type, name);
+		}
+
+		static MethodInfo LookUpMethod(Type type, string name)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
@@ -223,25 +231,44 @@ namespace UnityEngine.StandIn
 			return t;
 		}
 
-		/// <summary>Gives a component on a placeholder blank objects for the fields the editor would have set.</summary>
-		internal static void FillPlaceholders(Component c)
+		/// <summary>Gives a component on a placeholder blank objects for the fields the editor would have set
+		/// (also inside a [Serializable] class field that holds such fields, which Unity always makes), each in a
+		/// group of its own as in a made scene; arrays of them are empty.</summary>
+		internal static void FillPlaceholders(Component c) { FillFields(c, c.transform); }
+
+		static void FillFields(object o, Transform parent)
 		{
-			if (placeholderDepth > 2) return;
+			if (placeholderDepth > 5) return;
 			placeholderDepth++;
 			try
 			{
-				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
 						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-						if (f.GetValue(c) != null || (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType))) continue;
-						if (f.FieldType.IsAbstract) continue;
-						GameObject go = Placeholder(f.Name, c.transform);
-						f.SetValue(c, f.FieldType == typeof(GameObject) ? go : (object)go.GetComponent(f.FieldType));
+						if (f.GetValue(o) != null || f.FieldType.IsAbstract) continue;
+						if (f.FieldType.IsArray && IsReference(f.FieldType.GetElementType())) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						if (IsReferenceGroup(f.FieldType))
+						{
+							object group = Activator.CreateInstance(f.FieldType);
+							f.SetValue(o, group);
+							FillFields(group, parent);
+						}
+						if (!IsReference(f.FieldType)) continue;
+						GameObject go = Placeholder(f.Name, Placeholder(f.Name + "Group", parent).transform);
+						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)go.GetComponent(f.FieldType));
 					}
 			}
 			finally { placeholderDepth--; }
 		}
+
+		static bool IsReferenceGroup(Type type)
+		{
+			return type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null
+				&& type.GetFields().Any(f => IsReference(f.FieldType));
+		}
+
+		static bool IsReference(Type type) { return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type); }
 
 		internal static void Collect(GameObject go, Type type, bool includeInactive, List<Component> found)
 		{
@@ -347,8 +374,8 @@ namespace UnityEngine.StandIn
 			if (!levelNames.Contains(name)) levelNames.Add(name);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = levelNames.IndexOf(name);
-			GameObject root = new GameObject(name);
-			Type t = FindType(name);
+			GameObject root = Placeholder(name, null);
+			Type t = FindType(name) ?? FindType(name + "Scene");
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) root.AddComponent(t);
 			foreach (GameObject go in SceneObjects().ToList())
 				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())

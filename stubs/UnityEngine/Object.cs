@@ -55,7 +55,14 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Clone(original, null, null); }
 
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
+		/// <summary>A game component that the scene holds and no code made stands as a placeholder carrying it.</summary>
+		public static Object FindObjectOfType(Type type)
+		{
+			Object found = FindObjectsOfType(type).FirstOrDefault();
+			if (found == null && typeof(MonoBehaviour).IsAssignableFrom(type) && !type.IsAbstract && type.Assembly != typeof(Object).Assembly)
+				found = Engine.Placeholder(type.Name, null).GetComponent(type);
+			return found;
+		}
 
 		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
@@ -166,6 +173,7 @@ namespace UnityEngine
 		{
 			List<Component> found = new List<Component>();
 			Engine.Collect(this, type, includeInactive, found);
+			if (found.Count == 0 && isPlaceholder && GetComponent(type) is Component c) found.Add(c);
 			return found.ToArray();
 		}
 
