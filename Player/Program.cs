@@ -29,6 +29,9 @@ public static class Program
 	{
 		Engine.Reset();
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;
+		// The desktop player has no Kochava tracker object for LoadingScene to switch on; the game's
+		// own switch turns it off.
+		PlayerPrefs.SetInt("enableKochava", 0);
 		string[] hostPort = server.Split(':');
 		Settings.ServerListUrl = "http://" + hostPort[0] + ":" + (int.Parse(hostPort[1]) + 1) + "/serverlist";
 		Application.LoadLevel("LoadingScene");

@@ -20,7 +20,7 @@ public class HNNGUIScene : HNScene
 	/// </summary>
 	public bool needMyDetailTab;
 
-	public HNNGUIiHud mMyDetailTab;
+	protected HNNGUIiHud mMyDetailTab;
 
 	protected Transform backButton;
 

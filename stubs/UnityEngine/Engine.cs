@@ -243,6 +243,48 @@ namespace UnityEngine.StandIn
 			finally { placeholderDepth--; }
 		}
 
+		/// <summary>
+		/// The component a placeholder gets when the code asks it for a T it lacks: the subclass of T
+		/// that the code of the components on it casts to (as the editor would have set it), else T
+		/// itself when T can be made.
+		/// </summary>
+		internal static Type PlaceholderType(GameObject go, Type wanted)
+		{
+			if (!typeof(Component).IsAssignableFrom(wanted)) return null;
+			foreach (Component c in go.components.ToList())
+				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+					foreach (Type cast in CastTargets(t))
+						if (cast != wanted && wanted.IsAssignableFrom(cast) && !cast.IsAbstract) return cast;
+			return wanted.IsAbstract || wanted.IsInterface ? null : wanted;
+		}
+
+		static readonly Dictionary<Type, List<Type>> castTargets = new Dictionary<Type, List<Type>>();
+
+		// The types named by castclass/isinst (IL 0x74/0x75 and a type token) in a class's own methods.
+		static List<Type> CastTargets(Type type)
+		{
+			if (castTargets.TryGetValue(type, out List<Type> found)) return found;
+			found = new List<Type>();
+			foreach (MethodBase m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Cast<MethodBase>()
+				.Concat(type.GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)))
+			{
+				byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+				if (il == null) continue;
+				for (int i = 0; i + 4 < il.Length; i++)
+				{
+					if (il[i] != 0x74 && il[i] != 0x75) continue;
+					try
+					{
+						Type t = type.Module.ResolveType(BitConverter.ToInt32(il, i + 1));
+						if (!found.Contains(t)) found.Add(t);
+					}
+					catch (Exception) { }
+				}
+			}
+			castTargets[type] = found;
+			return found;
+		}
+
 		internal static void Collect(GameObject go, Type type, bool includeInactive, List<Component> found)
 		{
 			if (!includeInactive && !go.activeInHierarchy && !go.isAsset) return;
@@ -347,7 +389,7 @@ namespace UnityEngine.StandIn
 			if (!levelNames.Contains(name)) levelNames.Add(name);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = levelNames.IndexOf(name);
-			GameObject root = new GameObject(name);
+			GameObject root = Placeholder(name, null);
 			Type t = FindType(name);
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) root.AddComponent(t);
 			foreach (GameObject go in SceneObjects().ToList())

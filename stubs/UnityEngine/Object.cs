@@ -132,8 +132,8 @@ namespace UnityEngine
 		public Component GetComponent(Type type)
 		{
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-			if (isPlaceholder && !type.IsAbstract && !type.IsInterface && typeof(Component).IsAssignableFrom(type)) return AddComponent(type);
-			return null;
+			Type added = isPlaceholder ? Engine.PlaceholderType(this, type) : null;
+			return added != null ? AddComponent(added) : null;
 		}
 
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
@@ -146,11 +146,19 @@ namespace UnityEngine
 
 		public Component GetComponentInChildren(Type type)
 		{
+			Component found = FindInChildren(type);
+			if (found != null || !isPlaceholder || !activeInHierarchy && !isAsset) return found;
+			Type added = Engine.PlaceholderType(this, type);
+			return added != null ? AddComponent(added) : null;
+		}
+
+		Component FindInChildren(Type type)
+		{
 			if (!activeInHierarchy && !isAsset) return null;
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			foreach (Transform child in transform)
 			{
-				Component c = child.gameObject.GetComponentInChildren(type);
+				Component c = child.gameObject.FindInChildren(type);
 				if (c != null) return c;
 			}
 			return null;
