@@ -33,7 +33,9 @@ public static class Program
 		// own switch turns it off.
 		PlayerPrefs.SetInt("enableKochava", 0);
 		string[] hostPort = server.Split(':');
-		Settings.ServerListUrl = "http://" + hostPort[0] + ":" + (int.Parse(hostPort[1]) + 1) + "/serverlist";
+		string http = "http://" + hostPort[0] + ":" + (int.Parse(hostPort[1]) + 1) + "/";
+		Settings.ServerListUrl = http + "serverlist";
+		Settings.AccountServiceUrl = http + "account/";
 		Application.LoadLevel("LoadingScene");
 	}
 

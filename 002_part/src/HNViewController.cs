@@ -11,6 +11,7 @@ public class HNViewController : HNBaseBehaviour
 	/// <summary>
 	/// The button held down, if any; a touch on another button meanwhile is ignored.
 	/// </summary>
+	[System.NonSerialized]
 	public GameObject activeButton;
 
 	protected bool shouldResponse;

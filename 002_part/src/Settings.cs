@@ -1,6 +1,6 @@
 /// <summary>
 /// The build's settings. The desktop build talks to the local server stand-in: the start sets
-/// ServerListUrl to the address it was given.
+/// ServerListUrl and AccountServiceUrl to the address it was given.
 /// </summary>
 public class Settings
 {
@@ -18,6 +18,7 @@ public class Settings
 
 	public static bool needConnectToServer = true;
 	public static string ServerListUrl = "http://127.0.0.1:8951/serverlist";
+	public static string AccountServiceUrl = "http://127.0.0.1:8951/account/";
 	public static string[] IPCandidate = null;
 	public static string startScene = "SaloonScene";
 

@@ -74,6 +74,7 @@ namespace GameServerStandIn
 		void Serve(Connection c)
 		{
 			Handlers handlers = new Handlers(World, Accounts, c);
+			handlers.OnConnected();
 			while (true)
 			{
 				object msg = c.Receive();

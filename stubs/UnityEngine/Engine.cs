@@ -233,14 +233,32 @@ namespace UnityEngine.StandIn
 				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsNotSerialized) continue;
 						if (f.GetValue(c) != null || (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType))) continue;
 						if (f.FieldType.IsAbstract) continue;
 						GameObject go = Placeholder(f.Name, c.transform);
-						f.SetValue(c, f.FieldType == typeof(GameObject) ? go : (object)go.GetComponent(f.FieldType));
+						f.SetValue(c, f.FieldType == typeof(GameObject) ? go : (object)go.AddComponent(PlaceholderType(new[] { c }, f.FieldType) ?? f.FieldType));
 					}
+				if (placeholderDepth == 1) AddButtonPlaceholders(c);
 			}
 			finally { placeholderDepth--; }
+		}
+
+		static readonly string[] engineMessages = { "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus", "OnClick", "OnPress", "OnDrag", "OnDrop", "OnHover", "OnSelect", "OnSubmit", "OnLevelWasLoaded" };
+
+		/// <summary>
+		/// The game's screens take a button's click as a call of their public On&lt;ButtonName&gt;(); a
+		/// placeholder screen gets a blank button (a collider named ButtonName) for each such method of its own.
+		/// </summary>
+		static void AddButtonPlaceholders(Component c)
+		{
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			{
+				if (!m.Name.StartsWith("On") || m.Name.Length < 3 || !char.IsUpper(m.Name[2]) || m.GetParameters().Length > 0 || m.IsSpecialName || engineMessages.Contains(m.Name)) continue;
+				string button = m.Name.Substring(2);
+				if (c.transform.children.Any(ch => ch.name == button)) continue;
+				Placeholder(button, c.transform).AddComponent<BoxCollider>();
+			}
 		}
 
 		/// <summary>
@@ -248,10 +266,12 @@ namespace UnityEngine.StandIn
 		/// that the code of the components on it casts to (as the editor would have set it), else T
 		/// itself when T can be made.
 		/// </summary>
-		internal static Type PlaceholderType(GameObject go, Type wanted)
+		internal static Type PlaceholderType(GameObject go, Type wanted) { return PlaceholderType(go.components.ToList(), wanted); }
+
+		static Type PlaceholderType(IEnumerable<Component> owners, Type wanted)
 		{
 			if (!typeof(Component).IsAssignableFrom(wanted)) return null;
-			foreach (Component c in go.components.ToList())
+			foreach (Component c in owners)
 				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (Type cast in CastTargets(t))
 						if (cast != wanted && wanted.IsAssignableFrom(cast) && !cast.IsAbstract) return cast;
