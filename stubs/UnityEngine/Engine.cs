@@ -234,9 +234,9 @@ namespace UnityEngine.StandIn
 		/// <summary>Gives a component on a placeholder blank objects for the fields the editor would have set
 		/// (also inside a [Serializable] class field that holds such fields, which Unity always makes), each in a
 		/// group of its own as in a made scene; arrays of them are empty.</summary>
-		internal static void FillPlaceholders(Component c) { FillFields(c, c.transform); }
+		internal static void FillPlaceholders(Component c) { FillFields(c, c); }
 
-		static void FillFields(object o, Transform parent)
+		static void FillFields(object o, Component owner)
 		{
 			if (placeholderDepth > 5) return;
 			placeholderDepth++;
@@ -245,19 +245,20 @@ namespace UnityEngine.StandIn
 				for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsNotSerialized) continue;
 						if (f.GetValue(o) != null || f.FieldType.IsAbstract) continue;
 						if (f.FieldType.IsArray && IsReference(f.FieldType.GetElementType())) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (IsReferenceGroup(f.FieldType))
 						{
 							object group = Activator.CreateInstance(f.FieldType);
 							f.SetValue(o, group);
-							FillFields(group, parent);
+							FillFields(group, owner);
 						}
 						if (!IsReference(f.FieldType)) continue;
-						GameObject go = Placeholder(f.Name, Placeholder(f.Name + "Group", parent).transform);
-						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)go.GetComponent(f.FieldType));
+						GameObject go = Placeholder(f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
+						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)go.AddComponent(PlaceholderType(new[] { owner }, f.FieldType) ?? f.FieldType));
 					}
+				if (placeholderDepth == 1 && o == owner) AddButtonPlaceholders(owner);
 			}
 			finally { placeholderDepth--; }
 		}
@@ -269,6 +270,67 @@ namespace UnityEngine.StandIn
 		}
 
 		static bool IsReference(Type type) { return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type); }
+
+		static readonly string[] engineMessages = { "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus", "OnClick", "OnPress", "OnDrag", "OnDrop", "OnHover", "OnSelect", "OnSubmit", "OnLevelWasLoaded" };
+
+		/// <summary>
+		/// The game's screens take a button's click as a call of their public On&lt;ButtonName&gt;(); a
+		/// placeholder screen gets a blank button (a collider named ButtonName) for each such method of its own.
+		/// </summary>
+		static void AddButtonPlaceholders(Component c)
+		{
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			{
+				if (!m.Name.StartsWith("On") || m.Name.Length < 3 || !char.IsUpper(m.Name[2]) || m.GetParameters().Length > 0 || m.IsSpecialName || engineMessages.Contains(m.Name)) continue;
+				string button = m.Name.Substring(2);
+				if (c.transform.children.Any(ch => ch.name == button)) continue;
+				Placeholder(button, c.transform).AddComponent<BoxCollider>();
+			}
+		}
+
+		/// <summary>
+		/// The component a placeholder gets when the code asks it for a T it lacks: the subclass of T
+		/// that the code of the components on it casts to (as the editor would have set it), else T
+		/// itself when T can be made.
+		/// </summary>
+		internal static Type PlaceholderType(GameObject go, Type wanted) { return PlaceholderType(go.components.ToList(), wanted); }
+
+		static Type PlaceholderType(IEnumerable<Component> owners, Type wanted)
+		{
+			if (!typeof(Component).IsAssignableFrom(wanted)) return null;
+			foreach (Component c in owners)
+				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+					foreach (Type cast in CastTargets(t))
+						if (cast != wanted && wanted.IsAssignableFrom(cast) && !cast.IsAbstract) return cast;
+			return wanted.IsAbstract || wanted.IsInterface ? null : wanted;
+		}
+
+		static readonly Dictionary<Type, List<Type>> castTargets = new Dictionary<Type, List<Type>>();
+
+		// The types named by castclass/isinst (IL 0x74/0x75 and a type token) in a class's own methods.
+		static List<Type> CastTargets(Type type)
+		{
+			if (castTargets.TryGetValue(type, out List<Type> found)) return found;
+			found = new List<Type>();
+			foreach (MethodBase m in type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Cast<MethodBase>()
+				.Concat(type.GetConstructors(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public)))
+			{
+				byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+				if (il == null) continue;
+				for (int i = 0; i + 4 < il.Length; i++)
+				{
+					if (il[i] != 0x74 && il[i] != 0x75) continue;
+					try
+					{
+						Type t = type.Module.ResolveType(BitConverter.ToInt32(il, i + 1));
+						if (!found.Contains(t)) found.Add(t);
+					}
+					catch (Exception) { }
+				}
+			}
+			castTargets[type] = found;
+			return found;
+		}
 
 		internal static void Collect(GameObject go, Type type, bool includeInactive, List<Component> found)
 		{
