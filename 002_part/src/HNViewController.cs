@@ -11,7 +11,7 @@ public class HNViewController : HNBaseBehaviour
 	/// <summary>
 	/// The button held down, if any; a touch on another button meanwhile is ignored.
 	/// </summary>
-	public GameObject activeButton;
+	public GameObject activeButton { get; set; }
 
 	protected bool shouldResponse;
 
