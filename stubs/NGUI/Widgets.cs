@@ -66,7 +66,7 @@ public class UITiledSprite : UISprite
 public class UITexture : UIWidget
 {
 	public Texture mainTexture;
-	public Material material;
+	public Material material = new Material((Shader)null);
 }
 
 /// <summary>A sprite animation over blank art: there are no frames to show.</summary>

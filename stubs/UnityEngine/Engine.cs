@@ -243,6 +243,18 @@ namespace UnityEngine.StandIn
 			finally { placeholderDepth--; }
 		}
 
+		/// <summary>A component on a placeholder comes with its view controller (...ViewController or ...Controller) where the game has one, as the editor-made object carries both.</summary>
+		internal static void AddViewController(GameObject go, Type type)
+		{
+			foreach (string suffix in new[] { "ViewController", "Controller" })
+			{
+				Type t = FindType(type.Name + suffix);
+				if (t == null || !typeof(MonoBehaviour).IsAssignableFrom(t) || t.IsAbstract) continue;
+				if (go.GetComponents(t).Length == 0) go.AddComponent(t);
+				return;
+			}
+		}
+
 		internal static void Collect(GameObject go, Type type, bool includeInactive, List<Component> found)
 		{
 			if (!includeInactive && !go.activeInHierarchy && !go.isAsset) return;

@@ -120,7 +120,7 @@ namespace UnityEngine
 			c.gameObject = this;
 			c.name = name;
 			components.Add(c);
-			if (isPlaceholder) Engine.FillPlaceholders(c);
+			if (isPlaceholder) { Engine.FillPlaceholders(c); Engine.AddViewController(this, type); }
 			Engine.ComponentAdded(c);
 			return c;
 		}
@@ -144,13 +144,21 @@ namespace UnityEngine
 			return t == null ? null : GetComponent(t);
 		}
 
+		/// <summary>A placeholder with nothing under it stands for content that has what is asked for: it gets one.</summary>
 		public Component GetComponentInChildren(Type type)
+		{
+			Component found = FindInChildren(type);
+			if (found == null && isPlaceholder && transform.children.Count == 0 && (activeInHierarchy || isAsset)) found = GetComponent(type);
+			return found;
+		}
+
+		Component FindInChildren(Type type)
 		{
 			if (!activeInHierarchy && !isAsset) return null;
 			foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
 			foreach (Transform child in transform)
 			{
-				Component c = child.gameObject.GetComponentInChildren(type);
+				Component c = child.gameObject.FindInChildren(type);
 				if (c != null) return c;
 			}
 			return null;
