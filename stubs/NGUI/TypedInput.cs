@@ -37,8 +37,8 @@ namespace NGUI.StandIn
 		/// </summary>
 		public static bool Type(string nameOrPath, string text)
 		{
-			UIInput input = Find(nameOrPath, g => g.GetComponentInChildren<UIInput>() != null).Where(Touchable)
-				.Select(g => g.GetComponentInChildren<UIInput>()).FirstOrDefault();
+			UIInput input = Find(nameOrPath, g => g.GetComponentsInChildren<UIInput>().Length > 0).Where(Touchable)
+				.Select(g => g.GetComponentsInChildren<UIInput>()[0]).FirstOrDefault();
 			if (input == null) return false;
 			input.selected = true;
 			input.text = text;

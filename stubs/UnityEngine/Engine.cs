@@ -233,11 +233,12 @@ namespace UnityEngine.StandIn
 				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsNotSerialized) continue;
+						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.Attributes.HasFlag(FieldAttributes.NotSerialized)) continue;
 						if (f.GetValue(c) != null || (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType))) continue;
 						if (f.FieldType.IsAbstract) continue;
 						GameObject go = Placeholder(f.Name, c.transform);
-						f.SetValue(c, f.FieldType == typeof(GameObject) ? go : (object)go.AddComponent(PlaceholderType(new[] { c }, f.FieldType) ?? f.FieldType));
+						Type made = PlaceholderType(new[] { c }, f.FieldType) ?? f.FieldType;
+						f.SetValue(c, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
 					}
 				if (placeholderDepth == 1) AddButtonPlaceholders(c);
 			}
@@ -247,11 +248,13 @@ namespace UnityEngine.StandIn
 		static readonly string[] engineMessages = { "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus", "OnClick", "OnPress", "OnDrag", "OnDrop", "OnHover", "OnSelect", "OnSubmit", "OnLevelWasLoaded" };
 
 		/// <summary>
-		/// The game's screens take a button's click as a call of their public On&lt;ButtonName&gt;(); a
-		/// placeholder screen gets a blank button (a collider named ButtonName) for each such method of its own.
+		/// The game's screens take a button's click as a UI event that their HandleUIEvent turns into a call of
+		/// their public On&lt;ButtonName&gt;(); a placeholder screen gets a blank button (a collider named
+		/// ButtonName) for each such method of its own.
 		/// </summary>
 		static void AddButtonPlaceholders(Component c)
 		{
+			if (c.GetType().GetMethod("HandleUIEvent") == null) return;
 			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 			{
 				if (!m.Name.StartsWith("On") || m.Name.Length < 3 || !char.IsUpper(m.Name[2]) || m.GetParameters().Length > 0 || m.IsSpecialName || engineMessages.Contains(m.Name)) continue;
