@@ -34,9 +34,10 @@ namespace UnityEngine.StandIn
 		/// <summary>Removes every object and pending work, as a new player start.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in roots.ToList()) DestroyNow(go);
+			// A second pass takes what OnDestroy made during the first (a singleton asked for again).
+			for (int pass = 0; pass < 2; pass++) foreach (GameObject go in roots.ToList()) DestroyNow(go);
 			roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); endOfFrame.Clear();
-			pendingLevel = null; QuitRequested = false;
+			pendingLevel = null; QuitRequested = false; Application.logCallback = null;
 			Time.time = 0f; Time.frameCount = 0; Time.realtimeSinceStartup = 0f;
 			Application.loadedLevelName = null; Application.loadedLevel = -1;
 		}

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -52,7 +53,8 @@ namespace UnityEngine
 				foreach (string typeName in new[] { name, name + "ViewController", name + "Controller" })
 				{
 					Type t = Engine.FindType(typeName);
-					if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract) { go.AddComponent(t); break; }
+					// A class the game derives from is left out: the editor set one of them, or the code adds it.
+					if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.Assembly.GetTypes().Any(s => s.BaseType == t)) { go.AddComponent(t); break; }
 				}
 				return go;
 			}

@@ -59,7 +59,7 @@ namespace UnityEngine
 		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
-		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); Application.logCallback?.Invoke(exception.Message, exception.StackTrace ?? "", LogType.Exception); }
+		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); Application.logCallback?.Invoke(exception.Message, System.Text.RegularExpressions.Regex.Replace(exception.StackTrace ?? "", @"(?m)^\s*at ", ""), LogType.Exception); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
 		public static void Break() { }
