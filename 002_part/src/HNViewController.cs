@@ -11,9 +11,9 @@ public class HNViewController : HNBaseBehaviour
 	/// <summary>
 	/// The button held down, if any; a touch on another button meanwhile is ignored.
 	/// </summary>
-	public GameObject activeButton;
+	public GameObject activeButton { get; set; }
 
-	protected bool shouldResponse;
+	protected bool shouldResponse = true;
 
 	private readonly List<Collider> blockedColliders = new List<Collider>();
 
