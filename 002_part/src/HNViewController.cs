@@ -14,7 +14,7 @@ public class HNViewController : HNBaseBehaviour
 	[System.NonSerialized]
 	public GameObject activeButton;
 
-	protected bool shouldResponse;
+	protected bool shouldResponse = true;
 
 	private readonly List<Collider> blockedColliders = new List<Collider>();
 

@@ -34,9 +34,10 @@ namespace UnityEngine.StandIn
 		/// <summary>Removes every object and pending work, as a new player start.</summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in roots.ToList()) DestroyNow(go);
+			// A second pass takes what OnDestroy made during the first (a singleton asked for again).
+			for (int pass = 0; pass < 2; pass++) foreach (GameObject go in roots.ToList()) DestroyNow(go);
 			roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); endOfFrame.Clear();
-			pendingLevel = null; QuitRequested = false;
+			pendingLevel = null; QuitRequested = false; Application.logCallback = null;
 			Time.time = 0f; Time.frameCount = 0; Time.realtimeSinceStartup = 0f;
 			Application.loadedLevelName = null; Application.loadedLevel = -1;
 		}
@@ -245,7 +246,7 @@ namespace UnityEngine.StandIn
 				for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsNotSerialized) continue;
+						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.Attributes.HasFlag(FieldAttributes.NotSerialized)) continue;
 						if (f.GetValue(o) != null || f.FieldType.IsAbstract) continue;
 						if (f.FieldType.IsArray && IsReference(f.FieldType.GetElementType())) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (IsReferenceGroup(f.FieldType))
@@ -256,7 +257,8 @@ namespace UnityEngine.StandIn
 						}
 						if (!IsReference(f.FieldType)) continue;
 						GameObject go = Placeholder(f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
-						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)go.AddComponent(PlaceholderType(new[] { owner }, f.FieldType) ?? f.FieldType));
+						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? f.FieldType;
+						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
 					}
 				if (placeholderDepth == 1 && o == owner) AddButtonPlaceholders(owner);
 			}
@@ -274,11 +276,13 @@ namespace UnityEngine.StandIn
 		static readonly string[] engineMessages = { "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus", "OnClick", "OnPress", "OnDrag", "OnDrop", "OnHover", "OnSelect", "OnSubmit", "OnLevelWasLoaded" };
 
 		/// <summary>
-		/// The game's screens take a button's click as a call of their public On&lt;ButtonName&gt;(); a
-		/// placeholder screen gets a blank button (a collider named ButtonName) for each such method of its own.
+		/// The game's screens take a button's click as a UI event that their HandleUIEvent turns into a call of
+		/// their public On&lt;ButtonName&gt;(); a placeholder screen gets a blank button (a collider named
+		/// ButtonName) for each such method of its own.
 		/// </summary>
 		static void AddButtonPlaceholders(Component c)
 		{
+			if (c.GetType().GetMethod("HandleUIEvent") == null) return;
 			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 			{
 				if (!m.Name.StartsWith("On") || m.Name.Length < 3 || !char.IsUpper(m.Name[2]) || m.GetParameters().Length > 0 || m.IsSpecialName || engineMessages.Contains(m.Name)) continue;
