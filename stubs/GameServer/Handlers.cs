@@ -17,8 +17,6 @@ namespace GameServerStandIn
 			this.client = client;
 		}
 
-		static double Now { get { return (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds; } }
-
 		/// <summary>What the server sends as soon as a client connects: its settings.</summary>
 		public void OnConnected()
 		{
@@ -27,7 +25,7 @@ namespace GameServerStandIn
 
 		public void OnPingMessage(PingMessage msg)
 		{
-			client.Send(new PongMessage { Flag = msg.Flag, Ping_time = msg.Ping_time, Pong_time = Now });
+			client.Send(new PongMessage { Flag = msg.Flag, Ping_time = msg.Ping_time, Pong_time = world.Now });
 		}
 
 		public void OnPongMessage(PongMessage msg)

@@ -17,6 +17,11 @@ namespace GameServerStandIn
 		readonly Dictionary<string, PlayerState> bySession = new Dictionary<string, PlayerState>();
 		long nextId = 1001;
 
+		/// <summary>How far the server's clock is ahead of this machine's, in seconds.</summary>
+		public double ClockOffset;
+
+		public double Now { get { return (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds + ClockOffset; } }
+
 		public readonly string ServerSettings = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json"));
 
 		public PlayerState FindBySession(string sessionId)
