@@ -1,6 +1,6 @@
 // The start: does the Unity player's part. Loads the first level, runs frames until quit, prints the
 // game's log, and reads typed commands in place of touches:
-//   click NAME|PATH, type NAME TEXT, show, quit.
+//   click NAME|PATH, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, quit.
 // Usage: Player [SERVER_HOST:PORT] [PREFS_FOLDER]   (default 127.0.0.1:8950 and the working folder)
 using System;
 using System.Collections.Concurrent;
@@ -52,6 +52,12 @@ public static class Program
 			case "type":
 				if (words.Length < 2 || !TypedInput.Type(words[1], words.Length > 2 ? words[2] : "")) Console.WriteLine("no input there");
 				break;
+			case "tap":
+			case "drag":
+				float[] xy = Array.ConvertAll(command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..], float.Parse);
+				if (xy.Length == 2) FingerGestures.Tap(new Vector2(xy[0], xy[1]));
+				else if (xy.Length == 4) FingerGestures.Drag(new Vector2(xy[0], xy[1]), new Vector2(xy[2], xy[3]));
+				break;
 			case "show":
 				foreach (string line in TypedInput.Show()) Console.WriteLine(line);
 				break;
@@ -59,7 +65,7 @@ public static class Program
 				Application.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: click NAME|PATH, type NAME TEXT, show, quit");
+				Console.WriteLine("commands: click NAME|PATH, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, quit");
 				break;
 		}
 	}

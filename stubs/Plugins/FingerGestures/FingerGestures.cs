@@ -1,5 +1,5 @@
 // Stands in for the FingerGestures input package: there is no touch screen, so its gesture events
-// are fired by Tap and Drag, which the typed input calls. While its component is disabled no
+// are fired by Tap and Drag, which the Player's `tap` and `drag` commands call. While its component is disabled no
 // gesture fires, as with the real package.
 using System;
 using UnityEngine;
