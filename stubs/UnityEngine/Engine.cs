@@ -234,7 +234,7 @@ namespace UnityEngine.StandIn
 				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.Attributes.HasFlag(FieldAttributes.NotSerialized)) continue;
+						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute))) continue;
 						if (f.GetValue(c) != null || (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType))) continue;
 						if (f.FieldType.IsAbstract) continue;
 						GameObject go = Placeholder(f.Name, c.transform);
