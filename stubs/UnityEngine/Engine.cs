@@ -246,7 +246,7 @@ namespace UnityEngine.StandIn
 				for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.Attributes.HasFlag(FieldAttributes.NotSerialized)) continue;
+						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute))) continue;
 						if (f.GetValue(o) != null || f.FieldType.IsAbstract) continue;
 						if (f.FieldType.IsArray && IsReference(f.FieldType.GetElementType())) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (IsReferenceGroup(f.FieldType))

@@ -75,22 +75,25 @@ public class CasinoTests
 		TypedInput.Click(PathOf(hud.speechBubble.clickableArea.transform));
 	}
 
-	static void Press(CASGamePlayButton button, string tip)
+	static void Press(CASMainGame2DViewController hud, CASGamePlayButton button, string tip)
 	{
 		Assert.True(Engine.RunUntil(() => button.gameObject.activeInHierarchy && button.Enabled), "no button at " + tip);
-		Assert.Equal(tip, ((CASMainGame2DViewController)button.transform.parent.parent.GetComponent<HNViewController>()).speechBubble.tipLabel.text);
+		Assert.Equal(tip, hud.speechBubble.tipLabel.text);
 		Engine.Tick(15);
 		TypedInput.Click(PathOf(button.transform));
 	}
 
 	[Fact]
-	public void TutorialLevel1RunsFromWelcomeToTheNextHand()
+	public void TutorialLevel1RunsFromTheLobbyToTheNextHand()
 	{
 		SignIn();
 		CASUserContext.tutorialLevel = BJTutorialLevel.None;
-		CASMainGameScene.opponentObj = CASPlayer.CreatePlayer(CASSettings.GetNPCClothes(), null, string.Empty);
-		Object.DontDestroyOnLoad(CASMainGameScene.opponentObj.gameObject);
-		Application.LoadLevel("CASMainGame");
+		// The casino levels' sound object, which the editor placed in them.
+		Object.DontDestroyOnLoad(new GameObject("CASSound").AddComponent<CASSound>());
+		Application.LoadLevel("CASLobbyScene");
+		Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASLobbyScene lobby && lobby.Enable);
+		TypedInput.Click("QuickMatch");
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame"));
 		Engine.Tick();
 		CASBJPokerTutorialViewController table = Object.FindObjectOfType<CASMainGameScene>().tutorialViewController;
 		CASMainGame2DViewController hud = table.hudViewController;
@@ -101,14 +104,14 @@ public class CasinoTests
 		Assert.Equal((50L, 475L), (table.pot.amount, me.money));
 		Assert.Equal("20", hud.playerCardTotalLabel.text);
 
-		Press(hud.rightButton, "CASTUT1_BET_FIRST");
+		Press(hud, hud.rightButton, "CASTUT1_BET_FIRST");
 		Engine.Tick(15);
 		TypedInput.Click(PathOf(hud.sliderThumb.transform));
-		Press(hud.rightButton, "CASTUT1_BET_FIRST");
+		Press(hud, hud.rightButton, "CASTUT1_BET_FIRST");
 		Continue(hud, "CASTUT1_CALL");
 		Continue(hud, "CASTUT1_HIT_STAND");
 		Assert.Equal((100L, 450L, 450L), (table.pot.amount, me.money, rosie.money));
-		Press(hud.middleButton, "CASTUT1_YOU_STAND");
+		Press(hud, hud.middleButton, "CASTUT1_YOU_STAND");
 		Continue(hud, "CASTUT1_I_STAND");
 		Continue(hud, "CASTUT1_HOW_GAME_ENDS");
 		Continue(hud, "CASTUT1_20_TO_17");
@@ -116,10 +119,10 @@ public class CasinoTests
 		Assert.Equal("CASTUT1_PLAYER_RESULTS", hud.playerStatusBox.resultLabel.text);
 
 		Assert.Equal("CASINO_COLLECT_WINNINGS 100", hud.bottomButton.mainLabel.text);
-		Press(hud.bottomButton, "CASTUT1_COLLECT");
+		Press(hud, hud.bottomButton, "CASTUT1_COLLECT");
 		Assert.Equal(550L, me.money);
 		Assert.Equal(BJTutorialLevel.Level1, CASUserContext.tutorialLevel);
-		Press(hud.rightBigButton, "CASTUT1_NEXT_HAND");
+		Press(hud, hud.rightBigButton, "CASTUT1_NEXT_HAND");
 		Assert.True(Engine.RunUntil(() => hud.speechBubble.tipLabel.text == "CASTUT2_ONLY_10"));
 		Assert.Equal(new[] { CASCardType.Four, CASCardType.Six }, me.GetCards().Select(c => c.type));
 	}
