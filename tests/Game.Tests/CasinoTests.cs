@@ -36,7 +36,7 @@ public class CasinoTests
 	public void AntesGoInTheResultNamesTheWinnerAndSetsEachStack()
 	{
 		SignIn();
-		AppController app = AppController.instance;
+		_ = AppController.instance.socketsManager;
 		CASPlayer me = new GameObject("me").AddComponent<CASPlayer>();
 		CASPlayer opponent = new GameObject("opponent").AddComponent<CASPlayer>();
 		me.id = MeId;
@@ -91,8 +91,8 @@ public class CasinoTests
 		// The casino levels' sound object, which the editor placed in them.
 		Object.DontDestroyOnLoad(new GameObject("CASSound").AddComponent<CASSound>());
 		Application.LoadLevel("CASLobbyScene");
-		Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASLobbyScene lobby && lobby.Enable);
-		TypedInput.Click("QuickMatch");
+		Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASLobbyScene lobby && lobby.Enable));
+		Assert.True(TypedInput.Click("QuickMatch"));
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame"));
 		Engine.Tick();
 		CASBJPokerTutorialViewController table = Object.FindObjectOfType<CASMainGameScene>().tutorialViewController;
