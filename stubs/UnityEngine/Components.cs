@@ -146,7 +146,16 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		public static Camera main { get { return GameObject.FindWithTag("MainCamera")?.GetComponent<Camera>(); } }
+		// Every editor-made scene has a camera tagged MainCamera: when no code made one, a placeholder stands for it.
+		public static Camera main
+		{
+			get
+			{
+				GameObject go = GameObject.FindWithTag("MainCamera");
+				if (go == null) { go = StandIn.Engine.Placeholder("Main Camera", null); go.tag = "MainCamera"; }
+				return go.GetComponent<Camera>();
+			}
+		}
 		public static Camera[] allCameras { get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); } }
 		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 

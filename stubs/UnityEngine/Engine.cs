@@ -231,20 +231,45 @@ namespace UnityEngine.StandIn
 			placeholderDepth++;
 			try
 			{
-				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.Attributes.HasFlag(FieldAttributes.NotSerialized)) continue;
-						if (f.GetValue(c) != null || (f.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(f.FieldType))) continue;
-						if (f.FieldType.IsAbstract) continue;
-						GameObject go = Placeholder(f.Name, c.transform);
-						Type made = PlaceholderType(new[] { c }, f.FieldType) ?? f.FieldType;
-						f.SetValue(c, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
-					}
+				for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType) FillFields(c, t, c, c.transform, 0);
 				if (placeholderDepth == 1) AddButtonPlaceholders(c);
 			}
 			finally { placeholderDepth--; }
 		}
+
+		// The editor also sets the fields inside the [Serializable] objects a component holds (Unity makes those
+		// objects itself); their blank objects go under one named after the holding field.
+		static void FillFields(object holder, Type t, Component c, Transform parent, int depth)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				if (!Serialized(f)) continue;
+				object value = f.GetValue(holder);
+				if (depth < 2 && HoldsData(f, t) && (value != null || EditorSet(f.FieldType)))
+				{
+					if (value == null) f.SetValue(holder, value = Activator.CreateInstance(f.FieldType, true));
+					Transform inner = PlaceholderAt(parent, f.Name);
+					for (Type n = f.FieldType; n != typeof(object); n = n.BaseType) FillFields(value, n, c, inner, depth + 1);
+					continue;
+				}
+				// Unity makes a serialized array or list that the editor left empty.
+				if (value == null && f.FieldType.IsArray) f.SetValue(holder, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+				if (value == null && f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(holder, Activator.CreateInstance(f.FieldType));
+				if (value != null || !IsObjectField(f)) continue;
+				if (f.FieldType.IsAbstract) continue;
+				GameObject go = Placeholder(f.Name, parent);
+				Type made = PlaceholderType(new[] { c }, f.FieldType) ?? f.FieldType;
+				f.SetValue(holder, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
+			}
+		}
+
+		static bool Serialized(FieldInfo f) { return (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && !f.Attributes.HasFlag(FieldAttributes.NotSerialized); }
+
+		static bool HoldsData(FieldInfo f, Type holder) { return f.FieldType.IsClass && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && f.FieldType.Assembly == holder.Assembly; }
+
+		static bool IsObjectField(FieldInfo f) { return f.FieldType == typeof(GameObject) || typeof(Component).IsAssignableFrom(f.FieldType); }
+
+		static bool EditorSet(Type type) { return !type.IsAbstract && type.GetFields(BindingFlags.Instance | BindingFlags.Public).Any(IsObjectField); }
 
 		static readonly string[] engineMessages = { "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus", "OnClick", "OnPress", "OnDrag", "OnDrop", "OnHover", "OnSelect", "OnSubmit", "OnLevelWasLoaded" };
 
@@ -348,7 +373,7 @@ namespace UnityEngine.StandIn
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject copy = CopyTree(src, null, map);
 			copy.name = src.name + "(Clone)";
-			foreach (object o in map.Values) if (o is Component c) Remap(c, map);
+			foreach (object o in map.Values.ToList()) if (o is Component c) Remap(c, map);
 			if (position.HasValue) copy.transform.position = position.Value;
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			foreach (GameObject g in Walk(copy).ToList())
@@ -386,12 +411,25 @@ namespace UnityEngine.StandIn
 		static void Remap(Component c, Dictionary<object, object> map)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (t.Assembly != typeof(Engine).Assembly || t == c.GetType()) RemapFields(c, t, map, 0);
+		}
+
+		// Unity copies the [Serializable] objects a component holds along with it: the clone gets its own, remapped likewise.
+		static void RemapFields(object holder, Type t, Dictionary<object, object> map, int depth)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				object v = f.GetValue(holder);
+				if (v == null) continue;
+				if (map.TryGetValue(v, out object mapped)) f.SetValue(holder, mapped);
+				else if (depth < 2 && Serialized(f) && HoldsData(f, t))
 				{
-					if (t.Assembly == typeof(Engine).Assembly && f.DeclaringType != c.GetType()) continue;
-					object v = f.GetValue(c);
-					if (v != null && map.TryGetValue(v, out object mapped)) f.SetValue(c, mapped);
+					object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+					map[v] = copy;
+					f.SetValue(holder, copy);
+					for (Type n = v.GetType(); n != typeof(object); n = n.BaseType) RemapFields(copy, n, map, depth + 1);
 				}
+			}
 		}
 
 		// Levels
