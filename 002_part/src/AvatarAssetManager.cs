@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -137,6 +138,12 @@ public class AvatarAssetManager : MonoBehaviour
 		GameObject body = Resources.Load(AVATAR_FOLDER + avatarType, typeof(GameObject)) as GameObject;
 		GameObject go = Instantiate(body) as GameObject;
 		go.name = avatarType;
+		// The skeleton is art: a blank body gets the head bone that the controllers look up by name.
+		string headBone = AvatarDressingController.HEAD_BONE_NAMES[avatarType] as string;
+		if (headBone != null && go.GetComponentsInChildren<Transform>(true).All(t => t.name != headBone))
+		{
+			new GameObject(headBone).transform.parent = go.transform;
+		}
 		if (go.GetComponent<AvatarMiscController>() == null)
 		{
 			go.AddComponent<AvatarMiscController>();

@@ -19,8 +19,9 @@ public class SignInModule
 		if (instance == null)
 		{
 			instance = new SignInModule();
-			SocketsManager.instance.RegisterMessageHandler(instance);
 		}
+		// The sockets manager is remade with its object (a new start), so the module joins the current one.
+		SocketsManager.instance.RegisterMessageHandler(instance);
 		return instance;
 	}
 

@@ -2,8 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the unread telegram count fresh while the saloon shows: every UPDATE_INTERVAL seconds
-/// it takes the count of the chats fetched so far and asks the server for the chat list again.
-/// The telegram list lowers the count itself as chats are read.
+/// it takes the count of the chats fetched so far. It asks the server for nothing: the answer to
+/// a chat list request opens the telegram list. The telegram list lowers the count itself as chats
+/// are read.
 /// </summary>
 public class TelegramUpdater : MonoBehaviour
 {
@@ -42,6 +43,5 @@ public class TelegramUpdater : MonoBehaviour
 			UserContext.instance.UpdateLocalUnreadMsgCount();
 			currentUnread = UserContext.instance.localUnreadChatMsgCount;
 		}
-		SocketsManager.instance.Send(new ListChatMessage());
 	}
 }
