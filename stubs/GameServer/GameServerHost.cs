@@ -4,6 +4,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
@@ -84,7 +85,12 @@ namespace GameServerStandIn
 				try { m.Invoke(handlers, new[] { msg }); }
 				catch (TargetInvocationException ex) { Console.WriteLine("[server] " + ex.InnerException); }
 			}
-			lock (connections) connections.Remove(c);
+			lock (connections)
+			{
+				connections.Remove(c);
+				// A player who signed in again on another connection stays online.
+				if (c.Player != null && !connections.Any(o => o.Player == c.Player)) World.SetState(c.Player, PLAYER_STATE.OFFLINE);
+			}
 			c.Close();
 		}
 

@@ -1,6 +1,7 @@
 // Stand-in for the game server: the answers to one connection's requests, each computed from the
 // request and the server's state. A request with no On<Message> here is logged and left unanswered.
 using System;
+using System.Collections.Generic;
 
 namespace GameServerStandIn
 {
@@ -43,6 +44,7 @@ namespace GameServerStandIn
 				return;
 			}
 			client.Player = state;
+			world.SetState(state, PLAYER_STATE.FREE);
 			client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player } });
 		}
 
@@ -55,7 +57,49 @@ namespace GameServerStandIn
 			}
 			PlayerState state = world.FindBySession(msg.Session_id) ?? world.CreatePlayer(msg.Session_id, msg.Username);
 			client.Player = state;
+			world.SetState(state, PLAYER_STATE.FREE);
 			client.Send(new SSOSignUpResponseMessage { Result_code = SIGN_UP_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player } });
+		}
+
+		public void OnGetItemConfigMessage(GetItemConfigMessage msg)
+		{
+			client.Send(world.ItemConfig(msg.Version));
+		}
+
+		public void OnSetPlayerStateMessage(SetPlayerStateMessage msg)
+		{
+			if (client.Player != null) world.SetState(client.Player, (PLAYER_STATE)msg.State);
+		}
+
+		/// <summary>The saloon's list of players: the state changes of the others since the version the client has.</summary>
+		public void OnListPlayersMessage(ListPlayersMessage msg)
+		{
+			foreach (PlayerState other in world.ChangedSince(msg.Version, client.Player))
+				client.Send(new PlayerStateChangeMessage { Player_id = other.Player.Id, State = other.State, Version = other.Player.Version, Player = other.Player });
+		}
+
+		public void OnRankMessage(RankMessage msg)
+		{
+			int rank = world.Rank(msg.Request_id);
+			RankResponseMessage answer = new RankResponseMessage { Request_id = msg.Request_id, Range = msg.Range, Filter = msg.Filter, Rank = rank };
+			if (rank > 0) answer.Result_code = RANK_RESULT_CODE.OK;
+			client.Send(answer);
+		}
+
+		// No chats, missions or shitlists are kept yet: their lists are empty.
+		public void OnListChatMessage(ListChatMessage msg)
+		{
+			client.Send(new ListChatResponseMessage { Chats = new List<TChat>() });
+		}
+
+		public void OnGetMissionInfoListMessage(GetMissionInfoListMessage msg)
+		{
+			client.Send(new GetMissionInfoListResponseMessage { Mission_info_list = new List<TMissionInfo>(), Mission_reward = new List<MissionRewardMessage>(), Max_daily_finished_mission_num = world.Setting("maxDailyFinishedMissions") });
+		}
+
+		public void OnGetShitlistCountsMessage(GetShitlistCountsMessage msg)
+		{
+			client.Send(new GetShitlistCountsResponseMessage { Shitlist_nearby = 0, Shitlist_back = 0 });
 		}
 	}
 }

@@ -1,8 +1,12 @@
-// Stand-in for the game server: its state, in memory. Players by account session, and the server
-// settings the game reads at connect (from settings.json beside the program).
+// Stand-in for the game server: its state, in memory. Players by account session with their online
+// state, the server settings the game reads at connect (from settings.json beside the program) and
+// the item catalog (items.json beside it).
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using Newtonsoft.Json;
 
 namespace GameServerStandIn
 {
@@ -10,14 +14,23 @@ namespace GameServerStandIn
 	{
 		public string SessionId;
 		public TPlayer Player;
+		public PLAYER_STATE State;
 	}
 
 	public class World
 	{
 		readonly Dictionary<string, PlayerState> bySession = new Dictionary<string, PlayerState>();
 		long nextId = 1001;
+		int stateVersion;
 
 		public readonly string ServerSettings = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json"));
+		readonly GetItemConfigResponseMessage catalog = JsonConvert.DeserializeObject<GetItemConfigResponseMessage>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "items.json")));
+
+		/// <summary>A number from the server settings.</summary>
+		public int Setting(string key)
+		{
+			return Convert.ToInt32(((Hashtable)MiniJSON.JsonDecode(ServerSettings))[key]);
+		}
 
 		public PlayerState FindBySession(string sessionId)
 		{
@@ -35,6 +48,44 @@ namespace GameServerStandIn
 				bySession[sessionId] = state;
 				return state;
 			}
+		}
+
+		/// <summary>A player's new state (online, away, in a duel, offline): each change gets the next version.</summary>
+		public void SetState(PlayerState state, PLAYER_STATE value)
+		{
+			lock (bySession)
+			{
+				state.State = value;
+				state.Player.Version = ++stateVersion;
+			}
+		}
+
+		/// <summary>The other players whose state changed after that version, oldest change first.</summary>
+		public List<PlayerState> ChangedSince(int version, PlayerState except)
+		{
+			lock (bySession) return bySession.Values.Where(p => p != except && p.Player.Version > version).OrderBy(p => p.Player.Version).ToList();
+		}
+
+		/// <summary>The player's place among all players by bounty (1 is the highest); 0 for an unknown id.</summary>
+		public int Rank(long playerId)
+		{
+			lock (bySession)
+			{
+				PlayerState me = bySession.Values.FirstOrDefault(p => p.Player.Id == playerId);
+				return me == null ? 0 : 1 + bySession.Values.Count(p => p.Player.Bounty > me.Player.Bounty || p.Player.Bounty == me.Player.Bounty && p.Player.Id < playerId);
+			}
+		}
+
+		/// <summary>The item catalog for a client holding that version: the stand-in's catalog has one version, so all of it.</summary>
+		public GetItemConfigResponseMessage ItemConfig(int clientVersion)
+		{
+			return new GetItemConfigResponseMessage
+			{
+				Latest_version = Setting("itemConfigVersion"), Prev_client_data_version = clientVersion, Settings = catalog.Settings,
+				Energy_refill_items = catalog.Energy_refill_items, Change_attribute_items = catalog.Change_attribute_items,
+				Dress_items = catalog.Dress_items, Safe_items = catalog.Safe_items, Secondary_items = catalog.Secondary_items,
+				Indian_items = catalog.Indian_items, Weapon_items = catalog.Weapon_items, Dummy_items = catalog.Dummy_items
+			};
 		}
 	}
 }
