@@ -248,7 +248,9 @@ namespace UnityEngine.StandIn
 					{
 						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute))) continue;
 						if (f.GetValue(o) != null || f.FieldType.IsAbstract) continue;
-						if (f.FieldType.IsArray && IsReference(f.FieldType.GetElementType())) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						// Unity makes a serialized array or list that the editor left empty.
+						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (IsReferenceGroup(f.FieldType))
 						{
 							object group = Activator.CreateInstance(f.FieldType);
@@ -375,7 +377,7 @@ namespace UnityEngine.StandIn
 			Dictionary<object, object> map = new Dictionary<object, object>();
 			GameObject copy = CopyTree(src, null, map);
 			copy.name = src.name + "(Clone)";
-			foreach (object o in map.Values) if (o is Component c) Remap(c, map);
+			foreach (object o in map.Values.ToList()) if (o is Component c) Remap(c, map);
 			if (position.HasValue) copy.transform.position = position.Value;
 			if (rotation.HasValue) copy.transform.rotation = rotation.Value;
 			foreach (GameObject g in Walk(copy).ToList())
@@ -413,12 +415,25 @@ namespace UnityEngine.StandIn
 		static void Remap(Component c, Dictionary<object, object> map)
 		{
 			for (Type t = c.GetType(); t != null && t != typeof(Component); t = t.BaseType)
-				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				if (t.Assembly != typeof(Engine).Assembly || t == c.GetType()) RemapFields(c, t, map, 0);
+		}
+
+		// Unity copies the [Serializable] objects a component holds along with it: the clone gets its own, remapped likewise.
+		static void RemapFields(object holder, Type t, Dictionary<object, object> map, int depth)
+		{
+			foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				object v = f.GetValue(holder);
+				if (v == null) continue;
+				if (map.TryGetValue(v, out object mapped)) f.SetValue(holder, mapped);
+				else if (depth < 2 && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && IsReferenceGroup(f.FieldType))
 				{
-					if (t.Assembly == typeof(Engine).Assembly && f.DeclaringType != c.GetType()) continue;
-					object v = f.GetValue(c);
-					if (v != null && map.TryGetValue(v, out object mapped)) f.SetValue(c, mapped);
+					object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
+					map[v] = copy;
+					f.SetValue(holder, copy);
+					for (Type n = v.GetType(); n != typeof(object); n = n.BaseType) RemapFields(copy, n, map, depth + 1);
 				}
+			}
 		}
 
 		// Levels
