@@ -7,7 +7,22 @@ using UnityEngine;
 /// </summary>
 public class SaloonAudioController : MonoBehaviour
 {
-	public static SaloonAudioController instance { get; private set; }
+	private static SaloonAudioController sInstance;
+
+	/// <summary>
+	/// The saloon level's audio object; made with its two sources when asked for before one exists.
+	/// </summary>
+	public static SaloonAudioController instance
+	{
+		get
+		{
+			if (sInstance == null)
+			{
+				sInstance = new GameObject("SaloonAudioController").AddComponent<SaloonAudioController>();
+			}
+			return sInstance;
+		}
+	}
 
 	public AudioSource streetNoise;
 	public AudioSource guitarSound;
@@ -17,15 +32,20 @@ public class SaloonAudioController : MonoBehaviour
 
 	void Awake()
 	{
-		instance = this;
+		sInstance = this;
+		if (streetNoise == null)
+		{
+			streetNoise = gameObject.AddComponent<AudioSource>();
+			guitarSound = gameObject.AddComponent<AudioSource>();
+		}
 		volume = PlayerPrefs.GetFloat("SOUND_AMBIENT_SOUNDS_VALUE_SETTING", 1f);
 	}
 
 	void OnDestroy()
 	{
-		if (instance == this)
+		if (sInstance == this)
 		{
-			instance = null;
+			sInstance = null;
 		}
 	}
 

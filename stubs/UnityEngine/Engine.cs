@@ -247,16 +247,17 @@ namespace UnityEngine.StandIn
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
 						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute))) continue;
-						if (f.GetValue(o) != null || f.FieldType.IsAbstract) continue;
+						if (f.FieldType.IsAbstract) continue;
+						object value = f.GetValue(o);
+						if (IsReferenceGroup(f.FieldType) && o.GetType().Assembly == f.FieldType.Assembly)
+						{
+							if (value == null) f.SetValue(o, value = Activator.CreateInstance(f.FieldType));
+							FillFields(value, owner);
+						}
+						if (value != null) continue;
 						// Unity makes a serialized array or list that the editor left empty.
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
-						if (IsReferenceGroup(f.FieldType))
-						{
-							object group = Activator.CreateInstance(f.FieldType);
-							f.SetValue(o, group);
-							FillFields(group, owner);
-						}
 						if (!IsReference(f.FieldType)) continue;
 						GameObject go = Placeholder(f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? f.FieldType;
