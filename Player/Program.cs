@@ -28,6 +28,8 @@ public static class Program
 	public static void Start(string server, string prefsFolder)
 	{
 		Engine.Reset();
+		Engine.BuildLevels.Clear();
+		Engine.BuildLevels.AddRange(AppController.levelNames);
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;
 		// The desktop player has no Kochava tracker object for LoadingScene to switch on; the game's
 		// own switch turns it off.

@@ -444,7 +444,8 @@ namespace UnityEngine.StandIn
 			pendingAdditive = additive;
 		}
 
-		static readonly List<string> levelNames = new List<string>();
+		/// <summary>The build's levels in their build order (the level index); a level not listed is added at the end.</summary>
+		public static readonly List<string> BuildLevels = new List<string>();
 
 		static void DoLoadLevel()
 		{
@@ -453,9 +454,9 @@ namespace UnityEngine.StandIn
 			if (!pendingAdditive)
 				foreach (GameObject go in roots.ToList()) if (!go.keepOnLoad) DestroyNow(go);
 			if (!pendingAdditive) LevelLoading?.Invoke();
-			if (!levelNames.Contains(name)) levelNames.Add(name);
+			if (!BuildLevels.Contains(name)) BuildLevels.Add(name);
 			Application.loadedLevelName = name;
-			Application.loadedLevel = levelNames.IndexOf(name);
+			Application.loadedLevel = BuildLevels.IndexOf(name);
 			GameObject root = Placeholder(name, null);
 			Type t = FindType(name) ?? FindType(name + "Scene");
 			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) root.AddComponent(t);
