@@ -14,7 +14,6 @@ namespace UnityEngine
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
 		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }
-		public bool castShadows, receiveShadows;
 		public Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 		public bool isVisible { get { return enabled && gameObject.activeInHierarchy; } }
 	}
@@ -26,7 +25,6 @@ namespace UnityEngine
 	public class TextMesh : Component
 	{
 		public string text;
-		public Color color = Color.white;
 	}
 
 	public class SkinnedMeshRenderer : Renderer
@@ -94,11 +92,9 @@ namespace UnityEngine
 	{
 		public Texture2D(int width, int height) { this.width = width; this.height = height; }
 		public TextureFormat format = TextureFormat.RGBA32;
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height) { }
 		public void ReadPixels(Rect source, int destX, int destY) { }
 		public void Apply() { }
 		public byte[] EncodeToPNG() { return new byte[0]; }
-		public bool LoadImage(byte[] data) { return data != null; }
 	}
 
 	public enum TextureFormat { Alpha8, ARGB4444, RGB24, RGBA32, ARGB32, RGB565, RGBA4444, PVRTC_RGB2, PVRTC_RGBA2, PVRTC_RGB4, PVRTC_RGBA4 }
@@ -113,8 +109,6 @@ namespace UnityEngine
 		public static void ReleaseTemporary(RenderTexture temp) { }
 
 		public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; }
-		public bool Create() { return true; }
-		public void Release() { }
 	}
 
 	public class Cubemap : Texture { }
@@ -127,19 +121,13 @@ namespace UnityEngine
 		public int renderQueue = 2000;
 		public bool SetPass(int pass) { return true; }
 		public Vector2 mainTextureOffset, mainTextureScale = Vector2.one;
-		readonly Dictionary<string, object> props = new Dictionary<string, object>();
 
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; color = source.color; mainTexture = source.mainTexture; }
 
-		public void SetColor(string name, Color value) { props[name] = value; if (name == "_Color") color = value; }
-		public Color GetColor(string name) { return props.TryGetValue(name, out object v) ? (Color)v : name == "_Color" ? color : Color.white; }
-		public void SetFloat(string name, float value) { props[name] = value; }
-		public float GetFloat(string name) { return props.TryGetValue(name, out object v) ? (float)v : 0f; }
-		public void SetTexture(string name, Texture value) { props[name] = value; if (name == "_MainTex") mainTexture = value; }
-		public Texture GetTexture(string name) { return props.TryGetValue(name, out object v) ? (Texture)v : name == "_MainTex" ? mainTexture : null; }
-		public void SetVector(string name, Vector4 value) { props[name] = value; }
-		public bool HasProperty(string name) { return true; }
+		public void SetColor(string name, Color value) { if (name == "_Color") color = value; }
+		public void SetFloat(string name, float value) { }
+		public void SetTexture(string name, Texture value) { if (name == "_MainTex") mainTexture = value; }
+		public void SetVector(string name, Vector4 value) { }
 	}
 
 	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
@@ -171,7 +159,6 @@ namespace UnityEngine
 
 		public Matrix4x4 projectionMatrix = Matrix4x4.identity;
 
-		public void Render() { }
 		public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.identity; }
 		public Matrix4x4 cameraToWorldMatrix { get { return transform.localToWorldMatrix; } }
 
@@ -234,7 +221,7 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled = true, isTrigger;
+		public bool enabled = true;
 		public virtual Bounds bounds { get { return new Bounds(transform.position, transform.lossyScale); } }
 	}
 
@@ -246,19 +233,11 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		bool playing;
-
-		public bool isPlaying { get { return playing; } }
-		public bool loop, playOnAwake = true;
-		public float duration = 1f, startSpeed, startSize = 1f, startLifetime = 1f, emissionRate, playbackSpeed = 1f;
-		public Color startColor = Color.white;
+		public float duration = 1f, emissionRate;
 		public bool enableEmission = true;
 
-		public void Play() { playing = true; }
-		public void Play(bool withChildren) { playing = true; }
-		public void Stop() { playing = false; }
-		public void Clear() { }
-		public void Emit(int count) { }
+		public void Play() { }
+		public void Stop() { }
 	}
 
 	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
@@ -270,16 +249,12 @@ namespace UnityEngine
 	public struct Keyframe
 	{
 		public float time, value;
-
-		public Keyframe(float time, float value) { this.time = time; this.value = value; }
 	}
 
 	/// <summary>A curve through its keys, straight between them and flat past the ends.</summary>
 	public class AnimationCurve
 	{
 		public Keyframe[] keys;
-
-		public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
 
 		public float Evaluate(float time)
 		{
@@ -310,7 +285,6 @@ namespace UnityEngine
 		public AnimationClip clip { get { return clipRef; } }
 		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 		public void AddMixingTransform(Transform mix) { }
-		public void AddMixingTransform(Transform mix, bool recursive) { }
 		public static implicit operator bool(AnimationState state) { return state != null; }
 	}
 
@@ -327,15 +301,12 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
-		public int GetClipCount() { return states.Count; }
 
 		public void AddClip(AnimationClip clip, string newName)
 		{
 			states.RemoveAll(s => s.name == newName);
 			states.Add(new AnimationState { clipRef = clip, name = newName, length = clip.length, wrapMode = clip.wrapMode });
 		}
-
-		public void RemoveClip(string name) { states.RemoveAll(s => s.name == name); }
 
 		public bool isPlaying { get { return playingState != null && IsPlaying(playingState.name); } }
 
@@ -364,10 +335,8 @@ namespace UnityEngine
 		}
 
 		public void CrossFade(string name) { Play(name); }
-		public void CrossFade(string name, float fadeLength) { Play(name); }
 		public void CrossFade(string name, float fadeLength, PlayMode mode) { Play(name); }
 		public void Blend(string name) { AnimationState s = this[name]; if (s != null) s.enabled = true; }
-		public void Blend(string name, float targetWeight) { Blend(name); }
 		public void Blend(string name, float targetWeight, float fadeLength) { Blend(name); }
 		public AnimationState PlayQueued(string name) { Play(name); return this[name]; }
 		public AnimationState CrossFadeQueued(string name) { return PlayQueued(name); }
@@ -394,14 +363,11 @@ namespace UnityEngine
 
 		public AudioClip clip;
 		public bool loop, playOnAwake = true, mute;
-		public float volume = 1f, pitch = 1f;
+		public float volume = 1f;
 
 		public bool isPlaying { get { return playing && (loop || clip == null || Time.time - started < clip.length); } }
 		public void Play() { playing = true; started = Time.time; }
-		public void Play(ulong delay) { Play(); }
 		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip clip) { }
 		public void PlayOneShot(AudioClip clip, float volumeScale) { }
 	}
 
@@ -453,7 +419,6 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
 		public T Call<T>(string methodName, params object[] args) { return Nothing<T>(); }
-		public T Get<T>(string fieldName) { return Nothing<T>(); }
 		public T GetStatic<T>(string fieldName) { return Nothing<T>(); }
 		public void CallStatic(string methodName, params object[] args) { }
 		public T CallStatic<T>(string methodName, params object[] args) { return Nothing<T>(); }

@@ -346,11 +346,9 @@ namespace UnityEngine.StandIn
 			foreach (Transform c in go.transform.children.ToList()) Collect(c.gameObject, type, includeInactive, found);
 		}
 
-		internal static void Send(GameObject go, string method, object value, bool down)
+		internal static void Send(GameObject go, string method, object value)
 		{
-			if (down) foreach (Transform c in go.transform.children.ToList()) if (c.gameObject.activeInHierarchy) Send(c.gameObject, method, value, true);
-			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
-				if (mb.enabled || !down) Call(mb, method, value, value != null);
+			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList()) Call(mb, method, value, value != null);
 		}
 
 		static Dictionary<string, Type> typeCache = new Dictionary<string, Type>();

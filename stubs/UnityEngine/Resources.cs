@@ -15,7 +15,6 @@ namespace UnityEngine
 		internal TextAsset(string text) { _text = text; }
 
 		public string text { get { return _text; } }
-		public byte[] bytes { get { return System.Text.Encoding.UTF8.GetBytes(_text); } }
 	}
 
 	public static class Resources

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public static int frameCount { get; internal set; }
 		public static float timeScale = 1f;
 		public static float fixedDeltaTime = 0.02f;
-		public static float timeSinceLevelLoad { get { return time; } }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
@@ -27,13 +26,11 @@ namespace UnityEngine
 		public static bool isEditor { get { return false; } }
 		public static string loadedLevelName { get; internal set; }
 		public static int loadedLevel { get; internal set; } = -1;
-		public static bool isLoadingLevel { get { return false; } }
 		public static int targetFrameRate = 30;
 		public static string unityVersion { get { return "4.3.4f1"; } }
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
 		public static string streamingAssetsPath { get { return Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); } }
 		public static string persistentDataPath { get { return PlayerPrefs.Folder; } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 
 		public static void LoadLevel(string name) { Engine.LoadLevel(name, false); }
 		public static void LoadLevelAdditive(string name) { Engine.LoadLevel(name, true); }
@@ -51,8 +48,6 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static bool isDebugBuild { get { return true; } }
-
 		public static void Log(object message) { Console.WriteLine(message); }
 		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("Warning: " + message); }
@@ -60,9 +55,6 @@ namespace UnityEngine
 		public static void LogError(object message) { Console.WriteLine("Error: " + message); }
 		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { Console.WriteLine("Exception: " + exception); Application.logCallback?.Invoke(exception.Message, System.Text.RegularExpressions.Regex.Replace(exception.StackTrace ?? "", @"(?m)^\s*at ", ""), LogType.Exception); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 
 	public enum DeviceType { Unknown, Handheld, Console, Desktop }
@@ -134,9 +126,6 @@ namespace UnityEngine
 	{
 		public static int width { get { return 960; } }
 		public static int height { get { return 640; } }
-		public static float dpi { get { return 160f; } }
-		public static bool autorotateToPortrait, autorotateToPortraitUpsideDown, autorotateToLandscapeLeft = true, autorotateToLandscapeRight = true;
-		public static int sleepTimeout;
 	}
 
 	/// <summary>Key/value settings kept in a file in the working folder (Folder), written at each change.</summary>
@@ -202,14 +191,11 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	public class AsyncOperation : YieldInstruction, IWaitable
 	{
 		internal int readyFrame = Time.frameCount + 1;
 
 		public bool isDone { get { return Time.frameCount >= readyFrame; } }
-		public float progress { get { return isDone ? 1f : 0f; } }
 	}
 
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
@@ -244,12 +230,6 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		public RequireComponent(Type type) { }
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public sealed class AddComponentMenu : Attribute
-	{
-		public AddComponentMenu(string menuName) { }
 	}
 
 	/// <summary>Immediate-mode GUI buttons; a typed click on a button's text presses it in the next OnGUI pass.</summary>
@@ -300,7 +280,6 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		public static void Label(Rect position, string text) { GUIInput.Shown(text); }
 		public static bool Button(Rect position, string text) { return GUIInput.Pressed(text); }
 		public static bool Toggle(Rect position, bool value, string text) { return GUIInput.Pressed(text) ? !value : value; }
 		public static Matrix4x4 matrix = Matrix4x4.identity;
