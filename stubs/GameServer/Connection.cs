@@ -35,16 +35,7 @@ namespace GameServerStandIn
 		byte[] ReadExactly(int count)
 		{
 			byte[] buffer = new byte[count];
-			int read = 0;
-			try
-			{
-				while (read < count)
-				{
-					int n = stream.Read(buffer, read, count - read);
-					if (n == 0) return null;
-					read += n;
-				}
-			}
+			try { stream.ReadExactly(buffer, 0, count); }
 			catch (IOException) { return null; }
 			catch (ObjectDisposedException) { return null; }
 			return buffer;
