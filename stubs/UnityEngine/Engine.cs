@@ -66,10 +66,14 @@ namespace UnityEngine.StandIn
 
 		public static void Tick(int frames) { for (int i = 0; i < frames; i++) Tick(); }
 
-		/// <summary>Runs frames until the condition holds or the frame budget runs out; tells which.</summary>
+		/// <summary>
+		/// Runs frames until the condition holds or the frame budget runs out; tells which. Each frame
+		/// gives the other threads (sockets, HTTP) a millisecond, so the game's own timeouts, counted
+		/// in frames, don't run out before a local answer can arrive.
+		/// </summary>
 		public static bool RunUntil(Func<bool> condition, int maxFrames = 3000)
 		{
-			for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Tick(); }
+			for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Tick(); System.Threading.Thread.Sleep(1); }
 			return condition();
 		}
 

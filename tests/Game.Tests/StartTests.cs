@@ -42,7 +42,7 @@ public class StartTests
 			Assert.Contains("[click] LoginEmail", TypedInput.Show());
 
 			// Five SYNC_TIME pings answered by a server whose clock runs an hour ahead.
-			Assert.True(Engine.RunUntil(() => Math.Abs(SocketsManager.instance.curSocket.serverTimeOffset - 3600) < 1, 600));
+			Assert.True(Engine.RunUntil(() => Math.Abs(SocketsManager.instance.curSocket.serverTimeOffset - 3600) < 1));
 		}
 		finally
 		{
@@ -59,15 +59,15 @@ public class StartTests
 		try
 		{
 			Start(server.Port, folder);
-			Assert.True(Engine.RunUntil(LoginSelectShown, 600));
+			Assert.True(Engine.RunUntil(LoginSelectShown));
 			Program.Run("click LoginLater");
-			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "SaloonScene" && TypedInput.Show().Contains("500"), 600));
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "SaloonScene" && TypedInput.Show().Contains("500")));
 			PlayerState saved = server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
 			saved.Player.Money = 750;
 
 			// A new start: no player in memory, the session from the prefs folder.
 			Start(server.Port, folder);
-			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "SaloonScene" && TypedInput.Show().Contains("750"), 600));
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "SaloonScene" && TypedInput.Show().Contains("750")));
 			Assert.Equal(saved.Player.Id, UserContext.instance.me.Id);
 			Assert.Equal(saved.Player.Name, UserContext.instance.me.Name);
 		}
