@@ -68,11 +68,27 @@ public class HNNGUIScene : HNScene
 	/// The first screen of a level, made by the level rather than opened and pushed, puts itself on
 	/// the stack a frame later.
 	/// </summary>
+	/// <summary>
+	/// A screen takes the server's answers to its requests through its On&lt;Message&gt; handlers, so it
+	/// joins the message-handler chain until it closes or its level unloads.
+	/// </summary>
 	public override void Awake()
 	{
+		if (SocketsManager.instance != null)
+		{
+			SocketsManager.instance.RegisterMessageHandler(this);
+		}
 		if (HNSceneManager.instance != null && HNSceneManager.instance.currentScene == null)
 		{
 			StartCoroutine(PushAsLevelScene());
+		}
+	}
+
+	private void LeaveHandlerChain()
+	{
+		if (SocketsManager.instance != null)
+		{
+			SocketsManager.instance.UnregisterMessageHandler(this);
 		}
 	}
 
@@ -93,12 +109,14 @@ public class HNNGUIScene : HNScene
 	public override void SceneDidClose()
 	{
 		base.SceneDidClose();
+		LeaveHandlerChain();
 		Destroy(gameObject);
 	}
 
 	public override void OnLevelWillUnload()
 	{
 		base.OnLevelWillUnload();
+		LeaveHandlerChain();
 		Enable = false;
 	}
 

@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Collections.Generic;
 using NGUI.StandIn;
 using UnityEngine;
@@ -42,10 +43,14 @@ public class FrameworkTests
 		Assert.True(Engine.RunUntil(() => settings.Enable));
 		Assert.Equal(HNScene.ViewState.Visable, settings.viewState);
 		Assert.Equal(HNScene.ViewState.INVISIBLE, credits.viewState);
+		// The open screen takes the server's answers: it is in the message-handler chain.
+		object handler = settings;
+		Assert.Contains(SocketsManager.instance.messageHandlerChain.Cast<object>(), h => ReferenceEquals(h, handler));
 
 		Assert.True(TypedInput.Click("Back"));
 		Assert.True(Engine.RunUntil(() => manager.currentScene == credits && credits.Enable));
 		Assert.True(settings == null);
+		Assert.DoesNotContain(SocketsManager.instance.messageHandlerChain.Cast<object>(), h => ReferenceEquals(h, handler));
 		Assert.Equal(HNScene.ViewState.Visable, credits.viewState);
 	}
 
