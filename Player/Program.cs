@@ -1,9 +1,10 @@
 // The start: does the Unity player's part. Loads the first level, runs frames until quit, prints the
 // game's log, and reads typed commands in place of touches:
-//   click NAME|PATH, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, quit.
+//   click NAME|PATH (a 3D object: a tap where it shows), type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, quit.
 // Usage: Player [SERVER_HOST:PORT] [PREFS_FOLDER]   (default 127.0.0.1:8950 and the working folder)
 using System;
 using System.Collections.Concurrent;
+using System.Collections.Generic;
 using System.Threading;
 using NGUI.StandIn;
 using UnityEngine;
@@ -30,6 +31,18 @@ public static class Program
 		Engine.Reset();
 		Engine.BuildLevels.Clear();
 		Engine.BuildLevels.AddRange(AppController.levelNames);
+		// What the build's scenes hold besides the level's own component: the object that builds the level, and the
+		// objects the code reaches through their static instance.
+		// The saloon's camera stands where its controller's code puts it, facing the row of characters; the two doors that
+		// its taps look for stand at the row's right end.
+		Engine.LevelContents["SaloonScene"] = new[] { "SaloonSceneManager", "Main Camera/SaloonCameraController", "HideoutEntrance/BoxCollider", "CasinoEntrance/BoxCollider" };
+		Engine.LevelPlaces["SaloonScene/Main Camera"] = new[] { new Vector3(0f, 7.4f, 31.1f), new Vector3(0f, 180f, 0f) };
+		Engine.LevelPlaces["SaloonScene/HideoutEntrance"] = new[] { new Vector3(5f, 3f, 0f), Vector3.zero };
+		Engine.LevelPlaces["SaloonScene/CasinoEntrance"] = new[] { new Vector3(9f, 3f, 0f), Vector3.zero };
+		Engine.LevelContents["DuelScene"] = new[] { "DuelManager", "ChallengeAudioController" };
+		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeScene", "ChallengeAudioController" };
+		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
+		Engine.LevelContents["CASMainGame"] = new[] { "CASMainGameScene", "CASSound" };
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;
 		// The desktop player has no Kochava tracker object for LoadingScene to switch on; the game's
 		// own switch turns it off.
@@ -41,15 +54,30 @@ public static class Program
 		Application.LoadLevel("LoadingScene");
 	}
 
-	/// <summary>One typed command; what it answers goes to standard output.</summary>
+	/// <summary>A click on a 3D object is a finger's tap where it shows (the `[tap X Y]` that `show` lists).</summary>
+	static bool Tap(string nameOrPath)
+	{
+		foreach (KeyValuePair<GameObject, Vector2> target in Engine.TapTargets())
+			if (TypedInput.Matches(target.Key, nameOrPath.Trim('/'))) { FingerGestures.Tap(target.Value); return true; }
+		return false;
+	}
+
+	/// <summary>One typed command; what it answers goes to standard output. A fault in what the touch runs is logged, as the
+	/// engine logs one in an event, and the Player goes on.</summary>
 	public static void Run(string command)
+	{
+		try { RunCommand(command); }
+		catch (Exception ex) { Debug.LogException(ex); }
+	}
+
+	static void RunCommand(string command)
 	{
 		string[] words = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0) return;
 		switch (words[0])
 		{
 			case "click":
-				if (words.Length < 2 || !TypedInput.Click(command.Trim().Substring(6).Trim())) Console.WriteLine("nothing to click there");
+				if (words.Length < 2 || !TypedInput.Click(command.Trim().Substring(6).Trim()) && !Tap(command.Trim().Substring(6).Trim())) Console.WriteLine("nothing to click there");
 				break;
 			case "type":
 				if (words.Length < 2 || !TypedInput.Type(words[1], words.Length > 2 ? words[2] : "")) Console.WriteLine("no input there");

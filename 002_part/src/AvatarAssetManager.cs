@@ -138,11 +138,16 @@ public class AvatarAssetManager : MonoBehaviour
 		GameObject body = Resources.Load(AVATAR_FOLDER + avatarType, typeof(GameObject)) as GameObject;
 		GameObject go = Instantiate(body) as GameObject;
 		go.name = avatarType;
-		// The skeleton is art: a blank body gets the head bone that the controllers look up by name.
+		// The skeleton is art: a blank body gets the head bone that the controllers look up by name,
+		// and the tag and body collider that the saloon's taps look for.
 		string headBone = AvatarDressingController.HEAD_BONE_NAMES[avatarType] as string;
 		if (headBone != null && go.GetComponentsInChildren<Transform>(true).All(t => t.name != headBone))
 		{
 			new GameObject(headBone).transform.parent = go.transform;
+			go.tag = "Avatar";
+			BoxCollider bodyCollider = go.AddComponent<BoxCollider>();
+			bodyCollider.center = GameUtils.AVATAR_LOCALBOUNDS_CENTER;
+			bodyCollider.size = GameUtils.AVATAR_LOCALBOUNDS_SIZE;
 		}
 		if (go.GetComponent<AvatarMiscController>() == null)
 		{

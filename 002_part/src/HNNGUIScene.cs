@@ -95,6 +95,8 @@ public class HNNGUIScene : HNScene
 	public override void SceneWillAppear()
 	{
 		base.SceneWillAppear();
+		// A 3D scene switches the NGUI camera off while it shows alone; a screen shows through it.
+		HNSceneManager.instance.SetNGUISceneCameraActive(true);
 		if (needMyDetailTab && mMyDetailTab == null && HNSceneDelegates.openMyDetailTab != null)
 		{
 			mMyDetailTab = HNSceneDelegates.openMyDetailTab(true, MY_DETAIL_TAB_GUI_ASSETS);

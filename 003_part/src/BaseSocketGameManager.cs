@@ -121,8 +121,14 @@ public abstract class BaseSocketGameManager
 	public bool DispatchMessage(object msg)
 	{
         // The first handler in the chain that accepts the message ends the search.
-        foreach (object messageHandler in SocketsManager.instance.messageHandlerChain)
+        // A handler may open or close a screen, which joins or leaves the chain: the chain as it was
+        // is walked, less the handlers that left.
+        foreach (object messageHandler in SocketsManager.instance.messageHandlerChain.ToArray())
         {
+            if (!SocketsManager.instance.messageHandlerChain.Contains(messageHandler))
+            {
+                continue;
+            }
             if (MessageHandler.Dispatch(msg, messageHandler, this))
             {
                 return true;

@@ -12,12 +12,13 @@ namespace NGUI.StandIn
 		/// <summary>
 		/// Touches the active object named so, or whose path ends with the given `A/B/C`: OnPress(true), selection,
 		/// OnPress(false), OnClick, as NGUI sends them (UIEventListener and UICheckbox answer these messages). Objects with a
-		/// collider come first, the top screen first. An object whose colliders are all off takes no touch. With no such
+		/// collider come first, the top screen first. An object whose colliders are all off takes no touch, nor does a 3D
+		/// object (a collider with nothing on it that answers a touch: a finger taps it, see Engine.TapTargets). With no such
 		/// object, an OnGUI button of that text is pressed in the next frame. False when nothing took the click.
 		/// </summary>
 		public static bool Click(string nameOrPath)
 		{
-			GameObject go = Find(nameOrPath, g => true).FirstOrDefault(Touchable);
+			GameObject go = Find(nameOrPath, g => !Is3D(g)).FirstOrDefault(Touchable);
 			if (go == null)
 			{
 				if (!GUIInput.Texts.Contains(nameOrPath)) return false;
@@ -48,7 +49,7 @@ namespace NGUI.StandIn
 
 		/// <summary>
 		/// What a person would see: the texts of the active labels (not empty, not faded out), then `[click] NAME` for each
-		/// active object that takes touches, then `[gui] TEXT` for the last OnGUI pass. The top screen comes first: the
+		/// active object that takes touches, `[tap X Y] NAME` for each 3D object a finger can tap (Engine.TapTargets), then `[gui] TEXT` for the last OnGUI pass. The top screen comes first: the
 		/// roots of the scene in the reverse order of their making, each root's objects in hierarchy order.
 		/// </summary>
 		public static List<string> Show()
@@ -58,8 +59,10 @@ namespace NGUI.StandIn
 			foreach (GameObject g in all)
 				foreach (UILabel l in g.GetComponents<UILabel>())
 					if (l.enabled && l.text.Trim().Length > 0 && Alpha(l) > 0f) lines.Add(l.text);
-			List<GameObject> clickable = all.Where(g => Touchable(g) && (g.GetComponents<Collider>().Length > 0 || g.GetComponents<UIButton>().Length > 0 || g.GetComponents<UIEventListener>().Length > 0)).ToList();
+			List<GameObject> clickable = all.Where(g => Touchable(g) && !Is3D(g) && (g.GetComponents<Collider>().Length > 0 || g.GetComponents<UIButton>().Length > 0 || g.GetComponents<UIEventListener>().Length > 0)).ToList();
 			foreach (GameObject g in clickable) lines.Add("[click] " + ShortName(g, clickable));
+			List<KeyValuePair<GameObject, Vector2>> taps = Engine.TapTargets();
+			foreach (KeyValuePair<GameObject, Vector2> t in taps) lines.Add("[tap " + t.Value.x + " " + t.Value.y + "] " + ShortName(t.Key, taps.Select(o => o.Key).ToList()));
 			foreach (string t in GUIInput.Texts) lines.Add("[gui] " + t);
 			return lines;
 		}
@@ -78,6 +81,8 @@ namespace NGUI.StandIn
 			return found.Where(g => g.GetComponents<Collider>().Length > 0).Concat(found.Where(g => g.GetComponents<Collider>().Length == 0));
 		}
 
+		static bool Is3D(GameObject g) { return g.GetComponents<Collider>().Length > 0 && !Engine.TakesTouch(g); }
+
 		static bool Touchable(GameObject g)
 		{
 			Collider[] colliders = g.GetComponents<Collider>();
@@ -92,7 +97,7 @@ namespace NGUI.StandIn
 			return a;
 		}
 
-		static bool Matches(GameObject g, string path) { return ("/" + PathOf(g)).EndsWith("/" + path); }
+		public static bool Matches(GameObject g, string path) { return ("/" + PathOf(g)).EndsWith("/" + path); }
 
 		static string PathOf(GameObject g) { return g.transform.parent == null ? g.name : PathOf(g.transform.parent.gameObject) + "/" + g.name; }
 

@@ -140,7 +140,7 @@ namespace UnityEngine
 			get
 			{
 				GameObject go = GameObject.FindWithTag("MainCamera");
-				if (go == null) { go = StandIn.Engine.Placeholder("Main Camera", null); go.tag = "MainCamera"; }
+				if (go == null) { go = StandIn.Engine.fallbackCamera = StandIn.Engine.Placeholder("Main Camera", null); go.tag = "MainCamera"; }
 				return go.GetComponent<Camera>();
 			}
 		}
@@ -299,7 +299,16 @@ namespace UnityEngine
 		public bool playAutomatically = true;
 		public WrapMode wrapMode;
 
-		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
+		/// <summary>A state by name; on a placeholder (art that isn't shipped) every name has a blank clip, as the editor gave one.</summary>
+		public AnimationState this[string name]
+		{
+			get
+			{
+				AnimationState found = states.FirstOrDefault(s => s.name == name);
+				if (found == null && name != null && gameObject != null && gameObject.isPlaceholder) AddClip(new AnimationClip { name = name }, name);
+				return found ?? states.FirstOrDefault(s => s.name == name);
+			}
+		}
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
 
 		public void AddClip(AnimationClip clip, string newName)
@@ -379,7 +388,8 @@ namespace UnityEngine
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
 
-	/// <summary>Casts against the bounds of the enabled colliders of the active objects, nearest first.</summary>
+	/// <summary>Casts against the bounds of the enabled colliders of the active objects, nearest first; as in the engine, a
+	/// collider that holds the ray's origin is not hit.</summary>
 	public static class Physics
 	{
 		public static bool Raycast(Ray ray, out RaycastHit hitInfo)
@@ -396,6 +406,8 @@ namespace UnityEngine
 			{
 				if (!c.enabled) continue;
 				Bounds b = c.bounds;
+				Vector3 lo3 = b.min, hi3 = b.max, o3 = ray.origin;
+				if (o3.x > lo3.x && o3.x < hi3.x && o3.y > lo3.y && o3.y < hi3.y && o3.z > lo3.z && o3.z < hi3.z) continue;
 				float near = 0f, far = float.MaxValue;
 				bool miss = false;
 				for (int i = 0; i < 3 && !miss; i++)

@@ -5,6 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 
 namespace UnityEngine.StandIn
 {
@@ -21,6 +22,8 @@ namespace UnityEngine.StandIn
 		static string pendingLevel;
 		static bool pendingAdditive;
 		static int placeholderDepth;
+		static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
+		internal static GameObject fallbackCamera;
 
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool QuitRequested;
@@ -36,7 +39,7 @@ namespace UnityEngine.StandIn
 		{
 			// A second pass takes what OnDestroy made during the first (a singleton asked for again).
 			for (int pass = 0; pass < 2; pass++) foreach (GameObject go in roots.ToList()) DestroyNow(go);
-			roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); endOfFrame.Clear();
+			roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); endOfFrame.Clear(); pendingWake.Clear();
 			pendingLevel = null; QuitRequested = false; Application.logCallback = null;
 			Time.time = 0f; Time.frameCount = 0; Time.realtimeSinceStartup = 0f;
 			Application.loadedLevelName = null; Application.loadedLevel = -1;
@@ -135,9 +138,12 @@ namespace UnityEngine.StandIn
 			}
 		}
 
+		// What the placeholders of editor-made content hold wakes once all of it is there, as a loaded scene does.
 		internal static void ComponentAdded(Component c)
 		{
-			if (c is MonoBehaviour mb && c.gameObject.activeInHierarchy) Wake(mb);
+			if (!(c is MonoBehaviour mb) || !c.gameObject.activeInHierarchy) return;
+			if (placeholderDepth > 0) pendingWake.Add(mb);
+			else Wake(mb);
 		}
 
 		static void Wake(MonoBehaviour mb)
@@ -239,7 +245,18 @@ namespace UnityEngine.StandIn
 		/// <summary>Gives a component on a placeholder blank objects for the fields the editor would have set
 		/// (also inside a [Serializable] class field that holds such fields, which Unity always makes), each in a
 		/// group of its own as in a made scene; arrays of them are empty.</summary>
-		internal static void FillPlaceholders(Component c) { FillFields(c, c); }
+		internal static void FillPlaceholders(Component c)
+		{
+			FillFields(c, c);
+			if (placeholderDepth == 0) WakePending();
+		}
+
+		static void WakePending()
+		{
+			List<MonoBehaviour> made = pendingWake.ToList();
+			pendingWake.Clear();
+			foreach (MonoBehaviour mb in made) if (!mb.destroyed && mb.gameObject.activeInHierarchy) Wake(mb);
+		}
 
 		static void FillFields(object o, Component owner)
 		{
@@ -251,23 +268,28 @@ namespace UnityEngine.StandIn
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
 						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute))) continue;
-						if (f.FieldType.IsAbstract) continue;
+						if (f.FieldType.IsAbstract && !IsReference(f.FieldType)) continue;
 						object value = f.GetValue(o);
 						if (IsReferenceGroup(f.FieldType) && o.GetType().Assembly == f.FieldType.Assembly)
 						{
 							if (value == null) f.SetValue(o, value = Activator.CreateInstance(f.FieldType));
-							FillFields(value, owner);
+							string outer = groupName;
+							groupName = f.Name;
+							try { FillFields(value, owner); } finally { groupName = outer; }
 						}
 						if (value != null) continue;
 						// Unity makes a serialized array or list that the editor left empty.
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
-						GameObject go = Placeholder(f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
-						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? f.FieldType;
+						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? ConcreteType(f.FieldType) ?? f.FieldType;
+						if (made.IsAbstract) continue;
+						GameObject go = Placeholder(HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
+						// An NGUI button or checkbox is an object with a collider that takes the touch.
+						if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
 						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
 					}
-				if (placeholderDepth == 1 && o == owner) AddButtonPlaceholders(owner);
+				if (o == owner) AddButtonPlaceholders(owner);
 			}
 			finally { placeholderDepth--; }
 		}
@@ -280,23 +302,117 @@ namespace UnityEngine.StandIn
 
 		static bool IsReference(Type type) { return type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type); }
 
+		static string groupName;
+
+		static bool IsButton(FieldInfo f)
+		{
+			string type = f.FieldType.Name, name = f.Name.ToLowerInvariant();
+			return type.Contains("Button") || type.Contains("Checkbox") || typeof(Collider).IsAssignableFrom(f.FieldType)
+				|| f.FieldType == typeof(GameObject) && (name.EndsWith("button") || name.EndsWith("btn"));
+		}
+
+		// An abstract field type takes the first of the classes that derive from it (by name) that can be made.
+		static Type ConcreteType(Type type)
+		{
+			if (!type.IsAbstract) return null;
+			return new[] { type.Assembly }.Concat(AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetReferencedAssemblies().Any(r => r.Name == type.Assembly.GetName().Name)))
+				.SelectMany(a => { try { return a.GetTypes(); } catch (ReflectionTypeLoadException) { return new Type[0]; } })
+				.Where(t => type.IsAssignableFrom(t) && !t.IsAbstract && t.GetConstructor(Type.EmptyTypes) != null).OrderBy(t => t.Name).FirstOrDefault();
+		}
+
+		/// <summary>
+		/// The screen a component belongs to: the nearest component up the hierarchy that takes UI events (HandleUIEvent).
+		/// </summary>
+		static Component ScreenOf(Component c)
+		{
+			for (Transform t = c.transform; t != null; t = t.parent)
+				foreach (Component s in t.gameObject.components)
+					if (UIEventBase(s.GetType()) != null) return s;
+			return null;
+		}
+
+		// The most basic class of the type that declares HandleUIEvent, or null.
+		static Type UIEventBase(Type type)
+		{
+			Type found = null;
+			for (Type t = type; t != null; t = t.BaseType)
+				if (t.GetMethod("HandleUIEvent", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly) != null) found = t;
+			return found;
+		}
+
+		/// <summary>
+		/// The button names a screen's code waits for: its own public On&lt;Name&gt;() or On&lt;Name&gt;(GameObject) handlers, the
+		/// ones its classes introduce below the class that takes the UI events (server message handlers aside).
+		/// </summary>
+		static List<string> Handlers(Component screen)
+		{
+			Type bottom = UIEventBase(screen.GetType());
+			return screen.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public)
+				.Where(m => m.DeclaringType != bottom && bottom.IsAssignableFrom(m.DeclaringType) && m.GetBaseDefinition().DeclaringType == m.DeclaringType
+					&& m.Name.StartsWith("On") && m.Name.Length > 2 && char.IsUpper(m.Name[2]) && !m.IsSpecialName && !m.Name.EndsWith("Message") && !engineMessages.Contains(m.Name)
+					&& (m.GetParameters().Length == 0 || m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(GameObject)))
+				.Select(m => m.Name.Substring(2)).Distinct().ToList();
+		}
+
+		/// <summary>
+		/// The editor named a button after the handler it calls: a placeholder for a field (or a field of a [Serializable]
+		/// group) that a handler of the screen names, less a "Button", "Btn" or "Tab" ending, takes the handler's name.
+		/// </summary>
+		static string HandlerNamed(Component owner, string field, string group)
+		{
+			Component screen = ScreenOf(owner);
+			if (screen == null) return null;
+			List<string> handlers = Handlers(screen);
+			foreach (string name in new[] { field, group })
+			{
+				if (name == null) continue;
+				string bare = Regex.Replace(name, "(Button|Btn|Tab)$", "", RegexOptions.IgnoreCase);
+				string found = handlers.FirstOrDefault(h => string.Equals(h, name, StringComparison.OrdinalIgnoreCase) || string.Equals(h, bare, StringComparison.OrdinalIgnoreCase))
+					?? handlers.FirstOrDefault(h => bare.Length >= 8 && OneEditApart(h.ToLowerInvariant(), bare.ToLowerInvariant()));
+				if (found != null) return found;
+			}
+			return null;
+		}
+
+		// Two names that one typo tells apart (a letter left out, added or changed).
+		static bool OneEditApart(string a, string b)
+		{
+			if (Math.Abs(a.Length - b.Length) > 1 || a == b) return false;
+			int i = 0;
+			while (i < a.Length && i < b.Length && a[i] == b[i]) i++;
+			return a.Substring(Math.Min(i + (a.Length >= b.Length ? 1 : 0), a.Length)) == b.Substring(Math.Min(i + (b.Length >= a.Length ? 1 : 0), b.Length));
+		}
+
 		static readonly string[] engineMessages = { "OnEnable", "OnDisable", "OnDestroy", "OnGUI", "OnApplicationPause", "OnApplicationQuit", "OnApplicationFocus", "OnClick", "OnPress", "OnDrag", "OnDrop", "OnHover", "OnSelect", "OnSubmit", "OnLevelWasLoaded" };
 
 		/// <summary>
-		/// The game's screens take a button's click as a UI event that their HandleUIEvent turns into a call of
-		/// their public On&lt;ButtonName&gt;(); a placeholder screen gets a blank button (a collider named
-		/// ButtonName) for each such method of its own.
+		/// The game's screens take a button's click as a UI event from their view controller, which their HandleUIEvent turns
+		/// into a call of their On&lt;ButtonName&gt;(); a placeholder screen gets its view controller (the game's
+		/// &lt;Screen&gt;ViewController, or &lt;Screen&gt; less "Scene", or the one its code casts to) and under it a blank button (a
+		/// collider named ButtonName) for each such handler that no field's button stands for.
 		/// </summary>
 		static void AddButtonPlaceholders(Component c)
 		{
-			if (c.GetType().GetMethod("HandleUIEvent") == null) return;
-			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+			if (UIEventBase(c.GetType()) == null) return;
+			Transform parent = c.transform;
+			MemberInfo member = c.GetType().GetMember("viewController", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).FirstOrDefault();
+			Type wanted = (member as FieldInfo)?.FieldType ?? (member as PropertyInfo)?.PropertyType;
+			if (wanted != null && typeof(Component).IsAssignableFrom(wanted))
 			{
-				if (!m.Name.StartsWith("On") || m.Name.Length < 3 || !char.IsUpper(m.Name[2]) || m.GetParameters().Length > 0 || m.IsSpecialName || engineMessages.Contains(m.Name)) continue;
-				string button = m.Name.Substring(2);
-				if (c.transform.children.Any(ch => ch.name == button)) continue;
-				Placeholder(button, c.transform).AddComponent<BoxCollider>();
+				Component vc = (member as FieldInfo)?.GetValue(c) as Component;
+				if (vc == null || vc.destroyed) vc = c.gameObject.GetComponentsInChildren(wanted, true).FirstOrDefault();
+				if (vc == null)
+				{
+					string screen = c.GetType().Name;
+					Type made = new[] { screen + "ViewController", Regex.Replace(screen, "Scene$", "") + "ViewController" }.Select(FindType)
+						.FirstOrDefault(t => t != null && wanted.IsAssignableFrom(t)) ?? PlaceholderType(c.gameObject, wanted);
+					if (made != null) vc = c.gameObject.AddComponent(made);
+				}
+				if (vc != null) parent = vc.transform;
 			}
+			List<string> names = Walk(c.gameObject).Select(g => g.name).ToList();
+			foreach (string button in Handlers(c))
+				if (!names.Contains(button)) Placeholder(button, parent).AddComponent<BoxCollider>();
 		}
 
 		/// <summary>
@@ -400,7 +516,7 @@ namespace UnityEngine.StandIn
 			foreach (Component c in src.components)
 			{
 				if (c is Transform || c.destroyed) continue;
-				Component copy = (Component)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+				Component copy = CopyComponent(c);
 				copy.gameObject = go;
 				if (copy is MonoBehaviour mb) { mb.awoken = false; mb.started = false; mb.enabledCalled = false; }
 				go.components.Add(copy);
@@ -409,6 +525,26 @@ namespace UnityEngine.StandIn
 			foreach (Transform child in src.transform.children) CopyTree(child.gameObject, t, map);
 			return go;
 		}
+
+		/// <summary>
+		/// A component's copy: a game class gets its own field initializers and what the engine serializes (public or
+		/// [SerializeField] fields); the stand-ins' own classes are copied whole.
+		/// </summary>
+		static Component CopyComponent(Component c)
+		{
+			Component copy = (Component)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, null);
+			if (IsStandIn(c.GetType())) return copy;
+			Component made = (Component)Activator.CreateInstance(c.GetType(), true);
+			for (Type t = c.GetType(); t != null; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (!IsStandIn(t) && (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute)))) continue;
+					f.SetValue(made, f.GetValue(copy));
+				}
+			return made;
+		}
+
+		static bool IsStandIn(Type t) { return t.Assembly == typeof(Engine).Assembly || t.Assembly.GetName().Name == "NGUI" || t.Assembly.GetName().Name == "Plugins"; }
 
 		static void SetParentField(Transform t, Transform parent)
 		{
@@ -429,6 +565,13 @@ namespace UnityEngine.StandIn
 				object v = f.GetValue(holder);
 				if (v == null) continue;
 				if (map.TryGetValue(v, out object mapped)) f.SetValue(holder, mapped);
+				else if ((v is Array || v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>)) && !IsStandIn(t) && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null))
+				{
+					// A serialized array or list is the clone's own, its references pointing into the clone.
+					System.Collections.IList list = v is Array a ? (System.Collections.IList)a.Clone() : (System.Collections.IList)Activator.CreateInstance(v.GetType(), v);
+					for (int i = 0; i < list.Count; i++) if (list[i] != null && map.TryGetValue(list[i], out object item)) list[i] = item;
+					f.SetValue(holder, list);
+				}
 				else if (depth < 2 && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && IsReferenceGroup(f.FieldType))
 				{
 					object copy = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(v, null);
@@ -449,6 +592,16 @@ namespace UnityEngine.StandIn
 		/// <summary>The build's levels in their build order (the level index); a level not listed is added at the end.</summary>
 		public static readonly List<string> BuildLevels = new List<string>();
 
+		/// <summary>
+		/// What a level's scene holds, as the build's scenes did: the game's components by name on the level's root object,
+		/// or "Object/Component" on an object of its own beside it (one named Main Camera is the scene's main camera). A
+		/// level not listed holds the game's component named after it.
+		/// </summary>
+		public static readonly Dictionary<string, string[]> LevelContents = new Dictionary<string, string[]>();
+
+		/// <summary>Where an object of LevelContents stands, by "Level/Object": its position, then its rotation (Euler angles).</summary>
+		public static readonly Dictionary<string, Vector3[]> LevelPlaces = new Dictionary<string, Vector3[]>();
+
 		static void DoLoadLevel()
 		{
 			string name = pendingLevel;
@@ -460,11 +613,33 @@ namespace UnityEngine.StandIn
 			Application.loadedLevelName = name;
 			Application.loadedLevel = BuildLevels.IndexOf(name);
 			GameObject root = Placeholder(name, null);
-			Type t = FindType(name) ?? FindType(name + "Scene");
-			if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) root.AddComponent(t);
+			// All that the level holds is there before any of it wakes.
+			placeholderDepth++;
+			try { MakeLevelContents(name, root); }
+			finally { placeholderDepth--; }
+			WakePending();
 			foreach (GameObject go in SceneObjects().ToList())
 				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
 					if (go.activeInHierarchy) Call(mb, "OnLevelWasLoaded", Application.loadedLevel, true);
+		}
+
+		static void MakeLevelContents(string name, GameObject root)
+		{
+			if (!LevelContents.TryGetValue(name, out string[] contents))
+			{
+				Type t = FindType(name) ?? FindType(name + "Scene");
+				if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t)) root.AddComponent(t);
+				return;
+			}
+			foreach (string entry in contents)
+			{
+				string[] parts = entry.Split('/');
+				GameObject holder = parts.Length == 1 ? root : Placeholder(parts[0], null);
+				// The level's own main camera takes the place of the one that stood in while no level held one.
+				if (holder.name == "Main Camera") { holder.tag = "MainCamera"; DestroyNow(fallbackCamera); }
+				if (LevelPlaces.TryGetValue(name + "/" + holder.name, out Vector3[] place)) { holder.transform.position = place[0]; holder.transform.eulerAngles = place[1]; }
+				holder.AddComponent(FindType(parts[parts.Length - 1]));
+			}
 		}
 
 		// Coroutines
@@ -538,6 +713,30 @@ namespace UnityEngine.StandIn
 		}
 
 		internal static void AtEndOfFrame(Action a) { endOfFrame.Add(a); }
+
+		/// <summary>True when some component of the object answers a touch (OnPress/OnClick), as an NGUI widget does.</summary>
+		public static bool TakesTouch(GameObject go)
+		{
+			return go.components.OfType<MonoBehaviour>().Any(m => FindMethod(m.GetType(), "OnClick") != null || FindMethod(m.GetType(), "OnPress") != null);
+		}
+
+		/// <summary>
+		/// The 3D objects a finger can tap now: each enabled collider that takes no touch of its own, with the point on the
+		/// 960x640 screen where a tap's ray through the main camera hits it first.
+		/// </summary>
+		public static List<KeyValuePair<GameObject, Vector2>> TapTargets()
+		{
+			List<KeyValuePair<GameObject, Vector2>> found = new List<KeyValuePair<GameObject, Vector2>>();
+			Camera cam = Camera.main;
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>())
+			{
+				if (!c.enabled || TakesTouch(c.gameObject)) continue;
+				Vector3 p = cam.WorldToScreenPoint(c.bounds.center);
+				if (p.z <= 0f || p.x < 0f || p.y < 0f || p.x > Screen.width || p.y > Screen.height) continue;
+				if (Physics.Raycast(cam.ScreenPointToRay(p), out RaycastHit hit) && hit.collider == c) found.Add(new KeyValuePair<GameObject, Vector2>(c.gameObject, new Vector2(Mathf.Round(p.x), Mathf.Round(p.y))));
+			}
+			return found;
+		}
 	}
 
 	public class CoroutineRun : Coroutine

@@ -92,6 +92,8 @@ public class CasinoTests
 		Object.DontDestroyOnLoad(new GameObject("CASSound").AddComponent<CASSound>());
 		Application.LoadLevel("CASLobbyScene");
 		Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASLobbyScene lobby && lobby.Enable));
+		// The join answer shows the lobby's button, the tutorial's while no level is done.
+		((CASLobbyScene)HNSceneManager.instance.currentScene).OnBJJoinResponseMessage(new BJJoinResponseMessage { TutorialLevel = BJTutorialLevel.None, ServerSettings = System.Text.Encoding.UTF8.GetBytes("{}") });
 		Assert.True(TypedInput.Click("QuickMatch"));
 		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame"));
 		Engine.Tick();

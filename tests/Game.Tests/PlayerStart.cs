@@ -1,0 +1,41 @@
+using System.IO;
+using GameServerStandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// <summary>The Player's start for a test: a server stand-in on a free port and a new player who signs up and reaches the saloon.</summary>
+public static class PlayerStart
+{
+	public static GameServerHost Server()
+	{
+		GameServerHost server = new GameServerHost(GameServerHost.FreePort());
+		server.Start();
+		return server;
+	}
+
+	/// <summary>Ends the run as a quitting Player does: the game lets go of its connection before the server stops.</summary>
+	public static void Stop(GameServerHost server)
+	{
+		if (SocketsManager.instance != null) SocketsManager.instance.DisconnectFromServer();
+		Engine.Reset();
+		server.Stop();
+	}
+
+	/// <summary>Starts the Player as a new process would (no player in memory, a new prefs folder).</summary>
+	public static void Start(GameServerHost server, string prefsFolder = null)
+	{
+		AlertDialogModule.ClearAllData();
+		UserContext.instance = null;
+		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
+	}
+
+	/// <summary>A new player: log in later, then the saloon until its Begin has run.</summary>
+	public static void NewPlayerInSaloon(GameServerHost server)
+	{
+		Start(server);
+		Assert.True(Engine.RunUntil(() => HNSceneManager.instance != null && HNSceneManager.instance.currentScene is SSOLoginSelectScene && HNSceneManager.instance.currentScene.Enable));
+		Program.Run("click LoginLater");
+		Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && Object.FindObjectOfType<Practice>() != null && SaloonScene.instance.Enable));
+	}
+}
