@@ -112,7 +112,7 @@ public class CASBJPokerTutorialLogic
         // Sorting by enum value gives the lesson order; the next level is the one after the
         // current level in that order.
         System.Array.Sort(array);
-        int index = System.Array.IndexOf(array, CASUserContext.tutorialLevel);
+        int index = System.Array.LastIndexOf(array, CASUserContext.tutorialLevel);
         return array[index + 1];
     }
 

@@ -300,18 +300,14 @@ public class HNMessageHandler
 		switch (msg.Status_change)
 		{
 			case GANG_PLAYER_STATUS_CHANGE_CODE.JOINED_GANG:
-			case GANG_PLAYER_STATUS_CHANGE_CODE.JOIN:
 				context.BecomeGangMember(msg.Player_gang_info);
 				break;
 			case GANG_PLAYER_STATUS_CHANGE_CODE.LEFT_GANG:
-			case GANG_PLAYER_STATUS_CHANGE_CODE.LEAVE:
 			case GANG_PLAYER_STATUS_CHANGE_CODE.KICKED_OUT:
 				context.ClearAllGangInfo();
 				break;
 			case GANG_PLAYER_STATUS_CHANGE_CODE.PROMOTED:
-			case GANG_PLAYER_STATUS_CHANGE_CODE.PROMOTE:
 			case GANG_PLAYER_STATUS_CHANGE_CODE.DEMOTED:
-			case GANG_PLAYER_STATUS_CHANGE_CODE.DEMOTE:
 				context.me.Gang_info = msg.Player_gang_info;
 				break;
 		}

@@ -6,12 +6,14 @@ public enum TDIALOG_STYLE
 	LONG_BUTTONS = 3,
 	NO_BUTTONS = 4,
 	NEWS = 5,
+	// LEFT_RIGHT_SWAP (a Yes/No pair with the sides swapped) and RIGHT match no other layout:
+	// layouts of their own. AlertDialogController has no case for them, nor for ONE_BUTTON.
 	LEFT_RIGHT_SWAP = 6,
-	SINGLE = 7,
-	DOUBLE = 8,
+	SINGLE = ONE_BUTTON,
+	DOUBLE = TWO_BUTTONS,
 	RIGHT = 9,
-	TOW_BUTTONS = 10,
-	TDS_2_BUTTON = 11,
-	TDIALOG_BUTTON_OK_CANCEL = 12,
-	TDIALOG_LARGE_BUTTONS = 13
+	TOW_BUTTONS = TWO_BUTTONS,
+	TDS_2_BUTTON = TWO_BUTTONS,
+	TDIALOG_BUTTON_OK_CANCEL = TWO_BUTTONS,
+	TDIALOG_LARGE_BUTTONS = LONG_BUTTONS
 }

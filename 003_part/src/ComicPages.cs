@@ -12,7 +12,9 @@ public class ComicPages
         { PAGE_TYPE.STEAL, new List<string>{ "steal" } },
         { PAGE_TYPE.TELEGRAPH, new List<string>{ "telegraph" } },
         { PAGE_TYPE.REVIEW, new List<string>{ "review" } },
-        { PAGE_TYPE.EXHAUSTED, new List<string>{ "exhausted" } }
+        { PAGE_TYPE.EXHAUSTED, new List<string>{ "exhausted" } },
+        { PAGE_TYPE.FEATURES, new List<string>{ "features" } },
+        { PAGE_TYPE.ACTION, new List<string>{ "action" } }
     };
 
     private static Dictionary<string, HNString> PAGE_TEXT = new Dictionary<string, HNString>()

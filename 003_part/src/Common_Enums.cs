@@ -3,7 +3,7 @@ public enum EReadDirection
     ELeftToRight,
     ERightToLeft,
     ENone,
-    Left
+    Left = ELeftToRight
 }
 
 /// <summary>
@@ -45,8 +45,8 @@ public enum APNS_TYPE
     PLAY_HIGH_SCORE_HAS_BEEN_BEATEN,
     RECONNECT,
     REMATCH_TOURNAMENT_NEW_MATCH_READY,
-    SHITTALK_BACK,
-    WHIMSY_ENERGY_FULL
+    SHITTALK_BACK = BE_ADDED_TO_SHITLIST,
+    WHIMSY_ENERGY_FULL = ENERGY_FULL
 }
 
 /// <summary>
@@ -133,16 +133,18 @@ public enum BJError
     ALREADY_HAD_ONE = 32,
     UNKNOWN_ERROR = 33,
     HACK = 34,
-    BJ_PURCHASE_NOT_ENOUGH_CURRENCY,
     BUY_UNDEFINED_DURATION_SHOP_ITEM,
     GIVE_GIFT_CAN_NOT_BUY_ITEM_BY_SELF,
     GIVE_GIFT_FAIL_WHEN_ALREADY_GIVEN,
-    INVALID_ROOM_ID,
-    NO_QUICK_MATCHABLE_TABLE,
+    // Adding chips fails with NoMoreChipsToAdd; the callers don't show whether that is
+    // TOO_MANY_CHIPS or NOT_ENOUGH_CHIPS, so it keeps a value of its own.
     NoMoreChipsToAdd,
-    NotEnoughChips,
-    PLAYER_HAS_NO_ENOUGH_CHIPS,
-    RoomNotAvailable
+    BJ_PURCHASE_NOT_ENOUGH_CURRENCY = NOT_ENOUGH_WAMPUM,
+    INVALID_ROOM_ID = INVALID_ROOM,
+    NO_QUICK_MATCHABLE_TABLE = NO_AVAILABLE_TABLES,
+    NotEnoughChips = NOT_ENOUGH_CHIPS,
+    PLAYER_HAS_NO_ENOUGH_CHIPS = NOT_ENOUGH_CHIPS,
+    RoomNotAvailable = INVALID_ROOM
 }
 
 public enum BJFromWhere
@@ -151,10 +153,10 @@ public enum BJFromWhere
     ReSignIn = 1,
     GamePlay = 2,
     FAQ = 3,
-    FIRST_TIME,
-    FROM_ACCOUNT,
-    FROM_GAME,
-    FROM_RULE
+    FIRST_TIME = Saloon,
+    FROM_ACCOUNT = ReSignIn,
+    FROM_GAME = GamePlay,
+    FROM_RULE = FAQ
 }
 
 public enum BJGameType
@@ -164,7 +166,7 @@ public enum BJGameType
     BLACKJACK_POKER_SAME_PLAYER_UNTIL_STAND = 2,
     BLACKJACK_POKER = 3,
     TEXAS_HOLD_EM = 4,
-    NORMAL
+    NORMAL = BLACKJACK_POKER
 }
 
 /// <summary>
@@ -217,13 +219,13 @@ public enum BJTutorialLevel
     /// </summary>
     LAST_LEVEL = 4,
     GAME = Level4,
-    Level1 = 6,
-    Level2,
-    Level3,
-    Level4,
-    None = 5,
-    Step3 = 10,
-    Step4,
+    Level1 = LEVEL1,
+    Level2 = LEVEL2,
+    Level3 = LEVEL3,
+    Level4 = LEVEL4,
+    None = INITIAL_LEVEL,
+    Step3 = LEVEL3,
+    Step4 = LEVEL4,
     WinningOrTie = Level4
 }
 
@@ -299,12 +301,13 @@ public enum DUEL_RESULT_CODE
     CHALLENGE_TIMEOUT = 5,
     DUEL_TIMEOUT = 6,
     CANNOT_CHALLENGE = 7,
+    // The draws and the no-card forfeit match no older result: results of their own.
     DRAW_GUN_BROKE,
     DRAW_NO_CARD_FORFEIT,
     DRAW_SAME_CARD,
-    NORMAL_END,
-    NORMAL_KILL,
-    TIMEOUT
+    NORMAL_END = DUEL_FINISHED,
+    NORMAL_KILL = DUEL_FINISHED,
+    TIMEOUT = DUEL_TIMEOUT
 }
 
 /// <summary>
@@ -321,8 +324,8 @@ public enum GANG_APPLY_CODE
     GANG_APPLY_FORBIDDEN = 7,
     TOO_MANY_PENDING_APPLICATIONS = 8,
     UNKNOWN = 9,
-    ALREADY_SENT_INVITATION,
-    TARGET_GANG_NOT_FOUND,
+    ALREADY_SENT_INVITATION = ALREADY_APPLIED,
+    TARGET_GANG_NOT_FOUND = INVALID_GANG_ID,
     SUCCEED = SUCCESS
 }
 
@@ -338,7 +341,7 @@ public enum GANG_CATEGORY
 {
     REAL_PLAYER_GANG = 0,
     NPC_GANG = 1,
-    GAME_GANG
+    GAME_GANG = REAL_PLAYER_GANG
 }
 
 public enum GANG_CREATION_CODE

@@ -13,6 +13,8 @@ public enum CharacterPhysicalCondition
     DEAD_BEAT = 0,
     EXHAUSTED = 1,
     SPIRITED = 2,
+    // The looks the avatar code asks for; no caller reads the three older names, and the callers
+    // don't show which of them each new one is, so they keep values of their own.
     BE_INJURED,
     DEAD,
     HEALTHY,
@@ -60,10 +62,12 @@ public enum COMPETITION_LEAGUE
     LEAGUE_2 = 2,
     LEAGUE_3 = 3,
     LEAGUE_4 = 4,
-    BRONZE,
-    GOLD,
-    IRON,
-    SILVER
+    // League 4's first place piles gold bars (CharacterBaseController), so it is GOLD; the metals
+    // go down from there.
+    BRONZE = LEAGUE_2,
+    GOLD = LEAGUE_4,
+    IRON = LEAGUE_1,
+    SILVER = LEAGUE_3
 }
 
 public enum COMPETITION_TYPE

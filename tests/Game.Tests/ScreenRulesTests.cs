@@ -170,4 +170,31 @@ public class ScreenRulesTests
 		Assert.Contains("Msg: GetItemConfigMessage", CaptureLog(() => ItemConfigManager.RefreshVersion(6)));
 		Assert.False(File.Exists(file));
 	}
+
+	static T OverTheWire<T>(T msg) where T : class
+	{
+		return ThriftUtils.DecodeMessage(ThriftUtils.EncodeMessage(msg)) as T;
+	}
+
+	// The server names a free player FREE and a gun WEAPON_ITEM; the screens check IDLE and WEAPON.
+	[Fact]
+	public void ServerValuesUnderTheFirstNamesPassTheChecksWrittenWithTheSecondNames()
+	{
+		SignIn(7);
+		AlertDialogModule.ClearAllData();
+		Restart();
+		ItemConfigManager.RefreshVersion(5);
+		GetItemConfigResponseMessage catalogue = Catalogue(5, 0, "rusty-revolver", 21);
+		catalogue.Weapon_items[0].Base_info.Item_type = ITEM_TYPE.WEAPON_ITEM;
+		ItemConfigManager.OnGetItemConfigResponseMessage(OverTheWire(catalogue));
+		MethodInfo isWeapon = typeof(StorePopupController).GetMethod("IsWeaponItem", BindingFlags.NonPublic | BindingFlags.Instance);
+		Assert.True((bool)isWeapon.Invoke(new GameObject("Popup").AddComponent<StorePopupController>(), new object[] { "rusty-revolver" }));
+
+		PlayerStateChangeMessage change = OverTheWire(new PlayerStateChangeMessage { Player_id = 9, State = PLAYER_STATE.FREE });
+		_ = AppController.instance; // the app object brings the scene manager
+		OpponentDetailScene scene = OpponentDetailScene.Open(new HNPlayer { Id = 9, Name = "Rosie", State = change.State });
+		Assert.True(Engine.RunUntil(() => scene.Enable));
+		Assert.Contains("Msg: ChallengeMessage", CaptureLog(() => scene.OnChallenge(null)));
+		Assert.False(AlertDialogModule.CurrentAlerting);
+	}
 }
