@@ -89,7 +89,7 @@ public class OpponentShitlistItemViewController : HNViewController
 		
 		int bounty = Convert.ToInt32(data["bounty"]);
 		// With the "#,#" format, a bounty of 0 shows as an empty string, not "0".
-		HNLocalizationUtils.SetUILabelText(rewardLabel, string.Format( HNStrings.Get( HNString.REWARD), bounty.ToString("#,#")));
+		HNLocalizationUtils.SetUILabelText(rewardLabel, string.Format( HNStrings.Get( HNString.REWARD_FORMAT), bounty.ToString("#,#")));
 		
 		int state = Convert.ToInt32(data["state"]);
 		if(state == 0)

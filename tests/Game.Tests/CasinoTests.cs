@@ -71,14 +71,14 @@ public class CasinoTests
 	static void Continue(CASMainGame2DViewController hud, string tip)
 	{
 		Assert.True(Engine.RunUntil(() => hud.speechBubble.gameObject.activeInHierarchy && hud.speechBubble.clickableArea.enabled), "no continue after " + tip);
-		Assert.Equal(tip, hud.speechBubble.tipLabel.text);
+		Assert.Equal(HNStrings.Get(tip), hud.speechBubble.tipLabel.text);
 		TypedInput.Click(PathOf(hud.speechBubble.clickableArea.transform));
 	}
 
 	static void Press(CASMainGame2DViewController hud, CASGamePlayButton button, string tip)
 	{
 		Assert.True(Engine.RunUntil(() => button.gameObject.activeInHierarchy && button.Enabled), "no button at " + tip);
-		Assert.Equal(tip, hud.speechBubble.tipLabel.text);
+		Assert.Equal(HNStrings.Get(tip), hud.speechBubble.tipLabel.text);
 		Engine.Tick(15);
 		TypedInput.Click(PathOf(button.transform));
 	}
@@ -116,14 +116,14 @@ public class CasinoTests
 		Continue(hud, "CASTUT1_HOW_GAME_ENDS");
 		Continue(hud, "CASTUT1_20_TO_17");
 		Assert.Equal(17, new CASBJPokerGameLogic(me, rosie).CalculateHandValues(rosie.GetCards()).bestValue);
-		Assert.Equal("CASTUT1_PLAYER_RESULTS", hud.playerStatusBox.resultLabel.text);
+		Assert.Equal(HNStrings.Get("CASTUT1_PLAYER_RESULTS"), hud.playerStatusBox.resultLabel.text);
 
-		Assert.Equal("CASINO_COLLECT_WINNINGS 100", hud.bottomButton.mainLabel.text);
+		Assert.Equal(HNStrings.Get("CASINO_COLLECT_WINNINGS") + " 100", hud.bottomButton.mainLabel.text);
 		Press(hud, hud.bottomButton, "CASTUT1_COLLECT");
 		Assert.Equal(550L, me.money);
 		Assert.Equal(BJTutorialLevel.Level1, CASUserContext.tutorialLevel);
 		Press(hud, hud.rightBigButton, "CASTUT1_NEXT_HAND");
-		Assert.True(Engine.RunUntil(() => hud.speechBubble.tipLabel.text == "CASTUT2_ONLY_10"));
+		Assert.True(Engine.RunUntil(() => hud.speechBubble.tipLabel.text == HNStrings.Get("CASTUT2_ONLY_10")));
 		Assert.Equal(new[] { CASCardType.Four, CASCardType.Six }, me.GetCards().Select(c => c.type));
 	}
 }
