@@ -282,7 +282,7 @@ namespace UnityEngine.StandIn
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
-						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? ConcreteType(f.FieldType) ?? f.FieldType;
+						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
 						GameObject go = Placeholder(HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
 						// An NGUI button or checkbox is an object with a collider that takes the touch.
@@ -311,7 +311,24 @@ namespace UnityEngine.StandIn
 				|| f.FieldType == typeof(GameObject) && (name.EndsWith("button") || name.EndsWith("btn"));
 		}
 
-		// An abstract field type takes the first of the classes that derive from it (by name) that can be made.
+		// A field that its class's own code sets (stfld, IL 0x7D and a field token) holds what the code makes.
+		static bool AssignedByCode(FieldInfo field)
+		{
+			foreach (Type t in new[] { field.DeclaringType }.Concat(field.DeclaringType.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public)))
+				foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Cast<MethodBase>())
+				{
+					byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+					for (int i = 0; il != null && i + 4 < il.Length; i++)
+					{
+						if (il[i] != 0x7D) continue;
+						try { if (t.Module.ResolveField(BitConverter.ToInt32(il, i + 1)) == field) return true; }
+						catch (Exception) { }
+					}
+				}
+			return false;
+		}
+
+		// An abstract field type that the code doesn't set takes the first of the classes that derive from it (by name) that can be made.
 		static Type ConcreteType(Type type)
 		{
 			if (!type.IsAbstract) return null;
