@@ -1,11 +1,12 @@
 // Stand-in for the game server: the answers to one connection's requests, each computed from the
-// request and the server's state. A request with no On<Message> here is logged and left unanswered.
+// request and the server's state. A request with no On<Message> here (or in another part of this
+// partial class) is logged and left unanswered.
 using System;
 using System.Collections.Generic;
 
 namespace GameServerStandIn
 {
-	public class Handlers
+	public partial class Handlers
 	{
 		readonly World world;
 		readonly AccountService accounts;
@@ -42,6 +43,7 @@ namespace GameServerStandIn
 				return;
 			}
 			client.Player = state;
+			state.Connection = client;
 			world.SetState(state, PLAYER_STATE.FREE);
 			client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player } });
 		}
@@ -55,6 +57,7 @@ namespace GameServerStandIn
 			}
 			PlayerState state = world.FindBySession(msg.Session_id) ?? world.CreatePlayer(msg.Session_id, msg.Username);
 			client.Player = state;
+			state.Connection = client;
 			world.SetState(state, PLAYER_STATE.FREE);
 			client.Send(new SSOSignUpResponseMessage { Result_code = SIGN_UP_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player } });
 		}

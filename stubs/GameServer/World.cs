@@ -10,14 +10,16 @@ using Newtonsoft.Json;
 
 namespace GameServerStandIn
 {
-	public class PlayerState
+	public partial class PlayerState
 	{
 		public string SessionId;
 		public TPlayer Player;
 		public PLAYER_STATE State;
+		/// <summary>The connection the player last signed in on: the server sends it what other players do.</summary>
+		public Connection Connection;
 	}
 
-	public class World
+	public partial class World
 	{
 		readonly Dictionary<string, PlayerState> bySession = new Dictionary<string, PlayerState>();
 		long nextId = 1001;
