@@ -46,7 +46,7 @@ public class StartTests
 		}
 		finally
 		{
-			server.Stop();
+			PlayerStart.Stop(server);
 		}
 	}
 
@@ -73,10 +73,9 @@ public class StartTests
 		}
 		finally
 		{
-			Engine.Reset();
+			PlayerStart.Stop(server);
 			UserContext.instance = null;
 			PlayerPrefs.Folder = playerFolder;
-			server.Stop();
 			Directory.Delete(folder, true);
 		}
 	}
@@ -99,7 +98,7 @@ public class StartTests
 		}
 		finally
 		{
-			server.Stop();
+			PlayerStart.Stop(server);
 		}
 	}
 }
