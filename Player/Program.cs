@@ -1,12 +1,14 @@
 // The start: does the Unity player's part. Loads the first level, runs frames until quit, prints the
 // game's log, and reads typed commands in place of touches:
-//   click NAME|PATH (a 3D object: a tap where it shows), type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, quit.
+//   click NAME|PATH (a 3D object: a tap where it shows), type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, quit;
+//   notify JSON (a push arrives while the game is in front), notify-open JSON (its notification is tapped).
 // Usage: Player [SERVER_HOST:PORT] [PREFS_FOLDER]   (default 127.0.0.1:8950 and the working folder)
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using NGUI.StandIn;
+using PushNotifications.StandIn;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -43,10 +45,14 @@ public static class Program
 		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeScene", "ChallengeAudioController" };
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
 		Engine.LevelContents["CASMainGame"] = new[] { "CASMainGameScene", "CASSound" };
+		// The saloon's theater carries the reward videos' sign (Movies).
+		Engine.PrefabContents["Saloon/theater"] = new[] { "Movies" };
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;
 		// The desktop player has no Kochava tracker object for LoadingScene to switch on; the game's
 		// own switch turns it off.
 		PlayerPrefs.SetInt("enableKochava", 0);
+		// The phone's push notifications, which the game reaches through the Java bridge.
+		PushService.Install();
 		string[] hostPort = server.Split(':');
 		string http = "http://" + hostPort[0] + ":" + (int.Parse(hostPort[1]) + 1) + "/";
 		Settings.ServerListUrl = http + "serverlist";
@@ -91,11 +97,16 @@ public static class Program
 			case "show":
 				foreach (string line in TypedInput.Show()) Console.WriteLine(line);
 				break;
+			case "notify":
+			case "notify-open":
+				string json = command.Trim().Substring(words[0].Length).Trim();
+				if (words[0] == "notify") PushService.Current.Deliver(json); else PushService.Current.Open(json);
+				break;
 			case "quit":
 				Application.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: click NAME|PATH, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, quit");
+				Console.WriteLine("commands: click NAME|PATH, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, notify JSON, notify-open JSON, quit");
 				break;
 		}
 	}

@@ -125,6 +125,12 @@ public class AppController : MonoBehaviour, GameManagerDelegate
 			googleIABHelper = gameObject.AddComponent<HNGoogleIABHelper>();
 			gameObject.AddComponent<HNGoogleIABEventListener>();
 		}
+
+		// The testing tools' button stands from the start in a build with the tools.
+		if (Settings.enableTestingTools)
+		{
+			GenericTestingTools.instance.ShowButton();
+		}
 	}
 
 	#region levels
@@ -193,6 +199,24 @@ public class AppController : MonoBehaviour, GameManagerDelegate
 	public void RemoveNavigationHandler()
 	{
 		navigationHandler = null;
+	}
+
+	/// <summary>
+	/// Back in front: the notification that brought the game back opens its page in the scene told
+	/// where to go, unless a screen holds the navigation. Before a scene is told, the data waits for
+	/// the sign-in's own look at it.
+	/// </summary>
+	void OnApplicationPause(bool paused)
+	{
+		if (paused || dontNavigateWhenGameResumed || navigationHandler == null || !(navigationHandler is HNScene))
+		{
+			return;
+		}
+		Hashtable data = HNToolsController.NotificationData;
+		if (data != null)
+		{
+			((HNScene)navigationHandler).OnNavigation(data);
+		}
 	}
 
 	/// <summary>
@@ -300,6 +324,19 @@ public class AppController : MonoBehaviour, GameManagerDelegate
 	#endregion
 
 	#region server settings
+
+	/// <summary>
+	/// The ad and offer services that the server's settings switch on, on this object; each starts
+	/// once.
+	/// </summary>
+	public void InitAdsControllers()
+	{
+		HNTapjoyController.Init(gameObject);
+		HNSponsorPayController.Init(gameObject);
+		HNVungleController.Init(gameObject);
+		HNMdotMController.Init(gameObject);
+		HNUltraController.Init(gameObject);
+	}
 
 	/// <summary>
 	/// The server sends its settings once connected.

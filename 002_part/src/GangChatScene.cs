@@ -13,6 +13,14 @@ public class GangChatScene : HNNGUIScene
 		return scene;
 	}
 
+	public void OnEnable()
+	{
+		if (Settings.enableTestingTools && GetComponent<GangChatTool>() == null)
+		{
+			gameObject.AddComponent<GangChatTool>();
+		}
+	}
+
 	public void OnBack()
 	{
 		Enable = false;

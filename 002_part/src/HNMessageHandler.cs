@@ -92,6 +92,7 @@ public class HNMessageHandler
 			}
 		}
 		ItemConfigManager.cachedServerVersion = AppController.instance.GetIntConfig(ITEM_CONFIG_VERSION_KEY, ItemConfigManager.cachedServerVersion);
+		AppController.instance.InitAdsControllers();
 		return true;
 	}
 

@@ -32,7 +32,7 @@ public class Settings
 	public static string googleIABPublicKey = "";
 	public static string GCMSenderId = "";
 
-	public static bool enableTestingTools = false;
+	public static bool enableTestingTools = isDebugBuild;
 	public static DuelDebugPanel duelDebugPanel = DuelDebugPanel.Disable;
 	public static bool needSyncTUTProgressWithServer = true;
 	public static bool skipHolsterGesture = false;

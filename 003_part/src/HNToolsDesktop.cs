@@ -55,7 +55,8 @@ public class HNToolsDesktop: IHNTools
 	
 	public string GetNotificationData ()
 	{
-		return null;
+		using (AndroidJavaClass playerActivity = new AndroidJavaClass("com.elletro.HN2.HNUnityPlayerActivity"))
+			return playerActivity.CallStatic<string>("getNotificationData");
 	}
 	
 	public string Odin()

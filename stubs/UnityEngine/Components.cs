@@ -425,17 +425,32 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The Android Java bridge: on the desktop player there is no Java side, so calls answer nothing: default values, and a blank Java object where one is asked for.</summary>
+	/// <summary>
+	/// The Android Java bridge: on the desktop player there is no Java side, so calls answer nothing: default values, and a
+	/// blank Java object where one is asked for; where the Player gives a Java class a stand-in (Engine.JavaClasses), the
+	/// stand-in's public method of the Java method's name answers.
+	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
-		public AndroidJavaObject(string className, params object[] args) { }
-		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return Nothing<T>(); }
+		readonly object javaSide;
+		public AndroidJavaObject(string className, params object[] args) { if (className != null) StandIn.Engine.JavaClasses.TryGetValue(className, out javaSide); }
+		AndroidJavaObject(object javaSide, bool wrap) { this.javaSide = javaSide; }
+		public void Call(string methodName, params object[] args) { Invoke<object>(methodName, args); }
+		public T Call<T>(string methodName, params object[] args) { return Invoke<T>(methodName, args); }
 		public T GetStatic<T>(string fieldName) { return Nothing<T>(); }
-		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return Nothing<T>(); }
+		public void CallStatic(string methodName, params object[] args) { Invoke<object>(methodName, args); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Invoke<T>(methodName, args); }
 		public void Dispose() { }
 		static T Nothing<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T); }
+
+		T Invoke<T>(string methodName, object[] args)
+		{
+			System.Reflection.MethodInfo method = javaSide?.GetType().GetMethod(methodName);
+			if (method == null) return Nothing<T>();
+			object result = method.Invoke(javaSide, args);
+			if (typeof(T) == typeof(AndroidJavaObject)) return result == null ? Nothing<T>() : (T)(object)new AndroidJavaObject(result, true);
+			return result == null ? default(T) : (T)result;
+		}
 	}
 
 	public class AndroidJavaClass : AndroidJavaObject

@@ -616,8 +616,20 @@ namespace UnityEngine.StandIn
 		/// </summary>
 		public static readonly Dictionary<string, string[]> LevelContents = new Dictionary<string, string[]>();
 
+		/// <summary>What a prefab held that its name doesn't tell, by its path under Resources: the game's components by name.</summary>
+		public static readonly Dictionary<string, string[]> PrefabContents = new Dictionary<string, string[]>();
+
 		/// <summary>Where an object of LevelContents stands, by "Level/Object": its position, then its rotation (Euler angles).</summary>
 		public static readonly Dictionary<string, Vector3[]> LevelPlaces = new Dictionary<string, Vector3[]>();
+
+		/// <summary>The Java side that the Android Java bridge reaches, by Java class name: an object whose public methods answer the Java methods of their name.</summary>
+		public static readonly Dictionary<string, object> JavaClasses = new Dictionary<string, object>();
+
+		/// <summary>The player goes to the background (true) or comes back to the front (false): OnApplicationPause to every live behaviour.</summary>
+		public static void Pause(bool paused)
+		{
+			foreach (MonoBehaviour mb in Live()) Call(mb, "OnApplicationPause", paused, true);
+		}
 
 		static void DoLoadLevel()
 		{

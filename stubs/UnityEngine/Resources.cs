@@ -37,13 +37,13 @@ namespace UnityEngine
 				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + extension);
 				if (File.Exists(file)) { asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) }; break; }
 			}
-			if (asset == null && (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))) asset = PlaceholderPrefab(Path.GetFileName(path));
+			if (asset == null && (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))) asset = PlaceholderPrefab(Path.GetFileName(path), path);
 			if (asset == null || !systemTypeInstance.IsInstanceOfType(asset)) return null;
 			loaded[path] = asset;
 			return asset;
 		}
 
-		static GameObject PlaceholderPrefab(string name)
+		static GameObject PlaceholderPrefab(string name, string path)
 		{
 			Engine.creatingAsset = true;
 			try
@@ -57,6 +57,7 @@ namespace UnityEngine
 					// A class the game derives from is left out: the editor set one of them, or the code adds it.
 					if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.Assembly.GetTypes().Any(s => s.BaseType == t)) { go.AddComponent(t); break; }
 				}
+				if (Engine.PrefabContents.TryGetValue(path, out string[] contents)) foreach (string typeName in contents) go.AddComponent(Engine.FindType(typeName));
 				return go;
 			}
 			finally { Engine.creatingAsset = false; }

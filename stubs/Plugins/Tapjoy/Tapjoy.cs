@@ -1,6 +1,6 @@
 // Stands in for the Tapjoy plugin (TapjoyPlugin, TapjoyViewType, TapjoyEvent, TapjoyEventRequest).
-// No ad network is reached: no ad or offer is ever available, no points are awarded, so none of
-// the events fires.
+// No ad network is reached: no ad or offer is ever available (the offer wall says so in the log),
+// no points are awarded, so none of the events fires.
 using System;
 using System.Collections.Generic;
 
@@ -37,9 +37,11 @@ public static class TapjoyPlugin
 
 	public static void ActionComplete(string actionId) { }
 
-	public static void SetUserID(string userId) { }
+	static string userId;
 
-	public static void ShowOffers() { }
+	public static void SetUserID(string userId) { TapjoyPlugin.userId = userId; }
+
+	public static void ShowOffers() { UnityEngine.Debug.Log("[Tapjoy] offer wall for user " + userId + ": no offers"); }
 
 	public static void ShowDefaultEarnedCurrencyAlert() { }
 

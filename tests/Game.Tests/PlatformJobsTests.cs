@@ -1,0 +1,108 @@
+using System;
+using System.IO;
+using GameServerStandIn;
+using NGUI.StandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class PlatformJobsTests
+{
+	static string CaptureLog(Action action)
+	{
+		TextWriter old = Console.Out;
+		StringWriter log = new StringWriter();
+		Console.SetOut(log);
+		try { action(); } finally { Console.SetOut(old); }
+		return log.ToString();
+	}
+
+	static PlayerState Me(GameServerHost server)
+	{
+		return server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
+	}
+
+	[Fact]
+	public void TheDeviceRegistersForPushesAtSignUpAndDropsThemAtSignOut()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			PlayerState me = Me(server);
+			Assert.True(Engine.RunUntil(() => GCMController.instance.state == GCMController.Status.REGISTERED));
+			string regId = GCMController.instance.GetRegistrationId();
+			Assert.StartsWith("gcm-", regId);
+			Assert.Equal(new[] { regId }, server.World.PushDevices(me));
+
+			// What the settings' log-out does.
+			AppController.instance.PlayerLogOut();
+			Assert.True(Engine.RunUntil(() => server.World.PushDevices(me).Count == 0));
+			Assert.Equal(GCMController.Status.NOT_REGISTERED, GCMController.instance.state);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void APushShowsItsAlertAndATappedNotificationOpensItsPage()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			// A chat push without the opponent's id is dropped.
+			Program.Run("notify {\"type\":12,\"aps\":{\"alert\":{\"name\":\"Bob\",\"body\":\"Howdy\"}}}");
+			Engine.Tick(5);
+			Assert.DoesNotContain("Howdy", TypedInput.Show());
+
+			// The push service's form: the nested data quoted, the numbers as text.
+			Program.Run("notify {\"type\":\"12\",\"opponent_id\":\"1002\",\"aps\":\"{\\\"alert\\\":{\\\"name\\\":\\\"Bob\\\",\\\"body\\\":\\\"Howdy\\\"}}\"}");
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().Contains("Howdy") && TypedInput.Show().Contains("[click] Button_Reply")));
+			Program.Run("click Button_Reply");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is TelegramComposeScene));
+			Assert.Contains("Bob", TypedInput.Show());
+
+			// Tapped notifications go to the saloon's navigation: a numeric opponent id, as the push's own path takes it.
+			Program.Run("notify-open {\"type\":12,\"opponent_id\":1003,\"aps\":{\"alert\":{\"name\":\"Ann\",\"body\":\"Draw\"}}}");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is TelegramComposeScene && TypedInput.Show().Contains("Ann")));
+			Program.Run("notify-open {\"type\":11,\"aps\":{\"alert\":\"You were robbed\"}}");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is JournalScene));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheAdServicesStartFromTheServerSettingsAndAnswerNoAdNoOffer()
+	{
+		GameServerHost server = PlayerStart.Server();
+		Settings.enableGoogleIAB = true;
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			Assert.NotNull(HNTapjoyController.instance);
+			Assert.Equal(new[] { "sponsorpay", "vungle" }, new System.Collections.Generic.SortedSet<string>(HNAdsManager.movieControllerMap.Keys));
+			// No provider has a video: the theater's repair sign stays up.
+			Engine.Tick(90);
+			Assert.True(Movies.instance.repair.activeSelf);
+
+			Program.Run("click GetMoreWampum");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is PurchaseScene && HNSceneManager.instance.currentScene.Enable));
+			// The screen's GetFree button is issue 14's to join: its handler is called as the button would.
+			PurchaseScene purchase = (PurchaseScene)HNSceneManager.instance.currentScene;
+			string log = CaptureLog(() => purchase.OnGetFree(null));
+			Assert.Contains("[Tapjoy] offer wall for user " + Me(server).Player.Id + ": no offers", log);
+			Assert.DoesNotContain("Exception", log);
+		}
+		finally
+		{
+			Settings.enableGoogleIAB = false;
+			PlayerStart.Stop(server);
+		}
+	}
+}
