@@ -57,6 +57,8 @@ public static class Program
 		string http = "http://" + hostPort[0] + ":" + (int.Parse(hostPort[1]) + 1) + "/";
 		Settings.ServerListUrl = http + "serverlist";
 		Settings.AccountServiceUrl = http + "account/";
+		// The server lists the testing tools offer.
+		Settings.IPCandidate = new[] { Settings.ServerListUrl };
 		Application.LoadLevel("LoadingScene");
 	}
 

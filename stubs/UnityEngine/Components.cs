@@ -432,8 +432,9 @@ namespace UnityEngine
 	/// </summary>
 	public class AndroidJavaObject : IDisposable
 	{
-		readonly object javaSide;
-		public AndroidJavaObject(string className, params object[] args) { if (className != null) StandIn.Engine.JavaClasses.TryGetValue(className, out javaSide); }
+		readonly string className;
+		object javaSide;
+		public AndroidJavaObject(string className, params object[] args) { this.className = className; }
 		AndroidJavaObject(object javaSide, bool wrap) { this.javaSide = javaSide; }
 		public void Call(string methodName, params object[] args) { Invoke<object>(methodName, args); }
 		public T Call<T>(string methodName, params object[] args) { return Invoke<T>(methodName, args); }
@@ -441,10 +442,12 @@ namespace UnityEngine
 		public void CallStatic(string methodName, params object[] args) { Invoke<object>(methodName, args); }
 		public T CallStatic<T>(string methodName, params object[] args) { return Invoke<T>(methodName, args); }
 		public void Dispose() { }
-		static T Nothing<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(null) : default(T); }
+		// A blank Java object asked of a class stands for an object of that class, whose stand-in may come later.
+		T Nothing<T>() { return typeof(T) == typeof(AndroidJavaObject) ? (T)(object)new AndroidJavaObject(className) : default(T); }
 
 		T Invoke<T>(string methodName, object[] args)
 		{
+			if (javaSide == null && className != null) StandIn.Engine.JavaClasses.TryGetValue(className, out javaSide);
 			System.Reflection.MethodInfo method = javaSide?.GetType().GetMethod(methodName);
 			if (method == null) return Nothing<T>();
 			object result = method.Invoke(javaSide, args);

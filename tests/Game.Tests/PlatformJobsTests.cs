@@ -105,4 +105,55 @@ public class PlatformJobsTests
 			PlayerStart.Stop(server);
 		}
 	}
+
+	[Fact]
+	public void TheDebugBuildsTestingToolsDoWhatTheirButtonsSay()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			Assert.Contains("[gui] Server", TypedInput.Show());
+			Program.Run("click Shitlist");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is ShitlistScene && TypedInput.Show().Contains("[gui] Remove All")));
+
+			// Another server list: the prefs are wiped but for the choice, and the game quits to start on it.
+			Program.Run("click Server");
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().Contains("[gui] " + Settings.ServerListUrl)));
+			Assert.DoesNotContain("[gui] Server", TypedInput.Show());
+			Program.Run("click " + Settings.ServerListUrl);
+			Assert.True(Engine.RunUntil(() => Engine.QuitRequested));
+			Assert.False(PlayerPrefs.HasKey("ACCOUNT_SESSION_ID"));
+			Assert.Equal(Settings.ServerListUrl, PlayerPrefs.GetString(GenericTestingTools.TESTING_TOOLS_URLS));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheGangChatToolSendsItsMockMessagesToTheGangsChat()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			// A player in a gang.
+			UserContext.instance.me.Gang_info = new TPlayerGangBrief { Id = 7 };
+			Program.Run("click GangChat");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is GangChatScene && TypedInput.Show().Contains("[gui] 10")));
+			Program.Run("click 10");
+			Engine.Tick(2);
+			Program.Run("click 50");
+			Assert.True(Engine.RunUntil(() => GangChatManager.instance.GetUnreadMessageNum() == 10));
+			// A batch runs alone: the click on 50 while 10 went out was dropped.
+			Engine.Tick(60);
+			Assert.Equal(10, GangChatManager.instance.GetUnreadMessageNum());
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
 }
