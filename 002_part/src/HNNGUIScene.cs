@@ -65,8 +65,8 @@ public class HNNGUIScene : HNScene
 	}
 
 	/// <summary>
-	/// The first screen of a level, made by the level rather than opened and pushed, puts itself on
-	/// the stack a frame later.
+	/// A lone screen that nothing pushed (made by the level, not opened) puts itself on the stack a
+	/// frame later, when its opener would have pushed it.
 	/// </summary>
 	/// <summary>
 	/// A screen takes the server's answers to its requests through its On&lt;Message&gt; handlers, so it
@@ -80,7 +80,16 @@ public class HNNGUIScene : HNScene
 		}
 		if (HNSceneManager.instance != null && HNSceneManager.instance.currentScene == null)
 		{
-			StartCoroutine(PushAsLevelScene());
+			// The level's own screen (its root object, named after the level) is on the stack before
+			// its Start sends anything.
+			if (transform.parent == null && name == Application.loadedLevelName)
+			{
+				HNSceneManager.instance.PushScene(this);
+			}
+			else
+			{
+				StartCoroutine(PushAsLevelScene());
+			}
 		}
 	}
 
