@@ -39,6 +39,13 @@ public static class Program
 		Engine.LevelPlaces["SaloonScene/Main Camera"] = new[] { new Vector3(0f, 7.4f, 31.1f), new Vector3(0f, 180f, 0f) };
 		Engine.LevelPlaces["SaloonScene/HideoutEntrance"] = new[] { new Vector3(5f, 3f, 0f), Vector3.zero };
 		Engine.LevelPlaces["SaloonScene/CasinoEntrance"] = new[] { new Vector3(9f, 3f, 0f), Vector3.zero };
+		// The hideout is a street like the saloon's: its camera stands as the saloon's; the door (gang name, settings or
+		// join) at the street's right end, the page buttons on the row of members (the next one's x is the code's).
+		Engine.LevelContents["HideoutScene"] = new[] { "HideoutScene", "Main Camera/Camera" };
+		Engine.LevelPlaces["HideoutScene/Main Camera"] = new[] { new Vector3(0f, 7.4f, 31.1f), new Vector3(0f, 180f, 0f) };
+		Engine.LevelPlaces["HideoutScene/door"] = new[] { new Vector3(8f, 3f, 0f), Vector3.zero };
+		Engine.LevelPlaces["HideoutScene/previousPageButton"] = new[] { new Vector3(4f, 1f, 0.65f), Vector3.zero };
+		Engine.LevelPlaces["HideoutScene/nextPageButton"] = new[] { new Vector3(-100f, 1f, 0.65f), Vector3.zero };
 		Engine.LevelContents["DuelScene"] = new[] { "DuelManager", "ChallengeAudioController" };
 		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeScene", "ChallengeAudioController" };
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };

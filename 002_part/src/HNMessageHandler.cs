@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.Reflection;
 using UnityEngine;
 
 /// <summary>
@@ -90,9 +91,30 @@ public class HNMessageHandler
 			{
 				AppController.instance.serverConfigs[entry.Key] = entry.Value;
 			}
+			if (settings["gangServerSettings"] is Hashtable)
+			{
+				ReadGangServerSettings((Hashtable)settings["gangServerSettings"]);
+			}
 		}
 		ItemConfigManager.cachedServerVersion = AppController.instance.GetIntConfig(ITEM_CONFIG_VERSION_KEY, ItemConfigManager.cachedServerVersion);
 		return true;
+	}
+
+	/// <summary>
+	/// The gang limits and timings come as one object of the settings, each under the name of its
+	/// field (gang_name_max_length...); one the server leaves out keeps its value.
+	/// </summary>
+	private static void ReadGangServerSettings(Hashtable values)
+	{
+		foreach (DictionaryEntry entry in values)
+		{
+			string key = (string)entry.Key;
+			PropertyInfo property = typeof(TGangServerSetting).GetProperty(char.ToUpperInvariant(key[0]) + key.Substring(1));
+			if (property != null)
+			{
+				property.SetValue(AppController.instance.gangServerSettings, Convert.ChangeType(entry.Value, property.PropertyType, CultureInfo.InvariantCulture), null);
+			}
+		}
 	}
 
 	/// <summary>

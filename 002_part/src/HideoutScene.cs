@@ -177,8 +177,8 @@ public class HideoutScene : HN3DMoveableScene {
         SocketsManager.instance.Send(msg);
         
         float interval = AppController.instance.gangServerSettings.My_info_refresh_interval;
-        // Only a negative setting falls back to the default. Zero is passed to Invoke as it is.
-        if (interval < 0)
+        // A setting of zero or less falls back to the default.
+        if (interval <= 0)
             interval = DefaultGetMyInfoInterval;
         Invoke("StartRefreshMyInfo", interval);
     }

@@ -81,7 +81,7 @@ namespace GameServerStandIn
 
 		public void OnRankMessage(RankMessage msg)
 		{
-			int rank = world.Rank(msg.Request_id);
+			int rank = msg.Range == LADDER_RANGE.MY_GANG ? world.GangRank(msg.Request_id) : world.Rank(msg.Request_id);
 			RankResponseMessage answer = new RankResponseMessage { Request_id = msg.Request_id, Range = msg.Range, Filter = msg.Filter, Rank = rank };
 			if (rank > 0) answer.Result_code = RANK_RESULT_CODE.OK;
 			client.Send(answer);

@@ -616,7 +616,8 @@ namespace UnityEngine.StandIn
 		/// </summary>
 		public static readonly Dictionary<string, string[]> LevelContents = new Dictionary<string, string[]>();
 
-		/// <summary>Where an object of LevelContents stands, by "Level/Object": its position, then its rotation (Euler angles).</summary>
+		/// <summary>Where an object of LevelContents, or one that the level's component links, stands, by "Level/Object": its position,
+		/// then its rotation (Euler angles).</summary>
 		public static readonly Dictionary<string, Vector3[]> LevelPlaces = new Dictionary<string, Vector3[]>();
 
 		static void DoLoadLevel()
@@ -634,6 +635,9 @@ namespace UnityEngine.StandIn
 			placeholderDepth++;
 			try { MakeLevelContents(name, root); }
 			finally { placeholderDepth--; }
+			// What the level's own component links (a placeholder of the level, by name) stands where the scene put it.
+			foreach (GameObject go in Walk(root).ToList())
+				if (LevelPlaces.TryGetValue(name + "/" + go.name, out Vector3[] place) && go != root) Place(go, place);
 			WakePending();
 			foreach (GameObject go in SceneObjects().ToList())
 				foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToList())
@@ -654,9 +658,17 @@ namespace UnityEngine.StandIn
 				GameObject holder = parts.Length == 1 ? root : Placeholder(parts[0], null);
 				// The level's own main camera takes the place of the one that stood in while no level held one.
 				if (holder.name == "Main Camera") { holder.tag = "MainCamera"; DestroyNow(fallbackCamera); }
-				if (LevelPlaces.TryGetValue(name + "/" + holder.name, out Vector3[] place)) { holder.transform.position = place[0]; holder.transform.eulerAngles = place[1]; }
+				if (LevelPlaces.TryGetValue(name + "/" + holder.name, out Vector3[] place)) Place(holder, place);
 				holder.AddComponent(FindType(parts[parts.Length - 1]));
 			}
+		}
+
+		// A placed object, and what it holds, stands in the 3D world that the main camera shows.
+		static void Place(GameObject go, Vector3[] place)
+		{
+			go.transform.position = place[0];
+			go.transform.eulerAngles = place[1];
+			go.inWorld = true;
 		}
 
 		// Coroutines
@@ -731,9 +743,13 @@ namespace UnityEngine.StandIn
 
 		internal static void AtEndOfFrame(Action a) { endOfFrame.Add(a); }
 
-		/// <summary>True when some component of the object answers a touch (OnPress/OnClick), as an NGUI widget does.</summary>
+		/// <summary>
+		/// True when some component of the object answers a touch (OnPress/OnClick), as an NGUI widget on a screen does; a
+		/// widget that stands in the 3D world (placed by the level, see LevelPlaces) is tapped by a finger, as a 3D object is.
+		/// </summary>
 		public static bool TakesTouch(GameObject go)
 		{
+			for (Transform t = go.transform; t != null; t = t.parent) if (t.gameObject.inWorld) return false;
 			return go.components.OfType<MonoBehaviour>().Any(m => FindMethod(m.GetType(), "OnClick") != null || FindMethod(m.GetType(), "OnPress") != null);
 		}
 

@@ -70,7 +70,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal readonly List<Component> components = new List<Component>();
-		internal bool activeSelfFlag = true, keepOnLoad, isAsset, isPlaceholder;
+		internal bool activeSelfFlag = true, keepOnLoad, isAsset, isPlaceholder, inWorld;
 		Transform _transform;
 
 		public string tag = "Untagged";
