@@ -115,6 +115,11 @@ class MyDetailScene : PlayerDetailScene, IAccountEventHandler {
     /// avoids stacking a second hideout.
     /// </summary>
     public void OnGoToHideout(GameObject go) {
+        // Before gangs open, a player's gang is a reserved one, shown by the reservation screen.
+        if (UserContext.instance.me.IsInAGang && !AppController.instance.GetBoolConfig("enableGang")) {
+            GangReservedScene.Open();
+            return;
+        }
         if (UserContext.instance.me.IsInAGang) {
             var prevScene = HNSceneManager.instance.GetPrevScene();
             // 如果上一個場景是幫派 且 隔壁幫這個 那麼就返回
@@ -135,6 +140,11 @@ class MyDetailScene : PlayerDetailScene, IAccountEventHandler {
     /// list.
     /// </summary>
     public void OnCreateAGang(GameObject go) {
+        // Before gangs open, a gang's name and tag can be reserved.
+        if (!AppController.instance.GetBoolConfig("enableGang")) {
+            ReserveGangScene.Open();
+            return;
+        }
         TGangServerSetting settings = AppController.instance.gangServerSettings;
         int requiredLevel = settings.Create_gang_required_level;
         int playerLevel = UserContext.instance.me.Level;

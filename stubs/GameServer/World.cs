@@ -30,7 +30,7 @@ namespace GameServerStandIn
 
 		public double Now { get { return (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds + ClockOffset; } }
 
-		public readonly string ServerSettings = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json"));
+		public string ServerSettings = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "settings.json"));
 		readonly GetItemConfigResponseMessage catalog = JsonConvert.DeserializeObject<GetItemConfigResponseMessage>(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "items.json")));
 
 		/// <summary>A number from the server settings.</summary>
