@@ -95,11 +95,12 @@ public class StartTests
 		{
 			Program.Run("click Button_Try again");
 			Assert.True(Engine.RunUntil(LoginSelectShown));
-			Assert.DoesNotContain("Cannot connect", TypedInput.Show());
+			// The answered alert goes once its pop-off ends.
+			Assert.True(Engine.RunUntil(() => !TypedInput.Show().Contains("Cannot connect")));
 		}
 		finally
 		{
-			server.Stop();
+			PlayerStart.Stop(server);
 		}
 	}
 }
