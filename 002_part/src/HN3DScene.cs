@@ -26,6 +26,19 @@ public class HN3DScene : HNScene
 	}
 
 	/// <summary>
+	/// The scene leaves the message-handler chain while a screen covers it (its SceneWillDisappear)
+	/// and takes the server's answers again once it shows.
+	/// </summary>
+	public override void SceneWillAppear()
+	{
+		base.SceneWillAppear();
+		if (SocketsManager.instance != null)
+		{
+			SocketsManager.instance.RegisterMessageHandler(this);
+		}
+	}
+
+	/// <summary>
 	/// Called whenever Enable is set, for a scene whose gestures follow its enabled state.
 	/// </summary>
 	public virtual void SetFingerGestures()

@@ -1,5 +1,5 @@
 // Stand-in for the game server: the answers to the gang screens (create or reserve a gang, the gang
-// ladder, a gang's members, apply, the players' briefs and details, the gang's settings, leave). A
+// ladder, a gang's members, apply, the players' briefs and details, the gang's settings, kick, leave). A
 // change of membership goes out to the gang's other members as a GangPlayerStatusChangedMessage.
 using System;
 using System.Collections;
@@ -106,6 +106,19 @@ namespace GameServerStandIn
 			GangEditSettingsResponseMessage answer = new GangEditSettingsResponseMessage { Result_code = code, New_type = msg.New_type };
 			if (code != GANG_EDIT_CODE.SUCCESS) answer.Dialog = Refusal("The gang's settings stay: " + code.ToString().ToLowerInvariant().Replace('_', ' ') + ".");
 			client.Send(answer);
+		}
+
+		/// <summary>The one put out hears of it as the members do.</summary>
+		public void OnGangKickMessage(GangKickMessage msg)
+		{
+			if (client.Player == null) return;
+			GANG_OPERATE_CODE code = world.Kick(client.Player, msg.Target_player_id, out Gang gang);
+			GangKickResponseMessage answer = new GangKickResponseMessage { Result_code = code };
+			if (code != GANG_OPERATE_CODE.SUCCESS) answer.Dialog = Refusal("The member stays: " + code.ToString().ToLowerInvariant().Replace('_', ' ') + ".");
+			client.Send(answer);
+			if (code != GANG_OPERATE_CODE.SUCCESS) return;
+			TellMembers(gang, msg.Target_player_id, GANG_PLAYER_STATUS_CHANGE_CODE.KICKED_OUT, null, client.Player.Player.Id);
+			world.PlayerById(msg.Target_player_id)?.Connection?.Send(new GangPlayerStatusChangedMessage { Player_id = msg.Target_player_id, Status_change = GANG_PLAYER_STATUS_CHANGE_CODE.KICKED_OUT });
 		}
 
 		public void OnGangLeaveMessage(GangLeaveMessage msg)

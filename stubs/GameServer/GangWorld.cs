@@ -149,6 +149,25 @@ namespace GameServerStandIn
 			return GANG_LEAVE_CODE.SUCCESS;
 		}
 
+		/// <summary>A leader or veteran puts a member of a lower role out of the gang.</summary>
+		public GANG_OPERATE_CODE Kick(PlayerState player, long targetId, out Gang gang)
+		{
+			gang = null;
+			TPlayerGangBrief info = player.Player.Gang_info;
+			if (info == null) return GANG_OPERATE_CODE.OPERATOR_NOT_MEMBER_OF_GANG;
+			if (info.Gang_role == GANG_ROLE.REGULAR_MEMBER) return GANG_OPERATE_CODE.OPERATOR_WITHOUT_PRIVILEGE;
+			lock (gangs)
+			{
+				gang = gangs.First(g => g.Id == info.Id);
+				PlayerState target = gang.Members.FirstOrDefault(m => m.Player.Id == targetId);
+				if (target == null) return GANG_OPERATE_CODE.TARGET_PLAYER_NOT_MEMBER_OF_GANG;
+				if (target.Player.Gang_info.Gang_role <= info.Gang_role) return GANG_OPERATE_CODE.TARGET_PLAYER_UNOPERABLE;
+				gang.Members.Remove(target);
+				target.Player.Gang_info = null;
+			}
+			return GANG_OPERATE_CODE.SUCCESS;
+		}
+
 		/// <summary>The gang as the client shows it; the top list has the members by bounty, the others in joining order.</summary>
 		public TGang GangData(Gang gang, GANG_LIST_MEMBER_TYPE listType)
 		{

@@ -32,8 +32,8 @@ public class GangTests
 			stream.Write(body);
 		}
 
-		/// <summary>The next message of that type the server sends; the others are passed over.</summary>
-		public T Receive<T>() where T : class
+		/// <summary>The next message of that type (and kind) the server sends; the others are passed over.</summary>
+		public T Receive<T>(Func<T, bool> which = null) where T : class
 		{
 			while (true)
 			{
@@ -41,7 +41,7 @@ public class GangTests
 				stream.ReadExactly(head);
 				byte[] body = new byte[BitConverter.ToInt32(head)];
 				stream.ReadExactly(body);
-				if (ThriftUtils.DecodeMessage((TPacket)ThriftUtils.ObjectFromThriftData(typeof(TPacket), body)) is T found) return found;
+				if (ThriftUtils.DecodeMessage((TPacket)ThriftUtils.ObjectFromThriftData(typeof(TPacket), body)) is T found && (which == null || which(found))) return found;
 			}
 		}
 
@@ -290,13 +290,13 @@ public class GangTests
 	}
 
 	[Fact]
-	public void TheLeaderOpensTheGangFromTheDoorAndLeavesItToTheMemberWhoJoinedWhoHearsOfIt()
+	public void TheLeaderOpensTheGangFromTheDoorPutsAMemberOutAndLeavesItToTheMemberWhoJoinedWhoHearOfIt()
 	{
 		GameServerHost server = PlayerStart.Server();
 		try
 		{
 			PlayerStart.NewPlayerInSaloon(server);
-			using SecondPlayer ike = new SecondPlayer(server, "Ike");
+			using SecondPlayer ike = new SecondPlayer(server, "Ike"), cole = new SecondPlayer(server, "Cole");
 			CreateGang("James Gang", "JG");
 			InHideout();
 			long gangId = HideoutScene.gangId;
@@ -306,12 +306,25 @@ public class GangTests
 			Until(() => Current<GangSettingsScene>() && server.World.GangById(gangId).Type == GANG_TYPE.OPEN);
 			Assert.Equal(GANG_TYPE.OPEN, UserContext.instance.me.Gang_info.Gang_type);
 
-			// Ike joins the open gang at once; the leader's hideout hears of it and shows him.
+			// Ike and Cole join the open gang at once; the leader's hideout hears of it and shows them.
 			ike.Send(new GangApplyMessage { Gang_id = gangId });
 			Assert.True(ike.Receive<GangApplyResponseMessage>().Auto_joined);
+			cole.Send(new GangApplyMessage { Gang_id = gangId });
+			Assert.True(cole.Receive<GangApplyResponseMessage>().Auto_joined);
 			Program.Run("click GangSettingsScene(Clone)/Back");
 			InHideout();
-			Until(() => Shows("Ike"));
+			Until(() => Shows("Ike") && Shows("Cole"));
+
+			// The leader puts Cole out from his detail; Cole hears of it, and the hideout no longer shows him.
+			Until(() => Taps("Opponent_" + cole.State.Player.Id + "/male"));
+			Program.Run("click Opponent_" + cole.State.Player.Id + "/male");
+			Until(() => HNSceneManager.instance.currentScene is OpponentDetailScene detail && detail.Enable);
+			Program.Run("click Kick");
+			Answer("Yes");
+			Assert.Equal(GANG_PLAYER_STATUS_CHANGE_CODE.KICKED_OUT, cole.Receive<GangPlayerStatusChangedMessage>().Status_change);
+			Program.Run("click OpponentDetailScene(Clone)/Back");
+			InHideout();
+			Until(() => !Shows("Cole"));
 
 			// Leaving asks first: No keeps the gang.
 			Program.Run("click settingsButton");
@@ -324,11 +337,11 @@ public class GangTests
 			Answer("Yes");
 			Until(() => SaloonScene.instance != null && SaloonScene.instance.Enable);
 			Assert.Null(UserContext.instance.me.Gang_info);
-			GangPlayerStatusChangedMessage left = ike.Receive<GangPlayerStatusChangedMessage>();
-			Assert.Equal(GANG_PLAYER_STATUS_CHANGE_CODE.LEFT_GANG, left.Status_change);
-			Assert.Equal(UserContext.instance.me.Id, left.Player_id);
+			// Ike heard of Cole before; now the leader leaves and the gang is his.
+			Assert.Equal(UserContext.instance.me.Id, ike.Receive<GangPlayerStatusChangedMessage>(m => m.Status_change == GANG_PLAYER_STATUS_CHANGE_CODE.LEFT_GANG).Player_id);
 			GangPlayerStatusChangedMessage promoted = ike.Receive<GangPlayerStatusChangedMessage>();
 			Assert.Equal(GANG_PLAYER_STATUS_CHANGE_CODE.PROMOTED, promoted.Status_change);
+			Assert.Equal(ike.State.Player.Id, promoted.Player_id);
 			Assert.Equal(GANG_ROLE.LEADER, promoted.Player_gang_info.Gang_role);
 		}
 		finally
