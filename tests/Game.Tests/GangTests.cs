@@ -63,7 +63,7 @@ public class GangTests
 
 	static PlayerState Me(GameServerHost server) { return server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID")); }
 
-	/// <summary>A player of the server's own, in the gang of that founder (or founding one of that type when founder is null).</summary>
+	/// <summary>A player of the server's own who joins the gang, or founds one of that type when there is none yet.</summary>
 	static PlayerState Member(GameServerHost server, string name, int bounty, ref Gang gang, GANG_TYPE type = GANG_TYPE.OPEN)
 	{
 		PlayerState p = server.World.CreatePlayer(Guid.NewGuid().ToString("N"), name);
