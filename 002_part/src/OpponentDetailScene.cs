@@ -665,7 +665,6 @@ public class OpponentDetailScene : PlayerDetailScene
 		// A new challenge cannot start while a duel is already running.
 		if(AppController.instance.currentLevel == "DuelScene") enabled = false;
 		(viewController as OpponentDetailSceneViewController).EnableChallenge(enabled);
-		(viewController as OpponentDetailSceneViewController).EnableChallenge(true);
 		ChallengeEnabled = enabled;
 	}
 	

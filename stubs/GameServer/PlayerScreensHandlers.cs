@@ -1,0 +1,100 @@
+// Stand-in for the game server: the player's own screens and an opponent's detail. Journals (what
+// others did to a player), a player looked up by id, shitlist adds and removes, blocks, steals.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServerStandIn
+{
+	public partial class PlayerState
+	{
+		public readonly List<TJournal> Journals = new List<TJournal>();
+		public readonly HashSet<long> Shitlist = new HashSet<long>();
+		public readonly HashSet<long> Blocked = new HashSet<long>();
+	}
+
+	public partial class World
+	{
+		public PlayerState FindById(long id)
+		{
+			lock (bySession) return bySession.Values.FirstOrDefault(p => p.Player.Id == id);
+		}
+
+		/// <summary>A journal entry for the player about what another did: the other's name links to their detail.</summary>
+		public void AddJournal(PlayerState to, PlayerState by, string what)
+		{
+			lock (to.Journals) to.Journals.Insert(0, new TJournal { Desc = "<a href=\"redirect://opp_detail/player_id=" + by.Player.Id + "\">" + by.Player.Name + "</a> " + what, Timestamp = Now });
+		}
+	}
+
+	public partial class Handlers
+	{
+		public void OnListJournalMessage(ListJournalMessage msg)
+		{
+			PlayerState state = world.FindById(msg.Player_id);
+			List<TJournal> journals = new List<TJournal>();
+			if (state != null && state == client.Player) lock (state.Journals) journals.AddRange(state.Journals);
+			client.Send(new ListJournalResponseMessage { Player_id = msg.Player_id, Journals = journals });
+		}
+
+		public void OnGetPlayerMessage(GetPlayerMessage msg)
+		{
+			PlayerState other = world.FindById(msg.Player_id);
+			if (other == null || client.Player == null) return;
+			client.Send(new GetPlayerResponseMessage { Player = other.Player, Is_in_shitlist = client.Player.Shitlist.Contains(other.Player.Id) });
+		}
+
+		public void OnShitlistAddPlayerMessage(ShitlistAddPlayerMessage msg)
+		{
+			PlayerState other = world.FindById(msg.Player_id);
+			bool added = other != null && client.Player != null && other != client.Player && client.Player.Shitlist.Add(other.Player.Id);
+			if (added) world.AddJournal(other, client.Player, "put you on their shitlist.");
+			ShitlistAddPlayerResponseMessage answer = new ShitlistAddPlayerResponseMessage { Code = added ? GENERIC_CODE.SUCCESS : GENERIC_CODE.FAILED, Player_id = msg.Player_id };
+			if (added) answer.Shitlist_player = new TPlayerInfo { Id = other.Player.Id, Name = other.Player.Name, Level = other.Player.Level, Bounty = other.Player.Bounty };
+			client.Send(answer);
+		}
+
+		public void OnShitlistRemovePlayerMessage(ShitlistRemovePlayerMessage msg)
+		{
+			bool removed = client.Player != null && client.Player.Shitlist.Remove(msg.Player_id);
+			client.Send(new ShitlistRemovePlayerResponseMessage { Code = removed ? GENERIC_CODE.SUCCESS : GENERIC_CODE.FAILED, Player_id = msg.Player_id });
+		}
+
+		public void OnBlockPlayerMessage(BlockPlayerMessage msg)
+		{
+			bool known = client.Player != null && world.FindById(msg.Player_id) != null;
+			if (known) client.Player.Blocked.Add(msg.Player_id);
+			client.Send(new BlockPlayerResponseMessage { Code = known ? GENERIC_CODE.SUCCESS : GENERIC_CODE.FAILED });
+		}
+
+		public void OnUnblockPlayerMessage(UnblockPlayerMessage msg)
+		{
+			bool removed = client.Player != null && client.Player.Blocked.Remove(msg.Player_id);
+			client.Send(new UnblockPlayerResponseMessage { Code = removed ? GENERIC_CODE.SUCCESS : GENERIC_CODE.FAILED });
+		}
+
+		/// <summary>A steal takes a tenth of the opponent's silver for one energy; with no energy left nothing moves and the
+		/// server says why.</summary>
+		public void OnStealMoneyMessage(StealMoneyMessage msg)
+		{
+			PlayerState me = client.Player, other = world.FindById(msg.Opponent_id);
+			if (me == null || other == null || other == me) return;
+			if (me.Player.Energy <= 0)
+			{
+				client.Send(new StealMoneyResponseMessage { Steal_money = 0, Opponent_money = 0, Is_cost_energy = false });
+				client.Send(new DialogMessage { Dialog = new TDialog { Title = "Exhausted", Desc = "You need energy to steal. Wait for it to come back or get juiced.", No_btn = "OK" } });
+				return;
+			}
+			int stolen;
+			lock (world)
+			{
+				stolen = other.Player.Money / 10;
+				other.Player.Money -= stolen;
+				me.Player.Money += stolen;
+				me.Player.Energy--;
+			}
+			world.AddJournal(other, me, "stole $" + stolen + " from you.");
+			client.Send(new StealMoneyResponseMessage { Steal_money = stolen, Opponent_money = other.Player.Money, Is_cost_energy = true });
+		}
+	}
+}
