@@ -408,7 +408,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
   private void HandleNoneSession()
   {
     //We should use POST app/start resp to create anonymous session!!
-    if (situation == AccountUtils.SITUATION.PRE_PLAY || situation == AccountUtils.SITUATION.POST_PLAY || situation == AccountUtils.SITUATION.DEVELOPING_ANONYMOUS_SESSION)
+    if (situation == AccountUtils.SITUATION.PRE_PLAY || situation == AccountUtils.SITUATION.POST_PLAY || situation == AccountUtils.SITUATION.DEVELOPING_ANONYMOUS_SESSION || situation == AccountUtils.SITUATION.LOGIN_SCENE)
     {
       EnableLoadingAvatar(false);
       ShowSSOLoginSelectScene();
@@ -456,7 +456,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
       HNFacebookConnectorWrapper.GetAccessToken();
     }
 
-    if (situation == AccountUtils.SITUATION.PRE_PLAY || situation == AccountUtils.SITUATION.POST_PLAY)
+    if (situation == AccountUtils.SITUATION.PRE_PLAY || situation == AccountUtils.SITUATION.POST_PLAY || situation == AccountUtils.SITUATION.DEVELOPING_REPLACE_SESSION_ID_SSO_SIGNIN)
     {
       SendSSOSignInMessage();
     }
@@ -490,7 +490,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
       situation = AccountUtils.SITUATION.DEVELOPING_REPLACE_SESSION_ID_SSO_SIGNIN;
       AppController.instance.ReconnectToServer();
     }
-    else if (situation == AccountUtils.SITUATION.DEVELOPING_APP_SWITCH_PLAYER || situation == AccountUtils.SITUATION.PLAYLOGOUT || situation == AccountUtils.SITUATION.DEVELOPING_ANONYMOUS_SESSION)
+    else if (situation == AccountUtils.SITUATION.DEVELOPING_APP_SWITCH_PLAYER || situation == AccountUtils.SITUATION.PLAYLOGOUT || situation == AccountUtils.SITUATION.DEVELOPING_ANONYMOUS_SESSION || situation == AccountUtils.SITUATION.MYDETAIL_SAVE_CHARACTER || situation == AccountUtils.SITUATION.LOGIN_SCENE)
     {
       if(HNTapjoyController.instance)
         HNTapjoyController.instance.CompleteRegistration();
@@ -525,7 +525,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
   {
     needSSORecordScene = true;
     HNDebug.Log("[AccountManageScene LoginSSOSucceed] " + situation);
-    if (situation == AccountUtils.SITUATION.PRE_PLAY || situation == AccountUtils.SITUATION.POST_PLAY || situation == AccountUtils.SITUATION.DEVELOPING_ANONYMOUS_SESSION)
+    if (situation == AccountUtils.SITUATION.PRE_PLAY || situation == AccountUtils.SITUATION.POST_PLAY || situation == AccountUtils.SITUATION.DEVELOPING_ANONYMOUS_SESSION || situation == AccountUtils.SITUATION.LOGIN_SCENE)
     {
       SendSSOSignInMessage();
       HNDebug.Log("[AccountManageScene LoginSSOSucceed] SendSSOSignInMessage ");
@@ -610,7 +610,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
       HNDebug.Log("StartLoadNextLevel");
       StartLoadNextLevel();
     }
-    else if (situation == AccountUtils.SITUATION.DEVELOPING_ANONYMOUS_SESSION)
+    else if (situation == AccountUtils.SITUATION.DEVELOPING_ANONYMOUS_SESSION || situation == AccountUtils.SITUATION.LOGIN_SCENE || situation == AccountUtils.SITUATION.MYDETAIL_SAVE_CHARACTER)
     {
       if (AccountUtils.HaveAnonymousSession())
       {
@@ -1000,6 +1000,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
     if (identifier == HNStrings.Get(HNString.YES))
     {
       UpdateSSOLoginData(false,false);
+      situation = AccountUtils.SITUATION.DEVELOPING_REPLACE_SESSION_ID_SSO_SIGNIN;
       AppController.instance.ReconnectToServer();
     }
     else

@@ -165,8 +165,6 @@ public class AlertDialogController : MonoBehaviour {
 		tweenScale.callWhenFinished = "OnPopOffFinished";
 
 		state = Status.POPPING_OFF;
-
-		Messenger.Broadcast("AlertDialogPopOffEnd");
 	}
 	
 	public void OnPopOffFinished()
@@ -179,6 +177,8 @@ public class AlertDialogController : MonoBehaviour {
 		}
 
 		state = Status.WAITING;
+
+		Messenger.Broadcast("AlertDialogPopOffEnd");
 	}
 	
 	private bool PumpAndUseData()

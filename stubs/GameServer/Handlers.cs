@@ -39,7 +39,9 @@ namespace GameServerStandIn
 			PlayerState state = world.FindBySession(msg.Session_id);
 			if (state == null)
 			{
-				client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_NO_USER_FOUND, Desc = "No player for this session" });
+				// An account with no player yet goes on to sign-up.
+				if (accounts.Knows(msg.Session_id)) client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.ACCOUNT_SIGN_UP, Desc = "No player for this account yet" });
+				else client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_NO_USER_FOUND, Desc = "No player for this session" });
 				return;
 			}
 			client.Player = state;

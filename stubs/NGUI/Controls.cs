@@ -126,6 +126,9 @@ public class UIInput : MonoBehaviour
 	public KeyboardType type;
 	public bool useLabelTextAtStart;
 	public OnSubmit onSubmit;
+	/// <summary>What the editor wired the input to: the object and the message that take the submitted text.</summary>
+	[System.NonSerialized] public GameObject eventReceiver;
+	[System.NonSerialized] public string functionName = "OnSubmit";
 	string mText = "", mDefaultText;
 	bool initialised;
 
@@ -173,12 +176,12 @@ public class UIInput : MonoBehaviour
 		if (label != null) label.text = mText.Length == 0 ? mDefaultText : mText;
 	}
 
-	/// <summary>What the return key does: onSubmit, then the OnSubmit message, then deselection.</summary>
+	/// <summary>What the return key does: onSubmit, then the message to the wired receiver (OnSubmit to itself unless wired), then deselection.</summary>
 	internal void Submit()
 	{
 		string s = text;
 		if (onSubmit != null) onSubmit(s);
-		SendMessage("OnSubmit", s, SendMessageOptions.DontRequireReceiver);
+		(eventReceiver != null ? eventReceiver : gameObject).SendMessage(functionName, s, SendMessageOptions.DontRequireReceiver);
 		selected = false;
 	}
 }

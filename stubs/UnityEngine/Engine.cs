@@ -290,6 +290,7 @@ namespace UnityEngine.StandIn
 						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
 					}
 				if (o == owner) AddButtonPlaceholders(owner);
+				if (o == owner) WireInputs(owner);
 			}
 			finally { placeholderDepth--; }
 		}
@@ -430,6 +431,27 @@ namespace UnityEngine.StandIn
 			List<string> names = Walk(c.gameObject).Select(g => g.name).ToList();
 			foreach (string button in Handlers(c))
 				if (!names.Contains(button)) Placeholder(button, parent).AddComponent<BoxCollider>();
+		}
+
+		/// <summary>
+		/// The editor wired an input to the handler that takes its text: for each public On&lt;Name&gt;Submit(string) of the
+		/// component, the input of its &lt;name&gt;Input field (or a new input named so) shows the &lt;name&gt;Label field's label and
+		/// sends its text there.
+		/// </summary>
+		static void WireInputs(Component c)
+		{
+			Type input = FindType("UIInput");
+			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
+			{
+				Match name = Regex.Match(m.Name, "^On(\\w+)Submit$");
+				if (input == null || !name.Success || m.GetParameters().Length != 1 || m.GetParameters()[0].ParameterType != typeof(string)) continue;
+				string field = char.ToLowerInvariant(name.Groups[1].Value[0]) + name.Groups[1].Value.Substring(1);
+				Component box = c.GetType().GetField(field + "Input")?.GetValue(c) as Component ?? Placeholder(field + "Input", c.transform).AddComponent(input);
+				object label = c.GetType().GetField(field + "Label")?.GetValue(c);
+				if (label != null) input.GetField("label").SetValue(box, label);
+				input.GetField("eventReceiver").SetValue(box, c.gameObject);
+				input.GetField("functionName").SetValue(box, m.Name);
+			}
 		}
 
 		/// <summary>

@@ -1,0 +1,47 @@
+// Stand-in for the game server: the account side of the game's connection. A player's character moved to the
+// account an email login belongs to, and a sign-out.
+using System;
+
+namespace GameServerStandIn
+{
+	public partial class World
+	{
+		/// <summary>The player of one session goes with another session (the account the player saved the character to).</summary>
+		public void MoveSession(PlayerState state, string sessionId)
+		{
+			lock (bySession)
+			{
+				bySession.Remove(state.SessionId);
+				state.SessionId = sessionId;
+				bySession[sessionId] = state;
+			}
+		}
+	}
+
+	public partial class Handlers
+	{
+		/// <summary>The character of the old session is saved to the new session's account when that account has none;
+		/// when it has one, the player is asked whether to switch to it.</summary>
+		public void OnReplaceSSOAccountMessage(ReplaceSSOAccountMessage msg)
+		{
+			PlayerState old = world.FindBySession(msg.Old_session_id);
+			if (old == null || !accounts.Knows(msg.New_session_id))
+				client.Send(new ReplaceSSOAccountResponseMessage { Result_code = (REPLACE_SSOACCOUNT_CODE)0, Desc = "Unknown account" });
+			else if (world.FindBySession(msg.New_session_id) != null)
+				client.Send(new ReplaceSSOAccountResponseMessage { Result_code = REPLACE_SSOACCOUNT_CODE.ASK_REPLACE_SESSION_ID_INFO });
+			else
+			{
+				world.MoveSession(old, msg.New_session_id);
+				client.Send(new ReplaceSSOAccountResponseMessage { Result_code = REPLACE_SSOACCOUNT_CODE.SUCCESS });
+			}
+		}
+
+		public void OnSignOutMessage(SignOutMessage msg)
+		{
+			if (client.Player == null) return;
+			world.SetState(client.Player, PLAYER_STATE.OFFLINE);
+			client.Player.Connection = null;
+			client.Player = null;
+		}
+	}
+}
