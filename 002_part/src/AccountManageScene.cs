@@ -900,7 +900,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
     {
       IncreaseProgressBar(LoadingProgressBar.STEPS.GET_MY_INFO);
       CleanSSOScene();
-      // We do not need to send sign in, server will sign in in message         
+      // The sign-in with the new session follows the reconnect (HandleNormalSession).
       situation = AccountUtils.SITUATION.DEVELOPING_REPLACE_SESSION_ID_RECONNECT_TO_NETWORK;
       needSSORecordScene = true;
       SSORecordSceneShowing = true;
@@ -1183,10 +1183,6 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
     {
       return true;
     }
-    if (situation == AccountUtils.SITUATION.DEVELOPING_REPLACE_SESSION_ID_SSO_SIGNIN)
-    {
-      return true;
-    }    
 
     return false;
 

@@ -27,6 +27,9 @@ public static class PlayerStart
 	{
 		AlertDialogModule.ClearAllData();
 		UserContext.instance = null;
+		AccountManageScene.situation = AccountUtils.SITUATION.PRE_PLAY;
+		// Nor calls that the last run's sockets queued for the main thread (a late "connection lost").
+		ThreadScheduler.RemoveInvocations(i => true);
 		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 
