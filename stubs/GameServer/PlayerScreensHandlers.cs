@@ -11,6 +11,8 @@ namespace GameServerStandIn
 		public readonly List<TJournal> Journals = new List<TJournal>();
 		public readonly HashSet<long> Shitlist = new HashSet<long>();
 		public readonly HashSet<long> Blocked = new HashSet<long>();
+		/// <summary>The kinds of push message the player turned off.</summary>
+		public List<APNS_TYPE> OffApns = new List<APNS_TYPE>();
 	}
 
 	public partial class World
@@ -29,6 +31,21 @@ namespace GameServerStandIn
 
 	public partial class Handlers
 	{
+		/// <summary>The kinds of push message, in one section (the client shows the ones it offers switches for), and the ones the player turned off.</summary>
+		public void OnGetAPNSettingsInfoMessage(GetAPNSettingsInfoMessage msg)
+		{
+			if (client.Player == null) return;
+			List<TAPN> kinds = Enum.GetValues(typeof(APNS_TYPE)).Cast<APNS_TYPE>().Distinct()
+				.Select(t => new TAPN { Type = t, Title = System.Globalization.CultureInfo.InvariantCulture.TextInfo.ToTitleCase(t.ToString().Replace('_', ' ').ToLowerInvariant()) }).ToList();
+			lock (client.Player.OffApns)
+				client.Send(new GetAPNSettingsInfoResponseMessage { Apns_info = new List<TAPNsList> { new TAPNsList { Title = "Notifications", Apns = kinds } }, Off_apns = new List<APNS_TYPE>(client.Player.OffApns) });
+		}
+
+		public void OnChangeAPNSettingsMessage(ChangeAPNSettingsMessage msg)
+		{
+			if (client.Player != null && msg.Off_apns != null) lock (client.Player.OffApns) client.Player.OffApns = new List<APNS_TYPE>(msg.Off_apns.Distinct());
+		}
+
 		public void OnListJournalMessage(ListJournalMessage msg)
 		{
 			PlayerState state = world.FindById(msg.Player_id);

@@ -59,6 +59,12 @@ public class UICheckbox : MonoBehaviour
 		}
 	}
 
+	/// <summary>As NGUI does at start, the receiver hears the state the checkbox starts in.</summary>
+	void Start()
+	{
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+	}
+
 	void OnClick()
 	{
 		if (enabled) isChecked = !isChecked;

@@ -436,13 +436,21 @@ namespace UnityEngine.StandIn
 		/// <summary>
 		/// The editor wired an input to the handler that takes its text: for each public On&lt;Name&gt;Submit(string) of the
 		/// component, the input of its &lt;name&gt;Input field (or a new input named so) shows the &lt;name&gt;Label field's label and
-		/// sends its text there.
+		/// sends its text there. Likewise a checkbox in its &lt;name&gt; field sends its state to its On&lt;Name&gt;Activate(bool).
 		/// </summary>
 		static void WireInputs(Component c)
 		{
 			Type input = FindType("UIInput");
 			foreach (MethodInfo m in c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public))
 			{
+				Match check = Regex.Match(m.Name, "^On(\\w+)Activate$");
+				if (check.Success && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(bool)
+					&& c.GetType().GetField(char.ToLowerInvariant(check.Groups[1].Value[0]) + check.Groups[1].Value.Substring(1))?.GetValue(c) is Component checkbox
+					&& checkbox.GetType().GetField("functionName") != null)
+				{
+					checkbox.GetType().GetField("eventReceiver").SetValue(checkbox, c.gameObject);
+					checkbox.GetType().GetField("functionName").SetValue(checkbox, m.Name);
+				}
 				Match name = Regex.Match(m.Name, "^On(\\w+)Submit$");
 				if (input == null || !name.Success || m.GetParameters().Length != 1 || m.GetParameters()[0].ParameterType != typeof(string)) continue;
 				string field = char.ToLowerInvariant(name.Groups[1].Value[0]) + name.Groups[1].Value.Substring(1);

@@ -32,15 +32,15 @@ public class PlayerScreensTests
 
 	static bool Shows(string text) { return TypedInput.Show().Any(line => line.Contains(text)); }
 
-	/// <summary>A new player in the saloon, who then plays at that level: the next start signs in with the saved session.</summary>
-	static string PlayerAtLevel(GameServerHost server, int level)
+	/// <summary>A new player in the saloon, whom the server then changes: the next start signs in with the saved session.</summary>
+	static string ReturningPlayer(GameServerHost server, Action<TPlayer> change)
 	{
 		string prefs = Directory.CreateTempSubdirectory("prefs-").FullName;
 		PlayerStart.Start(server, prefs);
 		Assert.True(Engine.RunUntil(() => Shown<SSOLoginSelectScene>()));
 		Program.Run("click LoginLater");
 		Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
-		Me(server).Player.Level = level;
+		change(Me(server).Player);
 		SocketsManager.instance.DisconnectFromServer();
 		PlayerStart.Start(server, prefs);
 		Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && UnityEngine.Object.FindObjectOfType<Practice>() != null && SaloonScene.instance.Enable));
@@ -60,7 +60,7 @@ public class PlayerScreensTests
 		try
 		{
 			PlayerState bob = SecondPlayer(server, "Bob");
-			PlayerAtLevel(server, 4);
+			ReturningPlayer(server, p => p.Level = 4);
 			TapCharacter(bob.Player.Id);
 			Assert.True(Engine.RunUntil(() => Shown<OpponentDetailScene>() && Shows("Bob")));
 
@@ -113,6 +113,118 @@ public class PlayerScreensTests
 			string entry = TypedInput.Show().First(line => line.StartsWith("[click] Content_001_"));
 			Program.Run(entry.Replace("[click]", "click"));
 			Assert.True(Engine.RunUntil(() => Shown<OpponentDetailScene>() && Current<OpponentDetailScene>().playerInfo.Id == bob.Player.Id));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	static bool MyDetailShown() { return HNSceneManager.instance.currentScene.GetType().Name == "MyDetailScene" && ((HNNGUIScene)HNSceneManager.instance.currentScene).Enable; }
+
+	[Fact]
+	public void MyDetailsButtonsOpenTheirScreensAndComeBack()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			Program.Run("click PersonalDetail");
+			Assert.True(Engine.RunUntil(() => MyDetailShown() && Shows(UserContext.instance.me.Name)));
+			foreach (string button in new[] { "ViewJournal", "ChangeSettings", "CreateAGang", "JoinAGang" })
+			{
+				Program.Run("click " + button);
+				Assert.True(Engine.RunUntil(() => !(HNSceneManager.instance.currentScene.GetType().Name == "MyDetailScene") && ((HNNGUIScene)HNSceneManager.instance.currentScene).Enable), button);
+				Assert.Equal(new[] { "JournalScene", "MainSettingsScene", "CreateGangScene", "SelectGangScene" }[Array.IndexOf(new[] { "ViewJournal", "ChangeSettings", "CreateAGang", "JoinAGang" }, button)], HNSceneManager.instance.currentScene.GetType().Name);
+				Program.Run("click Back");
+				Assert.True(Engine.RunUntil(MyDetailShown), button);
+			}
+			Program.Run("click SaveCharacter");
+			Assert.True(Engine.RunUntil(() => Shown<SSOLoginSelectScene>()));
+			Program.Run("click LoginLater");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable && AccountManageScene.instance == null));
+
+			// Help shows the instructions page; the page's back returns to the saloon.
+			Program.Run("click PersonalDetail");
+			Assert.True(Engine.RunUntil(MyDetailShown));
+			Program.Run("click Help");
+			Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<WebViewObject>() != null));
+			Assert.Equal("http://127.0.0.1/faq/ios/en", UnityEngine.Object.FindObjectOfType<WebViewObject>().LoadedUrl);
+			Program.Run("click PageBack");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
+			Program.Run("click PersonalDetail");
+			Assert.True(Engine.RunUntil(MyDetailShown));
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is SaloonScene && SaloonScene.instance.Enable));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheSettingsCreditsNotificationsAndAimingScreensWork()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			Program.Run("click PersonalDetail");
+			Assert.True(Engine.RunUntil(MyDetailShown));
+			Program.Run("click ChangeSettings");
+			Assert.True(Engine.RunUntil(() => Shown<MainSettingsScene>()));
+			float sound = UserContext.instance.soundEffectsSetting;
+			Program.Run("click soundEffectsCheckbox");
+			Assert.NotEqual(sound, UserContext.instance.soundEffectsSetting);
+
+			foreach (string screen in new[] { "Credits", "GunAimingControls" })
+			{
+				Program.Run("click " + screen);
+				Assert.True(Engine.RunUntil(() => !(HNSceneManager.instance.currentScene is MainSettingsScene) && ((HNNGUIScene)HNSceneManager.instance.currentScene).Enable), screen);
+				Program.Run("click Back");
+				Assert.True(Engine.RunUntil(() => Shown<MainSettingsScene>()), screen);
+			}
+
+			// The notification settings come from the server, and a switch turned off stays off there.
+			Program.Run("click PushNotifications");
+			Assert.True(Engine.RunUntil(() => Shown<NotiSettingsScene>() && Shows("Friend Invitation")));
+			GameObject invitation = UnityEngine.Object.FindObjectsOfType(typeof(NotiItemController)).Cast<NotiItemController>().First(i => i.descLabel.text == "Friend Invitation").checkbox.gameObject;
+			Assert.True(invitation.GetComponent<UICheckbox>().isChecked);
+			Program.Run("click " + invitation.transform.parent.parent.name + "/checkboxGroup/checkbox");
+			Assert.True(Engine.RunUntil(() => Me(server).OffApns.Contains(APNS_TYPE.FRIEND_INVITATION)));
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => Shown<MainSettingsScene>()));
+			Program.Run("click PushNotifications");
+			Assert.True(Engine.RunUntil(() => Shown<NotiSettingsScene>() && Shows("Friend Invitation")));
+			Assert.False(UnityEngine.Object.FindObjectsOfType(typeof(NotiItemController)).Cast<NotiItemController>().First(i => i.descLabel.text == "Friend Invitation").checkbox.isChecked);
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => Shown<MainSettingsScene>()));
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(MyDetailShown));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheWildcatWithNoEnergyLeftShowsTheExhaustedScreen()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			ReturningPlayer(server, p => p.Energy = 0);
+			Program.Run("click WildcatCharacter/male");
+			Assert.True(Engine.RunUntil(() => Shown<ExhaustedScene>()));
+			Program.Run("click JustWait");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is SaloonScene && SaloonScene.instance.Enable));
+			Program.Run("click WildcatCharacter/male");
+			Assert.True(Engine.RunUntil(() => Shown<ExhaustedScene>()));
+			Program.Run("click GetJuiced");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StoreScene"));
+			Assert.Equal("general-store-popup?slug=energy_refill", StoreScene.storeItemLink);
 		}
 		finally
 		{
