@@ -131,13 +131,12 @@ public class PlayerScreensTests
 			PlayerStart.NewPlayerInSaloon(server);
 			Program.Run("click PersonalDetail");
 			Assert.True(Engine.RunUntil(() => MyDetailShown() && Shows(UserContext.instance.me.Name)));
-			foreach (string button in new[] { "ViewJournal", "ChangeSettings", "CreateAGang", "JoinAGang" })
+			foreach (string[] button in new[] { new[] { "ViewJournal", "JournalScene" }, new[] { "ChangeSettings", "MainSettingsScene" }, new[] { "CreateAGang", "CreateGangScene" }, new[] { "JoinAGang", "SelectGangScene" } })
 			{
-				Program.Run("click " + button);
-				Assert.True(Engine.RunUntil(() => !(HNSceneManager.instance.currentScene.GetType().Name == "MyDetailScene") && ((HNNGUIScene)HNSceneManager.instance.currentScene).Enable), button);
-				Assert.Equal(new[] { "JournalScene", "MainSettingsScene", "CreateGangScene", "SelectGangScene" }[Array.IndexOf(new[] { "ViewJournal", "ChangeSettings", "CreateAGang", "JoinAGang" }, button)], HNSceneManager.instance.currentScene.GetType().Name);
+				Program.Run("click " + button[0]);
+				Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene.GetType().Name == button[1] && ((HNNGUIScene)HNSceneManager.instance.currentScene).Enable), button[0]);
 				Program.Run("click Back");
-				Assert.True(Engine.RunUntil(MyDetailShown), button);
+				Assert.True(Engine.RunUntil(MyDetailShown), button[0]);
 			}
 			Program.Run("click SaveCharacter");
 			Assert.True(Engine.RunUntil(() => Shown<SSOLoginSelectScene>()));
