@@ -77,13 +77,6 @@ namespace GameServerStandIn
 		}
 
 		/// <summary>A player's details; the stand-in keeps no shitlist here, so no one is on the asker's.</summary>
-		public void OnGetPlayerMessage(GetPlayerMessage msg)
-		{
-			PlayerState other = world.PlayerById(msg.Player_id);
-			if (other == null) { Console.WriteLine("[server] no player " + msg.Player_id); return; }
-			client.Send(new GetPlayerResponseMessage { Player = other.Player, Is_in_shitlist = false });
-		}
-
 		/// <summary>Each known player's brief: the id and the gang, none for a player in no gang.</summary>
 		public void OnGetPlayersBriefMessage(GetPlayersBriefMessage msg)
 		{

@@ -44,11 +44,5 @@ namespace GameServerStandIn
 			bool ok = client.Player != null && msg.Reg_id != null && world.UnregisterPushDevice(msg.Reg_id, client.Player);
 			client.Send(new PNUnRegisterResponseMessage { Result_code = ok ? 0 : 1 });
 		}
-
-		/// <summary>Signing out with a device's id stops the player's pushes to it; no answer is sent.</summary>
-		public void OnSignOutMessage(SignOutMessage msg)
-		{
-			if (client.Player != null && msg.Gcm_reg_id != null) world.UnregisterPushDevice(msg.Gcm_reg_id, client.Player);
-		}
 	}
 }

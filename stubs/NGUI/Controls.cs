@@ -59,6 +59,12 @@ public class UICheckbox : MonoBehaviour
 		}
 	}
 
+	/// <summary>As NGUI does at start, the receiver hears the state the checkbox starts in.</summary>
+	void Start()
+	{
+		if (eventReceiver != null && !string.IsNullOrEmpty(functionName)) eventReceiver.SendMessage(functionName, mChecked, SendMessageOptions.DontRequireReceiver);
+	}
+
 	void OnClick()
 	{
 		if (enabled) isChecked = !isChecked;
@@ -126,6 +132,9 @@ public class UIInput : MonoBehaviour
 	public KeyboardType type;
 	public bool useLabelTextAtStart;
 	public OnSubmit onSubmit;
+	/// <summary>What the editor wired the input to: the object and the message that take the submitted text.</summary>
+	[System.NonSerialized] public GameObject eventReceiver;
+	[System.NonSerialized] public string functionName = "OnSubmit";
 	string mText = "", mDefaultText;
 	bool initialised;
 
@@ -173,12 +182,12 @@ public class UIInput : MonoBehaviour
 		if (label != null) label.text = mText.Length == 0 ? mDefaultText : mText;
 	}
 
-	/// <summary>What the return key does: onSubmit, then the OnSubmit message, then deselection.</summary>
+	/// <summary>What the return key does: onSubmit, then the message to the wired receiver (OnSubmit to itself unless wired), then deselection.</summary>
 	internal void Submit()
 	{
 		string s = text;
 		if (onSubmit != null) onSubmit(s);
-		SendMessage("OnSubmit", s, SendMessageOptions.DontRequireReceiver);
+		(eventReceiver != null ? eventReceiver : gameObject).SendMessage(functionName, s, SendMessageOptions.DontRequireReceiver);
 		selected = false;
 	}
 }
