@@ -193,7 +193,7 @@ public class LadderHomePageScene : HNNGUIScene
 
 	public override void SceneWillAppear ()
 	{
-
+		base.SceneWillAppear();
 		vc.UpdateCountryName(HNStrings.Get("NationalRankButtonText"));
 		
 		// The own ladder shows an empty name.

@@ -54,10 +54,11 @@ namespace UnityEngine.StandIn
 			Time.frameCount++;
 			if (pendingLevel != null) DoLoadLevel();
 			foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
-			foreach (MonoBehaviour mb in Live()) Call(mb, "Update");
+			// A component made during this frame's updates gets its Start first, before its first Update, on the next frame.
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
 			RunCoroutines(c => !(c.waiting is WaitForEndOfFrame));
 			RunInvokes();
-			foreach (MonoBehaviour mb in Live()) Call(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in Live()) Call(mb, "OnGUI");
 			GUIInput.EndFrame();
 			RunCoroutines(c => c.waiting is WaitForEndOfFrame);
