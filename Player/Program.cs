@@ -43,6 +43,9 @@ public static class Program
 		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeScene", "ChallengeAudioController" };
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
 		Engine.LevelContents["CASMainGame"] = new[] { "CASMainGameScene", "CASSound" };
+		// What the editor set on the prefabs' fields that the code doesn't tell: the competition bar is touched as the ladder bar it
+		// stands for.
+		Engine.EditorFields["NavigationBarViewController.competitionBarButton"] = new[] { "LadderBar" };
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;
 		// The desktop player has no Kochava tracker object for LoadingScene to switch on; the game's
 		// own switch turns it off.

@@ -118,9 +118,24 @@ public class HNMessageHandler
 		return true;
 	}
 
+	/// <summary>
+	/// The answer to a request for the previous competition (one that has ended by the server's
+	/// clock) is kept apart from the current one, when the player had a group in it; the current
+	/// one refreshes the navigation bar.
+	/// </summary>
 	public bool OnGetCompetitionInfoResponseMessage(GetCompetitionInfoResponseMessage msg)
 	{
+		if (msg.End_time <= Misc.UnixEpoch(SocketsManager.instance.curSocket.ConvertToServerTime(DateTime.UtcNow)))
+		{
+			if (msg.Group_id > 0)
+			{
+				UserContext.instance.previousCompetitionInfo = msg;
+			}
+			return true;
+		}
 		UserContext.instance.UpdateCurrentCompetitionInfo(msg);
+		Messenger.Broadcast(MessengerEventType.ENTER_COMPETITION_EVENT);
+		Messenger.Broadcast(MessengerEventType.COMPETITION_INFO_MESSAGE);
 		return true;
 	}
 

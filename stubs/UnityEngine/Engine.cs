@@ -278,6 +278,7 @@ namespace UnityEngine.StandIn
 							groupName = f.Name;
 							try { FillFields(value, owner); } finally { groupName = outer; }
 						}
+						if ((value == null || value is IList empty && empty.Count == 0) && EditorSet(o, f, owner)) continue;
 						if (value != null) continue;
 						// Unity makes a serialized array or list that the editor left empty.
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
@@ -294,6 +295,51 @@ namespace UnityEngine.StandIn
 			}
 			finally { placeholderDepth--; }
 		}
+
+		/// <summary>
+		/// What the editor set on a prefab's field that neither the code nor the rules here tell, by "Class.field" (the
+		/// component's class or a base class that declares the field): an object for each entry (one for a single field, one
+		/// for each element of an array or list), made as a placeholder is. An entry is the object's name, then the game's
+		/// components it holds besides the field's type, "field=value" for their serialized fields and "@x,y,z" for where it
+		/// stands, blank-separated.
+		/// </summary>
+		public static readonly Dictionary<string, string[]> EditorFields = new Dictionary<string, string[]>();
+
+		static bool EditorSet(object o, FieldInfo f, Component owner)
+		{
+			string[] entries = null;
+			for (Type t = o.GetType(); t != null && entries == null; t = t.BaseType) EditorFields.TryGetValue(t.Name + "." + f.Name, out entries);
+			if (entries == null) return false;
+			bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
+			Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
+			Transform group = Placeholder(f.Name + "Group", owner.transform).transform;
+			IList made = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(type));
+			foreach (string entry in entries)
+			{
+				string[] words = entry.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+				GameObject go = Placeholder(words[0], group);
+				foreach (string w in words.Skip(1).Where(w => !w.Contains('=') && !w.StartsWith("@"))) go.AddComponent(FindType(w));
+				if (IsButton(f)) go.AddComponent<BoxCollider>();
+				object item = type == typeof(GameObject) ? go : (object)(go.GetComponents(type).FirstOrDefault() ?? go.AddComponent(PlaceholderType(new[] { owner }, type) ?? type));
+				foreach (string w in words.Skip(1).Where(w => w.Contains('=')))
+				{
+					string[] kv = w.Split('=');
+					FieldInfo set = go.components.SelectMany(c => Hierarchy(c.GetType())).Select(t => t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)).FirstOrDefault(x => x != null);
+					set.SetValue(go.components.First(c => set.DeclaringType.IsInstanceOfType(c)), Convert.ChangeType(kv[1], set.FieldType, System.Globalization.CultureInfo.InvariantCulture));
+				}
+				foreach (string w in words.Where(w => w.StartsWith("@")))
+				{
+					float[] xyz = w.Substring(1).Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+					go.transform.localPosition = new Vector3(xyz[0], xyz[1], xyz[2]);
+				}
+				made.Add(item);
+			}
+			if (f.FieldType.IsArray) { Array a = Array.CreateInstance(type, made.Count); made.CopyTo(a, 0); f.SetValue(o, a); }
+			else f.SetValue(o, list ? made : made[0]);
+			return true;
+		}
+
+		static IEnumerable<Type> Hierarchy(Type t) { for (; t != null; t = t.BaseType) yield return t; }
 
 		static bool IsReferenceGroup(Type type)
 		{
