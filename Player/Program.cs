@@ -46,6 +46,13 @@ public static class Program
 		// What the editor set on the prefabs' fields that the code doesn't tell: the competition bar is touched as the ladder bar it
 		// stands for.
 		Engine.EditorFields["NavigationBarViewController.competitionBarButton"] = new[] { "LadderBar" };
+		// The saloon's mission boards: one for each mission slot, and the board that buys the day's missions (an empty slot).
+		Engine.EditorFields["SaloonMissionListBoard.missionBoards"] = new[] { "MissionBoard missionBoardSlot=0 @-19,13,0", "MissionBoard missionBoardSlot=1 @-15,13,0", "MissionBoard missionBoardSlot=2 @-11,13,0" };
+		Engine.EditorFields["SaloonMissionListBoard.batchBuyMissisonBoard"] = new[] { "MissionBoard EmptyMissionBoardController missionBoardSlot=3 @-15,13,0" };
+		Engine.EditorFields["MissionListBoard.missionBoards"] = new[] { "MissionBoard MissionBoard MissionBoardController missionBoardSlot=0", "MissionBoard MissionBoard MissionBoardController missionBoardSlot=1", "MissionBoard MissionBoard MissionBoardController missionBoardSlot=2" };
+		// The mission detail's rows for the conditions before the goal and the boss.
+		foreach (string rows in new[] { "conditionDescs", "conditionUnchecks", "conditionChecks", "conditionArrows" })
+			Engine.EditorFields["MissionDetailDialog." + rows] = new[] { rows + "1", rows + "2", rows + "3" };
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;
 		// The desktop player has no Kochava tracker object for LoadingScene to switch on; the game's
 		// own switch turns it off.

@@ -96,14 +96,20 @@ public class HNMessageHandler
 	}
 
 	/// <summary>
-	/// The signed-in player's info; with server-kept tutorial progress it also sets the tutorial
-	/// step (no step means the tutorial is over).
+	/// The signed-in player's info, or the server's update of it (after a purchase); with
+	/// server-kept tutorial progress it also sets the tutorial step (no step means the tutorial is
+	/// over).
 	/// </summary>
 	public bool OnGetMyInfoResponseMessage(GetMyInfoResponseMessage msg)
 	{
 		if (UserContext.instance == null && msg.Player != null)
 		{
 			new UserContext(new HNPlayer(msg.Player));
+		}
+		else if (msg.Player != null && msg.Player.Id == UserContext.instance.me.Id)
+		{
+			ThriftUtils.CopyThriftObjectToObject(msg.Player, UserContext.instance.me);
+			UserContext.instance.needsUpdate = true;
 		}
 		if (Settings.needSyncTUTProgressWithServer)
 		{
@@ -265,6 +271,38 @@ public class HNMessageHandler
 	public bool OnHolsterFaultResponseMessage(HolsterFaultResponseMessage msg)
 	{
 		holsterfaultMsgs.Add(msg);
+		return true;
+	}
+
+	/// <summary>
+	/// A challenge the server refused (a mission boss not in town, no energy): its dialog says why.
+	/// </summary>
+	public bool OnChallengeFailedMessage(ChallengeFailedMessage msg)
+	{
+		if (msg.Dialog != null)
+		{
+			AlertDialogModule.Alert(msg.Dialog);
+		}
+		return true;
+	}
+	#endregion
+
+	#region Missions
+	/// <summary>
+	/// A mission's reward or a rank-up that came on its own waits in the mission manager until the
+	/// mission scene collects it.
+	/// </summary>
+	public bool OnMissionRewardMessage(MissionRewardMessage msg)
+	{
+		UserContext.instance.missionManager.pendingMissionRewardInfo = new PendingMissionRewardInfo(msg);
+		MissionScene.needAskForNewMissions = true;
+		return true;
+	}
+
+	public bool OnMissionRankUpRewardMessage(MissionRankUpRewardMessage msg)
+	{
+		UserContext.instance.missionManager.pendingMissionRankUpInfo = new PendingMissionRankUpInfo(msg);
+		MissionScene.needAskForNewMissions = true;
 		return true;
 	}
 	#endregion

@@ -225,8 +225,11 @@ public class SaloonCharacterManager : HNBaseBehaviour, IMissionListListener
 	
 	private int UpdateBosses()
 	{
-		// The old boss objects are not destroyed here; callers destroy them first, as RemoveBoss
-		// and RemoveAllBosses do.
+		// The old boss objects go before the bosses are made again from the mission manager.
+		foreach (SaloonMissionBossCharacter old in bossCharacters)
+		{
+			if (old) Destroy(old.gameObject);
+		}
 		bossCharacters.Clear();
 		
 		int amount=UserContext.instance.missionManager.GetCurrentBossesCount();

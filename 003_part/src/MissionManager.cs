@@ -12,7 +12,7 @@ public class MissionManager : MonoBehaviour {
 	/// ReserveOldData snapshots the current missions before an update. ClearOldData drops the
 	/// snapshot. Default leaves the snapshot alone.
 	/// </summary>
-	public enum 		UpdateMissionOption { Default = 0, ReserveOldData, ClearOldData, WithInsertion, SendSignal }
+	public enum 		UpdateMissionOption { Default = 0, ReserveOldData, ClearOldData, WithInsertion = Default, SendSignal = ReserveOldData }
 
 	private const int 				MISSIONSLOTCNT = 3;
 	private List<Mission>			mMissions = new List<Mission>();

@@ -87,15 +87,10 @@ namespace GameServerStandIn
 			client.Send(answer);
 		}
 
-		// No chats, missions or shitlists are kept yet: their lists are empty.
+		// No chats or shitlists are kept yet: their lists are empty.
 		public void OnListChatMessage(ListChatMessage msg)
 		{
 			client.Send(new ListChatResponseMessage { Chats = new List<TChat>() });
-		}
-
-		public void OnGetMissionInfoListMessage(GetMissionInfoListMessage msg)
-		{
-			client.Send(new GetMissionInfoListResponseMessage { Mission_info_list = new List<TMissionInfo>(), Mission_reward = new List<MissionRewardMessage>(), Max_daily_finished_mission_num = world.Setting("maxDailyFinishedMissions") });
 		}
 
 		public void OnGetShitlistCountsMessage(GetShitlistCountsMessage msg)

@@ -50,7 +50,7 @@ namespace GameServerStandIn
 			lock (bySession)
 			{
 				long id = nextId++;
-				TPlayer player = new TPlayer { Id = id, Name = string.IsNullOrEmpty(name) ? "Stranger" + id : name, Level = 1, Money = 500, Wampum = 10, Energy = 5, Max_energy = 5, Life = 100 };
+				TPlayer player = new TPlayer { Id = id, Name = string.IsNullOrEmpty(name) ? "Stranger" + id : name, Level = 1, Money = 500, Wampum = 10, Energy = 5, Max_energy = 5, Life = 100, Mission_rank_info = FirstMissionRank() };
 				PlayerState state = new PlayerState { SessionId = sessionId, Player = player };
 				bySession[sessionId] = state;
 				return state;

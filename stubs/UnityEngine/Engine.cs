@@ -464,7 +464,8 @@ namespace UnityEngine.StandIn
 			if (wanted != null && typeof(Component).IsAssignableFrom(wanted))
 			{
 				Component vc = (member as FieldInfo)?.GetValue(c) as Component;
-				if (vc == null || vc.destroyed) vc = c.gameObject.GetComponentsInChildren(wanted, true).FirstOrDefault();
+				// Not the view controller of a panel of its own inside the screen (a board that takes its own UI events).
+				if (vc == null || vc.destroyed) vc = c.gameObject.GetComponentsInChildren(wanted, true).FirstOrDefault(v => ScreenOf(v) == c);
 				if (vc == null)
 				{
 					string screen = c.GetType().Name;

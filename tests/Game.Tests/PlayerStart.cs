@@ -27,6 +27,8 @@ public static class PlayerStart
 	{
 		AlertDialogModule.ClearAllData();
 		UserContext.instance = null;
+		DuelContext.instance = null;
+		HNPlayerStateManager.Reset();
 		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 

@@ -1,0 +1,257 @@
+using System.Linq;
+using GameServerStandIn;
+using NGUI.StandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+/// <summary>The saloon's mission boards (taps as `show` lists them: slot 0 at 640 545, slot 1 at 480 545, slot 2 at 320 545,
+/// the board that buys the day's missions at 480 545), their dialogs, the boss and the mission scene.</summary>
+public class MissionTests
+{
+	const string Slot0 = "tap 640 545", Slot1 = "tap 480 545", BatchBoard = "tap 480 545";
+
+	static PlayerState SaloonWithMissions(GameServerHost server)
+	{
+		PlayerStart.NewPlayerInSaloon(server);
+		Until(() => UserContext.instance.missionManager.Missions.Count == 3 && TypedInput.Show().Contains("Black Bart"));
+		return server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
+	}
+
+	static bool Shows(string text) { return TypedInput.Show().Contains(text); }
+
+	/// <summary>Runs frames until the condition holds; else fails with what the screen shows.</summary>
+	static void Until(System.Func<bool> condition)
+	{
+		if (!Engine.RunUntil(condition)) Assert.Fail(string.Join("\n", TypedInput.Show()));
+	}
+
+	/// <summary>The first mission has reached its boss: the next list puts him in town.</summary>
+	static MissionRecord BossInTown(PlayerState me)
+	{
+		MissionRecord first = me.Missions[0];
+		first.Count = first.Template.Goal_count;
+		UserContext.instance.missionManager.SendGetMissionInfoListMessage();
+		Until(() => Shows("Beat Black Bart: he is in town") && GameObject.Find("Boss_" + first.Id) != null);
+		return first;
+	}
+
+	[Fact]
+	public void TheBoardsShowTheListAndABossStandsOnceHoweverManyListsCome()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = SaloonWithMissions(server);
+			// Slot 0 is on, the two others wait for their time.
+			Assert.Contains("Win 3 duels in the saloon", TypedInput.Show());
+			Assert.Equal(2, TypedInput.Show().Count(l => l == "1h 59min"));
+			Assert.Equal(3, TypedInput.Show().Count(l => l.StartsWith("[tap ") && l.EndsWith("MissionBoard")));
+
+			MissionRecord first = BossInTown(me);
+			UserContext.instance.missionManager.SendGetMissionInfoListMessage();
+			Engine.Tick(60);
+			Assert.Single(Object.FindObjectsOfType(typeof(SaloonMissionBossCharacter)));
+			Assert.Single(TypedInput.Show(), l => l.EndsWith("] Boss_" + first.Id + "/male"));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AnActiveMissionsBoardOpensItsDetailAndClosingItLeavesThePlayerFree()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = SaloonWithMissions(server);
+			Program.Run(Slot0);
+			Until(() => MissionPopUpDialog.instance is MissionDetailDialog && Shows("[click] abandonButton"));
+			Assert.Equal(new[] { "1", "300", "50", "Carry a bandage", "Win 3 duels in the saloon", "Beat Black Bart" }, TypedInput.Show().Take(6));
+			Assert.Equal(PLAYER_STATE.AWAY, HNPlayerStateManager.playerState);
+
+			Program.Run("click closeButton");
+			Until(() => MissionPopUpDialog.instance == null && SaloonScene.instance.Enable && HNPlayerStateManager.playerState == PLAYER_STATE.FREE && me.State == PLAYER_STATE.FREE);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void BuyingAWaitingMissionTakesItsPriceAndPutsItOn()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = SaloonWithMissions(server);
+			Program.Run(Slot1);
+			Until(() => MissionPopUpDialog.instance is MissionBuyDialog && Shows("3"));
+			Program.Run("click buyButton");
+			Until(() => MissionPopUpDialog.instance == null && Shows("Rattlesnake Sue"));
+			Assert.Equal(MissionState.ACTIVATED, me.Missions[1].State);
+			Assert.Equal(7, me.Player.Wampum);
+			Assert.Equal(7, UserContext.instance.me.Wampum);
+			Until(() => Shows("7") && !Shows("10"));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AnAbandonedMissionGoesAndTheDaysMissionsAreBoughtTogetherOnceTheWampumIsThere()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = SaloonWithMissions(server);
+			int abandoned = me.Missions[0].Id;
+			Program.Run(Slot0);
+			Until(() => Shows("[click] abandonButton"));
+			Program.Run("click abandonButton");
+			Until(() => Shows("Give up this mission?"));
+			Engine.Tick(30);
+			// The alert's first button (CANCEL) is the one that gives the mission up.
+			Program.Run("click Button_Cancel");
+			Until(() => MissionPopUpDialog.instance == null && !Shows("Black Bart"));
+			Assert.DoesNotContain(me.Missions, m => m.Id == abandoned);
+			Assert.Null(UserContext.instance.missionManager.GetMissionByID(abandoned));
+
+			// Every mission left waits: the one board left buys them all, at the day's price (5 x 5, the price of the last mission listed) that 10 wampum don't pay.
+			Assert.Single(TypedInput.Show(), l => l.StartsWith("[tap ") && l.EndsWith("MissionBoard"));
+			Program.Run(BatchBoard);
+			Until(() => MissionPopUpDialog.instance is MissionBuyDialog && Shows("25"));
+			Program.Run("click buyButton");
+			Until(() => Shows("You don't have enough wampum."));
+			Assert.All(me.Missions, m => Assert.Equal(MissionState.WAITING, m.State));
+			Program.Run("click closeButton");
+
+			// The server's word on the balance reaches the player (as after a purchase elsewhere).
+			me.Player.Wampum = 40;
+			me.Connection.Send(new GetMyInfoResponseMessage { Player = me.Player });
+			Until(() => UserContext.instance.me.Wampum == 40);
+			Program.Run(BatchBoard);
+			Until(() => MissionPopUpDialog.instance is MissionBuyDialog);
+			Program.Run("click buyButton");
+			Until(() => MissionPopUpDialog.instance == null && UserContext.instance.me.Wampum == 15);
+			Assert.All(me.Missions, m => Assert.Equal(MissionState.ACTIVATED, m.State));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheBossInTownIsChallengedFromHisFigureAndTheDuelIsPrepared()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = SaloonWithMissions(server);
+			MissionRecord first = BossInTown(me);
+			Program.Run("click Boss_" + first.Id + "/male");
+			Until(() => HNSceneManager.instance.currentScene is BossDetailScene scene && scene.Enable && Shows("[click] Challenge"));
+			Program.Run("click Challenge");
+			Until(() => Application.loadedLevelName == "ChallengeScene");
+			Assert.Equal(first.BossId, DuelContext.instance.opponent.Id);
+			Assert.Equal("Black Bart", DuelContext.instance.opponent.Name);
+			Assert.True(DuelContext.instance.initiatedByMe);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ABossChallengedBeforeHeIsInTownOrWithoutEnergyIsRefusedWithTheServersDialog()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = SaloonWithMissions(server);
+			Program.Run(Slot0);
+			Until(() => Shows("[click] bossImage"));
+			Program.Run("click bossImage");
+			Until(() => Shows("This boss is not in town: finish the mission's goal first."));
+			Engine.Tick(30);
+			Program.Run("click Button_OK");
+			Program.Run("click closeButton");
+			Until(() => MissionPopUpDialog.instance == null);
+
+			MissionRecord first = BossInTown(me);
+			me.Player.Energy = 0;
+			Program.Run("click Boss_" + first.Id + "/male");
+			Until(() => HNSceneManager.instance.currentScene is BossDetailScene scene && scene.Enable);
+			Program.Run("click Challenge");
+			Until(() => Shows("You have no energy left to duel. Rest a while, then come back."));
+			Assert.True(HNSceneManager.instance.currentScene.Enable);
+			Assert.Equal("SaloonScene", Application.loadedLevelName);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	/// <summary>
+	/// The boss is beaten: the duel result would carry the server's Mission_progress, which the result screen hands to the
+	/// mission manager with the SendSignal option (DuelResult.InitData); with the old missions kept the mission scene opens
+	/// (DuelResult.GoToNextScene) and the reward is collected. The duel itself is left out.
+	/// </summary>
+	[Fact]
+	public void ABeatenBossCompletesTheMissionAndItsRewardIsCollectedInTheMissionScene()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = SaloonWithMissions(server);
+			MissionRecord first = BossInTown(me);
+			MissionProgressMessageList progress = server.World.MissionProgress(me, "duel", true, first.BossId, out MissionRankUpRewardMessage rankUp);
+			Assert.Equal(MissionState.COMPLETED, progress.Mission_list.Single().Mission_state);
+			Assert.Equal(300, progress.Mission_reward.Mission_curstep_reward_money);
+			Assert.Null(rankUp);
+
+			UserContext.instance.missionManager.UpdateMissionInfo(progress.Mission_list, MissionManager.UpdateMissionOption.SendSignal);
+			UserContext.instance.missionManager.pendingMissionRewardInfo = new PendingMissionRewardInfo(progress.Mission_reward);
+			Assert.True(UserContext.instance.missionManager.hasOldMissionData);
+			MissionScene.Open();
+			Until(() => HNSceneManager.instance.currentScene is MissionScene scene && scene.Enable && Shows("Mission complete!"));
+			Program.Run("click CollectRewardBtn");
+			Until(() => UserContext.instance.me.Money == 800 && UserContext.instance.me.Wampum == 11);
+			// The server paid the same, and the next list has a new mission in the slot.
+			Assert.Equal(800, me.Player.Money);
+			Until(() => Shows("New mission") && me.Missions[0].Id != first.Id);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ARankUpThatComesOnItsOwnWaitsForTheMissionSceneToCollectIt()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = SaloonWithMissions(server);
+			me.Connection.Send(new MissionRankUpRewardMessage { Rank_info = new TMissionRankInfo { Rank_level = 2, Rank_title = "Wrangler", Current_points = 0, Max_points = 6 }, Rankup_reward_wampum = 5, Rankup_reward_money = 1000 });
+			Until(() => UserContext.instance.missionManager.pendingMissionRankUpInfo != null);
+			MissionScene.Open();
+			Until(() => HNSceneManager.instance.currentScene is MissionScene scene && scene.Enable && Shows("Promoted!"));
+			Program.Run("click CollectRewardBtn");
+			Until(() => UserContext.instance.me.Wampum == 15 && UserContext.instance.me.Money == 1500);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+}
