@@ -57,11 +57,6 @@ namespace GameServerStandIn
 			return true;
 		}
 
-		public void OnLadderMessage(LadderMessage msg)
-		{
-			AnswerGangLadder(msg);
-		}
-
 		public void OnGangApplyMessage(GangApplyMessage msg)
 		{
 			if (client.Player == null) return;
