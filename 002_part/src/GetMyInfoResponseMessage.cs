@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using Thrift.Protocol;
 
 [Serializable]
@@ -6,11 +7,13 @@ public class GetMyInfoResponseMessage : TBase
 {
   private TPlayer _player;
   private string _hnu_tutorial_fixed_step;
+  private List<long> _shitlist_ids;
 
   [Serializable]
   public struct Isset {
     public bool player;
     public bool hnu_tutorial_fixed_step;
+    public bool shitlist_ids;
   }
 
   public GetMyInfoResponseMessage() {
@@ -33,6 +36,19 @@ public class GetMyInfoResponseMessage : TBase
     set {
       __isset.hnu_tutorial_fixed_step = true;
       this._hnu_tutorial_fixed_step = value;
+    }
+  }
+
+  /// <summary>
+  /// The ids of the players on the player's shitlist.
+  /// </summary>
+  public List<long> Shitlist_ids {
+    get {
+      return _shitlist_ids;
+    }
+    set {
+      __isset.shitlist_ids = true;
+      this._shitlist_ids = value;
     }
   }
 
@@ -65,6 +81,21 @@ public class GetMyInfoResponseMessage : TBase
             TProtocolUtil.Skip(iprot, field.Type);
           }
           break;
+        case 3:
+          if (field.Type == TType.List) {
+            {
+              Shitlist_ids = new List<long>();
+              TList _list1 = iprot.ReadListBegin();
+              for( int _i2 = 0; _i2 < _list1.Count; ++_i2)
+              {
+                Shitlist_ids.Add(iprot.ReadI64());
+              }
+              iprot.ReadListEnd();
+            }
+          } else { 
+            TProtocolUtil.Skip(iprot, field.Type);
+          }
+          break;
         default: 
           TProtocolUtil.Skip(iprot, field.Type);
           break;
@@ -92,6 +123,21 @@ public class GetMyInfoResponseMessage : TBase
       field.ID = 2;
       oprot.WriteFieldBegin(field);
       oprot.WriteString(Hnu_tutorial_fixed_step);
+      oprot.WriteFieldEnd();
+    }
+    if (Shitlist_ids != null && __isset.shitlist_ids) {
+      field.Name = "shitlist_ids";
+      field.Type = TType.List;
+      field.ID = 3;
+      oprot.WriteFieldBegin(field);
+      {
+        oprot.WriteListBegin(new TList(TType.I64, Shitlist_ids.Count));
+        foreach (long _iter4 in Shitlist_ids)
+        {
+          oprot.WriteI64(_iter4);
+        }
+        oprot.WriteListEnd();
+      }
       oprot.WriteFieldEnd();
     }
     oprot.WriteFieldStop();

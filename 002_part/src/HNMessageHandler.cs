@@ -109,6 +109,10 @@ public class HNMessageHandler
 		{
 			TutorialUtils.SetCurrentFixedStepByName(msg.Hnu_tutorial_fixed_step);
 		}
+		if (UserContext.instance != null && msg.Shitlist_ids != null)
+		{
+			UserContext.instance.shitlistIdSet = new HashSet<long>(msg.Shitlist_ids);
+		}
 		return true;
 	}
 
@@ -250,6 +254,30 @@ public class HNMessageHandler
 	public bool OnHolsterFaultResponseMessage(HolsterFaultResponseMessage msg)
 	{
 		holsterfaultMsgs.Add(msg);
+		return true;
+	}
+	#endregion
+
+	#region Shitlist
+	/// <summary>
+	/// The screens that add or remove a player pass the answer on; the ids of the player's
+	/// shitlist follow it.
+	/// </summary>
+	public bool OnShitlistAddPlayerResponseMessage(ShitlistAddPlayerResponseMessage msg)
+	{
+		if (msg.Code == GENERIC_CODE.SUCCESS && msg.Shitlist_player != null && UserContext.instance != null)
+		{
+			UserContext.instance.shitlistIdSet.Add(msg.Shitlist_player.Id);
+		}
+		return true;
+	}
+
+	public bool OnShitlistRemovePlayerResponseMessage(ShitlistRemovePlayerResponseMessage msg)
+	{
+		if (msg.Code == GENERIC_CODE.SUCCESS && UserContext.instance != null)
+		{
+			UserContext.instance.shitlistIdSet.Remove(msg.Player_id);
+		}
 		return true;
 	}
 	#endregion

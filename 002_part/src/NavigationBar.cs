@@ -460,7 +460,7 @@ public class NavigationBar : HNNGUIiHud
 	public bool OnListChatResponseMessage(ListChatResponseMessage msg)
 	{
 	    HNMessageHandler.instance.HandleListChatResponseMessage(msg);
-		TelegramListScene.OpenScene (HNSceneManager.SCENE_TRANSITION.FADE_BLACK, false);
+		TelegramUpdater.instance.currentUnread = UserContext.instance.localUnreadChatMsgCount;
 		return true;
 	}
 

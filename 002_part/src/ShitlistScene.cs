@@ -303,7 +303,9 @@ public class ShitlistScene : HNNGUIScene
 			shitlistController.ToggleShitlistChecked(msg.Player_id);
 		}
 		
-		Enable = true;
+		// An add sent from a screen over this one (AddFriendScene) leaves this one off.
+		if(HNSceneManager.instance.currentScene == this)
+			Enable = true;
 		
 		return false;
 	}

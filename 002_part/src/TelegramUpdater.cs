@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Keeps the unread telegram count fresh while the saloon shows: every UPDATE_INTERVAL seconds
-/// it takes the count of the chats fetched so far. It asks the server for nothing: the answer to
-/// a chat list request opens the telegram list. The telegram list lowers the count itself as chats
-/// are read.
+/// it takes the count of the chats fetched so far and asks the server for the chats not fetched
+/// yet; the navigation bar merges the answer into the chat log and takes the new count. The
+/// telegram list lowers the count itself as chats are read.
 /// </summary>
 public class TelegramUpdater : MonoBehaviour
 {
@@ -42,6 +42,10 @@ public class TelegramUpdater : MonoBehaviour
 		{
 			UserContext.instance.UpdateLocalUnreadMsgCount();
 			currentUnread = UserContext.instance.localUnreadChatMsgCount;
+			if (SocketsManager.instance != null && SocketsManager.instance.IsConnected())
+			{
+				SocketsManager.instance.Send(new ListChatMessage());
+			}
 		}
 	}
 }

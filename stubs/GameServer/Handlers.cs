@@ -45,7 +45,7 @@ namespace GameServerStandIn
 			client.Player = state;
 			state.Connection = client;
 			world.SetState(state, PLAYER_STATE.FREE);
-			client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player } });
+			client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player, Shitlist_ids = world.ShitlistIds(state) } });
 		}
 
 		public void OnSSOSignUpMessage(SSOSignUpMessage msg)
@@ -59,7 +59,7 @@ namespace GameServerStandIn
 			client.Player = state;
 			state.Connection = client;
 			world.SetState(state, PLAYER_STATE.FREE);
-			client.Send(new SSOSignUpResponseMessage { Result_code = SIGN_UP_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player } });
+			client.Send(new SSOSignUpResponseMessage { Result_code = SIGN_UP_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player, Shitlist_ids = world.ShitlistIds(state) } });
 		}
 
 		public void OnGetItemConfigMessage(GetItemConfigMessage msg)
@@ -87,20 +87,10 @@ namespace GameServerStandIn
 			client.Send(answer);
 		}
 
-		// No chats, missions or shitlists are kept yet: their lists are empty.
-		public void OnListChatMessage(ListChatMessage msg)
-		{
-			client.Send(new ListChatResponseMessage { Chats = new List<TChat>() });
-		}
-
+		// No missions are kept yet: their list is empty.
 		public void OnGetMissionInfoListMessage(GetMissionInfoListMessage msg)
 		{
 			client.Send(new GetMissionInfoListResponseMessage { Mission_info_list = new List<TMissionInfo>(), Mission_reward = new List<MissionRewardMessage>(), Max_daily_finished_mission_num = world.Setting("maxDailyFinishedMissions") });
-		}
-
-		public void OnGetShitlistCountsMessage(GetShitlistCountsMessage msg)
-		{
-			client.Send(new GetShitlistCountsResponseMessage { Shitlist_nearby = 0, Shitlist_back = 0 });
 		}
 	}
 }

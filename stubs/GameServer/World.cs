@@ -22,7 +22,8 @@ namespace GameServerStandIn
 	public partial class World
 	{
 		readonly Dictionary<string, PlayerState> bySession = new Dictionary<string, PlayerState>();
-		long nextId = 1001;
+		// Ids at or under the game's MIN_NPC_ID are robots to the client: real players' ids start above it.
+		long nextId = TutorialUtils.MIN_NPC_ID + 1001;
 		int stateVersion;
 
 		/// <summary>How far the server's clock is ahead of this machine's, in seconds.</summary>
@@ -44,13 +45,13 @@ namespace GameServerStandIn
 			lock (bySession) return sessionId != null && bySession.TryGetValue(sessionId, out PlayerState p) ? p : null;
 		}
 
-		/// <summary>A new player for the session: level 1, starting money, the name asked for or a made-up one.</summary>
+		/// <summary>A new player for the session: level 1, starting money, the name asked for or a made-up one, a six-digit id to be found by.</summary>
 		public PlayerState CreatePlayer(string sessionId, string name)
 		{
 			lock (bySession)
 			{
 				long id = nextId++;
-				TPlayer player = new TPlayer { Id = id, Name = string.IsNullOrEmpty(name) ? "Stranger" + id : name, Level = 1, Money = 500, Wampum = 10, Energy = 5, Max_energy = 5, Life = 100 };
+				TPlayer player = new TPlayer { Id = id, Name = string.IsNullOrEmpty(name) ? "Stranger" + id : name, Level = 1, Money = 500, Wampum = 10, Energy = 5, Max_energy = 5, Life = 100, Hn_id = (int)(id - TutorialUtils.MIN_NPC_ID) + 100000 };
 				PlayerState state = new PlayerState { SessionId = sessionId, Player = player };
 				bySession[sessionId] = state;
 				return state;

@@ -264,8 +264,9 @@ namespace UnityEngine.StandIn
 			placeholderDepth++;
 			try
 			{
+				FieldInfo part = o == owner ? ButtonPart(owner.GetType()) : null;
 				for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
-					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).OrderBy(f => f == part ? 0 : 1))
 					{
 						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute))) continue;
 						if (f.FieldType.IsAbstract && !IsReference(f.FieldType)) continue;
@@ -284,14 +285,76 @@ namespace UnityEngine.StandIn
 						if (!IsReference(f.FieldType)) continue;
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
-						GameObject go = Placeholder(HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
+						Transform parent = IsButton(f) && part != null && f != part ? ((part.GetValue(o) as GameObject)?.transform ?? (part.GetValue(o) as Component)?.transform ?? owner.transform) : owner.transform;
+						// A list's row prefab (an ...itemPrefab field) is an asset, not in the scene; its clones are the rows.
+						bool rowPrefab = f.FieldType == typeof(GameObject) && f.Name.ToLowerInvariant().EndsWith("itemprefab"), wasAsset = creatingAsset;
+						creatingAsset = wasAsset || rowPrefab;
+						GameObject go;
+						try { go = rowPrefab ? Placeholder(f.Name, null) : Placeholder(HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", parent).transform); }
+						finally { creatingAsset = wasAsset; }
 						// An NGUI button or checkbox is an object with a collider that takes the touch.
 						if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
 						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
 					}
-				if (o == owner) AddButtonPlaceholders(owner);
+				if (o == owner) { AddButtonPlaceholders(owner); AddNamedButtons(owner); }
 			}
 			finally { placeholderDepth--; }
+		}
+
+		/// <summary>
+		/// The part of a view that holds its buttons: the GameObject or Transform field whose colliders its own
+		/// AddUIEventListeners wires (ldfld of the field, then GetComponentsInChildren); null when it wires its own.
+		/// </summary>
+		static FieldInfo ButtonPart(Type type)
+		{
+			for (Type t = type; t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+			{
+				MethodInfo m = t.GetMethod("AddUIEventListeners", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
+				byte[] il = m?.GetMethodBody()?.GetILAsByteArray();
+				for (int i = 0; il != null && i + 10 < il.Length; i++)
+				{
+					// The call may follow a one-byte argument (includeInactive: ldc.i4.0 or ldc.i4.1).
+					int at = il[i + 5] == 0x16 || il[i + 5] == 0x17 ? i + 6 : i + 5;
+					if (il[i] != 0x7B || il[at] != 0x6F && il[at] != 0x28) continue;
+					try
+					{
+						FieldInfo f = t.Module.ResolveField(BitConverter.ToInt32(il, i + 1));
+						MethodBase call = t.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1));
+						if ((f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform)) && call.Name == "GetComponentsInChildren") return f;
+					}
+					catch (Exception) { }
+				}
+			}
+			return null;
+		}
+
+		/// <summary>
+		/// A component whose click handler (a method taking the touched GameObject) tells its buttons apart by one name
+		/// prefix ("Button - ") and the word after it gets a blank button named so for each word the handler compares with
+		/// ("Button - Send"), as the editor named them.
+		/// </summary>
+		static void AddNamedButtons(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (m.GetParameters().Length != 1 || m.GetParameters()[0].ParameterType != typeof(GameObject)) continue;
+					byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+					List<string> literals = new List<string>();
+					for (int i = 0; il != null && i + 4 < il.Length; i++)
+					{
+						if (il[i] != 0x72) continue;
+						try { literals.Add(t.Module.ResolveString(BitConverter.ToInt32(il, i + 1))); }
+						catch (Exception) { }
+					}
+					List<string> prefixes = literals.Select(l => Regex.Match(l, @"^(\w+) -\s?$")).Where(x => x.Success).Select(x => x.Groups[1].Value).Distinct().ToList();
+					if (prefixes.Count != 1) continue;
+					foreach (string word in literals.Where(l => Regex.IsMatch(l, "^[A-Z][a-z]+$")).Distinct())
+					{
+						string name = prefixes[0] + " - " + word;
+						if (!c.transform.children.Any(x => x.name == name)) Placeholder(name, c.transform).AddComponent<BoxCollider>();
+					}
+				}
 		}
 
 		static bool IsReferenceGroup(Type type)
@@ -308,7 +371,7 @@ namespace UnityEngine.StandIn
 		{
 			string type = f.FieldType.Name, name = f.Name.ToLowerInvariant();
 			return type.Contains("Button") || type.Contains("Checkbox") || typeof(Collider).IsAssignableFrom(f.FieldType)
-				|| f.FieldType == typeof(GameObject) && (name.EndsWith("button") || name.EndsWith("btn"));
+				|| f.FieldType == typeof(GameObject) && (name.EndsWith("button") || name.EndsWith("btn") || name.EndsWith("itemprefab"));
 		}
 
 		// A field that its class's own code sets (stfld, IL 0x7D and a field token) holds what the code makes.

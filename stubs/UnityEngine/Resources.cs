@@ -49,8 +49,8 @@ namespace UnityEngine
 			try
 			{
 				GameObject go = new GameObject(name) { isPlaceholder = true };
-				// An NGUI button is an object with a collider that takes the touch.
-				if (name.Contains("Button")) go.AddComponent<BoxCollider>();
+				// An NGUI button, or a list's row (an ...Item), is an object with a collider that takes the touch.
+				if (name.Contains("Button") || name.EndsWith("Item")) go.AddComponent<BoxCollider>();
 				foreach (string typeName in new[] { name, name + "ViewController", name + "Controller" })
 				{
 					Type t = Engine.FindType(typeName);

@@ -1,8 +1,11 @@
 // Stands in for Prime31's Facebook plugin (Facebook, FacebookAndroid, Prime31.FacebookManager,
 // Prime31.P31Error). No Facebook is reached: login hands back a local token and opens the session,
-// graph requests answer an empty "data" list, dialogs report cancel.
+// graph requests answer an empty "data" list, but a friends request answers the graph's friends list
+// kept in facebook-friends.json in the player's data folder (empty when absent), dialogs report cancel.
 using System;
 using System.Collections.Generic;
+using System.IO;
+using Newtonsoft.Json.Linq;
 using Prime31;
 
 public class Facebook
@@ -17,7 +20,16 @@ public class Facebook
 	public void graphRequest(string path, Action<string, object> completionHandler)
 	{
 		JsonObject result = new JsonObject();
-		result["data"] = new JsonArray();
+		JsonArray data = new JsonArray();
+		string friends = Path.Combine(UnityEngine.Application.persistentDataPath, "facebook-friends.json");
+		if (path.Contains("friends") && File.Exists(friends))
+			foreach (JObject friend in JObject.Parse(File.ReadAllText(friends))["data"])
+			{
+				JsonObject entry = new JsonObject();
+				foreach (JProperty field in friend.Properties()) entry[field.Name] = ((JValue)field.Value).Value;
+				data.Add(entry);
+			}
+		result["data"] = data;
 		completionHandler(null, result);
 	}
 }
