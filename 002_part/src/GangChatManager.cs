@@ -65,6 +65,14 @@ public class GangChatManager : MonoBehaviour
 		unreadMessageNum = 0;
 	}
 
+	/// <summary>
+	/// The channel's recent messages, oldest first.
+	/// </summary>
+	public MsgList<TChatMessage> History
+	{
+		get { return history; }
+	}
+
 	public int GetUnreadMessageNum()
 	{
 		return unreadMessageNum;

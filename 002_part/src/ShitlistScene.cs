@@ -285,7 +285,9 @@ public class ShitlistScene : HNNGUIScene
 			}
 		}
 		
-		Enable = true;
+		// A remove sent from a screen over this one (OpponentDetailScene) leaves this one off.
+		if(HNSceneManager.instance.currentScene == this)
+			Enable = true;
 		
 		return false;
 	}
@@ -303,7 +305,7 @@ public class ShitlistScene : HNNGUIScene
 			shitlistController.ToggleShitlistChecked(msg.Player_id);
 		}
 		
-		// An add sent from a screen over this one (AddFriendScene) leaves this one off.
+		// An add sent from a screen over this one (AddFriendScene, OpponentDetailScene) leaves this one off.
 		if(HNSceneManager.instance.currentScene == this)
 			Enable = true;
 		
