@@ -484,6 +484,8 @@ public class NavigationBar : HNNGUIiHud
 	public void DidAppear()
 	{
 		RefreshAppearance();
+		// The screen under the bar is back: the bar that WillDisappear (or a tap on it) turned off takes touches again.
+		this.Enable = true;
 	}
 	
 	public void WillDisappear()

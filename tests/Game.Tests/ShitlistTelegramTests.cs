@@ -40,7 +40,8 @@ public class ShitlistTelegramTests
 		string folder = PlayerPrefs.Folder;
 		SocketsManager.instance.DisconnectFromServer();
 		PlayerStart.Start(server, folder);
-		Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && UnityEngine.Object.FindObjectOfType<Practice>() != null && SaloonScene.instance.Enable));
+		bool ok = Engine.RunUntil(() => SaloonScene.instance != null && UnityEngine.Object.FindObjectOfType<Practice>() != null && SaloonScene.instance.Enable);
+		Assert.True(ok, "no saloon after the restart: " + HNSceneManager.instance?.currentScene);
 	}
 
 	static bool Shows(string text) { return TypedInput.Show().Contains(text); }
@@ -277,6 +278,9 @@ public class ShitlistTelegramTests
 			Program.Run("click Back");
 			Assert.True(Engine.RunUntil(() => SceneIs<SaloonScene>() && Me(server).Telegrams[0].State == CHAT_MESSAGE_STATE.READ));
 			Assert.Equal(0, TelegramUpdater.instance.currentUnread);
+			// Back in the saloon, its navigation bar takes touches again.
+			Program.Run("click Chat");
+			WaitFor<TelegramListScene>();
 		}
 		finally
 		{
