@@ -138,6 +138,10 @@ public class HNMessageHandler
 		{
 			TutorialUtils.SetCurrentFixedStepByName(msg.Hnu_tutorial_fixed_step);
 		}
+		if (UserContext.instance != null && msg.Shitlist_ids != null)
+		{
+			UserContext.instance.shitlistIdSet = new HashSet<long>(msg.Shitlist_ids);
+		}
 		return true;
 	}
 
@@ -326,6 +330,30 @@ public class HNMessageHandler
 	{
 		UserContext.instance.missionManager.pendingMissionRankUpInfo = new PendingMissionRankUpInfo(msg);
 		MissionScene.needAskForNewMissions = true;
+		return true;
+	}
+	#endregion
+
+	#region Shitlist
+	/// <summary>
+	/// The screens that add or remove a player pass the answer on; the ids of the player's
+	/// shitlist follow it.
+	/// </summary>
+	public bool OnShitlistAddPlayerResponseMessage(ShitlistAddPlayerResponseMessage msg)
+	{
+		if (msg.Code == GENERIC_CODE.SUCCESS && msg.Shitlist_player != null && UserContext.instance != null)
+		{
+			UserContext.instance.shitlistIdSet.Add(msg.Shitlist_player.Id);
+		}
+		return true;
+	}
+
+	public bool OnShitlistRemovePlayerResponseMessage(ShitlistRemovePlayerResponseMessage msg)
+	{
+		if (msg.Code == GENERIC_CODE.SUCCESS && UserContext.instance != null)
+		{
+			UserContext.instance.shitlistIdSet.Remove(msg.Player_id);
+		}
 		return true;
 	}
 	#endregion

@@ -25,7 +25,7 @@ public class HNPlayer : TPlayer
 	{
 		get
 		{
-			return Id > TutorialUtils.MIN_NPC_ID;
+			return Id > 0 && Id < TutorialUtils.MIN_NPC_ID;
 		}
 	}
 

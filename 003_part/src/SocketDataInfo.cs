@@ -8,6 +8,11 @@ public class SocketDataInfo
 	/// </summary>
 	public uint length;
 	public uint offset;
+	/// <summary>
+	/// The socket the read was asked of: a reconnect may have put another in its place by the time
+	/// the read ends.
+	/// </summary>
+	public System.Net.Sockets.Socket socket;
 	
 	public SocketDataInfo(ASYNC_SOCKET_TAG tag, uint length, uint offset)
 	{

@@ -334,7 +334,7 @@ public class SocketGameManager : BaseSocketGameManager
 				// The tag, size and offset travel as async state so the callback knows which phase
 				// it finished and how much is still missing.
 				socket.BeginReceive(recvBuffer , (int)offset, (int)size, SocketFlags.None,
-					                  OnReceiveCompleted, new SocketDataInfo(tag, size, offset));
+					                  OnReceiveCompleted, new SocketDataInfo(tag, size, offset) { socket = socket });
 			}
 		}
 		catch (Exception ex)
@@ -369,6 +369,11 @@ public class SocketGameManager : BaseSocketGameManager
         try
         {
 			SocketDataInfo userData = (SocketDataInfo)result.AsyncState;
+			// A read of the socket closed before a reconnect ends with that socket, not the new one.
+			if (userData.socket != socket)
+			{
+				return;
+			}
 			preTag = userData.tag;
 			uint preSize = userData.length;
 			uint offset = userData.offset;

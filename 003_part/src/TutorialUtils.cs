@@ -28,7 +28,7 @@ public class TutorialUtils
     public const string TUT_EVENT_LEVEL_UP_TO_4 = "LEVEL_UP_TO_4";
 	public const float TUT_WILDCAT_OPPONENT_MV = 180f;
     public const int TUT_WILDCAT_OPPONENT_BOUNTY = 200;
-    public const int MIN_NPC_ID = 1000000000; // When the player_id <= this constant,
+    public const int MIN_NPC_ID = 1000000000; // When the player_id >= this constant,
                                               // the player_id is not a real player,
                                               // it's a npc
       

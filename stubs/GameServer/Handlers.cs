@@ -47,7 +47,7 @@ namespace GameServerStandIn
 			client.Player = state;
 			state.Connection = client;
 			world.SetState(state, PLAYER_STATE.FREE);
-			client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player } });
+			client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player, Shitlist_ids = world.ShitlistIds(state) } });
 		}
 
 		public void OnSSOSignUpMessage(SSOSignUpMessage msg)
@@ -61,7 +61,7 @@ namespace GameServerStandIn
 			client.Player = state;
 			state.Connection = client;
 			world.SetState(state, PLAYER_STATE.FREE);
-			client.Send(new SSOSignUpResponseMessage { Result_code = SIGN_UP_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player } });
+			client.Send(new SSOSignUpResponseMessage { Result_code = SIGN_UP_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player, Shitlist_ids = world.ShitlistIds(state) } });
 		}
 
 		public void OnGetItemConfigMessage(GetItemConfigMessage msg)
@@ -87,17 +87,6 @@ namespace GameServerStandIn
 			RankResponseMessage answer = new RankResponseMessage { Request_id = msg.Request_id, Range = msg.Range, Filter = msg.Filter, Rank = rank };
 			if (rank > 0) answer.Result_code = RANK_RESULT_CODE.OK;
 			client.Send(answer);
-		}
-
-		// No chats or shitlists are kept yet: their lists are empty.
-		public void OnListChatMessage(ListChatMessage msg)
-		{
-			client.Send(new ListChatResponseMessage { Chats = new List<TChat>() });
-		}
-
-		public void OnGetShitlistCountsMessage(GetShitlistCountsMessage msg)
-		{
-			client.Send(new GetShitlistCountsResponseMessage { Shitlist_nearby = 0, Shitlist_back = 0 });
 		}
 	}
 }

@@ -9,7 +9,6 @@ namespace GameServerStandIn
 	public partial class PlayerState
 	{
 		public readonly List<TJournal> Journals = new List<TJournal>();
-		public readonly HashSet<long> Shitlist = new HashSet<long>();
 		public readonly HashSet<long> Blocked = new HashSet<long>();
 		/// <summary>The kinds of push message the player turned off.</summary>
 		public List<APNS_TYPE> OffApns = new List<APNS_TYPE>();
@@ -47,29 +46,6 @@ namespace GameServerStandIn
 			List<TJournal> journals = new List<TJournal>();
 			if (state != null && state == client.Player) lock (state.Journals) journals.AddRange(state.Journals);
 			client.Send(new ListJournalResponseMessage { Player_id = msg.Player_id, Journals = journals });
-		}
-
-		public void OnGetPlayerMessage(GetPlayerMessage msg)
-		{
-			PlayerState other = world.PlayerById(msg.Player_id);
-			if (other == null || client.Player == null) return;
-			client.Send(new GetPlayerResponseMessage { Player = other.Player, Is_in_shitlist = client.Player.Shitlist.Contains(other.Player.Id) });
-		}
-
-		public void OnShitlistAddPlayerMessage(ShitlistAddPlayerMessage msg)
-		{
-			PlayerState other = world.PlayerById(msg.Player_id);
-			bool added = other != null && client.Player != null && other != client.Player && client.Player.Shitlist.Add(other.Player.Id);
-			if (added) world.AddJournal(other, client.Player, "put you on their shitlist.");
-			ShitlistAddPlayerResponseMessage answer = new ShitlistAddPlayerResponseMessage { Code = added ? GENERIC_CODE.SUCCESS : GENERIC_CODE.FAILED, Player_id = msg.Player_id };
-			if (added) answer.Shitlist_player = new TPlayerInfo { Id = other.Player.Id, Name = other.Player.Name, Level = other.Player.Level, Bounty = other.Player.Bounty };
-			client.Send(answer);
-		}
-
-		public void OnShitlistRemovePlayerMessage(ShitlistRemovePlayerMessage msg)
-		{
-			bool removed = client.Player != null && client.Player.Shitlist.Remove(msg.Player_id);
-			client.Send(new ShitlistRemovePlayerResponseMessage { Code = removed ? GENERIC_CODE.SUCCESS : GENERIC_CODE.FAILED, Player_id = msg.Player_id });
 		}
 
 		public void OnBlockPlayerMessage(BlockPlayerMessage msg)
