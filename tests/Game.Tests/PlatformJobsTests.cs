@@ -146,10 +146,10 @@ public class PlatformJobsTests
 			Program.Run("click 10");
 			Engine.Tick(2);
 			Program.Run("click 50");
-			Assert.True(Engine.RunUntil(() => GangChatManager.instance.GetUnreadMessageNum() == 10));
+			Assert.True(Engine.RunUntil(() => GangChatManager.instance.History.Count == 10));
 			// A batch runs alone: the click on 50 while 10 went out was dropped.
 			Engine.Tick(60);
-			Assert.Equal(10, GangChatManager.instance.GetUnreadMessageNum());
+			Assert.Equal(10, GangChatManager.instance.History.Count);
 		}
 		finally
 		{
