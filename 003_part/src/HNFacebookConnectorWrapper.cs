@@ -7,8 +7,8 @@ public class HNFacebookConnectorWrapper
 	private static Type _connectorClass;
 	
 	/// <summary>
-	/// The connector type is fixed once per process from the runtime platform; any platform other
-	/// than iPhone or Android, including the editor, gets the editor connector.
+	/// The connector type is fixed once per process from the runtime platform; the editor gets the
+	/// editor connector, a player other than iPhone the plugin's connector that Android uses.
 	/// </summary>
 	static HNFacebookConnectorWrapper ()
 	{
@@ -16,7 +16,7 @@ public class HNFacebookConnectorWrapper
 		{
 			_connectorClass = typeof(HNFacebookConnectorIOS);
 		}
-		else if(Application.platform == RuntimePlatform.Android)
+		else if(Application.platform == RuntimePlatform.Android || !Application.isEditor)
 		{
 			_connectorClass = typeof(HNFacebookConnectorAndroid);
 		}

@@ -1,9 +1,14 @@
 // Stand-in for the game server: the account side of the game's connection. A player's character moved to the
-// account an email login belongs to, and a sign-out.
+// account an email login belongs to, a Facebook link's reward, and a sign-out.
 using System;
 
 namespace GameServerStandIn
 {
+	public partial class PlayerState
+	{
+		public bool FacebookRewarded;
+	}
+
 	public partial class World
 	{
 		/// <summary>The player of one session goes with another session (the account the player saved the character to).</summary>
@@ -34,6 +39,27 @@ namespace GameServerStandIn
 				world.MoveSession(old, msg.New_session_id);
 				client.Send(new ReplaceSSOAccountResponseMessage { Result_code = REPLACE_SSOACCOUNT_CODE.SUCCESS });
 			}
+		}
+
+		/// <summary>A player whose account has a Facebook login linked gets the link's reward in wampum once; the answer
+		/// carries the player's money and wampum.</summary>
+		public void OnFBLinkedMessage(FBLinkedMessage msg)
+		{
+			PlayerState me = client.Player;
+			if (me == null || !accounts.LinkedToFacebook(msg.Session_id ?? me.SessionId))
+			{
+				client.Send(new FBLinkedResponseMessage { Result_code = FB_LINKED_RESULT_CODE.NOT_LINKED_TO_FB });
+				return;
+			}
+			FB_LINKED_RESULT_CODE code = FB_LINKED_RESULT_CODE.ALREADY_REWARDED;
+			lock (world)
+				if (!me.FacebookRewarded)
+				{
+					me.FacebookRewarded = true;
+					me.Player.Wampum += world.Setting("facebookLinkedReward");
+					code = FB_LINKED_RESULT_CODE.SUCCESS;
+				}
+			client.Send(new FBLinkedResponseMessage { Result_code = code, Money = me.Player.Money, Wampum = me.Player.Wampum });
 		}
 
 		/// <summary>Signing out takes the player offline and, with a device's id, stops the player's pushes to it; no answer is sent.</summary>

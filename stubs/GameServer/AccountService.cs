@@ -88,6 +88,12 @@ namespace GameServerStandIn
 			lock (accounts) return Find(a => a.SessionId == sessionId) != null;
 		}
 
+		/// <summary>Whether the account of a session id has a Facebook login linked.</summary>
+		public bool LinkedToFacebook(string sessionId)
+		{
+			lock (accounts) return Find(a => a.SessionId == sessionId && a.FacebookToken != null) != null;
+		}
+
 		Account Find(Func<Account, bool> match) { return accounts.FirstOrDefault(match); }
 
 		Account New(Action<Account> init = null)
@@ -108,7 +114,12 @@ namespace GameServerStandIn
 			Hashtable answer = Status(SUCCESS);
 			answer["session_id"] = account.SessionId;
 			Hashtable data = new Hashtable();
-			if (account.FacebookToken != null) data["facebook_access_token"] = account.FacebookToken;
+			if (account.FacebookToken != null)
+			{
+				data["facebook_access_token"] = account.FacebookToken;
+				// Seconds since 1970 as a JSON float (written with ".0"), as the game unboxes a double.
+				data["facebook_expiration"] = (double)DateTimeOffset.UtcNow.AddDays(60).ToUnixTimeSeconds();
+			}
 			answer["custom_session_data"] = data;
 			return answer;
 		}

@@ -203,4 +203,42 @@ public class AccountTests
 			PlayerStart.Stop(server);
 		}
 	}
+	[Fact]
+	public void AFacebookLoginSavesTheCharacterAndSignsInOnAnotherDevice()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			PlayerState me = Me(server);
+			SaveCharacter();
+			Program.Run("click LoginFacebook");
+			Assert.True(Engine.RunUntil(() => Shown<SSOSignUpRecordScene>() && Shows("Player ID: " + me.Player.Id)));
+			Program.Run("click Continue");
+			Assert.True(Engine.RunUntil(() => InSaloon() && UserContext.instance.me.Wampum == 20));
+			Assert.Equal(20, me.Player.Wampum);
+			Assert.Equal(AccountUtils.SSO_SESSION_STATUS.NORMAL, AccountUtils.GetSSOSessionStatus());
+
+			SocketsManager.instance.DisconnectFromServer();
+			PlayerStart.Start(server);
+			Assert.True(Engine.RunUntil(() => Shown<SSOLoginSelectScene>()));
+			Program.Run("click LoginFacebook");
+			Assert.True(Engine.RunUntil(InSaloon));
+			Assert.Equal(me.Player.Id, UserContext.instance.me.Id);
+			Assert.NotEmpty(PlayerPrefs.GetString("FB_EXPIRE_DATE"));
+
+			// A login that already belongs to a character: the new player is asked to switch to it.
+			SocketsManager.instance.DisconnectFromServer();
+			FacebookAndroid.logout();
+			PlayerStart.NewPlayerInSaloon(server);
+			SaveCharacter();
+			Program.Run("click LoginFacebook");
+			Assert.True(Engine.RunUntil(() => Dialog("Switch to that character?")));
+		}
+		finally
+		{
+			FacebookAndroid.logout();
+			PlayerStart.Stop(server);
+		}
+	}
 }

@@ -30,6 +30,8 @@ public static class PlayerStart
 		AccountManageScene.situation = AccountUtils.SITUATION.PRE_PLAY;
 		// Nor calls that the last run's sockets queued for the main thread (a late "connection lost").
 		ThreadScheduler.RemoveInvocations(i => true);
+		// Nor the Facebook connector, made with the last run's objects.
+		typeof(HNFacebookConnectorWrapper).GetField("_connector", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 
