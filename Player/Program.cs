@@ -48,6 +48,9 @@ public static class Program
 		Engine.LevelPlaces["HideoutScene/door"] = new[] { new Vector3(8f, 3f, 0f), Vector3.zero };
 		Engine.LevelPlaces["HideoutScene/previousPageButton"] = new[] { new Vector3(4f, 1f, 0.65f), Vector3.zero };
 		Engine.LevelPlaces["HideoutScene/nextPageButton"] = new[] { new Vector3(-100f, 1f, 0.65f), Vector3.zero };
+		// The sign-up stage's camera faces the two characters that stand, turned to it, at the stage's centre.
+		Engine.LevelContents["SignUp3DScene"] = new[] { "SignUp3DScene", "Main Camera/Camera" };
+		Engine.LevelPlaces["SignUp3DScene/Main Camera"] = Engine.LevelPlaces["SignUp3DScene/renderCamera"] = new[] { new Vector3(0f, 5.5f, -30f), Vector3.zero };
 		Engine.LevelContents["DuelScene"] = new[] { "DuelManager", "ChallengeAudioController" };
 		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeScene", "ChallengeAudioController" };
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };

@@ -4,7 +4,8 @@ using UnityEngine;
 /// <summary>
 /// One of the two avatars of the sign-up stage ("Male Character", "Female Character"): it idles
 /// until picked, answers a pick with its challenge pose and a confirmed name with its breath clip.
-/// The returned times are the lengths of those clips.
+/// The returned times are the lengths of those clips. Both stand at the stage's centre, turned to
+/// the camera: each avatar stands on its own side of it, the male on the left.
 /// </summary>
 public class SignUpCharacter : CharacterBaseController
 {
@@ -13,6 +14,7 @@ public class SignUpCharacter : CharacterBaseController
 	private const string SELECTED_CLIP_KEY = "Shared_ChallengeOpponentDefault";
 	private const string CONFIRM_CLIP_KEY = "Shared_ChallengeOpponentBreath";
 	private const float MISSING_CLIP_LENGTH = 1f;
+	private const float SIDE_OFFSET = 3.5f;
 
 	private bool selected = false;
 	private string playingClipKey;
@@ -34,6 +36,12 @@ public class SignUpCharacter : CharacterBaseController
 		avatarComponents.AvatarTransform.localScale = CalculateScale(isFemale);
 	}
 
+	protected override void SetAvatarTransform()
+	{
+		base.SetAvatarTransform();
+		avatarComponents.AvatarTransform.localPosition = Vector3.right * (isFemale ? -SIDE_OFFSET : SIDE_OFFSET);
+	}
+
 	protected override void ConfigAnimClips()
 	{
 		avatarAnim.Config(
@@ -41,6 +49,11 @@ public class SignUpCharacter : CharacterBaseController
 			new AnimClipConfig(SELECTED_CLIP_KEY, WrapMode.ClampForever, AnimationBlendMode.Blend, 1f, 0),
 			new AnimClipConfig(CONFIRM_CLIP_KEY, WrapMode.ClampForever, AnimationBlendMode.Blend, 1f, 0));
 		avatarMisc.AddBoxCollider();
+		// The stage's taps pick an avatar by its box collider (tag AvatarCollider) alone.
+		if (avatarComponents.AvatarTransform.collider != null)
+		{
+			avatarComponents.AvatarTransform.collider.enabled = false;
+		}
 		PlayClip(IDLE_CLIP_KEY);
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for the game server: the account side of the game's connection. A player's character moved to the
-// account an email login belongs to, a Facebook link's reward, and a sign-out.
+// account an email login belongs to, a Facebook link's reward, the name and gender picked at sign-up, and a sign-out.
 using System;
+using System.Linq;
 
 namespace GameServerStandIn
 {
@@ -21,10 +22,34 @@ namespace GameServerStandIn
 				bySession[sessionId] = state;
 			}
 		}
+
+		/// <summary>Whether another player goes by that name (in any case).</summary>
+		public bool NameTaken(string name, PlayerState except)
+		{
+			lock (bySession) return bySession.Values.Any(p => p != except && string.Equals(p.Player.Name, name, StringComparison.OrdinalIgnoreCase));
+		}
 	}
 
 	public partial class Handlers
 	{
+		/// <summary>The player takes the name and gender picked at sign-up, unless the name is blank or another player's.</summary>
+		public void OnSSOChangeNameMessage(SSOChangeNameMessage msg)
+		{
+			PlayerState me = client.Player;
+			if (me == null) return;
+			string name = msg.Username == null ? "" : msg.Username.Trim();
+			if (name.Length == 0)
+				client.Send(new SSOChangeNameResponseMessage { Result_code = CHANGE_USERNAME_CODE.NAME_INVALID, Desc = "Please give your character a name." });
+			else if (world.NameTaken(name, me))
+				client.Send(new SSOChangeNameResponseMessage { Result_code = CHANGE_USERNAME_CODE.NAME_EXISTED, Desc = "The name " + name + " is taken. Please pick another." });
+			else
+			{
+				me.Player.Name = name;
+				me.Player.Is_female = msg.Is_female;
+				client.Send(new SSOChangeNameResponseMessage { Result_code = CHANGE_USERNAME_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = me.Player } });
+			}
+		}
+
 		/// <summary>The character of the old session is saved to the new session's account when that account has none;
 		/// when it has one, the player is asked whether to switch to it.</summary>
 		public void OnReplaceSSOAccountMessage(ReplaceSSOAccountMessage msg)

@@ -54,10 +54,11 @@ namespace UnityEngine.StandIn
 			Time.frameCount++;
 			if (pendingLevel != null) DoLoadLevel();
 			foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
-			foreach (MonoBehaviour mb in Live()) Call(mb, "Update");
+			// A behaviour made after the Start pass gets its Start, then its Update, the next frame.
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
 			RunCoroutines(c => !(c.waiting is WaitForEndOfFrame));
 			RunInvokes();
-			foreach (MonoBehaviour mb in Live()) Call(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in Live()) Call(mb, "OnGUI");
 			GUIInput.EndFrame();
 			RunCoroutines(c => c.waiting is WaitForEndOfFrame);
@@ -282,6 +283,9 @@ namespace UnityEngine.StandIn
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
+						// A field for the screen that the component sits in was linked to that screen.
+						Component screen = UIEventBase(f.FieldType) != null ? ScreenOf(owner) : null;
+						if (f.FieldType.IsInstanceOfType(screen)) { f.SetValue(o, screen); continue; }
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
 						GameObject go = Placeholder(HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
@@ -427,10 +431,27 @@ namespace UnityEngine.StandIn
 					if (made != null) vc = c.gameObject.AddComponent(made);
 				}
 				if (vc != null) parent = vc.transform;
+				// A view controller's OnClick that waits for a button by its name (a literal read after the clicked object's name) has it.
+				if (vc != null) foreach (string name in NamesWaitedFor(vc.GetType())) if (!vc.transform.children.Any(t => t.name == name)) Placeholder(name, vc.transform).AddComponent<BoxCollider>();
 			}
 			List<string> names = Walk(c.gameObject).Select(g => g.name).ToList();
 			foreach (string button in Handlers(c))
 				if (!names.Contains(button)) Placeholder(button, parent).AddComponent<BoxCollider>();
+		}
+
+		// The literals that OnClick(GameObject) loads (ldstr, IL 0x72) right after reading a name (a call of get_name).
+		static List<string> NamesWaitedFor(Type type)
+		{
+			List<string> names = new List<string>();
+			MethodInfo m = type.GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(GameObject) }, null);
+			byte[] il = m?.GetMethodBody()?.GetILAsByteArray();
+			for (int i = 0; il != null && i + 9 < il.Length; i++)
+			{
+				if (il[i] != 0x6F || il[i + 5] != 0x72) continue;
+				try { if (type.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1)).Name == "get_name") names.Add(type.Module.ResolveString(BitConverter.ToInt32(il, i + 6))); }
+				catch (Exception) { }
+			}
+			return names;
 		}
 
 		/// <summary>

@@ -241,4 +241,32 @@ public class AccountTests
 			PlayerStart.Stop(server);
 		}
 	}
+	[Fact]
+	public void AfterPracticeTheNewPlayerPicksAGenderAndAFreeName()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			OtherAccountsPlayer(server, "other@example.com", "pw5");
+			PlayerStart.NewPlayerInSaloon(server);
+			// What the tutorial's last practice step calls.
+			AppController.instance.PrepareSignUp();
+			Assert.True(Engine.RunUntil(() => Shows("] female/AvatarBoxCollider") && Shows("] male/AvatarBoxCollider") && Object.FindObjectsOfType(typeof(SignUpCharacter)).All(c => ((SignUpCharacter)c).ReadyToShow)));
+			Program.Run("click female/AvatarBoxCollider");
+			Program.Run("type inputScript other");
+			Program.Run("click Button - Confirm");
+			Assert.True(Engine.RunUntil(() => Dialog("The name other is taken.")));
+			Program.Run("click Button_OK");
+			Program.Run("type inputScript Calamity");
+			Program.Run("click Button - Confirm");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable && UserContext.instance.me.Name == "Calamity"));
+			Assert.True(UserContext.instance.me.Is_female);
+			Assert.Equal("Calamity", Me(server).Player.Name);
+			Assert.True(Me(server).Player.Is_female);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
 }
