@@ -1,5 +1,5 @@
 // Stand-in for the game server: the player's own screens and an opponent's detail. Journals (what
-// others did to a player), a player looked up by id, shitlist adds and removes, blocks, steals.
+// others did to a player), a player looked up by id, shitlist adds and removes, blocks, steals, gang invitations.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -22,10 +22,40 @@ namespace GameServerStandIn
 		{
 			lock (to.Journals) to.Journals.Insert(0, new TJournal { Desc = "<a href=\"redirect://opp_detail/player_id=" + by.Player.Id + "\">" + by.Player.Name + "</a> " + what, Timestamp = Now });
 		}
+
+		/// <summary>The players each gang invited (by gang id).</summary>
+		readonly Dictionary<long, HashSet<long>> invitations = new Dictionary<long, HashSet<long>>();
+
+		/// <summary>A leader or veteran invites a player in no gang to theirs, once.</summary>
+		public GANG_INVITE_CODE Invite(PlayerState player, long targetId)
+		{
+			TPlayerGangBrief info = player.Player.Gang_info;
+			if (info == null) return GANG_INVITE_CODE.OPERATOR_NOT_MEMBER_OF_GANG;
+			if (info.Gang_role == GANG_ROLE.REGULAR_MEMBER) return GANG_INVITE_CODE.OPERATOR_WITHOUT_PRIVILEGE;
+			PlayerState target = PlayerById(targetId);
+			if (target == null) return GANG_INVITE_CODE.TARGET_PLAYER_NOT_EXIST;
+			if (target.Player.Gang_info != null)
+				return target.Player.Gang_info.Id == info.Id ? GANG_INVITE_CODE.TARGET_PLAYER_ALREADY_MEMBER_OF_THIS_GANG : GANG_INVITE_CODE.TARGET_PLAYER_ALREADY_MEMBER_OF_ANOTHER_GANG;
+			lock (invitations)
+			{
+				if (!invitations.TryGetValue(info.Id, out HashSet<long> invited)) invitations[info.Id] = invited = new HashSet<long>();
+				return invited.Add(targetId) ? GANG_INVITE_CODE.SUCCESS : GANG_INVITE_CODE.ALREADY_SEND_INVITATION;
+			}
+		}
 	}
 
 	public partial class Handlers
 	{
+		public void OnGangInviteMessage(GangInviteMessage msg)
+		{
+			if (client.Player == null) return;
+			GANG_INVITE_CODE code = world.Invite(client.Player, msg.Target_player_id);
+			GangInviteResponseMessage answer = new GangInviteResponseMessage { Result_code = code };
+			if (code != GANG_INVITE_CODE.SUCCESS && code != GANG_INVITE_CODE.ALREADY_SEND_INVITATION)
+				answer.Dialog = new TDialog { Title = "Gang", Desc = "No invitation sent: " + code.ToString().ToLowerInvariant().Replace('_', ' ') + ".", Yes_btn = "OK" };
+			client.Send(answer);
+		}
+
 		/// <summary>The kinds of push message, in one section (the client shows the ones it offers switches for), and the ones the player turned off.</summary>
 		public void OnGetAPNSettingsInfoMessage(GetAPNSettingsInfoMessage msg)
 		{

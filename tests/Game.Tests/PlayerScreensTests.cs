@@ -230,4 +230,34 @@ public class PlayerScreensTests
 			PlayerStart.Stop(server);
 		}
 	}
+	[Fact]
+	public void AnOpponentsDetailAppliesToTheirGangAndALeaderInvitesAPlayerInNoGang()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState ann = SecondPlayer(server, "Ann"), bob = SecondPlayer(server, "Bob");
+			server.World.CreateGang(ann, "Wild Bunch", "WB", "", GANG_TYPE.SOLICIT_REQUIRED, out Gang wildBunch);
+			string prefs = ReturningPlayer(server, p => { });
+			TapCharacter(ann.Player.Id);
+			Assert.True(Engine.RunUntil(() => Shown<OpponentDetailScene>() && Shows("Wild Bunch") && Shows("[click] JoinGang")));
+			Program.Run("click JoinGang");
+			Assert.True(Engine.RunUntil(() => Shown<OpponentDetailScene>() && !Shows("[click] JoinGang")));
+			Assert.Contains(wildBunch.Applications, a => a.Player_id == Me(server).Player.Id);
+
+			// With a gang of my own, a player in no gang is invited (the server keeps the invitation).
+			server.World.CreateGang(Me(server), "Daltons", "DLT", "", GANG_TYPE.SELECTIVE, out Gang daltons);
+			SocketsManager.instance.DisconnectFromServer();
+			PlayerStart.Start(server, prefs);
+			TapCharacter(bob.Player.Id);
+			Assert.True(Engine.RunUntil(() => Shown<OpponentDetailScene>() && Shows("Bob") && Shows("[click] SendInvitation")));
+			Program.Run("click SendInvitation");
+			Assert.True(Engine.RunUntil(() => Shown<OpponentDetailScene>() && !Shows("[click] SendInvitation")));
+			Assert.Equal(GANG_INVITE_CODE.ALREADY_SEND_INVITATION, server.World.Invite(Me(server), bob.Player.Id));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
 }
