@@ -147,9 +147,36 @@ public class HNMessageHandler
 		return true;
 	}
 
+	/// <summary>
+	/// A dialog shows as an alert, but for the daily surprise (slug "daily_surprise"), whose text is
+	/// its data: {"days": the day of the row in a row, "last_collected": whether yesterday's was taken,
+	/// "items": {"&lt;day&gt;&lt;row&gt;": [[slug, count], [slug, count]], ...}}; its screen shows after the
+	/// next play.
+	/// </summary>
 	public bool OnDialogMessage(DialogMessage msg)
 	{
-		if (msg.Dialog != null)
+		if (msg.Dialog != null && msg.Dialog.Slug == "daily_surprise")
+		{
+			Hashtable data = MiniJSON.JsonDecode(msg.Dialog.Desc) as Hashtable;
+			if (data == null || UserContext.instance == null)
+			{
+				return true;
+			}
+			UserContext.instance.dailySurpriseDays = Convert.ToInt32(data["days"]);
+			UserContext.instance.lastCollected = Convert.ToBoolean(data["last_collected"]);
+			Dictionary<string, List<KeyValuePair<string, int>>> items = new Dictionary<string, List<KeyValuePair<string, int>>>();
+			foreach (DictionaryEntry day in (Hashtable)data["items"])
+			{
+				List<KeyValuePair<string, int>> pairs = new List<KeyValuePair<string, int>>();
+				foreach (ArrayList pair in (ArrayList)day.Value)
+				{
+					pairs.Add(new KeyValuePair<string, int>((string)pair[0], Convert.ToInt32(pair[1])));
+				}
+				items[(string)day.Key] = pairs;
+			}
+			UserContext.instance.dailySurpriseItem = items;
+		}
+		else if (msg.Dialog != null)
 		{
 			AlertDialogModule.Alert(msg.Dialog);
 		}

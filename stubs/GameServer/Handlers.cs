@@ -48,6 +48,7 @@ namespace GameServerStandIn
 			state.Connection = client;
 			world.SetState(state, PLAYER_STATE.FREE);
 			client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player } });
+			SendDailySurprise(state);
 		}
 
 		public void OnSSOSignUpMessage(SSOSignUpMessage msg)

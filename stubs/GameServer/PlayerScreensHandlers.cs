@@ -1,6 +1,8 @@
 // Stand-in for the game server: the player's own screens and an opponent's detail. Journals (what
-// others did to a player), a player looked up by id, shitlist adds and removes, blocks, steals, gang invitations.
+// others did to a player), a player looked up by id, shitlist adds and removes, blocks, steals, gang invitations,
+// the daily surprise.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
@@ -13,6 +15,9 @@ namespace GameServerStandIn
 		public readonly HashSet<long> Blocked = new HashSet<long>();
 		/// <summary>The kinds of push message the player turned off.</summary>
 		public List<APNS_TYPE> OffApns = new List<APNS_TYPE>();
+		/// <summary>The days in a row the player took the daily surprise, and the last day (days since 1970) taken.</summary>
+		public int SurpriseDays;
+		public long SurpriseTakenDay = -1;
 	}
 
 	public partial class World
@@ -42,10 +47,60 @@ namespace GameServerStandIn
 				return invited.Add(targetId) ? GANG_INVITE_CODE.SUCCESS : GANG_INVITE_CODE.ALREADY_SEND_INVITATION;
 			}
 		}
+
+		long Today { get { return (long)(Now / 86400); } }
+
+		/// <summary>The surprise's day (1 unless yesterday's was taken) and whether yesterday's was; none once today's is taken.</summary>
+		public int SurpriseDay(PlayerState player, out bool lastTaken)
+		{
+			lastTaken = player.SurpriseTakenDay == Today - 1;
+			return player.SurpriseTakenDay == Today ? 0 : lastTaken ? player.SurpriseDays + 1 : 1;
+		}
+
+		/// <summary>A day's rewards from the server settings' "dailySurprise" list, one after the other: two [slug, count] pairs.</summary>
+		public ArrayList SurpriseRewards(int day)
+		{
+			ArrayList days = (ArrayList)((Hashtable)MiniJSON.JsonDecode(ServerSettings))["dailySurprise"];
+			return (ArrayList)days[(day - 1) % days.Count];
+		}
+
+		/// <summary>Today's surprise is taken: its wampum and money go to the player.</summary>
+		public bool TakeSurprise(PlayerState player)
+		{
+			int day = SurpriseDay(player, out bool lastTaken);
+			if (day == 0) return false;
+			lock (player)
+			{
+				foreach (ArrayList reward in SurpriseRewards(day))
+				{
+					if ((string)reward[0] == "wampum") player.Player.Wampum += Convert.ToInt32(reward[1]);
+					if ((string)reward[0] == "money") player.Player.Money += Convert.ToInt32(reward[1]);
+				}
+				player.SurpriseDays = day;
+				player.SurpriseTakenDay = Today;
+			}
+			return true;
+		}
 	}
 
 	public partial class Handlers
 	{
+		/// <summary>At sign-in, the daily surprise not yet taken today: the next five days' rewards, as the client's screen lists them.</summary>
+		void SendDailySurprise(PlayerState player)
+		{
+			int day = world.SurpriseDay(player, out bool lastTaken);
+			if (day == 0) return;
+			Hashtable items = new Hashtable();
+			for (int i = 0; i < 5; i++) items[day.ToString() + i] = world.SurpriseRewards(day + i);
+			string data = MiniJSON.JsonEncode(new Hashtable { { "days", day }, { "last_collected", lastTaken }, { "items", items } });
+			client.Send(new DialogMessage { Dialog = new TDialog { Slug = "daily_surprise", Desc = data } });
+		}
+
+		public void OnDialogResultMessage(DialogResultMessage msg)
+		{
+			if (client.Player != null && msg.Slug == "daily_surprise" && msg.Button == "yes") world.TakeSurprise(client.Player);
+		}
+
 		public void OnGangInviteMessage(GangInviteMessage msg)
 		{
 			if (client.Player == null) return;

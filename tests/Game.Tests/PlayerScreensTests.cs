@@ -199,8 +199,18 @@ public class PlayerScreensTests
 			Assert.False(UnityEngine.Object.FindObjectsOfType(typeof(NotiItemController)).Cast<NotiItemController>().First(i => i.descLabel.text == "Friend Invitation").checkbox.isChecked);
 			Program.Run("click Back");
 			Assert.True(Engine.RunUntil(() => Shown<MainSettingsScene>()));
-			Program.Run("click Back");
-			Assert.True(Engine.RunUntil(MyDetailShown));
+
+			// Another language asks first: Cancel keeps the checkboxes on English, Confirm signs in again in it.
+			MainSettingsViewController settings = (MainSettingsViewController)Current<MainSettingsScene>().viewController;
+			Program.Run("click arabicCheckbox");
+			Assert.True(Engine.RunUntil(() => AlertDialogModule.CurrentAlerting && Shows("The game will restart in the new language.")));
+			Program.Run("click Button_Cancel");
+			Assert.True(Engine.RunUntil(() => settings.englishCheckbox.isChecked && !settings.arabicCheckbox.isChecked && !AlertDialogModule.CurrentAlerting));
+			Program.Run("click arabicCheckbox");
+			Assert.True(Engine.RunUntil(() => AlertDialogModule.CurrentAlerting && Shows("The game will restart in the new language.")));
+			Program.Run("click Button_Confirm");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is SaloonScene && SaloonScene.instance.Enable));
+			Assert.Equal("ar", UserContext.GetUserLanguage());
 		}
 		finally
 		{
@@ -254,6 +264,51 @@ public class PlayerScreensTests
 			Program.Run("click SendInvitation");
 			Assert.True(Engine.RunUntil(() => Shown<OpponentDetailScene>() && !Shows("[click] SendInvitation")));
 			Assert.Equal(GANG_INVITE_CODE.ALREADY_SEND_INVITATION, server.World.Invite(Me(server), bob.Player.Id));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+	[Fact]
+	public void AfterAPlayTheDailySurpriseOfTheSignInShowsAndItsRewardIsCollected()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			string prefs = ReturningPlayer(server, p => { });
+			Assert.NotNull(UserContext.instance.dailySurpriseItem);
+			// What a duel's result sets, then its way back to the saloon.
+			UserContext.instance.afterOnePlay = true;
+			SaloonScene.Open();
+			Assert.True(Engine.RunUntil(() => Shown<DailySurpriseScene>() && Shows("5")));
+			Program.Run("click CollectRewardBtn");
+			Assert.True(Engine.RunUntil(() => Me(server).Player.Money == 600 && DailySurpriseScene.instance == null && SaloonScene.instance.Enable));
+
+			// Taken today: the next sign-in brings none.
+			SocketsManager.instance.DisconnectFromServer();
+			PlayerStart.Start(server, prefs);
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
+			Assert.Null(UserContext.instance.dailySurpriseItem);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+	[Fact]
+	public void TheComicOfADuelsDialogShowsInTheSaloonAndNextClosesIt()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			// What a duel's result keeps for the saloon, then its way back there.
+			UserContext.instance.dialogToShowInSaloon = new TDialog { Slug = "review-in-itune-first-time", Title = "Howdy", Yes_btn = "OK" };
+			SaloonScene.Open();
+			Assert.True(Engine.RunUntil(() => Shown<ComicScene>() && Shows("Enjoying the game?")));
+			Program.Run("click Next");
+			Assert.True(Engine.RunUntil(() => ComicScene.instance == null && AlertDialogModule.CurrentAlerting && Shows("Howdy")));
 		}
 		finally
 		{
