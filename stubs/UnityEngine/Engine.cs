@@ -285,6 +285,9 @@ namespace UnityEngine.StandIn
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
+						// A field for the screen that the component sits in was linked to that screen.
+						Component screen = UIEventBase(f.FieldType) != null ? ScreenOf(owner) : null;
+						if (f.FieldType.IsInstanceOfType(screen)) { f.SetValue(o, screen); continue; }
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
 						Transform parent = IsButton(f) && part != null && f != part ? ((part.GetValue(o) as GameObject)?.transform ?? (part.GetValue(o) as Component)?.transform ?? owner.transform) : owner.transform;
@@ -537,10 +540,27 @@ namespace UnityEngine.StandIn
 					if (made != null) vc = c.gameObject.AddComponent(made);
 				}
 				if (vc != null) parent = vc.transform;
+				// A view controller's OnClick that waits for a button by its name (a literal read after the clicked object's name) has it.
+				if (vc != null) foreach (string name in NamesWaitedFor(vc.GetType())) if (!vc.transform.children.Any(t => t.name == name)) Placeholder(name, vc.transform).AddComponent<BoxCollider>();
 			}
 			List<string> names = Walk(c.gameObject).Select(g => g.name).ToList();
 			foreach (string button in Handlers(c))
 				if (!names.Contains(button)) Placeholder(button, parent).AddComponent<BoxCollider>();
+		}
+
+		// The literals that OnClick(GameObject) loads (ldstr, IL 0x72) right after reading a name (a call of get_name).
+		static List<string> NamesWaitedFor(Type type)
+		{
+			List<string> names = new List<string>();
+			MethodInfo m = type.GetMethod("OnClick", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { typeof(GameObject) }, null);
+			byte[] il = m?.GetMethodBody()?.GetILAsByteArray();
+			for (int i = 0; il != null && i + 9 < il.Length; i++)
+			{
+				if (il[i] != 0x6F || il[i + 5] != 0x72) continue;
+				try { if (type.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1)).Name == "get_name") names.Add(type.Module.ResolveString(BitConverter.ToInt32(il, i + 6))); }
+				catch (Exception) { }
+			}
+			return names;
 		}
 
 		/// <summary>

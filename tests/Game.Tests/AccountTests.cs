@@ -203,4 +203,70 @@ public class AccountTests
 			PlayerStart.Stop(server);
 		}
 	}
+	[Fact]
+	public void AFacebookLoginSavesTheCharacterAndSignsInOnAnotherDevice()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			PlayerState me = Me(server);
+			SaveCharacter();
+			Program.Run("click LoginFacebook");
+			Assert.True(Engine.RunUntil(() => Shown<SSOSignUpRecordScene>() && Shows("Player ID: " + me.Player.Hn_id)));
+			Program.Run("click Continue");
+			Assert.True(Engine.RunUntil(() => InSaloon() && UserContext.instance.me.Wampum == 20));
+			Assert.Equal(20, me.Player.Wampum);
+			Assert.Equal(AccountUtils.SSO_SESSION_STATUS.NORMAL, AccountUtils.GetSSOSessionStatus());
+
+			SocketsManager.instance.DisconnectFromServer();
+			PlayerStart.Start(server);
+			Assert.True(Engine.RunUntil(() => Shown<SSOLoginSelectScene>()));
+			Program.Run("click LoginFacebook");
+			Assert.True(Engine.RunUntil(InSaloon));
+			Assert.Equal(me.Player.Id, UserContext.instance.me.Id);
+			Assert.NotEmpty(PlayerPrefs.GetString("FB_EXPIRE_DATE"));
+
+			// A login that already belongs to a character: the new player is asked to switch to it.
+			SocketsManager.instance.DisconnectFromServer();
+			FacebookAndroid.logout();
+			PlayerStart.NewPlayerInSaloon(server);
+			SaveCharacter();
+			Program.Run("click LoginFacebook");
+			Assert.True(Engine.RunUntil(() => Dialog("Switch to that character?")));
+		}
+		finally
+		{
+			FacebookAndroid.logout();
+			PlayerStart.Stop(server);
+		}
+	}
+	[Fact]
+	public void AfterPracticeTheNewPlayerPicksAGenderAndAFreeName()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			OtherAccountsPlayer(server, "other@example.com", "pw5");
+			PlayerStart.NewPlayerInSaloon(server);
+			// What the tutorial's last practice step calls.
+			AppController.instance.PrepareSignUp();
+			Assert.True(Engine.RunUntil(() => Shows("] female/AvatarBoxCollider") && Shows("] male/AvatarBoxCollider") && Object.FindObjectsOfType(typeof(SignUpCharacter)).All(c => ((SignUpCharacter)c).ReadyToShow)));
+			Program.Run("click female/AvatarBoxCollider");
+			Program.Run("type inputScript other");
+			Program.Run("click Button - Confirm");
+			Assert.True(Engine.RunUntil(() => Dialog("The name other is taken.")));
+			Program.Run("click Button_OK");
+			Program.Run("type inputScript Calamity");
+			Program.Run("click Button - Confirm");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable && UserContext.instance.me.Name == "Calamity"));
+			Assert.True(UserContext.instance.me.Is_female);
+			Assert.Equal("Calamity", Me(server).Player.Name);
+			Assert.True(Me(server).Player.Is_female);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
 }

@@ -32,6 +32,8 @@ public static class PlayerStart
 		ThreadScheduler.RemoveInvocations(i => true);
 		DuelContext.instance = null;
 		HNPlayerStateManager.Reset();
+		// Nor the Facebook connector, made with the last run's objects.
+		typeof(HNFacebookConnectorWrapper).GetField("_connector", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 

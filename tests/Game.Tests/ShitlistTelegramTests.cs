@@ -244,7 +244,10 @@ public class ShitlistTelegramTests
 			HNFacebookEventListener listener = AppController.instance.GetComponent<HNFacebookEventListener>();
 			Facebook.instance.get("me/invitable_friends?fields=id,name,installed", (Action<string, object>)Delegate.CreateDelegate(typeof(Action<string, object>), listener, "completionHandler"));
 
+			// Logged in to Facebook, the new player's record shows first.
 			Program.Run("click LoginLater");
+			Assert.True(Engine.RunUntil(() => Shows("[click] Continue") && UnityEngine.Object.FindObjectOfType<SSOSignUpRecordScene>() != null));
+			Program.Run("click Continue");
 			Assert.True(Engine.RunUntil(() => Shows("[click] Continue") && Shows("Bob Fb") && Shows("Carl Fb")));
 			Assert.Equal(new[] { bob.Player.Id, carl.Player.Id }, Me(server).Shitlist);
 			Assert.Equal(new HashSet<long> { bob.Player.Id, carl.Player.Id }, UserContext.instance.shitlistIdSet);
@@ -339,8 +342,7 @@ public class ShitlistTelegramTests
 
 			Me(server).Player.Gang_info = new TPlayerGangBrief { Id = 7, Name = "Wild Bunch", Tag = "WB", Gang_role = GANG_ROLE.LEADER };
 			Restart(server);
-			// With no transport in the code, the testing tools' buttons are what sends gang chat.
-			Settings.enableTestingTools = true;
+			// With no transport in the code, the testing tools' buttons (the debug build's) are what sends gang chat.
 			Program.Run("click GangChat");
 			Assert.True(Engine.RunUntil(() => SceneIs<GangChatScene>() && Shows("[gui] 10")));
 			Program.Run("click 10");
@@ -351,7 +353,6 @@ public class ShitlistTelegramTests
 		}
 		finally
 		{
-			Settings.enableTestingTools = false;
 			PlayerStart.Stop(server);
 		}
 	}
