@@ -37,9 +37,6 @@ public class CASLobbyScene : HNNGUIScene {
     SaloonScene.needPlayGuitarSound = true;
     isQuickMatching = false;
     _viewController = viewController as CASLobbySceneViewController;
-    // myDetailTab is created in SceneWillAppear; this call assumes that has already run before
-    // Start.
-    _viewController.UpdateBackgroundScale(myDetailTab.GetViewHeight());
 
     SendJoinMessage();
     SendChipPacksRequestMessage();
@@ -70,6 +67,8 @@ public class CASLobbyScene : HNNGUIScene {
     if (myDetailTab == null) {
       myDetailTab = CASMyDetailTab.Open();
       myDetailTab.ShowGetMoreChipsButton(true);
+      // The background fills what the detail tab, made here after Start, leaves.
+      _viewController.UpdateBackgroundScale(myDetailTab.GetViewHeight());
     }
 
     myDetailTab.Refresh();

@@ -40,6 +40,8 @@ public class CASMainGameScene : HN3DScene
 	{
 		base.SceneWillAppear();
 		tableViewController = CASBJPokerTutorialLevel.NeedShowTutorial() ? tutorialViewController : gameViewController;
+		// The table not played stays out of sight.
+		(tableViewController == gameViewController ? (CASViewController)tutorialViewController : gameViewController).gameObject.SetActive(false);
 		CASGameContext.Reset(CASUserContext.id, opponent != null ? opponent.Id : 0);
 		CASGameContext.tableInfo = tableInfo;
 		tableViewController.SceneWillAppear();

@@ -262,6 +262,7 @@ namespace UnityEngine.StandIn
 		{
 			if (placeholderDepth > 5) return;
 			placeholderDepth++;
+			if (o == owner) filling.Add(owner);
 			try
 			{
 				for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
@@ -282,6 +283,14 @@ namespace UnityEngine.StandIn
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
+						// The editor links a field of a game's class to the object that a component holding this one has in
+						// a field of that class (one HUD for a table and for the table's store).
+						object linked = filling.Where(h => h != owner).Select(h => LinkedTo(h, f.FieldType)).LastOrDefault(v => v != null);
+						if (linked != null && f.FieldType.Assembly == o.GetType().Assembly && !IsButton(f))
+						{
+							f.SetValue(o, linked);
+							continue;
+						}
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
 						GameObject go = Placeholder(HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
@@ -291,7 +300,21 @@ namespace UnityEngine.StandIn
 					}
 				if (o == owner) AddButtonPlaceholders(owner);
 			}
-			finally { placeholderDepth--; }
+			finally
+			{
+				placeholderDepth--;
+				if (o == owner) filling.Remove(owner);
+			}
+		}
+
+		static readonly List<Component> filling = new List<Component>();
+
+		static object LinkedTo(Component holder, Type type)
+		{
+			for (Type t = holder.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+					if (f.FieldType == type && f.GetValue(holder) != null) return f.GetValue(holder);
+			return null;
 		}
 
 		static bool IsReferenceGroup(Type type)
