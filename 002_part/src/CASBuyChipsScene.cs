@@ -68,6 +68,7 @@ public class CASBuyChipsScene : HNNGUIScene {
     public void OnBJListChipPacksResponseMessage(BJListChipPacksResponseMessage msg) {
         CASUserContext.chipPacks = msg.Packs;
         (viewController as CASBuyChipsSceneViewController).ShowWaitingOnServer(false);
+        viewController.StartCoroutine("LoadChipPacks");
     }
 
     public void OnBJBuyChipsSuccessResponseMessage(BJBuyChipsSuccessResponseMessage msg) {

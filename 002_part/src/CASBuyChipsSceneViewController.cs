@@ -62,6 +62,9 @@ public partial class CASBuyChipsSceneViewController : HNViewController {
             for (int i = 0; i < CASUserContext.chipPacks.Count; i++) {
                 BJChipPackInfo pack = (BJChipPackInfo)CASUserContext.chipPacks[i];
                 GameObject buyChipsButton = (GameObject)NGUITools.AddChild(clippingPanel.gameObject, buyChipsButtonPrefab.gameObject);
+                // A touch on the pack is the scene's BuyChips event, with the pack's button.
+                buyChipsButton.name = "BuyChips";
+                UIEventListener.Get(buyChipsButton).onClick = OnClickWithObject;
                 CASBuyChipsButton buttonScript = buyChipsButton.GetComponent<CASBuyChipsButton>();
                 NGUITools.AdjustDepth(buttonScript.gameObject, 50);
                 

@@ -18,7 +18,12 @@ namespace NGUI.StandIn
 		/// </summary>
 		public static bool Click(string nameOrPath)
 		{
-			GameObject go = Find(nameOrPath, g => !Is3D(g)).FirstOrDefault(Touchable);
+			// Objects of one path (the items of a list) are told apart as NAME#2, NAME#3... in the order `show` lists them.
+			int nth = 1;
+			int hash = nameOrPath.LastIndexOf('#');
+			if (hash > 0 && int.TryParse(nameOrPath.Substring(hash + 1), out nth)) nameOrPath = nameOrPath.Substring(0, hash);
+			else nth = 1;
+			GameObject go = Find(nameOrPath, g => !Is3D(g)).Where(Touchable).Skip(nth - 1).FirstOrDefault();
 			if (go == null)
 			{
 				if (!GUIInput.Texts.Contains(nameOrPath)) return false;
@@ -60,7 +65,11 @@ namespace NGUI.StandIn
 				foreach (UILabel l in g.GetComponents<UILabel>())
 					if (l.enabled && l.text.Trim().Length > 0 && Alpha(l) > 0f) lines.Add(l.text);
 			List<GameObject> clickable = all.Where(g => Touchable(g) && !Is3D(g) && (g.GetComponents<Collider>().Length > 0 || g.GetComponents<UIButton>().Length > 0 || g.GetComponents<UIEventListener>().Length > 0)).ToList();
-			foreach (GameObject g in clickable) lines.Add("[click] " + ShortName(g, clickable));
+			foreach (GameObject g in clickable)
+			{
+				List<GameObject> same = clickable.Where(o => PathOf(o) == PathOf(g)).ToList();
+				lines.Add("[click] " + ShortName(g, clickable) + (same.Count > 1 && same[0] != g ? "#" + (same.IndexOf(g) + 1) : ""));
+			}
 			List<KeyValuePair<GameObject, Vector2>> taps = Engine.TapTargets();
 			foreach (KeyValuePair<GameObject, Vector2> t in taps) lines.Add("[tap " + t.Value.x + " " + t.Value.y + "] " + ShortName(t.Key, taps.Select(o => o.Key).ToList()));
 			foreach (string t in GUIInput.Texts) lines.Add("[gui] " + t);
