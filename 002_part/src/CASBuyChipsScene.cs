@@ -4,6 +4,7 @@ public class CASBuyChipsScene : HNNGUIScene {
     private GameObject attemptedPurchaseButton = null;
     private BJChipPackInfo attemptedPurchase = null;
     private CASMyDetailTab myDetailsTab;
+    private bool waitingForPacks;
 
     private string confirmBuyChipsText { get { return HNStrings.Get("YES"); } }
     private string cancelBuyChipsText { get { return HNStrings.Get("NO"); } }
@@ -31,6 +32,7 @@ public class CASBuyChipsScene : HNNGUIScene {
         attemptedPurchaseButton = null;
         if (CASUserContext.chipPacks == null || CASUserContext.chipPacks.Count == 0) {
             (viewController as CASBuyChipsSceneViewController).ShowWaitingOnServer(true);
+            waitingForPacks = true;
             SocketsManager.instance.Send(new BJListChipPacksMessage());
         } else {
             (viewController as CASBuyChipsSceneViewController).ShowWaitingOnServer(false);
@@ -68,7 +70,11 @@ public class CASBuyChipsScene : HNNGUIScene {
     public void OnBJListChipPacksResponseMessage(BJListChipPacksResponseMessage msg) {
         CASUserContext.chipPacks = msg.Packs;
         (viewController as CASBuyChipsSceneViewController).ShowWaitingOnServer(false);
-        viewController.StartCoroutine("LoadChipPacks");
+        // The packs this screen asked for get their buttons now; known ones got them when it started.
+        if (waitingForPacks) {
+            waitingForPacks = false;
+            viewController.StartCoroutine("LoadChipPacks");
+        }
     }
 
     public void OnBJBuyChipsSuccessResponseMessage(BJBuyChipsSuccessResponseMessage msg) {

@@ -1,9 +1,12 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using GameServerStandIn;
 using NGUI.StandIn;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using Object = UnityEngine.Object;
 
 public class CasinoTests
 {
@@ -66,66 +69,203 @@ public class CasinoTests
 		Assert.Equal(4, events.Count);
 	}
 
-	static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+	static bool Shows(string line) { return TypedInput.Show().Contains(line); }
 
-	static void Continue(CASMainGame2DViewController hud, string tip)
+	static bool LobbyReady() { return HNSceneManager.instance.currentScene is CASLobbyScene lobby && lobby.Enable && Shows("[click] QuickMatch"); }
+
+	static void Answer(string button)
 	{
-		Assert.True(Engine.RunUntil(() => hud.speechBubble.gameObject.activeInHierarchy && hud.speechBubble.clickableArea.enabled), "no continue after " + tip);
-		Assert.Equal(HNStrings.Get(tip), hud.speechBubble.tipLabel.text);
-		TypedInput.Click(PathOf(hud.speechBubble.clickableArea.transform));
+		Assert.True(Engine.RunUntil(() => AlertDialogModule.CurrentAlerting && Shows("[click] " + button)));
+		Program.Run("click " + button);
 	}
 
-	static void Press(CASMainGame2DViewController hud, CASGamePlayButton button, string tip)
+	/// <summary>A new player walks from the saloon's door into the casino lobby, which the server's join answer unblocks.</summary>
+	static PlayerState InLobby(GameServerHost server)
 	{
-		Assert.True(Engine.RunUntil(() => button.gameObject.activeInHierarchy && button.Enabled), "no button at " + tip);
-		Assert.Equal(HNStrings.Get(tip), hud.speechBubble.tipLabel.text);
-		Engine.Tick(15);
-		TypedInput.Click(PathOf(button.transform));
+		PlayerStart.NewPlayerInSaloon(server);
+		PlayerState me = server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
+		Program.Run("drag 100 320 600 320");
+		Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.EndsWith("] CasinoEntrance"))));
+		Program.Run("click CasinoEntrance");
+		Assert.True(Engine.RunUntil(LobbyReady));
+		return me;
+	}
+
+	static CASMainGame2DViewController Table() { return Object.FindObjectOfType<CASMainGameScene>().gameViewController.hudViewController; }
+
+	static bool Offers(CASGamePlayButton button, params CASButtonType[] types)
+	{
+		return button.gameObject.activeInHierarchy && button.Enabled && types.Contains(button.buttonType);
+	}
+
+	/// <summary>Checks or calls what the server's player bets and stands, until the hand is over and Next hand is offered.</summary>
+	static void PlayAHand()
+	{
+		CASMainGame2DViewController hud = Table();
+		while (true)
+		{
+			Assert.True(Engine.RunUntil(() => Offers(hud.middleButton, CASButtonType.Check, CASButtonType.Call, CASButtonType.Stand)
+				|| Offers(hud.bottomButton, CASButtonType.CollectWinnings) || Offers(hud.rightBigButton, CASButtonType.NextHand)));
+			if (Offers(hud.rightBigButton, CASButtonType.NextHand)) return;
+			Program.Run("click " + (Offers(hud.bottomButton, CASButtonType.CollectWinnings) ? "bottomButton" : "middleButton"));
+			Engine.Tick(90);
+		}
 	}
 
 	[Fact]
-	public void TutorialLevel1RunsFromTheLobbyToTheNextHand()
+	public void TheLobbyShowsTheServersChipsItsHelpPageComesBackAndBackReturnsToTheSaloon()
 	{
-		SignIn();
-		CASUserContext.tutorialLevel = BJTutorialLevel.None;
-		// The casino levels' sound object, which the editor placed in them.
-		Object.DontDestroyOnLoad(new GameObject("CASSound").AddComponent<CASSound>());
-		Application.LoadLevel("CASLobbyScene");
-		Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASLobbyScene lobby && lobby.Enable));
-		// The join answer shows the lobby's button, the tutorial's while no level is done.
-		((CASLobbyScene)HNSceneManager.instance.currentScene).OnBJJoinResponseMessage(new BJJoinResponseMessage { TutorialLevel = BJTutorialLevel.None, ServerSettings = System.Text.Encoding.UTF8.GetBytes("{}") });
-		Assert.True(TypedInput.Click("QuickMatch"));
-		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame"));
-		Engine.Tick();
-		CASBJPokerTutorialViewController table = Object.FindObjectOfType<CASMainGameScene>().tutorialViewController;
-		CASMainGame2DViewController hud = table.hudViewController;
-		CASPlayer me = table.player, rosie = CASMainGameScene.opponentObj;
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = InLobby(server);
+			Assert.Equal(1000, me.Chips);
+			Assert.True(Engine.RunUntil(() => Shows("1,000")));
+			Assert.Subset(new HashSet<string>(TypedInput.Show()), new HashSet<string> { "1,000", HNStrings.Get("CASINO_TUTORIAL"), "[click] GetMoreChips", "[click] Help", "[click] Back" });
+			Assert.Equal(3, CASUserContext.chipPacks.Count);
 
-		foreach (string tip in new[] { "WELCOME", "ANTE", "MY_STATUS", "YOUR_STATUS", "2_CARDS", "RED_CORNER", "GET_21", "CARD_VALUES" })
-			Continue(hud, "CASTUT1_" + tip);
-		Assert.Equal((50L, 475L), (table.pot.amount, me.money));
-		Assert.Equal("20", hud.playerCardTotalLabel.text);
+			Program.Run("click Help");
+			Assert.True(Engine.RunUntil(() => Object.FindObjectOfType<WebViewObject>() != null && Shows("[click] Back")));
+			Assert.EndsWith("/Casino/FAQ/English", Object.FindObjectOfType<WebViewObject>().LoadedUrl);
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(LobbyReady));
 
-		Press(hud, hud.rightButton, "CASTUT1_BET_FIRST");
-		Engine.Tick(15);
-		TypedInput.Click(PathOf(hud.sliderThumb.transform));
-		Press(hud, hud.rightButton, "CASTUT1_BET_FIRST");
-		Continue(hud, "CASTUT1_CALL");
-		Continue(hud, "CASTUT1_HIT_STAND");
-		Assert.Equal((100L, 450L, 450L), (table.pot.amount, me.money, rosie.money));
-		Press(hud, hud.middleButton, "CASTUT1_YOU_STAND");
-		Continue(hud, "CASTUT1_I_STAND");
-		Continue(hud, "CASTUT1_HOW_GAME_ENDS");
-		Continue(hud, "CASTUT1_20_TO_17");
-		Assert.Equal(17, new CASBJPokerGameLogic(me, rosie).CalculateHandValues(rosie.GetCards()).bestValue);
-		Assert.Equal(HNStrings.Get("CASTUT1_PLAYER_RESULTS"), hud.playerStatusBox.resultLabel.text);
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
 
-		Assert.Equal(HNStrings.Get("CASINO_COLLECT_WINNINGS") + " 100", hud.bottomButton.mainLabel.text);
-		Press(hud, hud.bottomButton, "CASTUT1_COLLECT");
-		Assert.Equal(550L, me.money);
-		Assert.Equal(BJTutorialLevel.Level1, CASUserContext.tutorialLevel);
-		Press(hud, hud.rightBigButton, "CASTUT1_NEXT_HAND");
-		Assert.True(Engine.RunUntil(() => hud.speechBubble.tipLabel.text == HNStrings.Get("CASTUT2_ONLY_10")));
-		Assert.Equal(new[] { CASCardType.Four, CASCardType.Six }, me.GetCards().Select(c => c.type));
+	[Fact]
+	public void QuickMatchPlaysHandsAgainstTheServersPlayerThenTheResultAndARematch()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = InLobby(server);
+			me.TutorialLevel = BJTutorialLevel.GAME;
+			// Back in the lobby the join answer says the tutorial is done; with chips under every buy-in no table is found.
+			Program.Run("click Help");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASFAQScene" && Shows("[click] Back")));
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => LobbyReady() && Shows(HNStrings.Get("CASINO_QUICK_MATCH"))));
+			me.Chips = 100;
+			Program.Run("click QuickMatch");
+			Assert.True(Engine.RunUntil(() => Shows(HNStrings.Get("CASINO_NO_QM_TABLES_DIALOG_TEXT"))));
+			Answer("Button_OK");
+			me.Chips = 1000;
+			Program.Run("click QuickMatch");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame"));
+
+			// The dearest table the chips cover: buy-in 500, ante 25 from both.
+			Assert.True(Engine.RunUntil(() => Offers(Table().middleButton, CASButtonType.Check, CASButtonType.Call)));
+			Assert.Equal(500, me.Chips);
+			Assert.Equal(new[] { "Stranger1001", "475", "Lucky Lou", "475" }, TypedInput.Show().Where(l => l == "475" || l.StartsWith("Stranger") || l == "Lucky Lou"));
+			PlayAHand();
+			long[] stacks = me.Room.Stacks.ToArray();
+			Assert.Equal(1000, stacks.Sum());
+			Assert.Equal(stacks[0], Object.FindObjectOfType<CASMainGameScene>().gameViewController.player.money);
+			Program.Run("click rightBigButton");
+			Assert.True(Engine.RunUntil(() => Offers(Table().middleButton, CASButtonType.Check, CASButtonType.Call)));
+			PlayAHand();
+
+			// Leaving the table: the stack goes back to the bank and the result shows both players.
+			long bank = 500 + me.Room.Stacks[0];
+			Program.Run("click leftButton");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASGameResultScene result && result.Enable && Shows("[click] Rematch")));
+			Assert.Equal(bank, me.Chips);
+			Assert.Subset(new HashSet<string>(TypedInput.Show()), new HashSet<string> { "Lucky Lou", bank.ToString("N0") });
+			long room = me.Room.Id;
+			Program.Run("click Rematch");
+			Assert.True(Engine.RunUntil(() => Offers(Table().middleButton, CASButtonType.Check, CASButtonType.Call) && me.Room.Id != room));
+			Assert.Equal(bank - 500, me.Chips);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ANewPlayerPlaysTheFourTutorialLevelsAndTheNextJoinBringsTheBonus()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = InLobby(server);
+			Program.Run("click QuickMatch");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame"));
+			Engine.Tick();
+			CASMainGame2DViewController hud = Object.FindObjectOfType<CASMainGameScene>().tutorialViewController.hudViewController;
+			CASGamePlayButton[] buttons = { hud.leftButton, hud.middleButton, hud.rightButton, hud.rightBigButton, hud.bottomButton };
+			Func<Component, bool> on = c => c.gameObject.activeInHierarchy && c.collider.enabled;
+			List<BJTutorialLevel> levels = new List<BJTutorialLevel> { me.TutorialLevel };
+			// Each tip goes on with a touch on its bubble, each step with the button the tutorial highlights, a bet with a touch on
+			// the slider first.
+			while (Application.loadedLevelName == "CASMainGame")
+			{
+				Component touch = null;
+				Assert.True(Engine.RunUntil(() =>
+				{
+					List<CASGamePlayButton> offered = buttons.Where(b => on(b)).ToList();
+					touch = on(hud.speechBubble.clickableArea) ? hud.speechBubble.clickableArea : hud.isSliderShown && hud.isSliderHighlighted ? hud.sliderThumb.transform
+						: offered.FirstOrDefault(b => b.GetComponents<TweenScale>().Any(t => t.enabled));
+					return touch != null || Application.loadedLevelName != "CASMainGame";
+				}));
+				if (touch == null) break;
+				Engine.Tick(15);
+				Program.Run("click " + touch.name);
+				Assert.True(Engine.RunUntil(() => Application.loadedLevelName != "CASMainGame" || (touch == hud.sliderThumb.transform ? !hud.isSliderHighlighted
+					: touch is CASGamePlayButton ? !touch.GetComponents<TweenScale>().Any(t => t.enabled) : !on(touch))), touch.name + " " + hud.speechBubble.tipLabel.text);
+				if (levels.Last() != me.TutorialLevel) levels.Add(me.TutorialLevel);
+			}
+			Assert.Equal(new[] { BJTutorialLevel.None, BJTutorialLevel.Level1, BJTutorialLevel.Level2, BJTutorialLevel.Level3, BJTutorialLevel.Level4 }, levels);
+
+			// The lobby's join answer says the tutorial is done: the bonus the server added, and Quick match.
+			Assert.True(Engine.RunUntil(() => Shows("[click] Button_Collect")));
+			Assert.Equal(1500, me.Chips);
+			Assert.Contains(string.Format(HNStrings.Get("CASINO_BONUS_CHIPS_DIALOG_TEXT"), 500, 500), TypedInput.Show());
+			Answer("Button_Collect");
+			Assert.True(Engine.RunUntil(() => Shows(HNStrings.Get("CASINO_QUICK_MATCH")) && Shows("1,500")));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void GetMoreChipsBuysAPackForWampumAndTheServerRefusesWhatItCannotPay()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = InLobby(server);
+			Program.Run("click GetMoreChips");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASBuyChipsScene chips && chips.Enable && Shows("[click] CASBuyChipsScene(Clone)/clippingPanelGroup/clippingPanel/BuyChips#2")));
+			Assert.Subset(new HashSet<string>(TypedInput.Show()), new HashSet<string> { "2,000", "5", "10,000", "20" });
+			Program.Run("click clippingPanel/BuyChips");
+			Answer("Button_Yes");
+			Assert.True(Engine.RunUntil(() => Shows(string.Format(HNStrings.Get("CASINO_BUY_CHIPS_SUCCESS_DIALOG_TEXT"), 3000))));
+			Assert.Equal((3000L, 5), (me.Chips, me.Player.Wampum));
+			Answer("Button_OK");
+			Assert.True(Engine.RunUntil(() => LobbyReady() && Shows("3,000") && !AlertDialogModule.Alerting));
+
+			// The wampum went elsewhere meanwhile: the server refuses, the screen says what is missing.
+			me.Player.Wampum = 0;
+			Program.Run("click GetMoreChips");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASBuyChipsScene chips && chips.Enable && Shows("[click] CASBuyChipsScene(Clone)/clippingPanelGroup/clippingPanel/BuyChips#2")));
+			Program.Run("click clippingPanel/BuyChips");
+			Answer("Button_Yes");
+			Assert.True(Engine.RunUntil(() => Shows(string.Format(HNStrings.Get("CASINO_NEED_WAMPUM_DIALOG_TEXT"), 0))));
+			Assert.Equal(3000L, me.Chips);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
 	}
 }
