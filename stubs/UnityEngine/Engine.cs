@@ -263,6 +263,7 @@ namespace UnityEngine.StandIn
 		{
 			if (placeholderDepth > 5) return;
 			placeholderDepth++;
+			if (o == owner) filling.Add(owner);
 			try
 			{
 				FieldInfo part = o == owner ? ButtonPart(owner.GetType()) : null;
@@ -288,6 +289,14 @@ namespace UnityEngine.StandIn
 						// A field for the screen that the component sits in was linked to that screen.
 						Component screen = UIEventBase(f.FieldType) != null ? ScreenOf(owner) : null;
 						if (f.FieldType.IsInstanceOfType(screen)) { f.SetValue(o, screen); continue; }
+						// The editor links a field of a game's class to the object that a component holding this one has in
+						// a field of that class (one HUD for a table and for the table's store).
+						object linked = filling.Where(h => h != owner).Select(h => LinkedTo(h, f.FieldType)).LastOrDefault(v => v != null);
+						if (linked != null && f.FieldType.Assembly == o.GetType().Assembly && !IsButton(f))
+						{
+							f.SetValue(o, linked);
+							continue;
+						}
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
 						Transform parent = IsButton(f) && part != null && f != part ? ((part.GetValue(o) as GameObject)?.transform ?? (part.GetValue(o) as Component)?.transform ?? owner.transform) : owner.transform;
@@ -304,7 +313,21 @@ namespace UnityEngine.StandIn
 				if (o == owner) { AddButtonPlaceholders(owner); AddNamedButtons(owner); }
 				if (o == owner) WireInputs(owner);
 			}
-			finally { placeholderDepth--; }
+			finally
+			{
+				placeholderDepth--;
+				if (o == owner) filling.Remove(owner);
+			}
+		}
+
+		static readonly List<Component> filling = new List<Component>();
+
+		static object LinkedTo(Component holder, Type type)
+		{
+			for (Type t = holder.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+					if (f.FieldType == type && f.GetValue(holder) != null) return f.GetValue(holder);
+			return null;
 		}
 
 		/// <summary>
