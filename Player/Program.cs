@@ -39,8 +39,13 @@ public static class Program
 		Engine.LevelPlaces["SaloonScene/Main Camera"] = new[] { new Vector3(0f, 7.4f, 31.1f), new Vector3(0f, 180f, 0f) };
 		Engine.LevelPlaces["SaloonScene/HideoutEntrance"] = new[] { new Vector3(5f, 3f, 0f), Vector3.zero };
 		Engine.LevelPlaces["SaloonScene/CasinoEntrance"] = new[] { new Vector3(9f, 3f, 0f), Vector3.zero };
+		// The duel's player stands ten metres before the opponent, facing them.
+		Engine.LevelPlaces["Duel/Player"] = new[] { new Vector3(0f, 0f, -10f), Vector3.zero };
 		Engine.LevelContents["DuelScene"] = new[] { "DuelManager", "ChallengeAudioController" };
-		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeScene", "ChallengeAudioController" };
+		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeAudioController", "ChallengeScene" };
+		// The challenge takes a touch by the name of the object touched.
+		Engine.PlaceholderNames["ChallengeScene.fightButton"] = "Button - Fight";
+		Engine.PlaceholderNames["ChallengeScene.runButton"] = "Button - Run";
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
 		Engine.LevelContents["CASMainGame"] = new[] { "CASMainGameScene", "CASSound" };
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;

@@ -130,6 +130,16 @@ public class AvatarAssetManager : MonoBehaviour
 		return avatar;
 	}
 
+	private static readonly Dictionary<string, Vector3> BLANK_SKELETON = new Dictionary<string, Vector3>
+	{
+		{ "g_Root_M", new Vector3(0f, 0.95f, 0f) }, { "g_Waist", new Vector3(0f, 1.0f, 0f) },
+		{ "g_Scapula_L", new Vector3(0.2f, 1.45f, 0f) }, { "g_Ankle_R", new Vector3(-0.15f, 0.1f, 0f) },
+		{ "g_Head_collider", new Vector3(0f, 1.65f, 0f) }, { "g_Chest_collider", new Vector3(0f, 1.35f, 0f) },
+		{ "g_Waist_collider", new Vector3(0f, 1.05f, 0f) }, { "g_Knee_L_collider", new Vector3(0.15f, 0.5f, 0f) },
+		{ "g_Knee_R_collider", new Vector3(-0.15f, 0.5f, 0f) }, { "g_Ankle_L_collider", new Vector3(0.15f, 0.15f, 0f) },
+		{ "g_Ankle_R_collider", new Vector3(-0.15f, 0.15f, 0f) },
+	};
+
 	/// <summary>
 	/// A copy of the body, named after its type ("male" or "female") as the controllers expect.
 	/// </summary>
@@ -148,6 +158,20 @@ public class AvatarAssetManager : MonoBehaviour
 			BoxCollider bodyCollider = go.AddComponent<BoxCollider>();
 			bodyCollider.center = GameUtils.AVATAR_LOCALBOUNDS_CENTER;
 			bodyCollider.size = GameUtils.AVATAR_LOCALBOUNDS_SIZE;
+			// and the other bones they look up, and the body parts that a duel's shots hit (off until a duel turns them on)
+			foreach (KeyValuePair<string, Vector3> part in BLANK_SKELETON)
+			{
+				GameObject partObject = new GameObject(part.Key);
+				partObject.transform.parent = go.transform;
+				partObject.transform.localPosition = part.Value;
+				if (part.Key.EndsWith("_collider"))
+				{
+					partObject.tag = "AvatarCollider";
+					BoxCollider partCollider = partObject.AddComponent<BoxCollider>();
+					partCollider.size = new Vector3(0.3f, 0.3f, 0.3f);
+					partCollider.enabled = false;
+				}
+			}
 		}
 		if (go.GetComponent<AvatarMiscController>() == null)
 		{

@@ -247,6 +247,19 @@ public class HNMessageHandler
 		return true;
 	}
 
+	/// <summary>
+	/// A challenge no open screen took (another player called this one out): the challenge begins.
+	/// </summary>
+	public bool OnChallengedMessage(ChallengedMessage msg)
+	{
+		if (msg.Item_config_update != null)
+		{
+			ItemConfigManager.OnGetItemConfigResponseMessage(msg.Item_config_update);
+		}
+		AppController.instance.PrepareChallenge(msg, false);
+		return true;
+	}
+
 	public bool OnHolsterFaultResponseMessage(HolsterFaultResponseMessage msg)
 	{
 		holsterfaultMsgs.Add(msg);

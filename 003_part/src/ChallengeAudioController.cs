@@ -22,7 +22,9 @@ public class ChallengeAudioController : MonoBehaviour
 
     void OnDestroy()
     {
-        instance = null;
+        // The holster's controller goes after the duel's has started.
+        if (instance == this)
+            instance = null;
     }
 
     public void PlayChallengeSound()

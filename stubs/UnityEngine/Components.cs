@@ -10,7 +10,7 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material = new Material((Shader)null);
+		public Material material = new Material(new Shader());
 		public Material sharedMaterial { get { return material; } set { material = value; } }
 		public Material[] materials { get { return new[] { material }; } set { if (value.Length > 0) material = value[0]; } }
 		public Material[] sharedMaterials { get { return materials; } set { materials = value; } }

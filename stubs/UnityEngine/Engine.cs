@@ -53,11 +53,17 @@ namespace UnityEngine.StandIn
 			Time.realtimeSinceStartup += FrameStep;
 			Time.frameCount++;
 			if (pendingLevel != null) DoLoadLevel();
-			foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
-			foreach (MonoBehaviour mb in Live()) Call(mb, "Update");
+			// What a Start makes starts too before the first Update, which only started components get.
+			for (int pass = 0; pass < 5; pass++)
+			{
+				List<MonoBehaviour> fresh = Live().Where(mb => !mb.started).ToList();
+				if (fresh.Count == 0) break;
+				foreach (MonoBehaviour mb in fresh) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+			}
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
 			RunCoroutines(c => !(c.waiting is WaitForEndOfFrame));
 			RunInvokes();
-			foreach (MonoBehaviour mb in Live()) Call(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in Live()) Call(mb, "OnGUI");
 			GUIInput.EndFrame();
 			RunCoroutines(c => c.waiting is WaitForEndOfFrame);
@@ -218,7 +224,9 @@ namespace UnityEngine.StandIn
 				if (!go.activeInHierarchy) continue;
 				if (!path ? go.name == name : PathOf(go).EndsWith(name.TrimStart('/')) && (!name.StartsWith("/") || PathOf(go) == name.TrimStart('/'))) return go;
 			}
-			return Placeholder(name.Substring(name.LastIndexOf('/') + 1), null);
+			// A level's root and a clone exist only once a level load or Instantiate made them.
+			string last = name.Substring(name.LastIndexOf('/') + 1);
+			return BuildLevels.Contains(last) || last.EndsWith("(Clone)") ? null : Placeholder(last, null);
 		}
 
 		static string PathOf(GameObject go) { return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name; }
@@ -267,7 +275,8 @@ namespace UnityEngine.StandIn
 				for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+						// What the inspector doesn't show, the editor didn't set.
+						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector))) continue;
 						if (f.FieldType.IsAbstract && !IsReference(f.FieldType)) continue;
 						object value = f.GetValue(o);
 						if (IsReferenceGroup(f.FieldType) && o.GetType().Assembly == f.FieldType.Assembly)
@@ -278,13 +287,18 @@ namespace UnityEngine.StandIn
 							try { FillFields(value, owner); } finally { groupName = outer; }
 						}
 						if (value != null) continue;
+						// Unity never leaves a serialized string null.
+						if (f.FieldType == typeof(string)) { f.SetValue(o, ""); continue; }
 						// Unity makes a serialized array or list that the editor left empty.
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						if (f.FieldType == typeof(AnimationCurve)) f.SetValue(o, new AnimationCurve());
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
+						// The UI root the editor linked is the root of the hierarchy the object stands in.
+						if (f.FieldType == typeof(GameObject) && f.Name == "uiRoot") { f.SetValue(o, owner.transform.root.gameObject); continue; }
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
-						GameObject go = Placeholder(HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
+						GameObject go = Placeholder(PlaceholderNames.GetValueOrDefault(owner.GetType().Name + "." + f.Name) ?? HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
 						// An NGUI button or checkbox is an object with a collider that takes the touch.
 						if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
 						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
@@ -293,6 +307,9 @@ namespace UnityEngine.StandIn
 			}
 			finally { placeholderDepth--; }
 		}
+
+		/// <summary>The names the editor gave the objects of some fields ("Class.field"), where the code finds them by a name of its own.</summary>
+		public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
 
 		static bool IsReferenceGroup(Type type)
 		{
@@ -616,7 +633,7 @@ namespace UnityEngine.StandIn
 		/// </summary>
 		public static readonly Dictionary<string, string[]> LevelContents = new Dictionary<string, string[]>();
 
-		/// <summary>Where an object of LevelContents stands, by "Level/Object": its position, then its rotation (Euler angles).</summary>
+		/// <summary>Where an object of LevelContents stands, by "Level/Object" (a prefab by its Resources path): its position, then its rotation (Euler angles).</summary>
 		public static readonly Dictionary<string, Vector3[]> LevelPlaces = new Dictionary<string, Vector3[]>();
 
 		static void DoLoadLevel()

@@ -38,6 +38,7 @@ namespace UnityEngine
 				if (File.Exists(file)) { asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) }; break; }
 			}
 			if (asset == null && (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))) asset = PlaceholderPrefab(Path.GetFileName(path));
+			if (asset is GameObject prefab && Engine.LevelPlaces.TryGetValue(path, out Vector3[] place)) { prefab.transform.position = place[0]; prefab.transform.eulerAngles = place[1]; }
 			if (asset == null || !systemTypeInstance.IsInstanceOfType(asset)) return null;
 			loaded[path] = asset;
 			return asset;
