@@ -260,6 +260,18 @@ public class HNMessageHandler
 		return true;
 	}
 
+	/// <summary>
+	/// The screen that challenged has taken its buttons back; the server's dialog tells why.
+	/// </summary>
+	public bool OnChallengeFailedMessage(ChallengeFailedMessage msg)
+	{
+		if (msg.Dialog != null)
+		{
+			AlertDialogModule.Alert(msg.Dialog);
+		}
+		return true;
+	}
+
 	public bool OnHolsterFaultResponseMessage(HolsterFaultResponseMessage msg)
 	{
 		holsterfaultMsgs.Add(msg);

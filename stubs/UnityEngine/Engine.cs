@@ -291,6 +291,8 @@ namespace UnityEngine.StandIn
 						if (f.FieldType == typeof(string)) { f.SetValue(o, ""); continue; }
 						// Unity makes a serialized array or list that the editor left empty.
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						// Sounds are blank: a list of them that the editor filled holds one blank sound.
+						if (f.FieldType == typeof(AudioClip[])) f.SetValue(o, new[] { new AudioClip() });
 						if (f.FieldType == typeof(AnimationCurve)) f.SetValue(o, new AnimationCurve());
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;

@@ -1,0 +1,165 @@
+using System.Linq;
+using GameServerStandIn;
+using NGUI.StandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class DuelTests
+{
+	static PlayerState Me(GameServerHost server) { return server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID")); }
+
+	static bool Shows(string text) { return TypedInput.Show().Contains(text); }
+
+	/// <summary>The game's player in the saloon, challenged there by a second player: the challenge screen is open.</summary>
+	static SecondPlayer ChallengedBy(GameServerHost server, string name)
+	{
+		server.World.HolsterSeconds = 0.3;
+		PlayerStart.NewPlayerInSaloon(server);
+		SecondPlayer other = new SecondPlayer(server, name);
+		Assert.True(Engine.RunUntil(() => Me(server).State == PLAYER_STATE.FREE));
+		other.Send(new ChallengeMessage { Opponent_id = Me(server).Player.Id });
+		Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ChallengeScene" && Shows(name) && Shows("[click] Button - Run")));
+		return other;
+	}
+
+	/// <summary>Both sides fight: the game's player through the challenge's Fight button, then the holster, until its duel runs.</summary>
+	static void Fight(SecondPlayer other)
+	{
+		Program.Run("click Button - Fight");
+		other.Send(new DuelReadyMessage { Weapon_slug = "rusty-revolver" });
+		Assert.True(Engine.RunUntil(() => DuelManager.duelScene != null && DuelManager.duelScene.Running));
+		// The gun is drawn.
+		Engine.Tick(60);
+	}
+
+	[Fact]
+	public void ATappedPlayerIsChallengedFromHisDetailAndBothGoToTheChallenge()
+	{
+		GameServerHost server = PlayerStart.Server();
+		SecondPlayer other = null;
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			other = new SecondPlayer(server, "Bob");
+			Assert.True(Engine.RunUntil(() => Shows("[tap 685 242] Opponent_" + other.Me.Id + "/male")));
+			Program.Run("click Opponent_" + other.Me.Id + "/male");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is OpponentDetailScene detail && detail.Enable));
+			Program.Run("click Challenge");
+
+			Assert.Equal(Me(server).Player.Id, other.Wait<ChallengedMessage>().Opponent.Id);
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ChallengeScene" && DuelContext.instance.opponent.Id == other.Me.Id && DuelContext.instance.initiatedByMe));
+			Assert.Equal(PLAYER_STATE.IN_DUEL, Me(server).State);
+			Assert.Equal(PLAYER_STATE.IN_DUEL, server.World.FindById(other.Me.Id).State);
+		}
+		finally
+		{
+			other?.Close();
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AChallengeOfAPlayerAlreadyInADuelFailsAndSaysWhy()
+	{
+		GameServerHost server = PlayerStart.Server();
+		SecondPlayer bob = null, carl = null;
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			bob = new SecondPlayer(server, "Bob");
+			Assert.True(Engine.RunUntil(() => Shows("[tap 685 242] Opponent_" + bob.Me.Id + "/male")));
+			Program.Run("click Opponent_" + bob.Me.Id + "/male");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is OpponentDetailScene detail && detail.Enable));
+			carl = new SecondPlayer(server, "Carl");
+			carl.Send(new ChallengeMessage { Opponent_id = bob.Me.Id });
+			bob.Wait<ChallengedMessage>();
+
+			Program.Run("click Challenge");
+			Assert.True(Engine.RunUntil(() => Shows("Bob can't duel right now.")));
+			Assert.True(HNSceneManager.instance.currentScene is OpponentDetailScene shown && shown.Enable);
+			Assert.NotEqual(PLAYER_STATE.IN_DUEL, Me(server).State);
+		}
+		finally
+		{
+			bob?.Close();
+			carl?.Close();
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AChallengedPlayerWhoRunsLosesTheDuelBeforeItBegins()
+	{
+		GameServerHost server = PlayerStart.Server();
+		SecondPlayer other = null;
+		try
+		{
+			other = ChallengedBy(server, "Bob");
+			Program.Run("click Button - Run");
+
+			DuelResult2Message result = other.Wait<DuelResult2Message>();
+			Assert.Equal(DUEL_RESULT_CODE.ESCAPE_BEFORE_DUEL, result.Result);
+			Assert.Equal(Me(server).Player.Id, result.Loser.Id);
+			Assert.True(Engine.RunUntil(() => DuelResult.instance != null && Shows("Stranger" + Me(server).Player.Id + " ran from Bob.")));
+			Assert.Equal(PLAYER_STATE.FREE, server.World.FindById(other.Me.Id).State);
+		}
+		finally
+		{
+			other?.Close();
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AfterTheHolsterTheDuelsTapsShootTheOpponentDown()
+	{
+		GameServerHost server = PlayerStart.Server();
+		SecondPlayer other = null;
+		try
+		{
+			other = ChallengedBy(server, "Bob");
+			Fight(other);
+			// The Player can't tilt a phone: every holster faults, and the fault costs a fifth of the hit points.
+			Assert.Equal(80, other.Wait<HolsterFaultResponseMessage>().Hp);
+			for (int shot = 0; shot < 5 && server.World.FindById(other.Me.Id).Duel != null; shot++)
+			{
+				Program.Run("tap 480 320");
+				Assert.True(other.Wait<ShootMessage>().Hp > 0);
+				Engine.Tick(20);
+			}
+
+			Assert.Equal(0, other.Wait<UpdateTPlayerHpMessage>().My_hp);
+			Assert.Equal(Me(server).Player.Id, other.Wait<DuelFinishMessage>().Winner_id);
+		}
+		finally
+		{
+			other?.Close();
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheLosersResultShowsWhatTheWinnerTookAndCollectingReturnsToTheSaloon()
+	{
+		GameServerHost server = PlayerStart.Server();
+		SecondPlayer other = null;
+		try
+		{
+			other = ChallengedBy(server, "Bob");
+			Fight(other);
+			for (int shot = 0; shot < 4; shot++) other.Send(new ShootMessage { Hp = 25 });
+
+			Assert.True(Engine.RunUntil(() => DuelResult.instance != null && Shows("Bob outdrew Stranger" + Me(server).Player.Id + ".") && Shows("450")));
+			Program.Run("click CollectRewardBtn");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
+			Assert.Equal(450, UserContext.instance.me.Money);
+			Assert.Equal(550, server.World.FindById(other.Me.Id).Player.Money);
+		}
+		finally
+		{
+			other?.Close();
+			PlayerStart.Stop(server);
+		}
+	}
+}
