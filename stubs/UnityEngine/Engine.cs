@@ -64,7 +64,7 @@ namespace UnityEngine.StandIn
 			RunCoroutines(c => !(c.waiting is WaitForEndOfFrame));
 			RunInvokes();
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate");
-			foreach (MonoBehaviour mb in Live()) Call(mb, "OnGUI");
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "OnGUI");
 			GUIInput.EndFrame();
 			RunCoroutines(c => c.waiting is WaitForEndOfFrame);
 			FrameEnded?.Invoke();

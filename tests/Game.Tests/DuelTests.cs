@@ -14,7 +14,7 @@ public class DuelTests
 	/// <summary>The game's player in the saloon, challenged there by a second player: the challenge screen is open.</summary>
 	static SecondPlayer ChallengedBy(GameServerHost server, string name)
 	{
-		server.World.HolsterSeconds = 0.3;
+		server.World.HolsterSeconds = 1;
 		PlayerStart.NewPlayerInSaloon(server);
 		SecondPlayer other = new SecondPlayer(server, name);
 		Assert.True(Engine.RunUntil(() => Me(server).State == PLAYER_STATE.FREE));
@@ -155,6 +155,41 @@ public class DuelTests
 			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
 			Assert.Equal(450, UserContext.instance.me.Money);
 			Assert.Equal(550, server.World.FindById(other.Me.Id).Player.Money);
+		}
+		finally
+		{
+			other?.Close();
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AWinThatPassesTheLevelsBountyLevelsUpAndYeeHawGoesOn()
+	{
+		GameServerHost server = PlayerStart.Server();
+		SecondPlayer other = null;
+		try
+		{
+			other = ChallengedBy(server, "Bob");
+			Me(server).Player.Collected_level_bounty = 150;
+			Fight(other);
+			other.Send(new HolsterFaultMessage());
+			for (int shot = 0; shot < 4 && server.World.FindById(other.Me.Id).Duel != null; shot++)
+			{
+				Program.Run("tap 480 320");
+				other.Wait<ShootMessage>();
+				Engine.Tick(20);
+			}
+			Assert.Equal(2, other.Wait<DuelResult2Message>().Winner.Level);
+
+			Assert.True(Engine.RunUntil(() => DuelResult.instance != null && DuelResult.instance.Enable && Shows("[click] LevelUpBtn")));
+			Program.Run("click LevelUpBtn");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is LevelUpScene levelUp && levelUp.Enable));
+			// The list of what the level brings scrolls to its end before YeeHaw takes a touch.
+			Assert.True(Engine.RunUntil(() => Shows("[click] YeeHaw") && Shows("Take on Wildcat.")));
+			Program.Run("click YeeHaw");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
+			Assert.Equal(2, UserContext.instance.me.Level);
 		}
 		finally
 		{
