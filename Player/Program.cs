@@ -41,11 +41,17 @@ public static class Program
 		Engine.LevelPlaces["SaloonScene/CasinoEntrance"] = new[] { new Vector3(9f, 3f, 0f), Vector3.zero };
 		// The duel's player stands ten metres before the opponent, facing them.
 		Engine.LevelPlaces["Duel/Player"] = new[] { new Vector3(0f, 0f, -10f), Vector3.zero };
+		// The saloon's practice target is a board on a post that takes a tap.
+		Engine.LevelContents["NGUI/Practice"] = new[] { "Target/BoxCollider" };
+		Engine.LevelPlaces["NGUI/Practice/Target"] = new[] { new Vector3(0f, 2.9f, 0f), Vector3.zero };
 		Engine.LevelContents["DuelScene"] = new[] { "DuelManager", "ChallengeAudioController" };
 		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeAudioController", "ChallengeScene" };
-		// The challenge takes a touch by the name of the object touched.
+		// The challenge and the duel's run button take a touch by the name of the object touched.
 		Engine.PlaceholderNames["ChallengeScene.fightButton"] = "Button - Fight";
 		Engine.PlaceholderNames["ChallengeScene.runButton"] = "Button - Run";
+		Engine.PlaceholderNames["RunButtonController.btn"] = "Run";
+		// A weapon takes the duel's GUI when the duel gives it one.
+		Engine.LeftEmpty.Add("Weapon.guiScript");
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
 		Engine.LevelContents["CASMainGame"] = new[] { "CASMainGameScene", "CASSound" };
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;

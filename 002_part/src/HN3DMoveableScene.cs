@@ -61,7 +61,11 @@ public class HN3DMoveableScene : HN3DScene
 		{
 			return;
 		}
-		SwipeMoveCamera();
+		// While another screen is on top, the scene's own code moves the camera.
+		if (Enable)
+		{
+			SwipeMoveCamera();
+		}
 		if (Time.deltaTime > 0f)
 		{
 			cameraSpeed = Mathf.Abs(cameraTransform.position.x - cameraLastPosition.x) / Time.deltaTime;

@@ -298,9 +298,10 @@ namespace UnityEngine.StandIn
 						if (!IsReference(f.FieldType)) continue;
 						// The UI root the editor linked is the root of the hierarchy the object stands in.
 						if (f.FieldType == typeof(GameObject) && f.Name == "uiRoot") { f.SetValue(o, owner.transform.root.gameObject); continue; }
+						if (LeftEmpty.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
-						GameObject go = Placeholder(PlaceholderNames.GetValueOrDefault(owner.GetType().Name + "." + f.Name) ?? HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
+						GameObject go = Placeholder(PlaceholderNames.GetValueOrDefault(f.DeclaringType.Name + "." + f.Name) ?? HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
 						// An NGUI button or checkbox is an object with a collider that takes the touch.
 						if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
 						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
@@ -312,6 +313,9 @@ namespace UnityEngine.StandIn
 
 		/// <summary>The names the editor gave the objects of some fields ("Class.field"), where the code finds them by a name of its own.</summary>
 		public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
+
+		/// <summary>Fields ("Class.field") that the editor left empty for the code to set.</summary>
+		public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
 
 		static bool IsReferenceGroup(Type type)
 		{
@@ -631,7 +635,8 @@ namespace UnityEngine.StandIn
 		/// <summary>
 		/// What a level's scene holds, as the build's scenes did: the game's components by name on the level's root object,
 		/// or "Object/Component" on an object of its own beside it (one named Main Camera is the scene's main camera). A
-		/// level not listed holds the game's component named after it.
+		/// level not listed holds the game's component named after it. A prefab that isn't shipped holds, by its Resources
+		/// path, "Child/Component" entries.
 		/// </summary>
 		public static readonly Dictionary<string, string[]> LevelContents = new Dictionary<string, string[]>();
 

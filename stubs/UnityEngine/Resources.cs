@@ -37,19 +37,28 @@ namespace UnityEngine
 				string file = Path.Combine(AppContext.BaseDirectory, "Resources", path + extension);
 				if (File.Exists(file)) { asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) }; break; }
 			}
-			if (asset == null && (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))) asset = PlaceholderPrefab(Path.GetFileName(path));
+			if (asset == null && (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))) asset = PlaceholderPrefab(Path.GetFileName(path), path);
 			if (asset is GameObject prefab && Engine.LevelPlaces.TryGetValue(path, out Vector3[] place)) { prefab.transform.position = place[0]; prefab.transform.eulerAngles = place[1]; }
 			if (asset == null || !systemTypeInstance.IsInstanceOfType(asset)) return null;
 			loaded[path] = asset;
 			return asset;
 		}
 
-		static GameObject PlaceholderPrefab(string name)
+		static GameObject PlaceholderPrefab(string name, string path)
 		{
 			Engine.creatingAsset = true;
 			try
 			{
 				GameObject go = new GameObject(name) { isPlaceholder = true };
+				// What the prefab held, as Engine.LevelContents gives it by the prefab's path: children with a component each,
+				// where Engine.LevelPlaces puts them.
+				if (Engine.LevelContents.TryGetValue(path, out string[] held))
+					foreach (string entry in held)
+					{
+						GameObject child = Engine.Placeholder(entry.Split('/')[0], go.transform);
+						if (Engine.LevelPlaces.TryGetValue(path + "/" + child.name, out Vector3[] place)) { child.transform.localPosition = place[0]; child.transform.localEulerAngles = place[1]; }
+						child.AddComponent(Engine.FindType(entry.Split('/')[^1]));
+					}
 				// An NGUI button is an object with a collider that takes the touch.
 				if (name.Contains("Button")) go.AddComponent<BoxCollider>();
 				foreach (string typeName in new[] { name, name + "ViewController", name + "Controller" })

@@ -94,8 +94,8 @@ public class StartTests
 		try
 		{
 			Program.Run("click Button_Try again");
-			Assert.True(Engine.RunUntil(LoginSelectShown));
-			Assert.DoesNotContain("Cannot connect", TypedInput.Show());
+			// The alert pops off in its own time.
+			Assert.True(Engine.RunUntil(() => LoginSelectShown() && !TypedInput.Show().Contains("Cannot connect")));
 		}
 		finally
 		{
