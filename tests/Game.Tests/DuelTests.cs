@@ -33,6 +33,19 @@ public class DuelTests
 		Engine.Tick(60);
 	}
 
+	/// <summary>A tap, again while the gun isn't ready, until the other side is shot at.</summary>
+	static ShootMessage Shot(SecondPlayer other)
+	{
+		ShootMessage shot = null;
+		for (int i = 0; i < 100 && shot == null; i++)
+		{
+			Program.Run("tap 480 320");
+			Engine.RunUntil(() => other.Received.TryPeek(out object m) && m is ShootMessage, 20);
+			while (shot == null && other.Received.TryDequeue(out object m)) shot = m as ShootMessage;
+		}
+		return shot ?? throw new System.TimeoutException("no shot");
+	}
+
 	[Fact]
 	public void ATappedPlayerIsChallengedFromHisDetailAndBothGoToTheChallenge()
 	{
@@ -122,12 +135,7 @@ public class DuelTests
 			Fight(other);
 			// The Player can't tilt a phone: every holster faults, and the fault costs a fifth of the hit points.
 			Assert.Equal(80, other.Wait<HolsterFaultResponseMessage>().Hp);
-			for (int shot = 0; shot < 5 && server.World.FindById(other.Me.Id).Duel != null; shot++)
-			{
-				Program.Run("tap 480 320");
-				Assert.True(other.Wait<ShootMessage>().Hp > 0);
-				Engine.Tick(20);
-			}
+			for (int shot = 0; shot < 5 && server.World.FindById(other.Me.Id).Duel != null; shot++) Assert.True(Shot(other).Hp > 0);
 
 			Assert.Equal(0, other.Wait<UpdateTPlayerHpMessage>().My_hp);
 			Assert.Equal(Me(server).Player.Id, other.Wait<DuelFinishMessage>().Winner_id);
@@ -174,12 +182,7 @@ public class DuelTests
 			Me(server).Player.Collected_level_bounty = 150;
 			Fight(other);
 			other.Send(new HolsterFaultMessage());
-			for (int shot = 0; shot < 4 && server.World.FindById(other.Me.Id).Duel != null; shot++)
-			{
-				Program.Run("tap 480 320");
-				other.Wait<ShootMessage>();
-				Engine.Tick(20);
-			}
+			for (int shot = 0; shot < 4 && server.World.FindById(other.Me.Id).Duel != null; shot++) Shot(other);
 			Assert.Equal(2, other.Wait<DuelResult2Message>().Winner.Level);
 
 			Assert.True(Engine.RunUntil(() => DuelResult.instance != null && DuelResult.instance.Enable && Shows("[click] LevelUpBtn")));

@@ -27,6 +27,13 @@ public static class PlayerStart
 	{
 		AlertDialogModule.ClearAllData();
 		UserContext.instance = null;
+		DuelContext.Reset();
+		// A new process has no item catalog in memory yet.
+		foreach (string name in new[] { "itemConfig", "localData", "localVersion" })
+		{
+			System.Reflection.FieldInfo field = typeof(ItemConfigManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			field.SetValue(null, field.FieldType == typeof(int) ? (object)0 : null);
+		}
 		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 
