@@ -51,8 +51,19 @@ public static class Program
 		// The sign-up stage's camera faces the two characters that stand, turned to it, at the stage's centre.
 		Engine.LevelContents["SignUp3DScene"] = new[] { "SignUp3DScene", "Main Camera/Camera" };
 		Engine.LevelPlaces["SignUp3DScene/Main Camera"] = Engine.LevelPlaces["SignUp3DScene/renderCamera"] = new[] { new Vector3(0f, 5.5f, -30f), Vector3.zero };
+		// The duel's player stands ten metres before the opponent, facing them.
+		Engine.LevelPlaces["Duel/Player"] = new[] { new Vector3(0f, 0f, -10f), Vector3.zero };
+		// The saloon's practice target is a board on a post that takes a tap.
+		Engine.LevelContents["NGUI/Practice"] = new[] { "Target/BoxCollider" };
+		Engine.LevelPlaces["NGUI/Practice/Target"] = new[] { new Vector3(0f, 2.9f, 0f), Vector3.zero };
 		Engine.LevelContents["DuelScene"] = new[] { "DuelManager", "ChallengeAudioController" };
-		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeScene", "ChallengeAudioController" };
+		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeAudioController", "ChallengeScene" };
+		// The challenge and the duel's run button take a touch by the name of the object touched.
+		Engine.PlaceholderNames["ChallengeScene.fightButton"] = "Button - Fight";
+		Engine.PlaceholderNames["ChallengeScene.runButton"] = "Button - Run";
+		Engine.PlaceholderNames["RunButtonController.btn"] = "Run";
+		// A weapon takes the duel's GUI when the duel gives it one.
+		Engine.LeftEmpty.Add("Weapon.guiScript");
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
 		Engine.LevelContents["CASMainGame"] = new[] { "CASMainGameScene", "CASSound" };
 		// The saloon's theater carries the reward videos' sign (Movies).

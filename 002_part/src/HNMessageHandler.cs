@@ -322,14 +322,21 @@ public class HNMessageHandler
 		return true;
 	}
 
-	public bool OnHolsterFaultResponseMessage(HolsterFaultResponseMessage msg)
+	/// <summary>
+	/// A challenge no open screen took (another player called this one out): the challenge begins.
+	/// </summary>
+	public bool OnChallengedMessage(ChallengedMessage msg)
 	{
-		holsterfaultMsgs.Add(msg);
+		if (msg.Item_config_update != null)
+		{
+			ItemConfigManager.OnGetItemConfigResponseMessage(msg.Item_config_update);
+		}
+		AppController.instance.PrepareChallenge(msg, false);
 		return true;
 	}
 
 	/// <summary>
-	/// A challenge the server refused (a mission boss not in town, no energy): its dialog says why.
+	/// The screen that challenged has taken its buttons back; the server's dialog tells why.
 	/// </summary>
 	public bool OnChallengeFailedMessage(ChallengeFailedMessage msg)
 	{
@@ -339,6 +346,13 @@ public class HNMessageHandler
 		}
 		return true;
 	}
+
+	public bool OnHolsterFaultResponseMessage(HolsterFaultResponseMessage msg)
+	{
+		holsterfaultMsgs.Add(msg);
+		return true;
+	}
+
 	#endregion
 
 	#region Missions

@@ -53,13 +53,18 @@ namespace UnityEngine.StandIn
 			Time.realtimeSinceStartup += FrameStep;
 			Time.frameCount++;
 			if (pendingLevel != null) DoLoadLevel();
-			foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
-			// A component made during this frame's updates gets its Start first, before its first Update, on the next frame.
+			// What a Start makes starts too before the first Update, which only started components get.
+			for (int pass = 0; pass < 5; pass++)
+			{
+				List<MonoBehaviour> fresh = Live().Where(mb => !mb.started).ToList();
+				if (fresh.Count == 0) break;
+				foreach (MonoBehaviour mb in fresh) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+			}
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
 			RunCoroutines(c => !(c.waiting is WaitForEndOfFrame));
 			RunInvokes();
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate");
-			foreach (MonoBehaviour mb in Live()) Call(mb, "OnGUI");
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "OnGUI");
 			GUIInput.EndFrame();
 			RunCoroutines(c => c.waiting is WaitForEndOfFrame);
 			FrameEnded?.Invoke();
@@ -219,7 +224,9 @@ namespace UnityEngine.StandIn
 				if (!go.activeInHierarchy) continue;
 				if (!path ? go.name == name : PathOf(go).EndsWith(name.TrimStart('/')) && (!name.StartsWith("/") || PathOf(go) == name.TrimStart('/'))) return go;
 			}
-			return Placeholder(name.Substring(name.LastIndexOf('/') + 1), null);
+			// A level's root and a clone exist only once a level load or Instantiate made them.
+			string last = name.Substring(name.LastIndexOf('/') + 1);
+			return BuildLevels.Contains(last) || last.EndsWith("(Clone)") ? null : Placeholder(last, null);
 		}
 
 		static string PathOf(GameObject go) { return go.transform.parent == null ? go.name : PathOf(go.transform.parent.gameObject) + "/" + go.name; }
@@ -270,7 +277,8 @@ namespace UnityEngine.StandIn
 				for (Type t = o.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
 					foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).OrderBy(f => f == part ? 0 : 1))
 					{
-						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute))) continue;
+						// What the inspector doesn't show, the editor didn't set.
+						if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null || f.IsDefined(typeof(NonSerializedAttribute)) || f.IsDefined(typeof(HideInInspector))) continue;
 						if (f.FieldType.IsAbstract && !IsReference(f.FieldType)) continue;
 						object value = f.GetValue(o);
 						if (IsReferenceGroup(f.FieldType) && o.GetType().Assembly == f.FieldType.Assembly)
@@ -282,8 +290,13 @@ namespace UnityEngine.StandIn
 						}
 						if ((value == null || value is IList empty && empty.Count == 0) && EditorSet(o, f, owner)) continue;
 						if (value != null) continue;
+						// Unity never leaves a serialized string null.
+						if (f.FieldType == typeof(string)) { f.SetValue(o, ""); continue; }
 						// Unity makes a serialized array or list that the editor left empty.
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
+						// Sounds are blank: a list of them that the editor filled holds one blank sound.
+						if (f.FieldType == typeof(AudioClip[])) f.SetValue(o, new[] { new AudioClip() });
+						if (f.FieldType == typeof(AnimationCurve)) f.SetValue(o, new AnimationCurve());
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
 						// A field for the screen that the component sits in was linked to that screen.
@@ -297,6 +310,9 @@ namespace UnityEngine.StandIn
 							f.SetValue(o, linked);
 							continue;
 						}
+						// The UI root the editor linked is the root of the hierarchy the object stands in.
+						if (f.FieldType == typeof(GameObject) && f.Name == "uiRoot") { f.SetValue(o, owner.transform.root.gameObject); continue; }
+						if (LeftEmpty.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
 						Transform parent = IsButton(f) && part != null && f != part ? ((part.GetValue(o) as GameObject)?.transform ?? (part.GetValue(o) as Component)?.transform ?? owner.transform) : owner.transform;
@@ -304,7 +320,7 @@ namespace UnityEngine.StandIn
 						bool rowPrefab = f.FieldType == typeof(GameObject) && f.Name.ToLowerInvariant().EndsWith("itemprefab"), wasAsset = creatingAsset;
 						creatingAsset = wasAsset || rowPrefab;
 						GameObject go;
-						try { go = rowPrefab ? Placeholder(f.Name, null) : Placeholder(HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", parent).transform); }
+						try { go = rowPrefab ? Placeholder(f.Name, null) : Placeholder(PlaceholderNames.GetValueOrDefault(f.DeclaringType.Name + "." + f.Name) ?? HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", parent).transform); }
 						finally { creatingAsset = wasAsset; }
 						// An NGUI button or checkbox is an object with a collider that takes the touch.
 						if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
@@ -429,6 +445,12 @@ namespace UnityEngine.StandIn
 					}
 				}
 		}
+
+		/// <summary>The names the editor gave the objects of some fields ("Class.field"), where the code finds them by a name of its own.</summary>
+		public static readonly Dictionary<string, string> PlaceholderNames = new Dictionary<string, string>();
+
+		/// <summary>Fields ("Class.field") that the editor left empty for the code to set.</summary>
+		public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
 
 		static bool IsReferenceGroup(Type type)
 		{
@@ -795,15 +817,16 @@ namespace UnityEngine.StandIn
 		/// <summary>
 		/// What a level's scene holds, as the build's scenes did: the game's components by name on the level's root object,
 		/// or "Object/Component" on an object of its own beside it (one named Main Camera is the scene's main camera). A
-		/// level not listed holds the game's component named after it.
+		/// level not listed holds the game's component named after it. A prefab that isn't shipped holds, by its Resources
+		/// path, "Child/Component" entries.
 		/// </summary>
 		public static readonly Dictionary<string, string[]> LevelContents = new Dictionary<string, string[]>();
 
 		/// <summary>What a prefab held that its name doesn't tell, by its path under Resources: the game's components by name.</summary>
 		public static readonly Dictionary<string, string[]> PrefabContents = new Dictionary<string, string[]>();
 
-		/// <summary>Where an object of LevelContents, or one that the level's component links, stands, by "Level/Object": its position,
-		/// then its rotation (Euler angles).</summary>
+		/// <summary>Where an object of LevelContents, or one that the level's component links, stands, by "Level/Object" (a prefab's
+		/// by its Resources path): its position, then its rotation (Euler angles).</summary>
 		public static readonly Dictionary<string, Vector3[]> LevelPlaces = new Dictionary<string, Vector3[]>();
 
 		/// <summary>The Java side that the Android Java bridge reaches, by Java class name: an object whose public methods answer the Java methods of their name.</summary>

@@ -38,6 +38,7 @@ namespace UnityEngine
 				if (File.Exists(file)) { asset = new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) }; break; }
 			}
 			if (asset == null && (systemTypeInstance == typeof(GameObject) || systemTypeInstance == typeof(Object))) asset = PlaceholderPrefab(Path.GetFileName(path), path);
+			if (asset is GameObject prefab && Engine.LevelPlaces.TryGetValue(path, out Vector3[] place)) { prefab.transform.position = place[0]; prefab.transform.eulerAngles = place[1]; }
 			if (asset == null || !systemTypeInstance.IsInstanceOfType(asset)) return null;
 			loaded[path] = asset;
 			return asset;
@@ -49,6 +50,15 @@ namespace UnityEngine
 			try
 			{
 				GameObject go = new GameObject(name) { isPlaceholder = true };
+				// What the prefab held, as Engine.LevelContents gives it by the prefab's path: children with a component each,
+				// where Engine.LevelPlaces puts them.
+				if (Engine.LevelContents.TryGetValue(path, out string[] held))
+					foreach (string entry in held)
+					{
+						GameObject child = Engine.Placeholder(entry.Split('/')[0], go.transform);
+						if (Engine.LevelPlaces.TryGetValue(path + "/" + child.name, out Vector3[] place)) { child.transform.localPosition = place[0]; child.transform.localEulerAngles = place[1]; }
+						child.AddComponent(Engine.FindType(entry.Split('/')[^1]));
+					}
 				// An NGUI button, or a list's row (an ...Item), is an object with a collider that takes the touch.
 				if (name.Contains("Button") || name.EndsWith("Item")) go.AddComponent<BoxCollider>();
 				foreach (string typeName in new[] { name, name + "ViewController", name + "Controller" })

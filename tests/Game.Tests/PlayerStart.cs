@@ -30,10 +30,16 @@ public static class PlayerStart
 		AccountManageScene.situation = AccountUtils.SITUATION.PRE_PLAY;
 		// Nor calls that the last run's sockets queued for the main thread (a late "connection lost").
 		ThreadScheduler.RemoveInvocations(i => true);
-		DuelContext.instance = null;
 		HNPlayerStateManager.Reset();
 		// Nor the Facebook connector, made with the last run's objects.
 		typeof(HNFacebookConnectorWrapper).GetField("_connector", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		DuelContext.Reset();
+		// A new process has no item catalog in memory yet.
+		foreach (string name in new[] { "itemConfig", "localData", "localVersion" })
+		{
+			System.Reflection.FieldInfo field = typeof(ItemConfigManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			field.SetValue(null, field.FieldType == typeof(int) ? (object)0 : null);
+		}
 		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 

@@ -93,9 +93,8 @@ public class StartTests
 		try
 		{
 			Program.Run("click Button_Try again");
-			Assert.True(Engine.RunUntil(LoginSelectShown));
-			// The answered alert goes once its pop-off ends.
-			Assert.True(Engine.RunUntil(() => !TypedInput.Show().Contains("Cannot connect")));
+			// The alert pops off in its own time.
+			Assert.True(Engine.RunUntil(() => LoginSelectShown() && !TypedInput.Show().Contains("Cannot connect")));
 		}
 		finally
 		{
