@@ -159,7 +159,8 @@ public class AppController : MonoBehaviour, GameManagerDelegate
 	}
 
 	/// <summary>
-	/// Opens the challenge of the opponent in msg.
+	/// Opens the challenge of the opponent in msg; from the wildcat it opens over the wildcat's
+	/// level, which fades its wildcat out as the opponent shows.
 	/// </summary>
 	public void PrepareChallenge(ChallengedMessage msg, bool initiatedByMe, bool fromWildcat = false)
 	{
@@ -168,7 +169,10 @@ public class AppController : MonoBehaviour, GameManagerDelegate
 		DuelContext.instance.challengeReason = msg.Challenge_reason;
 		DuelContext.instance.initiatedByMe = initiatedByMe;
 		DuelContext.instance.fromWildcat = fromWildcat;
-		HNSceneManager.instance.LoadLevel("ChallengeScene");
+		if (fromWildcat && WildcatScene.instance != null)
+			HNSceneManager.instance.LoadLevelAdditive("ChallengeScene");
+		else
+			HNSceneManager.instance.LoadLevel("ChallengeScene");
 	}
 
 	/// <summary>

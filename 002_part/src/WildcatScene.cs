@@ -2,7 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// The wildcat level: the wildcat stands before the camera until the challenge opens over it,
-/// then fades out. In the tutorial the challenge is the mocked one from TutorialUtils.
+/// then fades out. In the tutorial the challenge is the mocked one from TutorialUtils; else the
+/// server is asked for a challenge of anyone free to duel (a challenge naming no opponent), and
+/// with no energy left the exhausted screen opens instead. The HUD's Back returns to the saloon.
 /// </summary>
 public class WildcatScene : MonoBehaviour
 {
@@ -11,6 +13,8 @@ public class WildcatScene : MonoBehaviour
 	public static WildcatScene instance;
 
 	public GameObject cameraObj;
+
+	public WildcatHud hud;
 
 	private WildcatCharacter wildcat;
 
@@ -27,10 +31,50 @@ public class WildcatScene : MonoBehaviour
 		{
 			AppController.instance.PrepareChallenge(TutorialUtils.MockChallengedMessage(), true, true);
 		}
+		else if (UserContext.instance.me.Energy <= 0)
+		{
+			ExhaustedScene.Open(false);
+		}
+		else
+		{
+			HNPlayerStateManager.ForceFreeInWildcat();
+			SocketsManager.instance.RegisterMessageHandler(this);
+			SocketsManager.instance.Send(new ChallengeMessage());
+		}
+	}
+
+	public bool OnChallengedMessage(ChallengedMessage msg)
+	{
+		SocketsManager.instance.UnregisterMessageHandler(this);
+		hud.Enable = false;
+		hud.gameObject.SetActive(false);
+		if (msg.Item_config_update != null)
+		{
+			ItemConfigManager.OnGetItemConfigResponseMessage(msg.Item_config_update);
+		}
+		AppController.instance.PrepareChallenge(msg, true, true);
+		return true;
+	}
+
+	/// <summary>
+	/// No one to take on: the server's dialog tells why, and the HUD's Back leads out.
+	/// </summary>
+	public bool OnChallengeFailedMessage(ChallengeFailedMessage msg)
+	{
+		SocketsManager.instance.UnregisterMessageHandler(this);
+		if (msg.Dialog != null)
+		{
+			AlertDialogModule.Alert(msg.Dialog);
+		}
+		return true;
 	}
 
 	public void OnDestroy()
 	{
+		if (SocketsManager.instance != null)
+		{
+			SocketsManager.instance.UnregisterMessageHandler(this);
+		}
 		if (wildcat != null)
 		{
 			wildcat.UnspawnAvatar();

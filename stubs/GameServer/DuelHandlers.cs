@@ -1,5 +1,5 @@
-// Stand-in for the game server: duels between two online players. A challenge puts both in a duel and
-// sends each the other's player; when both are ready each gets its start (the holster's stop time and both
+// Stand-in for the game server: duels between two online players. A challenge (of a player, or the wildcat's of anyone
+// free to duel) puts both in a duel and sends each the other's player; when both are ready each gets its start (the holster's stop time and both
 // sides' duel data, the weapon's damage from the catalog's levels); shots are relayed and counted against
 // the target's hit points; at 0 hp, or when one runs, both get the finish and the result (bounty, money,
 // level). Rules of the stand-in, not the real server's.
@@ -38,6 +38,16 @@ namespace GameServerStandIn
 			lock (bySession) return bySession.Values.FirstOrDefault(p => p.Player.Id == id);
 		}
 
+		/// <summary>The wildcat's pick: any other player online and free, at random; null when there is none.</summary>
+		public PlayerState AnyFreePlayer(PlayerState except)
+		{
+			lock (bySession)
+			{
+				PlayerState[] free = bySession.Values.Where(p => p != except && p.Connection != null && p.State == PLAYER_STATE.FREE && p.Duel == null).ToArray();
+				return free.Length == 0 ? null : free[Random.Shared.Next(free.Length)];
+			}
+		}
+
 		/// <summary>The catalog's weapon of that slug; an unknown slug takes the catalog's first weapon, the starter.</summary>
 		public TWeaponItem Weapon(string slug)
 		{
@@ -50,13 +60,15 @@ namespace GameServerStandIn
 
 	public partial class Handlers
 	{
+		/// <summary>A challenge of one player, or with no opponent named (the wildcat) of any player free to duel.</summary>
 		public void OnChallengeMessage(ChallengeMessage msg)
 		{
-			PlayerState me = client.Player, opponent = world.FindById(msg.Opponent_id);
+			PlayerState me = client.Player, opponent = msg.__isset.opponent_id ? world.FindById(msg.Opponent_id) : world.AnyFreePlayer(me);
 			string why = null;
 			lock (world)
 			{
-				if (me == null || opponent == null || opponent == me || opponent.Connection == null) why = "There is no such player here.";
+				if (!msg.__isset.opponent_id && opponent == null) why = "No one in town is free to duel. Come back later.";
+				else if (me == null || opponent == null || opponent == me || opponent.Connection == null) why = "There is no such player here.";
 				else if (opponent.State != PLAYER_STATE.FREE || opponent.Duel != null) why = opponent.Player.Name + " can't duel right now.";
 				else if (me.Duel != null) why = "You are in a duel already.";
 				else

@@ -28,6 +28,9 @@ namespace UnityEngine.StandIn
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool QuitRequested;
 
+		/// <summary>What the accelerometer reads (Input.acceleration): the device lies flat, face up, until the Player tilts it.</summary>
+		public static Vector3 Acceleration = new Vector3(0f, 0f, -1f);
+
 		/// <summary>Runs at the end of each frame, before destroys: the input stand-in hooks in here.</summary>
 		public static event Action FrameEnded;
 
@@ -40,7 +43,7 @@ namespace UnityEngine.StandIn
 			// A second pass takes what OnDestroy made during the first (a singleton asked for again).
 			for (int pass = 0; pass < 2; pass++) foreach (GameObject go in roots.ToList()) DestroyNow(go);
 			roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); endOfFrame.Clear(); pendingWake.Clear();
-			pendingLevel = null; QuitRequested = false; Application.logCallback = null;
+			pendingLevel = null; QuitRequested = false; Application.logCallback = null; Acceleration = new Vector3(0f, 0f, -1f);
 			Time.time = 0f; Time.frameCount = 0; Time.realtimeSinceStartup = 0f;
 			Application.loadedLevelName = null; Application.loadedLevel = -1;
 		}
@@ -303,8 +306,8 @@ namespace UnityEngine.StandIn
 						Component screen = UIEventBase(f.FieldType) != null ? ScreenOf(owner) : null;
 						if (f.FieldType.IsInstanceOfType(screen)) { f.SetValue(o, screen); continue; }
 						// The editor links a field of a game's class to the object that a component holding this one has in
-						// a field of that class (one HUD for a table and for the table's store).
-						object linked = filling.Where(h => h != owner).Select(h => LinkedTo(h, f.FieldType)).LastOrDefault(v => v != null);
+						// a field of that class (one HUD for a table and for the table's store), or is of that class (a HUD's scene).
+						object linked = filling.Where(h => h != owner).Select(h => f.FieldType.IsInstanceOfType(h) ? h : LinkedTo(h, f.FieldType)).LastOrDefault(v => v != null);
 						if (linked != null && f.FieldType.Assembly == o.GetType().Assembly && !IsButton(f))
 						{
 							f.SetValue(o, linked);
