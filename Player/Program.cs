@@ -56,12 +56,18 @@ public static class Program
 		// The saloon's practice target is a board on a post that takes a tap.
 		Engine.LevelContents["NGUI/Practice"] = new[] { "Target/BoxCollider" };
 		Engine.LevelPlaces["NGUI/Practice/Target"] = new[] { new Vector3(0f, 2.9f, 0f), Vector3.zero };
+		// A practice cardboard is a board that takes a shot.
+		Engine.LevelContents["Duel/CardboardOpponent"] = new[] { "Board/BoxCollider" };
 		Engine.LevelContents["DuelScene"] = new[] { "DuelManager", "ChallengeAudioController" };
 		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeAudioController", "ChallengeScene" };
 		// The challenge and the duel's run button take a touch by the name of the object touched.
 		Engine.PlaceholderNames["ChallengeScene.fightButton"] = "Button - Fight";
 		Engine.PlaceholderNames["ChallengeScene.runButton"] = "Button - Run";
 		Engine.PlaceholderNames["RunButtonController.btn"] = "Run";
+		Engine.PlaceholderNames["ChallengeScene.openWeaponSelector"] = "Button - OpenWeaponSelector";
+		Engine.PlaceholderNames["ChallengeScene.openItemSelector"] = "Button - OpenItemSelector";
+		// The challenge's weapons and items to pick from take a touch.
+		Engine.PrefabContents["NGUI/ChallengeSelectableObject"] = new[] { "BoxCollider" };
 		// A weapon takes the duel's GUI when the duel gives it one.
 		Engine.LeftEmpty.Add("Weapon.guiScript");
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
@@ -127,6 +133,10 @@ public static class Program
 				if (xy.Length == 2) FingerGestures.Tap(new Vector2(xy[0], xy[1]));
 				else if (xy.Length == 4) FingerGestures.Drag(new Vector2(xy[0], xy[1]), new Vector2(xy[2], xy[3]));
 				break;
+			case "tilt":
+				float[] a = Array.ConvertAll(command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..], float.Parse);
+				if (a.Length == 3) Engine.Acceleration = new Vector3(a[0], a[1], a[2]);
+				break;
 			case "show":
 				foreach (string line in TypedInput.Show()) Console.WriteLine(line);
 				break;
@@ -139,7 +149,7 @@ public static class Program
 				Application.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: click NAME|PATH, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, notify JSON, notify-open JSON, quit");
+				Console.WriteLine("commands: click NAME|PATH, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, tilt X Y Z, show, notify JSON, notify-open JSON, quit");
 				break;
 		}
 	}

@@ -238,6 +238,8 @@ public class DuelScene : HN3DScene {
 	virtual public void OnDestroy()
 	{
 		Input.multiTouchEnabled = false;
+		// The gestures the duel turned off with its Enable go back to the scenes that follow.
+		EnableFingerGestures();
 
 		// ensure setting this flag to false.
 		if (AlertDialogModule.Alerting)

@@ -29,7 +29,7 @@ public class WildcatScene : MonoBehaviour
 
 		if (TutorialUtils.IsWildcat)
 		{
-			AppController.instance.PrepareChallenge(TutorialUtils.MockChallengedMessage(), true, true);
+			OpenChallenge(TutorialUtils.MockChallengedMessage());
 		}
 		else if (UserContext.instance.me.Energy <= 0)
 		{
@@ -46,14 +46,22 @@ public class WildcatScene : MonoBehaviour
 	public bool OnChallengedMessage(ChallengedMessage msg)
 	{
 		SocketsManager.instance.UnregisterMessageHandler(this);
-		hud.Enable = false;
-		hud.gameObject.SetActive(false);
 		if (msg.Item_config_update != null)
 		{
 			ItemConfigManager.OnGetItemConfigResponseMessage(msg.Item_config_update);
 		}
-		AppController.instance.PrepareChallenge(msg, true, true);
+		OpenChallenge(msg);
 		return true;
+	}
+
+	/// <summary>
+	/// The challenge opens over the wildcat; the HUD's Back goes with the hunt.
+	/// </summary>
+	private void OpenChallenge(ChallengedMessage msg)
+	{
+		hud.Enable = false;
+		hud.gameObject.SetActive(false);
+		AppController.instance.PrepareChallenge(msg, true, true);
 	}
 
 	/// <summary>

@@ -46,7 +46,7 @@ namespace GameServerStandIn
 			{
 				me.Player.Name = name;
 				me.Player.Is_female = msg.Is_female;
-				client.Send(new SSOChangeNameResponseMessage { Result_code = CHANGE_USERNAME_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = me.Player } });
+				client.Send(new SSOChangeNameResponseMessage { Result_code = CHANGE_USERNAME_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = me.Player, Hnu_tutorial_fixed_step = me.TutorialStep } });
 			}
 		}
 

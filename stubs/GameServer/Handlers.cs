@@ -47,7 +47,7 @@ namespace GameServerStandIn
 			client.Player = state;
 			state.Connection = client;
 			world.SetState(state, PLAYER_STATE.FREE);
-			client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player, Shitlist_ids = world.ShitlistIds(state) } });
+			client.Send(new SSOSignInResponseMessage { Result_code = SIGN_IN_CODE.SC_SSO_SIGN_IN_SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player, Shitlist_ids = world.ShitlistIds(state), Hnu_tutorial_fixed_step = state.TutorialStep } });
 			SendDailySurprise(state);
 		}
 
@@ -62,7 +62,7 @@ namespace GameServerStandIn
 			client.Player = state;
 			state.Connection = client;
 			world.SetState(state, PLAYER_STATE.FREE);
-			client.Send(new SSOSignUpResponseMessage { Result_code = SIGN_UP_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player, Shitlist_ids = world.ShitlistIds(state) } });
+			client.Send(new SSOSignUpResponseMessage { Result_code = SIGN_UP_CODE.SUCCESS, Get_my_info_resp = new GetMyInfoResponseMessage { Player = state.Player, Shitlist_ids = world.ShitlistIds(state), Hnu_tutorial_fixed_step = state.TutorialStep } });
 		}
 
 		public void OnGetItemConfigMessage(GetItemConfigMessage msg)

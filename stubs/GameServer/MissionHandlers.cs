@@ -203,14 +203,14 @@ namespace GameServerStandIn
 		public void OnBuyNewMissionMessage(BuyNewMissionMessage msg)
 		{
 			bool bought = client.Player != null && world.BuyMissions(client.Player, msg.NewMissionID, false);
-			if (bought) client.Send(new GetMyInfoResponseMessage { Player = client.Player.Player });
+			if (bought) client.Send(new GetMyInfoResponseMessage { Player = client.Player.Player, Hnu_tutorial_fixed_step = client.Player.TutorialStep });
 			client.Send(new BuyNewMissionResponseMessage { Success_code = bought });
 		}
 
 		public void OnBuyAllNewMissionMessage(BuyAllNewMissionMessage msg)
 		{
 			bool bought = client.Player != null && world.BuyMissions(client.Player, 0, true);
-			if (bought) client.Send(new GetMyInfoResponseMessage { Player = client.Player.Player });
+			if (bought) client.Send(new GetMyInfoResponseMessage { Player = client.Player.Player, Hnu_tutorial_fixed_step = client.Player.TutorialStep });
 			client.Send(new BuyAllNewMissionResponseMessage { Success_code = bought });
 		}
 

@@ -52,7 +52,7 @@ namespace GameServerStandIn
 			{
 				long id = nextId++;
 				TPlayer player = new TPlayer { Id = id, Name = string.IsNullOrEmpty(name) ? "Stranger" + id : name, Level = 1, Money = 500, Wampum = 10, Energy = 5, Max_energy = 5, Life = 100, Mission_rank_info = FirstMissionRank(), Hn_id = (int)id + 100000 };
-				PlayerState state = new PlayerState { SessionId = sessionId, Player = player };
+				PlayerState state = new PlayerState { SessionId = sessionId, Player = player, TutorialStep = NewPlayerTutorialStep };
 				bySession[sessionId] = state;
 				return state;
 			}

@@ -118,7 +118,7 @@ namespace UnityEngine
 	public static class Input
 	{
 		public static readonly Gyroscope gyro = new Gyroscope();
-		public static Vector3 acceleration { get { return new Vector3(0f, 0f, -1f); } }
+		public static Vector3 acceleration { get { return StandIn.Engine.Acceleration; } }
 		public static bool multiTouchEnabled;
 	}
 

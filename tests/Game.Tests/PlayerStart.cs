@@ -7,9 +7,11 @@ using Xunit;
 /// <summary>The Player's start for a test: a server stand-in on a free port and a new player who signs up and reaches the saloon.</summary>
 public static class PlayerStart
 {
-	public static GameServerHost Server()
+	/// <summary>The server stand-in; its new players start the tutorial at that step ("end": done, as a returning player who finished it).</summary>
+	public static GameServerHost Server(string newPlayersTutorialStep = "end")
 	{
 		GameServerHost server = new GameServerHost(GameServerHost.FreePort());
+		server.World.NewPlayerTutorialStep = newPlayersTutorialStep;
 		server.Start();
 		return server;
 	}

@@ -1,0 +1,100 @@
+using GameServerStandIn;
+using NGUI.StandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class TutorialTests
+{
+	static bool Shows(string text) { return TypedInput.Show().Contains(text); }
+
+	static PlayerState Me(GameServerHost server) { return server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID")); }
+
+	static void Click(string name)
+	{
+		Assert.True(Engine.RunUntil(() => Shows("[click] " + name)), string.Join("\n", TypedInput.Show()));
+		// What opens shows its buttons before it takes a touch.
+		Engine.Tick(30);
+		Program.Run("click " + name);
+	}
+
+	[Fact]
+	public void ANewPlayerBeginsTheTutorialOnThePracticeTargetAndTheServerKeepsTheStep()
+	{
+		GameServerHost server = PlayerStart.Server("intro");
+		try
+		{
+			// The saloon's camera stands on the practice target, which alone takes a tap.
+			PlayerStart.NewPlayerInSaloon(server);
+			Assert.Equal((int)TutorialUtils.TUTORIAL_FIXED_STEPS.INTRO, TutorialUtils.CurrentFixedStep);
+			Assert.Contains(TypedInput.Show(), line => line.StartsWith("[tap ") && line.EndsWith("] Target"));
+			Program.Run("click Target");
+			Click("Next");
+			Assert.True(Engine.RunUntil(() => DuelManager.duelScene is PracticeDuelScene practice && practice.Running && Shows("Drag your finger to aim at the target.")));
+			Assert.Equal("aim_1", Me(server).TutorialStep);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AtTheWildcatStepThePlayerBeatsTheWildcatReachesLevelTwoAndEndsTheTutorialForGood()
+	{
+		GameServerHost server = PlayerStart.Server("wildcat");
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			string prefs = PlayerPrefs.Folder;
+			Program.Run("click WildcatCharacter/male");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ChallengeScene" && Shows("El Feo")));
+			Click("Button - OpenWeaponSelector");
+			Click("Candidate - Weapon - 000 - rusty-revolver");
+			Click("Button - OpenItemSelector");
+			Click("Candidate - Item - 001 - dynamite_1");
+			Click("Button - Fight");
+			Click("Next");
+			// Once the duel has loaded behind the holster, the phone is holstered (pointing down) until the duel comes, then
+			// held up to aim at the wildcat, who moves.
+			Engine.Tick(200);
+			Program.Run("tilt 0 1 0");
+			Engine.Tick(600);
+			Program.Run("tilt 0 -0.7 -0.7");
+			// The duel starts two seconds (of the clock) after the holster.
+			Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(2); return DuelManager.duelScene.Running; }));
+			for (int i = 0; i < 3000 && !(HNSceneManager.instance.currentScene is DuelResult); i++)
+			{
+				Program.Run("tap 480 320");
+				Engine.Tick(20);
+			}
+			Click("LevelUpBtn");
+			// The list of what the level brings scrolls to its end before YeeHaw takes a touch.
+			for (int i = 0; i < 100 && !(SaloonScene.instance != null && AlertDialogModule.CurrentAlerting); i++)
+			{
+				Program.Run("click YeeHaw");
+				Engine.Tick(30);
+			}
+			Assert.Equal(2, Me(server).Player.Level);
+			Click("Button_Continue");
+			Click("Button_Continue");
+			Click("Button_Continue");
+			Assert.True(Engine.RunUntil(() => !AlertDialogModule.CurrentAlerting && TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.SCROLL));
+			// The last step: the street scrolls (after the duel, the saloon's gestures are back).
+			Program.Run("drag 600 320 100 320");
+			Assert.True(TutorialUtils.FixedStepsFinished);
+			Assert.True(Engine.RunUntil(() => Me(server).TutorialStep == "end"));
+
+			// A returning player who finished it sees the saloon as it is, the practice target at the street's end.
+			SocketsManager.instance.DisconnectFromServer();
+			PlayerStart.Start(server, prefs);
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && Object.FindObjectOfType<Practice>() != null && SaloonScene.instance.Enable));
+			Assert.True(TutorialUtils.FixedStepsFinished);
+			Assert.DoesNotContain(TypedInput.Show(), line => line.EndsWith("] Target"));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+}
