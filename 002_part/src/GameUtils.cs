@@ -158,7 +158,8 @@ public static class GameUtils
 	}
 
 	/// <summary>
-	/// The category part of an element name ("male_hair_short01_black" gives "hair"), or null.
+	/// The category part of an element name ("male_hair_short01_black" gives "hair"), "weapon" for a
+	/// weapon's slug, empty for another item (general store), or null.
 	/// </summary>
 	public static string GetDressingCategory(string elementName)
 	{
@@ -167,7 +168,11 @@ public static class GameUtils
 			return null;
 		}
 		string[] parts = elementName.Split('_');
-		return parts.Length > 1 ? parts[1] : null;
+		if (parts.Length > 1 && (parts[0] == "male" || parts[0] == "female"))
+		{
+			return parts[1];
+		}
+		return ItemConfigManager.GetItemConfig(elementName) is TWeaponItem ? WEAPON_KEY : string.Empty;
 	}
 
 	/// <summary>

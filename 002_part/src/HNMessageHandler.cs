@@ -188,6 +188,28 @@ public class HNMessageHandler
 	}
 
 	/// <summary>
+	/// The answer to GetPlayerItemsMessage: the items the player owns now, and the server's catalogue
+	/// version, which asks for the newer catalogue when the stored one is older.
+	/// </summary>
+	public bool OnGetPlayerItemsResponseMessage(GetPlayerItemsResponseMessage msg)
+	{
+		UserContext.instance.ClearPlayerItems();
+		if (msg.Player_items != null)
+		{
+			foreach (TPlayerItem item in msg.Player_items)
+			{
+				UserContext.instance.UpdatePlayerItem(item);
+			}
+		}
+		ItemConfigManager.cachedServerVersion = msg.Item_version;
+		if (ItemConfigManager.Version < msg.Item_version)
+		{
+			ItemConfigManager.RefreshVersion(msg.Item_version);
+		}
+		return true;
+	}
+
+	/// <summary>
 	/// The request was made with an outdated item catalogue: the newer one that came with the
 	/// answer is taken, and the player is told the item could not be had this time.
 	/// </summary>

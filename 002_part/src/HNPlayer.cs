@@ -56,6 +56,10 @@ public class HNPlayer : TPlayer
 		{
 			Max_energy = attributes.Max_energy;
 		}
+		if (attributes.__isset.energy)
+		{
+			Energy = attributes.Energy;
+		}
 		if (attributes.__isset.life)
 		{
 			Life = attributes.Life;

@@ -33,6 +33,7 @@ public class SignInModule
 			new UserContext(new HNPlayer(msg.Get_my_info_resp.Player));
 			HNMessageHandler.instance.OnGetMyInfoResponseMessage(msg.Get_my_info_resp);
 			SocketsManager.instance.SendAllDelayedMessages();
+			ItemConfigManager.RefreshVersion(ItemConfigManager.cachedServerVersion);
 			if (onSignInSuccessful != null)
 			{
 				onSignInSuccessful(msg);

@@ -32,6 +32,100 @@ public class UserContext
 			this.itemTitles = itemTitles;
 		}
 
+		/// <summary>
+		/// The store's pages as the catalogue fills them: weapons in the gun shop by weapon type, the
+		/// other items in the general store (duel items apart), clothes by category in western wear
+		/// and hair and beards in the barber shop for each gender, Indian items one to a group in the
+		/// trading post. An item's title is its text in the strings table, else its slug.
+		/// </summary>
+		public StoreInfo(ItemConfig config)
+		{
+			pages = new Dictionary<string, StorePageInfo>();
+			gunSlugs = new List<string>(config.weapon_items.Keys);
+			duelItemSlugs = new List<string>(config.secondary_items.Keys);
+			itemTitles = new Dictionary<string, string>();
+
+			StoreGenderFreePageInfo guns = new StoreGenderFreePageInfo("gun-shop", string.Empty, false, false);
+			foreach (WEAPON_TYPE type in Enum.GetValues(typeof(WEAPON_TYPE)))
+			{
+				AddGroup(guns, string.Empty, false, gunSlugs.FindAll(slug => config.weapon_items[slug].Weapon_type == type));
+			}
+			AddPage(guns, guns);
+
+			StoreGenderFreePageInfo general = new StoreGenderFreePageInfo("general-store", string.Empty, true, false);
+			List<string> others = new List<string>(config.energy_refill_items.Keys);
+			others.AddRange(config.change_attribute_items.Keys);
+			AddGroup(general, "non-duel", false, others);
+			AddGroup(general, "non-duel", false, new List<string>(config.safe_items.Keys));
+			AddGroup(general, "duel", false, duelItemSlugs);
+			AddPage(general, general);
+
+			AddPage(DressPage("western-wear", "male", config, false), DressPage("western-wear", "female", config, false));
+			AddPage(DressPage("barber-shop", "male", config, true), DressPage("barber-shop", "female", config, true));
+
+			StoreGenderFreePageInfo indian = new StoreGenderFreePageInfo("indian-trading-post", string.Empty, false, false);
+			foreach (string slug in config.indian_items.Keys)
+			{
+				AddGroup(indian, string.Empty, false, new List<string> { slug });
+			}
+			AddPage(indian, indian);
+		}
+
+		private StoreGenderFreePageInfo DressPage(string name, string gender, ItemConfig config, bool hairAndBeards)
+		{
+			StoreGenderFreePageInfo page = new StoreGenderFreePageInfo(name, gender, true, hairAndBeards);
+			foreach (string slug in config.dress_items.Keys)
+			{
+				string category = GameUtils.GetDressingCategory(slug);
+				if (slug.StartsWith(gender + "_") && (category == "hair" || category == "beard") == hairAndBeards)
+				{
+					AddGroup(page, category, true, new List<string> { slug });
+				}
+			}
+			return page;
+		}
+
+		/// <summary>
+		/// Adds the items to the page's category (made at its first item) as a group of their own,
+		/// or to the category's one group when it has one already and oneGroup is set. A page left
+		/// without categories shows one unnamed, empty category.
+		/// </summary>
+		private void AddGroup(StoreGenderFreePageInfo page, string categoryName, bool oneGroup, List<string> slugs)
+		{
+			if (slugs.Count == 0)
+			{
+				return;
+			}
+			StoreCategoryInfo category = page.GetCategoryInfo(categoryName);
+			if (category == null)
+			{
+				category = new StoreCategoryInfo(categoryName, page.needColors);
+				page.categories.Add(category);
+			}
+			if (!oneGroup || category.items.Count == 0)
+			{
+				category.items.Add(new List<StoreItemInfo>());
+			}
+			foreach (string slug in slugs)
+			{
+				itemTitles[slug] = HNStrings.Get(slug);
+				category.items[category.items.Count - 1].Add(new StoreItemInfo(slug, itemTitles[slug], string.Empty, string.Empty));
+			}
+		}
+
+		private void AddPage(StoreGenderFreePageInfo malePage, StoreGenderFreePageInfo femalePage)
+		{
+			foreach (StoreGenderFreePageInfo page in new[] { malePage, femalePage })
+			{
+				if (page.categories.Count == 0)
+				{
+					page.needCategories = false;
+					page.categories.Add(new StoreCategoryInfo(string.Empty, false));
+				}
+			}
+			pages[malePage.name] = new StorePageInfo(malePage, femalePage);
+		}
+
 		public StorePageInfo GetPageInfo(string pageName)
 		{
 			StorePageInfo page;

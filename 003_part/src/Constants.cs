@@ -187,5 +187,6 @@ public class Constants
 		{ 181, "SSOSignUpMessage" },
 		{ 182, "ChangeDressingMessage" },
 		{ 183, "SetHNUTutorialFixedStepMessage" },
+		{ 184, "GetPlayerItemsResponseMessage" },
 	};
 }

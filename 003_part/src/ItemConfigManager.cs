@@ -899,6 +899,7 @@ public class ItemConfigManager
 			
 			itemConfig.itemSettings = newData.Settings;
 			itemConfig.version = newData.Latest_version;
+			UserContext.storeInfo = new UserContext.StoreInfo(itemConfig);
 		}
 	}
 		

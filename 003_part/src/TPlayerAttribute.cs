@@ -7,12 +7,14 @@ public class TPlayerAttribute : TBase
   private int _max_energy;
   private int _life;
   private double _dodge_ratio;
+  private int _energy;
 
   [Serializable]
   public struct Isset {
     public bool max_energy;
     public bool life;
     public bool dodge_ratio;
+    public bool energy;
   }
 
   public TPlayerAttribute() {
@@ -48,6 +50,16 @@ public class TPlayerAttribute : TBase
     }
   }
 
+  public int Energy {
+    get {
+      return _energy;
+    }
+    set {
+      __isset.energy = true;
+      this._energy = value;
+    }
+  }
+
   public Isset __isset;
 
   public void Read (TProtocol iprot)
@@ -79,6 +91,13 @@ public class TPlayerAttribute : TBase
         case 3:
           if (field.Type == TType.Double) {
             Dodge_ratio = iprot.ReadDouble();
+          } else { 
+            TProtocolUtil.Skip(iprot, field.Type);
+          }
+          break;
+        case 4:
+          if (field.Type == TType.I32) {
+            Energy = iprot.ReadI32();
           } else { 
             TProtocolUtil.Skip(iprot, field.Type);
           }
@@ -118,6 +137,14 @@ public class TPlayerAttribute : TBase
       field.ID = 3;
       oprot.WriteFieldBegin(field);
       oprot.WriteDouble(Dodge_ratio);
+      oprot.WriteFieldEnd();
+    }
+    if (__isset.energy) {
+      field.Name = "energy";
+      field.Type = TType.I32;
+      field.ID = 4;
+      oprot.WriteFieldBegin(field);
+      oprot.WriteI32(Energy);
       oprot.WriteFieldEnd();
     }
     oprot.WriteFieldStop();

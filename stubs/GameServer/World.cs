@@ -52,10 +52,13 @@ namespace GameServerStandIn
 				long id = nextId++;
 				TPlayer player = new TPlayer { Id = id, Name = string.IsNullOrEmpty(name) ? "Stranger" + id : name, Level = 1, Money = 500, Wampum = 10, Energy = 5, Max_energy = 5, Life = 100 };
 				PlayerState state = new PlayerState { SessionId = sessionId, Player = player };
+				GiveStarterItems(state);
 				bySession[sessionId] = state;
 				return state;
 			}
 		}
+
+		partial void GiveStarterItems(PlayerState state);
 
 		/// <summary>A player's new state (online, away, in a duel, offline): each change gets the next version.</summary>
 		public void SetState(PlayerState state, PLAYER_STATE value)

@@ -282,16 +282,35 @@ namespace UnityEngine.StandIn
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
+						// A link back to the game's component that holds this one is that component, as the editor set it; so is a
+						// link of the same name to one made already in the same screen.
+						Component holder = IsStandIn(f.FieldType) ? null : Ancestors(owner).FirstOrDefault(a => a != owner && f.FieldType.IsInstanceOfType(a))
+							?? Walk(Ancestors(owner).Last().gameObject).Where(g => g.name == f.Name + "Group").SelectMany(g => g.transform.children)
+								.SelectMany(c => c.gameObject.components).FirstOrDefault(f.FieldType.IsInstanceOfType);
+						if (holder != null) { f.SetValue(o, holder); continue; }
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
-						GameObject go = Placeholder(HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", owner.transform).transform);
-						// An NGUI button or checkbox is an object with a collider that takes the touch.
-						if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
-						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
+						// A field named ...Prefab links a prefab: an asset, not an object of the scene.
+						bool prefab = f.Name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase), wasAsset = creatingAsset;
+						creatingAsset |= prefab;
+						try
+						{
+							GameObject go = Placeholder((ObjectNames.TryGetValue(f.DeclaringType.Name + "." + f.Name, out string named) ? named : null) ?? HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, prefab ? null : Placeholder(f.Name + "Group", owner.transform).transform);
+							// An NGUI button or checkbox is an object with a collider that takes the touch.
+							if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
+							f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
+						}
+						finally { creatingAsset = wasAsset; }
 					}
 				if (o == owner) AddButtonPlaceholders(owner);
 			}
 			finally { placeholderDepth--; }
+		}
+
+		static IEnumerable<Component> Ancestors(Component c)
+		{
+			for (Transform t = c.transform; t != null; t = t.parent)
+				foreach (Component a in t.gameObject.components) yield return a;
 		}
 
 		static bool IsReferenceGroup(Type type)
@@ -615,6 +634,9 @@ namespace UnityEngine.StandIn
 		/// level not listed holds the game's component named after it.
 		/// </summary>
 		public static readonly Dictionary<string, string[]> LevelContents = new Dictionary<string, string[]>();
+
+		/// <summary>What the editor named an object that a field links, by "Class.field", where the code reads the name.</summary>
+		public static readonly Dictionary<string, string> ObjectNames = new Dictionary<string, string>();
 
 		/// <summary>Where an object of LevelContents stands, by "Level/Object": its position, then its rotation (Euler angles).</summary>
 		public static readonly Dictionary<string, Vector3[]> LevelPlaces = new Dictionary<string, Vector3[]>();
