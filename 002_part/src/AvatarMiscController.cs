@@ -65,6 +65,8 @@ public class AvatarMiscController : HNBaseBehaviour
 		WeaponObjectRef = Instantiate(prefab) as GameObject;
 		WeaponObjectRef.layer = ObjectRef.layer;
 		ModifyWeaponTransform(true);
+		// The store's item displayer shows a copy of the weapon taken in hand.
+		Messenger.Broadcast<GameObject>(MessengerEventType.TOGGLE_WEAPON_COMPLETE_EVENT, WeaponObjectRef);
 	}
 
 	/// <summary>

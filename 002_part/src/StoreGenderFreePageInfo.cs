@@ -20,8 +20,11 @@ public class StoreGenderFreePageInfo
 		this.needColors = needColors;
 	}
 
+	/// <summary>
+	/// A page without categories has one unnamed category: no name finds it as an empty one does.
+	/// </summary>
 	public StoreCategoryInfo GetCategoryInfo(string categoryName)
 	{
-		return categories.Find(category => category.name == categoryName);
+		return categories.Find(category => category.name == (categoryName ?? string.Empty));
 	}
 }

@@ -131,7 +131,7 @@ public class StoreScene : HNNGUIScene
 		// storeCharacter is read last, so it is only touched after showAvatar, which is set only
 		// once the character exists.
 		return transitionIsOver && showAvatar && needAutoPopup && categorySelected && !autoPopupMark
-			&& storeCharacter.status == CharacterBaseController.Status.IDLE;
+			&& storeCharacter.status == CharacterBaseController.Status.IDLE && !outerViewController.IsLoading;
 	}
 
 	public void OnDestroy() {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -50,6 +51,11 @@ public class UserContext
 			{
 				AddGroup(guns, string.Empty, false, gunSlugs.FindAll(slug => config.weapon_items[slug].Weapon_type == type));
 			}
+			// Weapons and clothes show their model in the detail popup.
+			foreach (StoreItemInfo item in guns.categories.SelectMany(category => category.items).SelectMany(group => group))
+			{
+				item.popupModelAttrs = new StoreItemInfo.PopupModelAttrs { modelScaleFactor = 1f };
+			}
 			AddPage(guns, guns);
 
 			StoreGenderFreePageInfo general = new StoreGenderFreePageInfo("general-store", string.Empty, true, false);
@@ -80,6 +86,7 @@ public class UserContext
 				if (slug.StartsWith(gender + "_") && (category == "hair" || category == "beard") == hairAndBeards)
 				{
 					AddGroup(page, category, true, new List<string> { slug });
+					page.GetCategoryInfo(category).GetItemInfo(slug).popupModelAttrs = new StoreItemInfo.PopupModelAttrs { modelScaleFactor = 1f, needHairStand = category == "hair" };
 				}
 			}
 			return page;

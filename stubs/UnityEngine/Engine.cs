@@ -54,10 +54,11 @@ namespace UnityEngine.StandIn
 			Time.frameCount++;
 			if (pendingLevel != null) DoLoadLevel();
 			foreach (MonoBehaviour mb in Live()) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
-			foreach (MonoBehaviour mb in Live()) Call(mb, "Update");
+			// A behaviour made after the Start pass gets its Start, then its Updates, from the next frame on.
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
 			RunCoroutines(c => !(c.waiting is WaitForEndOfFrame));
 			RunInvokes();
-			foreach (MonoBehaviour mb in Live()) Call(mb, "LateUpdate");
+			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "LateUpdate");
 			foreach (MonoBehaviour mb in Live()) Call(mb, "OnGUI");
 			GUIInput.EndFrame();
 			RunCoroutines(c => c.waiting is WaitForEndOfFrame);
@@ -283,11 +284,13 @@ namespace UnityEngine.StandIn
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
 						// A link back to the game's component that holds this one is that component, as the editor set it; so is a
-						// link of the same name to one made already in the same screen.
+						// link of the same name to one made already in the same screen (a field of the component's own).
 						Component holder = IsStandIn(f.FieldType) ? null : Ancestors(owner).FirstOrDefault(a => a != owner && f.FieldType.IsInstanceOfType(a))
-							?? Walk(Ancestors(owner).Last().gameObject).Where(g => g.name == f.Name + "Group").SelectMany(g => g.transform.children)
-								.SelectMany(c => c.gameObject.components).FirstOrDefault(f.FieldType.IsInstanceOfType);
+							?? (o != owner ? null : Walk(Ancestors(owner).Last().gameObject).Where(g => g.name == f.Name + "Group").SelectMany(g => g.transform.children)
+								.SelectMany(c => c.gameObject.components).FirstOrDefault(f.FieldType.IsInstanceOfType));
 						if (holder != null) { f.SetValue(o, holder); continue; }
+						// A game component that another class hands to this one is the code's to set.
+						if (!IsStandIn(f.FieldType) && SetByOtherClass(f)) continue;
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
 						// A field named ...Prefab links a prefab: an asset, not an object of the scene.
@@ -345,6 +348,34 @@ namespace UnityEngine.StandIn
 					}
 				}
 			return false;
+		}
+
+		static HashSet<FieldInfo> setByOtherClass;
+
+		// The fields that a class of the game sets on an object of another class (stfld, IL 0x7D and a field token).
+		static bool SetByOtherClass(FieldInfo field)
+		{
+			if (setByOtherClass == null)
+			{
+				setByOtherClass = new HashSet<FieldInfo>();
+				foreach (Type t in field.DeclaringType.Assembly.GetTypes())
+					foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Cast<MethodBase>())
+					{
+						byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+						for (int i = 0; il != null && i + 4 < il.Length; i++)
+						{
+							if (il[i] != 0x7D) continue;
+							try
+							{
+								FieldInfo set = t.Module.ResolveField(BitConverter.ToInt32(il, i + 1));
+								Type owner = set.DeclaringType;
+								if (owner != t && owner != t.DeclaringType && !owner.IsAssignableFrom(t)) setByOtherClass.Add(set);
+							}
+							catch (Exception) { }
+						}
+					}
+			}
+			return setByOtherClass.Contains(field);
 		}
 
 		// An abstract field type that the code doesn't set takes the first of the classes that derive from it (by name) that can be made.
