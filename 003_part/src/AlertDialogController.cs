@@ -242,6 +242,7 @@ public class AlertDialogController : MonoBehaviour {
 
 		switch(data.buttonLayout) {
 		case TDIALOG_STYLE.AUTO:
+		case TDIALOG_STYLE.ONE_BUTTON:
 		case TDIALOG_STYLE.LONG_BUTTONS:
 			composer.BeginVertical(20);
 			// With neither title set, a single OK button stands in and serves as cancel.

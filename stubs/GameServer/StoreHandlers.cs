@@ -113,7 +113,7 @@ namespace GameServerStandIn
 					}
 				}
 				if (answer.Result_code == ITEM_TRANSACTION_CODE.ITEM_VERSION_MISMATCH) answer.Item_config_data = world.ItemConfig(msg.Item_version);
-				else if (answer.Result_code != ITEM_TRANSACTION_CODE.SUCCESS) answer.Dialog = new TDialog { Button_layout = TDIALOG_STYLE.ONE_BUTTON, Desc = "You can't get " + msg.Slug + " now (" + answer.Result_code + ")." };
+				else if (answer.Result_code != ITEM_TRANSACTION_CODE.SUCCESS) answer.Dialog = new TDialog { Button_layout = TDIALOG_STYLE.ONE_BUTTON, Desc = "You can't get " + msg.Slug + " now (" + answer.Result_code + ").", Yes_btn = "OK" };
 				answer.Player_money = p.Money;
 				answer.Player_wampum = p.Wampum;
 			}
@@ -213,7 +213,7 @@ namespace GameServerStandIn
 				TPlayer p = me.Player;
 				TItemBase item = world.ItemBase("change_username");
 				if (string.IsNullOrEmpty(name) || world.NameTaken(name, me))
-					client.Send(new DialogMessage { Dialog = new TDialog { Button_layout = TDIALOG_STYLE.ONE_BUTTON, Desc = "The name \"" + name + "\" is taken." } });
+					client.Send(new DialogMessage { Dialog = new TDialog { Button_layout = TDIALOG_STYLE.ONE_BUTTON, Desc = "The name \"" + name + "\" is taken.", Yes_btn = "OK" } });
 				else if (item != null && item.Wampum <= p.Wampum && item.Price <= p.Money)
 				{
 					p.Wampum -= item.Wampum;
