@@ -12,20 +12,40 @@ using UnityEngine;
 public class AppController : MonoBehaviour, GameManagerDelegate
 {
 	/// <summary>
-	/// The wampum products the store offers.
+	/// The wampum products the store offers: the server's "wampumProducts" setting, a list of
+	/// { "wid", "productId", "quantity" }.
 	/// </summary>
 	public class WProductHelper
 	{
+		private const string WAMPUM_PRODUCTS_KEY = "wampumProducts";
+
 		public List<TWampum> WProductsList = new List<TWampum>();
 
 		/// <summary>
-		/// The desktop player has no store to ask, so the purchase screen hears that the products
-		/// could not be had.
+		/// Hands the products to the billing plugin, which asks the store for them; its answer goes
+		/// to the purchase screen. Without billing (the desktop player) or products, the purchase
+		/// screen hears that the products could not be had.
 		/// </summary>
 		public void InitProductsData()
 		{
-			Messenger.Broadcast<string, string>(MessengerEventType.PRODUCTS_EVENT, HNShopBaseHelper.QUERY_PRODUCTS_FAILED_METHOD,
-			                                    HNStrings.Get(HNString.BILLING_IS_NOT_SUPPORTED));
+			ArrayList products = AppController.instance.serverConfigs[WAMPUM_PRODUCTS_KEY] as ArrayList;
+			if (AppController.instance.googleIABHelper == null || products == null)
+			{
+				Messenger.Broadcast<string, string>(MessengerEventType.PRODUCTS_EVENT, HNShopBaseHelper.QUERY_PRODUCTS_FAILED_METHOD,
+				                                    HNStrings.Get(HNString.BILLING_IS_NOT_SUPPORTED));
+				return;
+			}
+			WProductsList.Clear();
+			Dictionary<string, string> productIds = new Dictionary<string, string>();
+			foreach (Hashtable product in products)
+			{
+				TWampum wampum = new TWampum();
+				wampum.Wid = Convert.ToString(product["wid"]);
+				wampum.Quantity = Convert.ToInt32(product["quantity"]);
+				WProductsList.Add(wampum);
+				productIds[wampum.Wid] = (string)product["productId"];
+			}
+			AppController.instance.googleIABHelper.WProductIds = productIds;
 		}
 	}
 

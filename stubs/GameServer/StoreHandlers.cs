@@ -11,6 +11,8 @@ namespace GameServerStandIn
 	{
 		/// <summary>The items the player owns, by slug.</summary>
 		public readonly Dictionary<string, TPlayerItem> Items = new Dictionary<string, TPlayerItem>();
+		/// <summary>The wampum products whose purchase the player started, in order.</summary>
+		public readonly List<string> Transactions = new List<string>();
 	}
 
 	public partial class World
@@ -198,6 +200,23 @@ namespace GameServerStandIn
 			PlayerState me = client.Player;
 			if (me == null || msg.Dressing == null) return;
 			lock (me) world.SetDressing(me, msg.Dressing);
+		}
+
+		/// <summary>Starts a wampum purchase of one of the products the settings list ("wampumProducts"): its payload names the
+		/// transaction, which the store's paid purchase would complete; the billing stand-in never pays.</summary>
+		public void OnIABv3StartTransactionMessage(IABv3StartTransactionMessage msg)
+		{
+			PlayerState me = client.Player;
+			if (me == null) return;
+			bool known = ((System.Collections.ArrayList)((System.Collections.Hashtable)MiniJSON.JsonDecode(world.ServerSettings))["wampumProducts"])
+				.Cast<System.Collections.Hashtable>().Any(p => Convert.ToString(p["wid"]) == msg.Wid);
+			IABv3StartTransactionResponseMessage answer = new IABv3StartTransactionResponseMessage { Result_code = IAB_START_TRANS_CODE.FAILURE, Desc = "No such product: " + msg.Wid };
+			if (known)
+			{
+				lock (me) me.Transactions.Add(msg.Wid);
+				answer = new IABv3StartTransactionResponseMessage { Result_code = IAB_START_TRANS_CODE.SUCCESS, Payload = me.Player.Id + "-" + me.Transactions.Count };
+			}
+			client.Send(answer);
 		}
 
 		/// <summary>A name no other player has, for the price of the "change_username" item; a taken name is told in a
