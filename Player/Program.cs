@@ -43,6 +43,14 @@ public static class Program
 		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeScene", "ChallengeAudioController" };
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
 		Engine.LevelContents["CASMainGame"] = new[] { "CASMainGameScene", "CASSound" };
+		// The store's index buttons are named after the page they open ("Index_<page>").
+		foreach (string page in new[] { "gunShop:gun-shop", "generalStore:general-store", "westernWear:western-wear", "barberShop:barber-shop", "indianTrading:indian-trading-post", "wampum:wampum" })
+			Engine.ObjectNames["StoreViewController." + page.Split(':')[0] + "IndexButton"] = "Index_" + page.Split(':')[1];
+		// The store popup's buttons are named after the handlers they call.
+		Engine.ObjectNames["StorePopupController.useButton"] = "UseBtn";
+		Engine.ObjectNames["StorePopupController.closeButton"] = "CloseDetailBtn";
+		// Wampum is bought through Google billing, as on the Android build (the billing stand-in answers).
+		Settings.enableGoogleIAB = true;
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;
 		// The desktop player has no Kochava tracker object for LoadingScene to switch on; the game's
 		// own switch turns it off.

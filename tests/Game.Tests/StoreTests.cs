@@ -1,0 +1,179 @@
+using System.IO;
+using GameServerStandIn;
+using NGUI.StandIn;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+public class StoreTests
+{
+	static bool Shows(string line) { return TypedInput.Show().Contains(line); }
+
+	// Show names a touchable object by the shortest end of its path that tells it apart.
+	static bool Offers(string name)
+	{
+		return TypedInput.Show().Exists(line => line.StartsWith("[click] ") && ("/" + name).EndsWith("/" + line.Substring(8)));
+	}
+
+	/// <summary>Clicks what the screen offers under that name, once it offers it and the store has loaded what it shows.</summary>
+	static void Click(string name)
+	{
+		Assert.True(Engine.RunUntil(() => Offers(name) && (name.StartsWith("Button_") || !AlertDialogModule.CurrentAlerting && HNSceneManager.instance.currentScene.Enable)
+			&& !(HNSceneManager.instance.currentScene is StoreScene store
+			&& (store.outerViewController.itemsController.IsLoadingData || store.outerViewController.categoriesController.IsLoadingData || store.popupController.IsLoadingData))),
+			"nothing to click named " + name + ": " + string.Join(" | ", TypedInput.Show()));
+		Program.Run("click " + name);
+	}
+
+	static PlayerState Me(GameServerHost server) { return server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID")); }
+
+	static void OpenGeneralStoreItem(string category, string item)
+	{
+		Click("Store");
+		Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is StoreScene store && store.Enable && store.outerViewController.couldClickIndexButton));
+		Click("Index_general-store");
+		if (category != null) Click(category);
+		Click(item);
+	}
+
+	[Fact]
+	public void TheStoreShowsTheCatalogsPagesCategoriesAndAnItemsTitlePriceAndLevel()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			OpenGeneralStoreItem(null, "001-Item-energy_refill/Button");
+			Assert.True(Engine.RunUntil(() => Shows("Energy refill") && Shows("5") && Shows("Unlocks at level 1") && Shows("[click] 015-BuyBtn")));
+			Assert.Contains("[click] 001-CategoryDuel", TypedInput.Show());
+			Click("CloseDetailBtn");
+			Assert.True(Engine.RunUntil(() => !((StoreScene)HNSceneManager.instance.currentScene).popupController.IsShowing));
+			Click("001-CategoryDuel");
+			Assert.True(Engine.RunUntil(() => Offers("000-Item-dynamite_1/Button")));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ABoughtItemIsOwnedAndItsPriceTakenTwiceForTwo()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			OpenGeneralStoreItem("001-CategoryDuel", "000-Item-dynamite_1/Button");
+			Click("015-BuyBtn");
+			Assert.True(Engine.RunUntil(() => UserContext.instance.GetPlayerItem("dynamite_1") != null && Shows("460")));
+			Click("015-BuyBtn");
+			Assert.True(Engine.RunUntil(() => UserContext.instance.GetPlayerItem("dynamite_1").Owned_qty == 2 && Shows("420")));
+			Assert.True(Engine.RunUntil(() => Me(server).Player.Money == 420 && Me(server).Items["dynamite_1"].Owned_qty == 2));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AReturningPlayerGetsCatalogAndItemsAndABuyTheyCannotAffordTakesNothing()
+	{
+		GameServerHost server = PlayerStart.Server();
+		string prefs = Directory.CreateTempSubdirectory("prefs-").FullName;
+		try
+		{
+			PlayerStart.Start(server, prefs);
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance != null && HNSceneManager.instance.currentScene is SSOLoginSelectScene && HNSceneManager.instance.currentScene.Enable));
+			Program.Run("click LoginLater");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable && UserContext.instance.GetPlayerItem("rusty-revolver") != null));
+			Me(server).Player.Money = 30;
+
+			// The Player quits and starts again.
+			SocketsManager.instance.DisconnectFromServer();
+			Engine.Reset();
+			PlayerStart.Start(server, prefs);
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable && UserContext.instance.GetPlayerItem("rusty-revolver") != null));
+			Assert.Equal("rusty-revolver", UserContext.instance.me.HoldingWeaponSlug);
+			OpenGeneralStoreItem("001-CategoryDuel", "000-Item-dynamite_1/Button");
+			Click("015-BuyBtn");
+			Assert.True(Engine.RunUntil(() => Shows("You don't have enough silver.") && Shows("[click] Button_OK")));
+			Assert.Equal(30, UserContext.instance.me.Money);
+			Assert.Equal(30, Me(server).Player.Money);
+			Assert.Null(UserContext.instance.GetPlayerItem("dynamite_1"));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheHeldWeaponIsMasteredThenLevelledUp()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			Click("WeaponInfo");
+			Click("015-MasterBtn");
+			Assert.True(Engine.RunUntil(() => Shows("Spend 4 wampum?")));
+			Click("Button_OK");
+			Assert.True(Engine.RunUntil(() => UserContext.instance.GetPlayerItem("rusty-revolver").Mastery_point == 4 && UserContext.instance.me.Wampum == 6));
+			Click("015-UpgradeBtn");
+			Assert.True(Engine.RunUntil(() => UserContext.instance.GetPlayerItem("rusty-revolver").Level == 2 && Shows("450")), string.Join(" | ", TypedInput.Show()));
+			Assert.Equal(2, Me(server).Items["rusty-revolver"].Level);
+			Assert.Equal(450, Me(server).Player.Money);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	static void ChangeName(GameServerHost server, string name)
+	{
+		PlayerStart.NewPlayerInSaloon(server);
+		server.World.CreatePlayer("another-session", "Billy");
+		OpenGeneralStoreItem(null, "002-Item-change_username/Button");
+		Click("015-BuyBtn");
+		Assert.True(Engine.RunUntil(() => Offers("Button_Confirm")));
+		Program.Run("type Input " + name);
+		Click("Button_Confirm");
+	}
+
+	[Fact]
+	public void ANewNameIsChargedAndShows()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			ChangeName(server, "Calamity Jane");
+			Assert.True(Engine.RunUntil(() => UserContext.instance.me.Name == "Calamity Jane" && Shows("Calamity Jane") && Shows("7")));
+			Assert.Equal("Calamity Jane", Me(server).Player.Name);
+			Assert.Equal(7, Me(server).Player.Wampum);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ATakenNameIsRefusedWithAMessageAndNothingCharged()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			ChangeName(server, "billy");
+			Assert.True(Engine.RunUntil(() => Shows("The name \"billy\" is taken.")));
+			Assert.StartsWith("Stranger", UserContext.instance.me.Name);
+			Assert.Equal(10, Me(server).Player.Wampum);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+}
