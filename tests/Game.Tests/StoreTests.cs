@@ -99,6 +99,7 @@ public class StoreTests
 			OpenGeneralStoreItem("001-CategoryDuel", "000-Item-dynamite_1/Button");
 			Click("015-BuyBtn");
 			Assert.True(Engine.RunUntil(() => Shows("You don't have enough silver.") && Shows("[click] Button_OK")));
+			Click("Button_OK");
 			Assert.Equal(30, UserContext.instance.me.Money);
 			Assert.Equal(30, Me(server).Player.Money);
 			Assert.Null(UserContext.instance.GetPlayerItem("dynamite_1"));
@@ -168,8 +169,116 @@ public class StoreTests
 		{
 			ChangeName(server, "billy");
 			Assert.True(Engine.RunUntil(() => Shows("The name \"billy\" is taken.")));
+			Click("Button_OK");
 			Assert.StartsWith("Stranger", UserContext.instance.me.Name);
 			Assert.Equal(10, Me(server).Player.Wampum);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	/// <summary>A new player buys the peacemaker in the gun shop (reached through the held weapon's info), takes it in hand
+	/// and leaves the store.</summary>
+	static void HolsterPeacemaker(GameServerHost server)
+	{
+		PlayerStart.NewPlayerInSaloon(server);
+		Click("WeaponInfo");
+		Click("CloseDetailBtn");
+		Assert.True(Engine.RunUntil(() => !((StoreScene)HNSceneManager.instance.currentScene).popupController.IsShowing));
+		Click("001-Item-peacemaker-revolver/Button");
+		Click("015-BuyBtn");
+		Assert.True(Engine.RunUntil(() => UserContext.myWeapons.ContainsKey("peacemaker-revolver")));
+		Click("UseBtn");
+		Assert.True(Engine.RunUntil(() => !((StoreScene)HNSceneManager.instance.currentScene).popupController.IsShowing));
+		Click("outerViewController/backBtnGroup/BackBtn");
+		Assert.True(Engine.RunUntil(() => ((StoreScene)HNSceneManager.instance.currentScene).outerViewController.IsInIndexPage));
+		Click("outerViewController/backBtnGroup/BackBtn");
+		Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
+	}
+
+	[Fact]
+	public void TheDressingLeftInTheStoreComesBackAtTheNextSignIn()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			HolsterPeacemaker(server);
+			Assert.True(Engine.RunUntil(() => Me(server).Player.Current_weapon?.Slug == "peacemaker-revolver"));
+			string prefs = PlayerPrefs.Folder;
+			SocketsManager.instance.DisconnectFromServer();
+			Engine.Reset();
+			PlayerStart.Start(server, prefs);
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
+			Assert.Equal("peacemaker-revolver", UserContext.instance.me.HoldingWeaponSlug);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheHolsteredWeaponIsTheOneTheChallengeGoesToTheDuelWith()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			HolsterPeacemaker(server);
+			Assert.Equal(new[] { "peacemaker-revolver", "rusty-revolver" }, new System.Collections.Generic.SortedSet<string>(UserContext.myWeapons.Keys));
+			// The challenge screen's weapon (ObjectDisplayer), which its DuelReadyMessage names, is the one in hand when the
+			// catalog has it at the player's level.
+			Assert.Equal("peacemaker-revolver", UserContext.instance.me.DressDict["weapon"]);
+			Assert.True(((TWeaponItem)ItemConfigManager.GetItemConfig("peacemaker-revolver")).Base_info.Required_level <= UserContext.instance.me.Level);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void WampumProductsAreListedAndAPurchaseStartsButIsNeverPaid()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			Click("GetMoreWampum");
+			Assert.True(Engine.RunUntil(() => Offers("Product-0") && Offers("Product-2")));
+			Click("Product-1");
+			Assert.True(Engine.RunUntil(() => Shows("Payment for wampum_100 was not completed")));
+			Click("Button_Close");
+			Assert.Equal(new[] { "1" }, Me(server).Transactions);
+			Assert.Equal(10, Me(server).Player.Wampum);
+			Assert.Equal(10, UserContext.instance.me.Wampum);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AnExhaustedPlayersEnergyRefillFillsTheEnergyUp()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			Me(server).Player.Energy = 0;
+			string prefs = PlayerPrefs.Folder;
+			SocketsManager.instance.DisconnectFromServer();
+			Engine.Reset();
+			PlayerStart.Start(server, prefs);
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable && UserContext.instance.me.Energy == 0));
+			// The exhausted screen's Get Juiced.
+			StoreScene.Open("general-store-popup?slug=energy_refill");
+			Click("015-BuyBtn");
+			Assert.True(Engine.RunUntil(() => UserContext.instance.me.Energy == 5 && Shows("5")));
+			Assert.Equal(5, Me(server).Player.Energy);
+			Assert.Equal(5, Me(server).Player.Wampum);
 		}
 		finally
 		{
