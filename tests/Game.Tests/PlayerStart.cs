@@ -25,8 +25,16 @@ public static class PlayerStart
 	/// <summary>Starts the Player as a new process would (no player in memory, a new prefs folder).</summary>
 	public static void Start(GameServerHost server, string prefsFolder = null)
 	{
+		// A connection an earlier run left open is let go first, so its loss doesn't show in this run.
+		if (SocketsManager.instance != null) SocketsManager.instance.DisconnectFromServer();
 		AlertDialogModule.ClearAllData();
 		UserContext.instance = null;
+		// A new process holds no item catalog until its prefs folder or the server gives one.
+		foreach (string field in new[] { "itemConfig", "localData", "localVersion" })
+		{
+			System.Reflection.FieldInfo f = typeof(ItemConfigManager).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			f.SetValue(null, f.FieldType.IsValueType ? System.Activator.CreateInstance(f.FieldType) : null);
+		}
 		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 
