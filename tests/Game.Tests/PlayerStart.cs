@@ -29,6 +29,7 @@ public static class PlayerStart
 		if (SocketsManager.instance != null) SocketsManager.instance.DisconnectFromServer();
 		AlertDialogModule.ClearAllData();
 		UserContext.instance = null;
+		DuelContext.Reset();
 		// A new process holds no item catalog until its prefs folder or the server gives one.
 		foreach (string field in new[] { "itemConfig", "localData", "localVersion" })
 		{

@@ -123,7 +123,7 @@ public class StoreTests
 			Click("Button_OK");
 			Assert.True(Engine.RunUntil(() => UserContext.instance.GetPlayerItem("rusty-revolver").Mastery_point == 4 && UserContext.instance.me.Wampum == 6));
 			Click("015-UpgradeBtn");
-			Assert.True(Engine.RunUntil(() => UserContext.instance.GetPlayerItem("rusty-revolver").Level == 2 && Shows("450")), string.Join(" | ", TypedInput.Show()));
+			Assert.True(Engine.RunUntil(() => UserContext.instance.GetPlayerItem("rusty-revolver").Level == 2 && Shows("450")));
 			Assert.Equal(2, Me(server).Items["rusty-revolver"].Level);
 			Assert.Equal(450, Me(server).Player.Money);
 		}
