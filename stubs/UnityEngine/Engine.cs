@@ -299,9 +299,12 @@ namespace UnityEngine.StandIn
 						if (f.FieldType == typeof(AnimationCurve)) f.SetValue(o, new AnimationCurve());
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
-						// A field for the screen that the component sits in was linked to that screen.
-						Component screen = UIEventBase(f.FieldType) != null ? ScreenOf(owner) : null;
-						if (f.FieldType.IsInstanceOfType(screen)) { f.SetValue(o, screen); continue; }
+						// A link back to the game's component that holds this one is that component, as the editor set it; so is a
+						// link of the same name to one made already in the same screen (a field of the component's own).
+						Component holder = IsStandIn(f.FieldType) ? null : Ancestors(owner).FirstOrDefault(a => a != owner && f.FieldType.IsInstanceOfType(a))
+							?? (o != owner ? null : Walk(Ancestors(owner).Last().gameObject).Where(g => g.name == f.Name + "Group").SelectMany(g => g.transform.children)
+								.SelectMany(c => c.gameObject.components).FirstOrDefault(f.FieldType.IsInstanceOfType));
+						if (holder != null) { f.SetValue(o, holder); continue; }
 						// The editor links a field of a game's class to the object that a component holding this one has in
 						// a field of that class (one HUD for a table and for the table's store).
 						object linked = filling.Where(h => h != owner).Select(h => LinkedTo(h, f.FieldType)).LastOrDefault(v => v != null);
@@ -310,17 +313,19 @@ namespace UnityEngine.StandIn
 							f.SetValue(o, linked);
 							continue;
 						}
+						// A game component that another class hands to this one is the code's to set.
+						if (!IsStandIn(f.FieldType) && SetByOtherClass(f)) continue;
 						// The UI root the editor linked is the root of the hierarchy the object stands in.
 						if (f.FieldType == typeof(GameObject) && f.Name == "uiRoot") { f.SetValue(o, owner.transform.root.gameObject); continue; }
 						if (LeftEmpty.Contains(f.DeclaringType.Name + "." + f.Name)) continue;
 						Type made = PlaceholderType(new[] { owner }, f.FieldType) ?? (AssignedByCode(f) ? null : ConcreteType(f.FieldType)) ?? f.FieldType;
 						if (made.IsAbstract) continue;
 						Transform parent = IsButton(f) && part != null && f != part ? ((part.GetValue(o) as GameObject)?.transform ?? (part.GetValue(o) as Component)?.transform ?? owner.transform) : owner.transform;
-						// A list's row prefab (an ...itemPrefab field) is an asset, not in the scene; its clones are the rows.
-						bool rowPrefab = f.FieldType == typeof(GameObject) && f.Name.ToLowerInvariant().EndsWith("itemprefab"), wasAsset = creatingAsset;
-						creatingAsset = wasAsset || rowPrefab;
+						// A field named ...Prefab links a prefab (a list's row, say): an asset, not an object of the scene.
+						bool prefab = f.Name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase), wasAsset = creatingAsset;
+						creatingAsset |= prefab;
 						GameObject go;
-						try { go = rowPrefab ? Placeholder(f.Name, null) : Placeholder(PlaceholderNames.GetValueOrDefault(f.DeclaringType.Name + "." + f.Name) ?? HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, Placeholder(f.Name + "Group", parent).transform); }
+						try { go = Placeholder(PlaceholderNames.GetValueOrDefault(f.DeclaringType.Name + "." + f.Name) ?? HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, prefab ? null : Placeholder(f.Name + "Group", parent).transform); }
 						finally { creatingAsset = wasAsset; }
 						// An NGUI button or checkbox is an object with a collider that takes the touch.
 						if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
@@ -452,6 +457,12 @@ namespace UnityEngine.StandIn
 		/// <summary>Fields ("Class.field") that the editor left empty for the code to set.</summary>
 		public static readonly HashSet<string> LeftEmpty = new HashSet<string>();
 
+		static IEnumerable<Component> Ancestors(Component c)
+		{
+			for (Transform t = c.transform; t != null; t = t.parent)
+				foreach (Component a in t.gameObject.components) yield return a;
+		}
+
 		static bool IsReferenceGroup(Type type)
 		{
 			return type.IsClass && type.IsSerializable && !typeof(Object).IsAssignableFrom(type) && type.GetConstructor(Type.EmptyTypes) != null
@@ -484,6 +495,34 @@ namespace UnityEngine.StandIn
 					}
 				}
 			return false;
+		}
+
+		static HashSet<FieldInfo> setByOtherClass;
+
+		// The fields that a class of the game sets on an object of another class (stfld, IL 0x7D and a field token).
+		static bool SetByOtherClass(FieldInfo field)
+		{
+			if (setByOtherClass == null)
+			{
+				setByOtherClass = new HashSet<FieldInfo>();
+				foreach (Type t in field.DeclaringType.Assembly.GetTypes())
+					foreach (MethodBase m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Cast<MethodBase>())
+					{
+						byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+						for (int i = 0; il != null && i + 4 < il.Length; i++)
+						{
+							if (il[i] != 0x7D) continue;
+							try
+							{
+								FieldInfo set = t.Module.ResolveField(BitConverter.ToInt32(il, i + 1));
+								Type owner = set.DeclaringType;
+								if (owner != t && owner != t.DeclaringType && !owner.IsAssignableFrom(t)) setByOtherClass.Add(set);
+							}
+							catch (Exception) { }
+						}
+					}
+			}
+			return setByOtherClass.Contains(field);
 		}
 
 		// An abstract field type that the code doesn't set takes the first of the classes that derive from it (by name) that can be made.

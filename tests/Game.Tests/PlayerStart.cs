@@ -25,6 +25,8 @@ public static class PlayerStart
 	/// <summary>Starts the Player as a new process would (no player in memory, a new prefs folder).</summary>
 	public static void Start(GameServerHost server, string prefsFolder = null)
 	{
+		// A connection an earlier run left open is let go first, so its loss doesn't show in this run.
+		if (SocketsManager.instance != null) SocketsManager.instance.DisconnectFromServer();
 		AlertDialogModule.ClearAllData();
 		UserContext.instance = null;
 		AccountManageScene.situation = AccountUtils.SITUATION.PRE_PLAY;
