@@ -300,10 +300,12 @@ namespace UnityEngine.StandIn
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
 						// A link back to the game's component that holds this one is that component, as the editor set it; so is a
-						// link of the same name to one made already in the same screen (a field of the component's own).
+						// link of the same name and class to one made already in the same screen (a field of the component's own),
+						// but for one inside another object of the component's kind (a second table's).
 						Component holder = IsStandIn(f.FieldType) ? null : Ancestors(owner).FirstOrDefault(a => a != owner && f.FieldType.IsInstanceOfType(a))
 							?? (o != owner ? null : Walk(Ancestors(owner).Last().gameObject).Where(g => g.name == f.Name + "Group").SelectMany(g => g.transform.children)
-								.SelectMany(c => c.gameObject.components).FirstOrDefault(f.FieldType.IsInstanceOfType));
+								.SelectMany(c => c.gameObject.components).FirstOrDefault(c => c.GetType() == f.FieldType
+									&& !Ancestors(c).Any(a => a != owner && (a.GetType().IsInstanceOfType(owner) || owner.GetType().IsInstanceOfType(a)))));
 						if (holder != null) { f.SetValue(o, holder); continue; }
 						// The editor links a field of a game's class to the object that a component holding this one has in
 						// a field of that class (one HUD for a table and for the table's store).
