@@ -1,9 +1,7 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading.Tasks;
 using GameServerStandIn;
 using NGUI.StandIn;
@@ -227,7 +225,6 @@ public class ShitlistTelegramTests
 	public void FacebookFriendsWhoPlayGoOnTheShitlist()
 	{
 		GameServerHost server = PlayerStart.Server();
-		FieldInfo connector = typeof(HNFacebookConnectorWrapper).GetField("_connector", BindingFlags.NonPublic | BindingFlags.Static);
 		try
 		{
 			PlayerStart.Start(server);
@@ -237,16 +234,10 @@ public class ShitlistTelegramTests
 			server.World.LinkFacebook(carl, 5552, "Carl Fb");
 			File.WriteAllText(Path.Combine(PlayerPrefs.Folder, "facebook-friends.json"), "{\"data\": [{\"id\": \"5551\", \"name\": \"Bob Fb\", \"installed\": true}, "
 				+ "{\"id\": \"5552\", \"name\": \"Carl Fb\", \"installed\": true}, {\"id\": \"5553\", \"name\": \"Dan Fb\", \"installed\": false}]}");
-			// Signed in to Facebook as the Android build is (the desktop player's connector has no Facebook): a token,
-			// then the friends query that its event listener makes when the session opens.
-			FacebookAndroid.loginWithReadPermissions(new string[0]);
-			connector.SetValue(null, new HNFacebookConnectorAndroid());
-			HNFacebookEventListener listener = AppController.instance.GetComponent<HNFacebookEventListener>();
-			Facebook.instance.get("me/invitable_friends?fields=id,name,installed", (Action<string, object>)Delegate.CreateDelegate(typeof(Action<string, object>), listener, "completionHandler"));
 
-			// Logged in to Facebook, the new player's record shows first.
-			Program.Run("click LoginLater");
-			Assert.True(Engine.RunUntil(() => Shows("[click] Continue") && UnityEngine.Object.FindObjectOfType<SSOSignUpRecordScene>() != null));
+			// The Facebook login makes a new player, whose record shows first; its session's friends query finds Bob and Carl.
+			Program.Run("click LoginFacebook");
+			WaitFor<SSOSignUpRecordScene>();
 			Program.Run("click Continue");
 			Assert.True(Engine.RunUntil(() => Shows("[click] Continue") && Shows("Bob Fb") && Shows("Carl Fb")));
 			Assert.Equal(new[] { bob.Player.Id, carl.Player.Id }, Me(server).Shitlist);
@@ -256,7 +247,6 @@ public class ShitlistTelegramTests
 		}
 		finally
 		{
-			connector.SetValue(null, null);
 			FacebookAndroid.logout();
 			PlayerStart.Stop(server);
 		}
