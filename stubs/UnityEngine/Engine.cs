@@ -34,11 +34,15 @@ namespace UnityEngine.StandIn
 		/// <summary>Runs when a level replaces the loaded one, after its objects are gone and before the new level's root is made.</summary>
 		public static event Action LevelLoading;
 
+		/// <summary>Runs when Reset has removed every object: the stand-ins drop what a new player start would not have.</summary>
+		public static event Action Resetting;
+
 		/// <summary>Removes every object and pending work, as a new player start.</summary>
 		public static void Reset()
 		{
 			// A second pass takes what OnDestroy made during the first (a singleton asked for again).
 			for (int pass = 0; pass < 2; pass++) foreach (GameObject go in roots.ToList()) DestroyNow(go);
+			Resetting?.Invoke();
 			roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); endOfFrame.Clear(); pendingWake.Clear();
 			pendingLevel = null; QuitRequested = false; Application.logCallback = null;
 			Time.time = 0f; Time.frameCount = 0; Time.realtimeSinceStartup = 0f;

@@ -2,7 +2,7 @@
 // callers: listeners by event name (the texts of the game's MessengerEventType), broadcasts with 0 to 2 arguments.
 // The game declares the Callback delegates itself (Common_Types.cs), so listeners are taken as any delegate
 // (a Callback or a method group) and told apart by method and target. As the original does, a level change
-// drops every listener whose event was not marked permanent. A broadcast nobody listens to does nothing.
+// drops every listener whose event was not marked permanent; the engine's Reset drops those of objects. A broadcast nobody listens to does nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -15,7 +15,16 @@ public static class Messenger
 	static readonly Dictionary<string, List<Delegate>> eventTable = new Dictionary<string, List<Delegate>>();
 	static readonly HashSet<string> permanentMessages = new HashSet<string>();
 
-	static Messenger() { Engine.LevelLoading += Cleanup; }
+	static Messenger() { Engine.LevelLoading += Cleanup; Engine.Resetting += Reset; }
+
+	/// <summary>A new start: the removed objects' listeners go (they would still be called), and the permanent marks of the
+	/// events left with none; what static constructors added stays.</summary>
+	static void Reset()
+	{
+		foreach (List<Delegate> list in eventTable.Values) list.RemoveAll(d => d.Target is UnityEngine.Object);
+		foreach (string key in eventTable.Keys.Where(k => eventTable[k].Count == 0).ToList()) eventTable.Remove(key);
+		permanentMessages.RemoveWhere(k => !eventTable.ContainsKey(k));
+	}
 
 	public static void MarkAsPermanent(string eventType) { permanentMessages.Add(eventType); }
 
