@@ -32,8 +32,15 @@ public static class PlayerStart
 		ThreadScheduler.RemoveInvocations(i => true);
 		DuelContext.instance = null;
 		HNPlayerStateManager.Reset();
-		// Nor the Facebook connector, made with the last run's objects.
+		// Nor the Facebook connector, made with the last run's objects, nor the sign-in module with the last run's listeners
+		// and pending Facebook link.
 		typeof(HNFacebookConnectorWrapper).GetField("_connector", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		typeof(SignInModule).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		// Nor the saloon row's shift for the last run's bosses, nor what its missions noted (the last server's mission ids
+		// start at 1 too).
+		SaloonCharacterManager.POSITION_BASE = SaloonCharacterManager.DEFAULT_POSITION_BASE;
+		MissionScene.needAskForNewMissions = true;
+		MissionDetailDialog.deletedMissionID = -1;
 		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 
