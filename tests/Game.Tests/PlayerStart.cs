@@ -25,6 +25,15 @@ public static class PlayerStart
 	/// <summary>Starts the Player as a new process would (no player in memory, a new prefs folder).</summary>
 	public static void Start(GameServerHost server, string prefsFolder = null)
 	{
+		Start(server.Port, prefsFolder);
+	}
+
+	/// <summary>The same on a port where no server may listen yet.</summary>
+	public static void Start(int port, string prefsFolder = null)
+	{
+		// The last run lets go of its connection as its process would, before its main-thread calls are dropped: a socket
+		// left open told the next run that it was lost once the server stopped.
+		if (SocketsManager.instance != null) SocketsManager.instance.DisconnectFromServer();
 		AlertDialogModule.ClearAllData();
 		UserContext.instance = null;
 		AccountManageScene.situation = AccountUtils.SITUATION.PRE_PLAY;
@@ -41,7 +50,7 @@ public static class PlayerStart
 		SaloonCharacterManager.POSITION_BASE = SaloonCharacterManager.DEFAULT_POSITION_BASE;
 		MissionScene.needAskForNewMissions = true;
 		MissionDetailDialog.deletedMissionID = -1;
-		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
+		Program.Start("127.0.0.1:" + port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 
 	/// <summary>A new player: log in later, then the saloon until its Begin has run.</summary>

@@ -15,14 +15,6 @@ public class StartTests
 		return folder;
 	}
 
-	/// <summary>The Player's start, as in a new process: what other tests left in the game's statics goes first.</summary>
-	static void Start(int port, string prefsFolder)
-	{
-		AlertDialogModule.ClearAllData();
-		UserContext.instance = null;
-		Program.Start("127.0.0.1:" + port, prefsFolder);
-	}
-
 	static bool LoginSelectShown()
 	{
 		return HNSceneManager.instance != null && HNSceneManager.instance.currentScene is SSOLoginSelectScene && HNSceneManager.instance.currentScene.Enable;
@@ -36,7 +28,7 @@ public class StartTests
 		server.Start();
 		try
 		{
-			Start(server.Port, NewPrefsFolder());
+			PlayerStart.Start(server, NewPrefsFolder());
 			Assert.True(Engine.RunUntil(LoginSelectShown));
 			Assert.Contains("[click] LoginLater", TypedInput.Show());
 			Assert.Contains("[click] LoginEmail", TypedInput.Show());
@@ -58,7 +50,7 @@ public class StartTests
 		string folder = NewPrefsFolder(), playerFolder = PlayerPrefs.Folder;
 		try
 		{
-			Start(server.Port, folder);
+			PlayerStart.Start(server, folder);
 			Assert.True(Engine.RunUntil(LoginSelectShown));
 			Program.Run("click LoginLater");
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "SaloonScene" && TypedInput.Show().Contains("500")));
@@ -66,7 +58,7 @@ public class StartTests
 			saved.Player.Money = 750;
 
 			// A new start: no player in memory, the session from the prefs folder.
-			Start(server.Port, folder);
+			PlayerStart.Start(server, folder);
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "SaloonScene" && TypedInput.Show().Contains("750")));
 			Assert.Equal(saved.Player.Id, UserContext.instance.me.Id);
 			Assert.Equal(saved.Player.Name, UserContext.instance.me.Name);
@@ -84,7 +76,7 @@ public class StartTests
 	public void WithTheServerDownTheGameShowsItsConnectionErrorAndRetriesOnceItIsUp()
 	{
 		int port = GameServerHost.FreePort();
-		Start(port, NewPrefsFolder());
+		PlayerStart.Start(port, NewPrefsFolder());
 		Assert.True(Engine.RunUntil(() => TypedInput.Show().Contains("Cannot connect") && TypedInput.Show().Contains("[click] Button_Try again")));
 		Assert.False(LoginSelectShown());
 
