@@ -24,6 +24,7 @@ namespace UnityEngine.StandIn
 		static int placeholderDepth;
 		static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
 		internal static GameObject fallbackCamera;
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool QuitRequested;
@@ -76,12 +77,19 @@ namespace UnityEngine.StandIn
 
 		/// <summary>
 		/// Runs frames until the condition holds or the frame budget runs out; tells which. Each frame
-		/// gives the other threads (sockets, HTTP) a millisecond, so the game's own timeouts, counted
-		/// in frames, don't run out before a local answer can arrive.
+		/// gives the other threads (sockets, HTTP) a millisecond; while a WWW request is out, a frame
+		/// lasts its step of real time, as in the Player, so the game's timeouts on it (counted in game
+		/// time) don't run out before a local answer can arrive on a busy machine.
 		/// </summary>
 		public static bool RunUntil(Func<bool> condition, int maxFrames = 3000)
 		{
-			for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Tick(); System.Threading.Thread.Sleep(1); }
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (condition()) return true;
+				long start = clock.ElapsedMilliseconds;
+				Tick();
+				do System.Threading.Thread.Sleep(1); while (WWW.InFlight > 0 && clock.ElapsedMilliseconds - start < FrameStep * 1000);
+			}
 			return condition();
 		}
 

@@ -18,6 +18,9 @@ namespace UnityEngine
 	{
 		static readonly HttpClient client = new HttpClient();
 
+		/// <summary>The HTTP requests not answered yet (the engine's test frames keep pace with the clock while there are any).</summary>
+		internal static int InFlight;
+
 		readonly CancellationTokenSource cancel = new CancellationTokenSource();
 		volatile bool done;
 		byte[] data;
@@ -31,7 +34,10 @@ namespace UnityEngine
 		{
 			this.url = url;
 			if (url != null && (url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || url.StartsWith("https://", StringComparison.OrdinalIgnoreCase)))
+			{
+				Interlocked.Increment(ref InFlight);
 				Task.Run(() => Fetch(url));
+			}
 			else
 				ReadFile(url);
 		}
@@ -56,6 +62,7 @@ namespace UnityEngine
 				failure = Describe(ex);
 			}
 			done = true;
+			Interlocked.Decrement(ref InFlight);
 		}
 
 		static string Describe(Exception ex)
