@@ -322,6 +322,8 @@ public class GangTests
 			Program.Run("click Kick");
 			Answer("Yes");
 			Assert.Equal(GANG_PLAYER_STATUS_CHANGE_CODE.KICKED_OUT, cole.Receive<GangPlayerStatusChangedMessage>().Status_change);
+			// The detail takes touches again once the kick's answer has come.
+			Until(() => HNSceneManager.instance.currentScene is OpponentDetailScene detail && detail.Enable);
 			Program.Run("click OpponentDetailScene(Clone)/Back");
 			InHideout();
 			Until(() => !Shows("Cole"));
