@@ -46,7 +46,7 @@ public class ShitlistTelegramTests
 
 	static bool SceneIs<T>() { return HNSceneManager.instance.currentScene is T; }
 
-	/// <summary>Frames until that screen is on top and takes touches (its transition over, its list loaded).</summary>
+	/// <summary>Frames until that screen is on top and takes touches (its transition over; its list comes with the server's answer).</summary>
 	static void WaitFor<T>()
 	{
 		Assert.True(Engine.RunUntil(() => SceneIs<T>() && HNSceneManager.instance.currentScene.Enable));
@@ -146,7 +146,7 @@ public class ShitlistTelegramTests
 			Restart(server);
 			Program.Run("click Shitlist");
 			WaitFor<ShitlistScene>();
-			Assert.True(Shows("[click] " + carl.Player.Id + "-Remove"));
+			Assert.True(Engine.RunUntil(() => Shows("[click] " + carl.Player.Id + "-Remove")));
 			Program.Run("click " + carl.Player.Id + "-Remove");
 			Assert.True(Engine.RunUntil(() => !Shows("[click] " + carl.Player.Id + "-Remove")));
 			Assert.Equal(new[] { bob.Player.Id }, UserContext.instance.shitlistIdSet);
@@ -211,7 +211,7 @@ public class ShitlistTelegramTests
 			TapOpponent();
 			Program.Run("click ViewShitlist");
 			WaitFor<OpponentShitlistScene>();
-			Assert.True(Shows("Bob's shitlist") && Shows("Carl") && Shows("Dan"));
+			Assert.True(Engine.RunUntil(() => Shows("Bob's shitlist") && Shows("Carl") && Shows("Dan")));
 			Program.Run("click OpponentShitlistItem");
 			Assert.True(Engine.RunUntil(() => SceneIs<OpponentDetailScene>() && (((PlayerDetailScene)HNSceneManager.instance.currentScene).playerInfo.Name == "Carl" || ((PlayerDetailScene)HNSceneManager.instance.currentScene).playerInfo.Name == "Dan")));
 		}
@@ -267,7 +267,7 @@ public class ShitlistTelegramTests
 
 			Program.Run("click Chat");
 			WaitFor<TelegramListScene>();
-			Assert.True(Shows("MEET ME AT NOON") && Shows("Bob"));
+			Assert.True(Engine.RunUntil(() => Shows("MEET ME AT NOON") && Shows("Bob")));
 			Program.Run("click Back");
 			Assert.True(Engine.RunUntil(() => SceneIs<SaloonScene>() && Me(server).Telegrams[0].State == CHAT_MESSAGE_STATE.READ));
 			Assert.Equal(0, TelegramUpdater.instance.currentUnread);
@@ -298,7 +298,7 @@ public class ShitlistTelegramTests
 			Program.Run("type input I will be there");
 			Program.Run("click Button - Send");
 			WaitFor<TelegramListScene>();
-			Assert.True(Shows("I WILL BE THERE"));
+			Assert.True(Engine.RunUntil(() => Shows("I WILL BE THERE")));
 			bob.Send(new ListChatMessage());
 			TChat got = Next<ListChatResponseMessage>(bob).Chats.Single();
 			Assert.Equal("I WILL BE THERE", got.Content);
