@@ -24,6 +24,7 @@ namespace UnityEngine.StandIn
 		static int placeholderDepth;
 		static readonly List<MonoBehaviour> pendingWake = new List<MonoBehaviour>();
 		internal static GameObject fallbackCamera;
+		static readonly System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool QuitRequested;
@@ -34,11 +35,15 @@ namespace UnityEngine.StandIn
 		/// <summary>Runs when a level replaces the loaded one, after its objects are gone and before the new level's root is made.</summary>
 		public static event Action LevelLoading;
 
+		/// <summary>Runs when Reset has removed every object: the stand-ins drop what a new player start would not have.</summary>
+		public static event Action Resetting;
+
 		/// <summary>Removes every object and pending work, as a new player start.</summary>
 		public static void Reset()
 		{
 			// A second pass takes what OnDestroy made during the first (a singleton asked for again).
 			for (int pass = 0; pass < 2; pass++) foreach (GameObject go in roots.ToList()) DestroyNow(go);
+			Resetting?.Invoke();
 			roots.Clear(); coroutines.Clear(); invokes.Clear(); pendingDestroy.Clear(); endOfFrame.Clear(); pendingWake.Clear();
 			pendingLevel = null; QuitRequested = false; Application.logCallback = null;
 			Time.time = 0f; Time.frameCount = 0; Time.realtimeSinceStartup = 0f;
@@ -77,12 +82,19 @@ namespace UnityEngine.StandIn
 
 		/// <summary>
 		/// Runs frames until the condition holds or the frame budget runs out; tells which. Each frame
-		/// gives the other threads (sockets, HTTP) a millisecond, so the game's own timeouts, counted
-		/// in frames, don't run out before a local answer can arrive.
+		/// gives the other threads (sockets, HTTP) a millisecond; while a WWW request is out, a frame
+		/// lasts its step of real time, as in the Player, so the game's timeouts on it (counted in game
+		/// time) don't run out before a local answer can arrive on a busy machine.
 		/// </summary>
 		public static bool RunUntil(Func<bool> condition, int maxFrames = 3000)
 		{
-			for (int i = 0; i < maxFrames; i++) { if (condition()) return true; Tick(); System.Threading.Thread.Sleep(1); }
+			for (int i = 0; i < maxFrames; i++)
+			{
+				if (condition()) return true;
+				long start = clock.ElapsedMilliseconds;
+				Tick();
+				do System.Threading.Thread.Sleep(1); while (WWW.InFlight > 0 && clock.ElapsedMilliseconds - start < FrameStep * 1000);
+			}
 			return condition();
 		}
 

@@ -25,7 +25,14 @@ public static class PlayerStart
 	/// <summary>Starts the Player as a new process would (no player in memory, a new prefs folder).</summary>
 	public static void Start(GameServerHost server, string prefsFolder = null)
 	{
-		// A connection an earlier run left open is let go first, so its loss doesn't show in this run.
+		Start(server.Port, prefsFolder);
+	}
+
+	/// <summary>The same on a port where no server may listen yet.</summary>
+	public static void Start(int port, string prefsFolder = null)
+	{
+		// The last run lets go of its connection as its process would, before its main-thread calls are dropped: a socket
+		// left open told the next run that it was lost once the server stopped.
 		if (SocketsManager.instance != null) SocketsManager.instance.DisconnectFromServer();
 		AlertDialogModule.ClearAllData();
 		UserContext.instance = null;
@@ -33,7 +40,8 @@ public static class PlayerStart
 		// Nor calls that the last run's sockets queued for the main thread (a late "connection lost").
 		ThreadScheduler.RemoveInvocations(i => true);
 		HNPlayerStateManager.Reset();
-		// Nor the Facebook connector, made with the last run's objects.
+		// Nor the Facebook connector, made with the last run's objects, nor the sign-in module with the last run's listeners
+		// and pending Facebook link.
 		typeof(HNFacebookConnectorWrapper).GetField("_connector", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		DuelContext.Reset();
 		// A new process has no item catalog in memory yet.
@@ -42,7 +50,13 @@ public static class PlayerStart
 			System.Reflection.FieldInfo field = typeof(ItemConfigManager).GetField(name, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
 			field.SetValue(null, field.FieldType == typeof(int) ? (object)0 : null);
 		}
-		Program.Start("127.0.0.1:" + server.Port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
+		typeof(SignInModule).GetField("instance", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
+		// Nor the saloon row's shift for the last run's bosses, nor what its missions noted (the last server's mission ids
+		// start at 1 too).
+		SaloonCharacterManager.POSITION_BASE = SaloonCharacterManager.DEFAULT_POSITION_BASE;
+		MissionScene.needAskForNewMissions = true;
+		MissionDetailDialog.deletedMissionID = -1;
+		Program.Start("127.0.0.1:" + port, prefsFolder ?? Directory.CreateTempSubdirectory("prefs-").FullName);
 	}
 
 	/// <summary>A new player: log in later, then the saloon until its Begin has run.</summary>
