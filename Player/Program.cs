@@ -84,6 +84,14 @@ public static class Program
 		// The mission detail's rows for the conditions before the goal and the boss.
 		foreach (string rows in new[] { "conditionDescs", "conditionUnchecks", "conditionChecks", "conditionArrows" })
 			Engine.EditorFields["MissionDetailDialog." + rows] = new[] { rows + "1", rows + "2", rows + "3" };
+		// The store's index buttons are named after the page they open ("Index_<page>").
+		foreach (string page in new[] { "gunShop:gun-shop", "generalStore:general-store", "westernWear:western-wear", "barberShop:barber-shop", "indianTrading:indian-trading-post", "wampum:wampum" })
+			Engine.PlaceholderNames["StoreViewController." + page.Split(':')[0] + "IndexButton"] = "Index_" + page.Split(':')[1];
+		// The store popup's buttons are named after the handlers they call.
+		Engine.PlaceholderNames["StorePopupController.useButton"] = "UseBtn";
+		Engine.PlaceholderNames["StorePopupController.closeButton"] = "CloseDetailBtn";
+		// Wampum is bought through Google billing, as on the Android build (the billing stand-in answers).
+		Settings.enableGoogleIAB = true;
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;
 		// The desktop player has no Kochava tracker object for LoadingScene to switch on; the game's
 		// own switch turns it off.

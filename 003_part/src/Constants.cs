@@ -188,5 +188,6 @@ public class Constants
 		{ 182, "ChangeDressingMessage" },
 		{ 183, "SetHNUTutorialFixedStepMessage" },
 		{ 184, "GetMyInfoResponseMessage" },
+		{ 185, "GetPlayerItemsResponseMessage" },
 	};
 }
