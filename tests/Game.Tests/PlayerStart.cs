@@ -46,6 +46,9 @@ public static class PlayerStart
 		// and pending Facebook link.
 		typeof(HNFacebookConnectorWrapper).GetField("_connector", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		DuelContext.Reset();
+		// Nor gesture listeners of a duel that the last run left midway (a duel lets go of them only as it ends).
+		foreach (System.Reflection.FieldInfo field in typeof(FingerGestures).GetFields(System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static))
+			if (typeof(System.Delegate).IsAssignableFrom(field.FieldType)) field.SetValue(null, null);
 		// A new process has no item catalog in memory yet.
 		foreach (string name in new[] { "itemConfig", "localData", "localVersion" })
 		{

@@ -67,6 +67,9 @@ public class TutorialTests
 			{
 				Program.Run("tap 480 320");
 				Engine.Tick(20);
+				// The first shot stops the duel until the dynamite (the item at the screen's lower left) is thrown.
+				Program.Run("tap 50 50");
+				Engine.Tick(20);
 			}
 			Click("LevelUpBtn");
 			// The list of what the level brings scrolls to its end before YeeHaw takes a touch.
