@@ -56,8 +56,6 @@ public static class Program
 		// The saloon's practice target is a board on a post that takes a tap.
 		Engine.LevelContents["NGUI/Practice"] = new[] { "Target/BoxCollider" };
 		Engine.LevelPlaces["NGUI/Practice/Target"] = new[] { new Vector3(0f, 2.9f, 0f), Vector3.zero };
-		// A practice cardboard is a board that takes a shot.
-		Engine.LevelContents["Duel/CardboardOpponent"] = new[] { "Board/BoxCollider" };
 		Engine.LevelContents["DuelScene"] = new[] { "DuelManager", "ChallengeAudioController" };
 		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeAudioController", "ChallengeScene" };
 		// The challenge and the duel's run button take a touch by the name of the object touched.

@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class TutorialHead : HNBaseBehaviour
 {
-	[SerializeField] private UILabel label;
+	private UILabel label;
 
 	public static TutorialHead Open()
 	{
