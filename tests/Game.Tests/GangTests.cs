@@ -269,16 +269,19 @@ public class GangTests
 			Assert.Equal(GANG_EDIT_CODE.SUCCESS, server.World.EditGangType(Me(server), GANG_TYPE.OPEN));
 			for (int i = 0; i < 20; i++) Member(server, "Rider" + i, 0, ref mine);
 			Until(() => HideoutContext.GetInstance().gangData.Members.Count == 21);
-			for (int i = 0; i < 10 && !Taps("nextPageButton"); i++)
+			// A page button takes no tap while the street slides or the gang's poll reloads it: the finger tries again.
+			for (int i = 0; i < 20 && !Taps("previousPageButton"); i++)
 			{
-				Program.Run("drag 900 320 100 320");
+				Program.Run(Taps("nextPageButton") ? "click nextPageButton" : "drag 900 320 100 320");
 				Engine.Tick(90);
 			}
-			Program.Run("click nextPageButton");
-			Until(() => Taps("previousPageButton"));
-			Engine.Tick(30);
-			Program.Run("click previousPageButton");
-			Until(() => !Taps("previousPageButton"));
+			Assert.True(Taps("previousPageButton"));
+			for (int i = 0; i < 20 && Taps("previousPageButton"); i++)
+			{
+				Program.Run("click previousPageButton");
+				Engine.Tick(90);
+			}
+			Assert.False(Taps("previousPageButton"));
 
 			Program.Run("click Back");
 			Until(() => SaloonScene.instance != null && SaloonScene.instance.Enable);
