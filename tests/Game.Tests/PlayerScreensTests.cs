@@ -229,11 +229,6 @@ public class PlayerScreensTests
 			Assert.True(Engine.RunUntil(() => Shown<ExhaustedScene>()));
 			Program.Run("click JustWait");
 			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is SaloonScene && SaloonScene.instance.Enable));
-			Program.Run("click WildcatCharacter/male");
-			Assert.True(Engine.RunUntil(() => Shown<ExhaustedScene>()));
-			Program.Run("click GetJuiced");
-			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "StoreScene"));
-			Assert.Equal("general-store-popup?slug=energy_refill", StoreScene.storeItemLink);
 		}
 		finally
 		{

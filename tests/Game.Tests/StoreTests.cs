@@ -273,8 +273,10 @@ public class StoreTests
 			Engine.Reset();
 			PlayerStart.Start(server, prefs);
 			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable && UserContext.instance.me.Energy == 0));
-			// The exhausted screen's Get Juiced.
-			StoreScene.Open("general-store-popup?slug=energy_refill");
+			// With no energy the wildcat shows the exhausted screen, whose Get Juiced opens the refill.
+			Program.Run("click WildcatCharacter/male");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is ExhaustedScene && HNSceneManager.instance.currentScene.Enable));
+			Program.Run("click GetJuiced");
 			Click("015-BuyBtn");
 			Assert.True(Engine.RunUntil(() => UserContext.instance.me.Energy == 5 && Shows("5")));
 			Assert.Equal(5, Me(server).Player.Energy);
