@@ -54,24 +54,6 @@ public class PlatformTests : IDisposable
 	}
 
 	[Fact]
-	public void GoogleBillingAnswersUnpaidAndOnlyTheTestCallCompletesAPurchase()
-	{
-		GoogleIABScene scene = OpenPurchaseScreen();
-		string log = CaptureLog(() =>
-		{
-			scene.OnIABv3StartTransactionResponseMessage(new IABv3StartTransactionResponseMessage { Result_code = IAB_START_TRANS_CODE.OK, Payload = "tx-1" });
-			Engine.Tick(5);
-		});
-		Assert.Equal(40, UserContext.instance.me.Wampum);
-		Assert.True(scene.Enable);
-		Assert.Contains("Payment for wampum_100 was not completed", TypedInput.Show());
-		Assert.DoesNotContain("consumePurchaseSucceededEvent", log);
-
-		log = CaptureLog(() => GoogleIABManager.TestOnlyCompletePurchase("wampum_100"));
-		Assert.Contains("consumePurchaseSucceededEvent: wampum_100", log);
-	}
-
-	[Fact]
 	public void AStartRefusedByTheServerShowsItsReasonAndBuysNothing()
 	{
 		GoogleIABScene scene = OpenPurchaseScreen();

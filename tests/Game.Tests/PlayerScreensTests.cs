@@ -273,10 +273,16 @@ public class PlayerScreensTests
 		{
 			string prefs = ReturningPlayer(server, p => { });
 			Assert.NotNull(UserContext.instance.dailySurpriseItem);
-			// What a duel's result sets, then its way back to the saloon.
-			UserContext.instance.afterOnePlay = true;
-			SaloonScene.Open();
+			// A play: challenged in the saloon, the player runs, and the result's button leads back there.
+			SecondPlayer other = new SecondPlayer(server, "Bob");
+			Assert.True(Engine.RunUntil(() => Me(server).State == PLAYER_STATE.FREE));
+			other.Send(new ChallengeMessage { Opponent_id = Me(server).Player.Id });
+			Assert.True(Engine.RunUntil(() => Shows("[click] Button - Run")));
+			Program.Run("click Button - Run");
+			Assert.True(Engine.RunUntil(() => DuelResult.instance != null && DuelResult.instance.Enable && Shows("[click] CollectRewardBtn")));
+			Program.Run("click CollectRewardBtn");
 			Assert.True(Engine.RunUntil(() => Shown<DailySurpriseScene>() && Shows("5")));
+			other.Close();
 			Program.Run("click CollectRewardBtn");
 			Assert.True(Engine.RunUntil(() => Me(server).Player.Money == 600 && DailySurpriseScene.instance == null && SaloonScene.instance.Enable));
 
