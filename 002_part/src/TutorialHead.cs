@@ -5,7 +5,7 @@ using UnityEngine;
 /// </summary>
 public class TutorialHead : HNBaseBehaviour
 {
-	private UILabel label;
+	[SerializeField] private UILabel label;
 
 	public static TutorialHead Open()
 	{

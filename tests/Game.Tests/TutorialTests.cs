@@ -24,9 +24,10 @@ public class TutorialTests
 		GameServerHost server = PlayerStart.Server("intro");
 		try
 		{
-			// The saloon's camera stands on the practice target, which alone takes a tap.
+			// The saloon's camera stands on the practice target, which alone takes a tap; the guide says why.
 			PlayerStart.NewPlayerInSaloon(server);
 			Assert.Equal((int)TutorialUtils.TUTORIAL_FIXED_STEPS.INTRO, TutorialUtils.CurrentFixedStep);
+			Assert.True(Engine.RunUntil(() => Shows("Let's get some practice before your first duel.")));
 			Assert.Contains(TypedInput.Show(), line => line.StartsWith("[tap ") && line.EndsWith("] Target"));
 			Program.Run("click Target");
 			Click("Next");
