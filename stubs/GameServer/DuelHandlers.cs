@@ -2,7 +2,8 @@
 // sends each the other's player; when both are ready each gets its start (the holster's stop time and both
 // sides' duel data, the weapon's damage from the catalog's levels); shots are relayed and counted against
 // the target's hit points; at 0 hp, or when one runs, both get the finish and the result (bounty, money,
-// level). Rules of the stand-in, not the real server's.
+// level, the winner's mission progress). A mission's boss is a side the server holds: it is ready when the
+// player is, stands and doesn't shoot. Rules of the stand-in, not the real server's.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -26,6 +27,9 @@ namespace GameServerStandIn
 		public Duel(PlayerState challenger, PlayerState challenged) { Sides = new[] { challenger, challenged }; }
 
 		public int SideOf(PlayerState p) { return Sides[0] == p ? 0 : 1; }
+
+		/// <summary>A side the server holds (a mission's boss): no session, no connection.</summary>
+		public bool Held(int side) { return Sides[side].SessionId == null; }
 	}
 
 	public partial class World
@@ -84,22 +88,30 @@ namespace GameServerStandIn
 			{
 				int side = duel.SideOf(client.Player);
 				if (duel.Started || duel.Data[side] != null) return;
-				TWeaponItem weapon = duel.Weapons[side] = world.Weapon(msg.Weapon_slug);
-				int hp = Math.Max(1, client.Player.Player.Life);
-				duel.Data[side] = new TPlayerData
-				{
-					Player_id = client.Player.Player.Id, Hp = hp, Max_hp = hp, Base_hp = hp, State = 1, Protection = 0, Mv = 0,
-					Stand_state_duration_min = 1.5, Stand_state_duration_max = 5.5,
-					Duel_weapon_item = new TPlayerItem { Slug = weapon.Base_info.Slug, Level = weapon.Levels[0].Level, Owned_qty = 1 },
-					Duel_secondary_item = string.IsNullOrEmpty(msg.Secondary_item_slug) ? null : new TPlayerItem { Slug = msg.Secondary_item_slug, Level = 1, Owned_qty = 1 }
-				};
-				duel.Bullets[side] = weapon.Bullet_count;
+				Ready(duel, side, msg.Weapon_slug, msg.Secondary_item_slug);
+				if (duel.Held(1 - side)) Ready(duel, 1 - side, ((HNPlayer)duel.Sides[1 - side].Player).HoldingWeaponSlug, null);
 				if (duel.Data[1 - side] == null) return;
 				duel.Started = true;
 			}
 			TDuelConf conf = new TDuelConf { Holster_scene_stop_time = world.Now + world.HolsterSeconds };
 			for (int s = 0; s < 2; s++)
 				duel.Sides[s].Connection?.Send(new DuelStartMessage { Conf = conf, My_data = duel.Data[s], Opponent_data = duel.Data[1 - s] });
+		}
+
+		/// <summary>A side's duel data: its hit points, the weapon it brings (at its first level) loaded.</summary>
+		void Ready(Duel duel, int side, string weaponSlug, string secondarySlug)
+		{
+			TPlayer player = duel.Sides[side].Player;
+			TWeaponItem weapon = duel.Weapons[side] = world.Weapon(weaponSlug);
+			int hp = Math.Max(1, player.Life);
+			duel.Data[side] = new TPlayerData
+			{
+				Player_id = player.Id, Hp = hp, Max_hp = hp, Base_hp = hp, State = 1, Protection = 0, Mv = 0,
+				Stand_state_duration_min = 1.5, Stand_state_duration_max = 5.5,
+				Duel_weapon_item = new TPlayerItem { Slug = weapon.Base_info.Slug, Level = weapon.Levels[0].Level, Owned_qty = 1 },
+				Duel_secondary_item = string.IsNullOrEmpty(secondarySlug) ? null : new TPlayerItem { Slug = secondarySlug, Level = 1, Owned_qty = 1 }
+			};
+			duel.Bullets[side] = weapon.Bullet_count;
 		}
 
 		/// <summary>Running away: before the start the runner just loses the duel, once it began the other wins it.</summary>
@@ -215,14 +227,22 @@ namespace GameServerStandIn
 			}
 			string desc = result == DUEL_RESULT_CODE.DUEL_FINISHED ? winner.Name + " outdrew " + loser.Name + "."
 				: loser.Name + " ran from " + winner.Name + ".";
+			// A fought duel counts toward the winner's missions (or completes the boss's). The result shows the winner as
+			// before the mission's reward, which the mission scene collects, with the new mission rank.
+			TPlayer shown = new HNPlayer(winner);
+			MissionRankUpRewardMessage rankUp = null;
+			MissionProgressMessageList progress = result == DUEL_RESULT_CODE.ESCAPE_BEFORE_DUEL || duel.Held(winnerSide) ? null
+				: world.MissionProgress(duel.Sides[winnerSide], "duel", true, loser.Id, out rankUp);
+			shown.Mission_rank_info = winner.Mission_rank_info;
 			for (int s = 0; s < 2; s++)
 			{
 				if (result == DUEL_RESULT_CODE.DUEL_FINISHED)
 					duel.Sides[s].Connection?.Send(new DuelFinishMessage { Result = result, Winner_id = winner.Id });
 				duel.Sides[s].Connection?.Send(new DuelResult2Message
 				{
-					Winner = winner, Loser = loser, Result = result, Desc = desc, Desc1 = string.Empty, Desc2 = string.Empty,
-					Winner_collected_bounty = bounty, Winner_collected_money = money, NewLevel = s == winnerSide ? newLevel : null
+					Winner = shown, Loser = loser, Result = result, Desc = desc, Desc1 = string.Empty, Desc2 = string.Empty,
+					Winner_collected_bounty = bounty, Winner_collected_money = money, NewLevel = s == winnerSide ? newLevel : null,
+					Mission_progress = s == winnerSide ? progress : null, Mission_rankup_reward = s == winnerSide ? rankUp : null
 				});
 			}
 		}

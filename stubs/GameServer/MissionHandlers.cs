@@ -1,6 +1,7 @@
 // Stand-in for the game server: the players' wanted missions. Each player has three slots; a mission waits until its
 // activation time (or is bought with wampum), then counts the duels won (or the thefts) its goal asks for, then puts its
-// boss in town; beating the boss completes it, with its reward and rank points. The missions come from missions.json
+// boss in town; challenging him starts a duel against him (DuelHandlers.cs); beating him completes the mission, with its
+// reward and rank points. The missions come from missions.json
 // beside it, the rank titles and the day's limit from there and settings.json.
 using System;
 using System.Collections.Generic;
@@ -222,7 +223,15 @@ namespace GameServerStandIn
 		public void OnChallengeMissionBossMessage(ChallengeMissionBossMessage msg)
 		{
 			HNPlayer boss = client.Player == null ? null : world.MissionBoss(client.Player, msg.Mission_id, msg.Mission_boss_id);
-			if (boss != null && client.Player.Player.Energy > 0) client.Send(new ChallengedMessage { Opponent = boss, Challenge_reason = "mission_boss" });
+			if (boss != null && client.Player.Player.Energy > 0)
+			{
+				lock (world)
+				{
+					client.Player.Duel = new Duel(client.Player, new PlayerState { Player = boss });
+					world.SetState(client.Player, PLAYER_STATE.IN_DUEL);
+				}
+				client.Send(new ChallengedMessage { Opponent = boss, Challenge_reason = "mission_boss" });
+			}
 			else if (boss != null) client.Send(new ChallengeFailedMessage { Dialog = new TDialog { Slug = "challenge_failed_exhausted", Title = "Exhausted", Desc = "You have no energy left to duel. Rest a while, then come back." } });
 			else client.Send(new ChallengeFailedMessage { Dialog = new TDialog { Slug = "challenge_failed_no_boss", Title = "Not in town", Desc = "This boss is not in town: finish the mission's goal first." } });
 		}

@@ -146,8 +146,8 @@ namespace GameServerStandIn
 			client.Send(new UnblockPlayerResponseMessage { Code = removed ? GENERIC_CODE.SUCCESS : GENERIC_CODE.FAILED });
 		}
 
-		/// <summary>A steal takes a tenth of the opponent's silver for one energy; with no energy left nothing moves and the
-		/// server says why.</summary>
+		/// <summary>A steal takes a tenth of the opponent's silver for one energy and counts toward the thief's missions; with no
+		/// energy left nothing moves and the server says why.</summary>
 		public void OnStealMoneyMessage(StealMoneyMessage msg)
 		{
 			PlayerState me = client.Player, other = world.PlayerById(msg.Opponent_id);
@@ -167,7 +167,8 @@ namespace GameServerStandIn
 				me.Player.Energy--;
 			}
 			world.AddJournal(other, me, "stole $" + stolen + " from you.");
-			client.Send(new StealMoneyResponseMessage { Steal_money = stolen, Opponent_money = other.Player.Money, Is_cost_energy = true });
+			MissionProgressMessageList progress = world.MissionProgress(me, "steal", true, other.Player.Id, out MissionRankUpRewardMessage rankUp);
+			client.Send(new StealMoneyResponseMessage { Steal_money = stolen, Opponent_money = other.Player.Money, Is_cost_energy = true, Mission_progress = progress, Mission_rankup_reward = rankUp });
 		}
 	}
 }

@@ -191,8 +191,12 @@ public class DuelTests
 			// The list of what the level brings scrolls to its end before YeeHaw takes a touch.
 			Assert.True(Engine.RunUntil(() => Shows("[click] YeeHaw") && Shows("Take on Wildcat.")));
 			Program.Run("click YeeHaw");
+			// The win counts toward the mission that is on: the mission scene shows it on the way to the saloon.
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is MissionScene missions && missions.Enable && Shows("Wanted")));
+			Program.Run("click ContinueBtn");
 			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
 			Assert.Equal(2, UserContext.instance.me.Level);
+			Assert.Equal(1, Me(server).Missions[0].Count);
 		}
 		finally
 		{
