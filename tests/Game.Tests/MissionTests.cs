@@ -201,53 +201,48 @@ public class MissionTests
 	}
 
 	/// <summary>
-	/// The boss is beaten: the duel result would carry the server's Mission_progress, which the result screen hands to the
-	/// mission manager with the SendSignal option (DuelResult.InitData); with the old missions kept the mission scene opens
-	/// (DuelResult.GoToNextScene) and the reward is collected. The duel itself is left out.
+	/// The boss is fought as a player fights him: from his figure, through the challenge, the holster and the duel, where he
+	/// stands and the player's taps bring him down. The duel's result carries the server's mission progress and rank-up; the
+	/// mission scene that follows collects the mission's reward, then the rank the mission's star completes.
 	/// </summary>
 	[Fact]
-	public void ABeatenBossCompletesTheMissionAndItsRewardIsCollectedInTheMissionScene()
+	public void ABeatenBossCompletesTheMissionAndTheMissionSceneCollectsItsRewardAndTheRankUp()
 	{
 		GameServerHost server = PlayerStart.Server();
 		try
 		{
+			server.World.HolsterSeconds = 1;
 			PlayerState me = SaloonWithMissions(server);
 			MissionRecord first = BossInTown(me);
-			MissionProgressMessageList progress = server.World.MissionProgress(me, "duel", true, first.BossId, out MissionRankUpRewardMessage rankUp);
-			Assert.Equal(MissionState.COMPLETED, progress.Mission_list.Single().Mission_state);
-			Assert.Equal(300, progress.Mission_reward.Mission_curstep_reward_money);
-			Assert.Null(rankUp);
+			// One star short of the next rank.
+			me.Player.Mission_rank_info.Current_points = 2;
+			Program.Run("click Boss_" + first.Id + "/male");
+			Until(() => HNSceneManager.instance.currentScene is BossDetailScene scene && scene.Enable && Shows("[click] Challenge"));
+			Program.Run("click Challenge");
+			Until(() => Application.loadedLevelName == "ChallengeScene" && Shows("[click] Button - Fight"));
+			Program.Run("click Button - Fight");
+			Until(() => DuelManager.duelScene != null && DuelManager.duelScene.Running);
+			// The gun is drawn; a tap fires when it is ready again.
+			Engine.Tick(60);
+			for (int i = 0; i < 300 && me.Duel != null; i++)
+			{
+				Program.Run("tap 480 320");
+				Engine.RunUntil(() => me.Duel == null, 10);
+			}
+			Until(() => DuelResult.instance != null && DuelResult.instance.Enable && Shows("Stranger" + me.Player.Id + " outdrew Black Bart."));
+			Assert.Equal(MissionState.COMPLETED, first.State);
+			Program.Run("click CollectRewardBtn");
 
-			UserContext.instance.missionManager.UpdateMissionInfo(progress.Mission_list, MissionManager.UpdateMissionOption.SendSignal);
-			UserContext.instance.missionManager.pendingMissionRewardInfo = new PendingMissionRewardInfo(progress.Mission_reward);
-			Assert.True(UserContext.instance.missionManager.hasOldMissionData);
-			MissionScene.Open();
 			Until(() => HNSceneManager.instance.currentScene is MissionScene scene && scene.Enable && Shows("Mission complete!"));
 			Program.Run("click CollectRewardBtn");
-			Until(() => UserContext.instance.me.Money == 800 && UserContext.instance.me.Wampum == 11);
-			// The server paid the same, and the next list has a new mission in the slot.
-			Assert.Equal(800, me.Player.Money);
-			Until(() => Shows("New mission") && me.Missions[0].Id != first.Id);
-		}
-		finally
-		{
-			PlayerStart.Stop(server);
-		}
-	}
-
-	[Fact]
-	public void ARankUpThatComesOnItsOwnWaitsForTheMissionSceneToCollectIt()
-	{
-		GameServerHost server = PlayerStart.Server();
-		try
-		{
-			PlayerState me = SaloonWithMissions(server);
-			me.Connection.Send(new MissionRankUpRewardMessage { Rank_info = new TMissionRankInfo { Rank_level = 2, Rank_title = "Wrangler", Current_points = 0, Max_points = 6 }, Rankup_reward_wampum = 5, Rankup_reward_money = 1000 });
-			Until(() => UserContext.instance.missionManager.pendingMissionRankUpInfo != null);
-			MissionScene.Open();
-			Until(() => HNSceneManager.instance.currentScene is MissionScene scene && scene.Enable && Shows("Promoted!"));
+			Until(() => UserContext.instance.me.Money == 800 && UserContext.instance.me.Wampum == 11 && Shows("Promoted!"));
 			Program.Run("click CollectRewardBtn");
-			Until(() => UserContext.instance.me.Wampum == 15 && UserContext.instance.me.Money == 1500);
+			Until(() => UserContext.instance.me.Money == 1800 && UserContext.instance.me.Wampum == 16);
+			// The server paid the same, and the next list has a new mission in the slot.
+			Assert.Equal(1800, me.Player.Money);
+			Assert.Equal(16, me.Player.Wampum);
+			Assert.Equal("Wrangler", me.Player.Mission_rank_info.Rank_title);
+			Until(() => Shows("New mission") && me.Missions[0].Id != first.Id);
 		}
 		finally
 		{
