@@ -82,6 +82,8 @@ public static class Program
 		// The mission detail's rows for the conditions before the goal and the boss.
 		foreach (string rows in new[] { "conditionDescs", "conditionUnchecks", "conditionChecks", "conditionArrows" })
 			Engine.EditorFields["MissionDetailDialog." + rows] = new[] { rows + "1", rows + "2", rows + "3" };
+		// The casino table store's category buttons, each holding its icon (one for each category of its items file).
+		Engine.EditorFields["CASInGameStorePopOverViewController.categoryIconSprites"] = new[] { "Category1/Icon", "Category2/Icon" };
 		// The store's index buttons are named after the page they open ("Index_<page>").
 		foreach (string page in new[] { "gunShop:gun-shop", "generalStore:general-store", "westernWear:western-wear", "barberShop:barber-shop", "indianTrading:indian-trading-post", "wampum:wampum" })
 			Engine.PlaceholderNames["StoreViewController." + page.Split(':')[0] + "IndexButton"] = "Index_" + page.Split(':')[1];

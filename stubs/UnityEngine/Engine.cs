@@ -66,7 +66,8 @@ namespace UnityEngine.StandIn
 			{
 				List<MonoBehaviour> fresh = Live().Where(mb => !mb.started).ToList();
 				if (fresh.Count == 0) break;
-				foreach (MonoBehaviour mb in fresh) if (!mb.started) { mb.started = true; Call(mb, "Start"); }
+				// As in the engine, one that an earlier Start turned off waits for its Start until it is on again.
+				foreach (MonoBehaviour mb in fresh) if (!mb.started && mb.enabled && !mb.destroyed && mb.gameObject.activeInHierarchy) { mb.started = true; Call(mb, "Start"); }
 			}
 			foreach (MonoBehaviour mb in Live()) if (mb.started) Call(mb, "Update");
 			RunCoroutines(c => !(c.waiting is WaitForEndOfFrame));
@@ -307,6 +308,8 @@ namespace UnityEngine.StandIn
 						if (value != null) continue;
 						// Unity never leaves a serialized string null.
 						if (f.FieldType == typeof(string)) { f.SetValue(o, ""); continue; }
+						// Nor a field of a serializable class of the game's.
+						if (f.FieldType.IsSerializable && f.FieldType.IsClass && !f.FieldType.IsArray && f.FieldType.Assembly == o.GetType().Assembly && f.FieldType.GetConstructor(Type.EmptyTypes) != null) { f.SetValue(o, Activator.CreateInstance(f.FieldType)); continue; }
 						// Unity makes a serialized array or list that the editor left empty.
 						if (f.FieldType.IsArray) f.SetValue(o, Array.CreateInstance(f.FieldType.GetElementType(), 0));
 						// Sounds are blank: a list of them that the editor filled holds one blank sound.
@@ -314,6 +317,8 @@ namespace UnityEngine.StandIn
 						if (f.FieldType == typeof(AnimationCurve)) f.SetValue(o, new AnimationCurve());
 						if (f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)) f.SetValue(o, Activator.CreateInstance(f.FieldType));
 						if (!IsReference(f.FieldType)) continue;
+						// A collider field named as the engine's shortcut to the object's own collider is that collider.
+						if (o == owner && f.Name == "collider" && typeof(Collider).IsAssignableFrom(f.FieldType)) { f.SetValue(o, owner.gameObject.GetComponents(f.FieldType).FirstOrDefault() ?? owner.gameObject.AddComponent(f.FieldType)); continue; }
 						// A link back to the game's component that holds this one is that component, as the editor set it; so is a
 						// link of the same name and class to one made already in the same screen (a field of the component's own),
 						// but for one inside another object of the component's kind (a second table's).
@@ -371,8 +376,8 @@ namespace UnityEngine.StandIn
 		/// <summary>
 		/// What the editor set on a prefab's field that neither the code nor the rules here tell, by "Class.field" (the
 		/// component's class or a base class that declares the field): an object for each entry (one for a single field, one
-		/// for each element of an array or list), made as a placeholder is. An entry is the object's name, then the game's
-		/// components it holds besides the field's type, "field=value" for their serialized fields and "@x,y,z" for where it
+		/// for each element of an array or list), made as a placeholder is. An entry is the object's name (a path "A/B": B inside
+		/// a new A), then the game's components it holds besides the field's type, "field=value" for their serialized fields and "@x,y,z" for where it
 		/// stands, blank-separated.
 		/// </summary>
 		public static readonly Dictionary<string, string[]> EditorFields = new Dictionary<string, string[]>();
@@ -389,7 +394,8 @@ namespace UnityEngine.StandIn
 			foreach (string entry in entries)
 			{
 				string[] words = entry.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-				GameObject go = Placeholder(words[0], group);
+				GameObject go = group.gameObject;
+				foreach (string name in words[0].Split('/')) go = Placeholder(name, go.transform);
 				foreach (string w in words.Skip(1).Where(w => !w.Contains('=') && !w.StartsWith("@"))) go.AddComponent(FindType(w));
 				if (IsButton(f)) go.AddComponent<BoxCollider>();
 				object item = type == typeof(GameObject) ? go : (object)(go.GetComponents(type).FirstOrDefault() ?? go.AddComponent(PlaceholderType(new[] { owner }, type) ?? type));

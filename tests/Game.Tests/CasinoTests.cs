@@ -268,4 +268,43 @@ public class CasinoTests
 			PlayerStart.Stop(server);
 		}
 	}
+
+	[Fact]
+	public void TheTablesStoreSellsAnItemForTheBanksChipsAndOneGiftAtATime()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			PlayerState me = server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
+			me.TutorialLevel = BJTutorialLevel.GAME;
+			Program.Run("drag 100 320 600 320");
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.EndsWith("] CasinoEntrance"))));
+			Program.Run("click CasinoEntrance");
+			Assert.True(Engine.RunUntil(LobbyReady));
+			Program.Run("click QuickMatch");
+			// The store's two categories, each with the items of the store's file that the server sells.
+			Assert.True(Engine.RunUntil(() => Shows("[click] gifts") && Shows("[click] 0000000050 Whiskey")));
+			Program.Run("click inGameStoreButton");
+			Engine.Tick(60);
+			Program.Run("click gifts");
+			Assert.True(Engine.RunUntil(() => Shows("Rose") && Shows("Cigar")));
+			Program.Run("click drinks");
+			Assert.True(Engine.RunUntil(() => Shows("Whiskey") && !Shows("Rose")));
+			Program.Run("click 0000000050 Whiskey");
+			Assert.True(Engine.RunUntil(() => Shows("[click] buyForMeButton") && Shows("[click] buyForOpponentButton")));
+			Program.Run("click buyForMeButton");
+			Assert.True(Engine.RunUntil(() => me.Chips == 450 && me.Item == "whiskey"));
+			Program.Run("click buyForOpponentButton");
+			Assert.True(Engine.RunUntil(() => me.Chips == 400 && me.Room.HouseItem == "whiskey"));
+			// A second gift while the first runs is refused and costs nothing.
+			Program.Run("click buyForOpponentButton");
+			Engine.Tick(60);
+			Assert.Equal(400, me.Chips);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
 }
