@@ -2,7 +2,8 @@
 // free to duel) puts both in a duel and sends each the other's player; when both are ready each gets its start (the holster's stop time and both
 // sides' duel data, the weapon's damage from the catalog's levels); shots are relayed and counted against
 // the target's hit points; at 0 hp, or when one runs, both get the finish and the result (bounty, money,
-// level, the winner's mission progress). A mission's boss is a side the server holds: it is ready when the
+// level, the winner's mission progress; a player's first win over another player asks for a review, the dialog whose
+// slug the game shows as a comic). A mission's boss is a side the server holds: it is ready when the
 // player is, stands and doesn't shoot. Rules of the stand-in, not the real server's.
 using System;
 using System.Collections.Generic;
@@ -246,6 +247,8 @@ namespace GameServerStandIn
 			MissionProgressMessageList progress = result == DUEL_RESULT_CODE.ESCAPE_BEFORE_DUEL || duel.Held(winnerSide) ? null
 				: world.MissionProgress(duel.Sides[winnerSide], "duel", true, loser.Id, out rankUp);
 			shown.Mission_rank_info = winner.Mission_rank_info;
+			TDialog review = result == DUEL_RESULT_CODE.DUEL_FINISHED && winner.Win_count == 1 && !duel.Held(1 - winnerSide)
+				? new TDialog { Slug = "review-in-itune-first-time", Title = "Your first win", Desc = "Tell other gunslingers how you like the game.", Yes_btn = "OK" } : null;
 			for (int s = 0; s < 2; s++)
 			{
 				if (result == DUEL_RESULT_CODE.DUEL_FINISHED)
@@ -254,7 +257,8 @@ namespace GameServerStandIn
 				{
 					Winner = shown, Loser = loser, Result = result, Desc = desc, Desc1 = string.Empty, Desc2 = string.Empty,
 					Winner_collected_bounty = bounty, Winner_collected_money = money, NewLevel = s == winnerSide ? newLevel : null,
-					Mission_progress = s == winnerSide ? progress : null, Mission_rankup_reward = s == winnerSide ? rankUp : null
+					Mission_progress = s == winnerSide ? progress : null, Mission_rankup_reward = s == winnerSide ? rankUp : null,
+					Dialog = s == winnerSide ? review : null
 				});
 			}
 		}

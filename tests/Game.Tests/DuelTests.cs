@@ -194,6 +194,11 @@ public class DuelTests
 			// The win counts toward the mission that is on: the mission scene shows it on the way to the saloon.
 			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is MissionScene missions && missions.Enable && Shows("Wanted")));
 			Program.Run("click ContinueBtn");
+			// The first win's review dialog opens as the comic at the saloon's start; Next closes it and the dialog shows.
+			Assert.True(Engine.RunUntil(() => ComicScene.instance != null && ComicScene.instance.Enable && Shows("Enjoying the game?")));
+			Program.Run("click Next");
+			Assert.True(Engine.RunUntil(() => ComicScene.instance == null && AlertDialogModule.CurrentAlerting && Shows("Your first win")));
+			Program.Run("click Button_OK");
 			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
 			Assert.Equal(2, UserContext.instance.me.Level);
 			Assert.Equal(1, Me(server).Missions[0].Count);

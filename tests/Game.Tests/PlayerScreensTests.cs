@@ -297,23 +297,4 @@ public class PlayerScreensTests
 			PlayerStart.Stop(server);
 		}
 	}
-	[Fact]
-	public void TheComicOfADuelsDialogShowsInTheSaloonAndNextClosesIt()
-	{
-		GameServerHost server = PlayerStart.Server();
-		try
-		{
-			PlayerStart.NewPlayerInSaloon(server);
-			// What a duel's result keeps for the saloon, then its way back there.
-			UserContext.instance.dialogToShowInSaloon = new TDialog { Slug = "review-in-itune-first-time", Title = "Howdy", Yes_btn = "OK" };
-			SaloonScene.Open();
-			Assert.True(Engine.RunUntil(() => Shown<ComicScene>() && Shows("Enjoying the game?")));
-			Program.Run("click Next");
-			Assert.True(Engine.RunUntil(() => ComicScene.instance == null && AlertDialogModule.CurrentAlerting && Shows("Howdy")));
-		}
-		finally
-		{
-			PlayerStart.Stop(server);
-		}
-	}
 }
