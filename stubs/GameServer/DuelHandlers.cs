@@ -1,10 +1,10 @@
 // Stand-in for the game server: duels between two online players. A challenge (of a player, or the wildcat's of anyone
-// free to duel) puts both in a duel and sends each the other's player; when both are ready each gets its start (the holster's stop time and both
-// sides' duel data, the weapon's damage from the catalog's levels); shots are relayed and counted against
-// the target's hit points; at 0 hp, or when one runs, both get the finish and the result (bounty, money,
+// free to duel) puts both in a duel and sends each the other's player; when both are ready each gets its start (the
+// holster's stop time and both sides' duel data, the weapon's damage from the catalog's levels); shots are relayed and
+// counted against the target's hit points; at 0 hp, or when one runs, both get the finish and the result (bounty, money,
 // level, the winner's mission progress; a player's first win over another player asks for a review, the dialog whose
-// slug the game shows as a comic). A mission's boss is a side the server holds: it is ready when the
-// player is, stands and doesn't shoot. Rules of the stand-in, not the real server's.
+// slug the game shows as a comic). A mission's boss is a side the server holds: it is ready when the player is, stands
+// and doesn't shoot. Rules of the stand-in, not the real server's.
 using System;
 using System.Collections.Generic;
 using System.Linq;

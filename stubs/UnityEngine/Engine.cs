@@ -377,8 +377,8 @@ namespace UnityEngine.StandIn
 		/// What the editor set on a prefab's field that neither the code nor the rules here tell, by "Class.field" (the
 		/// component's class or a base class that declares the field): an object for each entry (one for a single field, one
 		/// for each element of an array or list), made as a placeholder is. An entry is the object's name (a path "A/B": B inside
-		/// a new A), then the game's components it holds besides the field's type, "field=value" for their serialized fields and "@x,y,z" for where it
-		/// stands, blank-separated.
+		/// a new A), then the game's components it holds besides the field's type, "field=value" for their serialized fields
+		/// and "@x,y,z" for where it stands, blank-separated.
 		/// </summary>
 		public static readonly Dictionary<string, string[]> EditorFields = new Dictionary<string, string[]>();
 

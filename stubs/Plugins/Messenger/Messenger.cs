@@ -2,7 +2,8 @@
 // callers: listeners by event name (the texts of the game's MessengerEventType), broadcasts with 0 to 2 arguments.
 // The game declares the Callback delegates itself (Common_Types.cs), so listeners are taken as any delegate
 // (a Callback or a method group) and told apart by method and target. As the original does, a level change
-// drops every listener whose event was not marked permanent; the engine's Reset drops those of objects. A broadcast nobody listens to does nothing.
+// drops every listener whose event was not marked permanent; the engine's Reset drops those of objects. A broadcast
+// nobody listens to does nothing.
 using System;
 using System.Collections.Generic;
 using System.Linq;
