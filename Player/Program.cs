@@ -51,8 +51,12 @@ public static class Program
 		// The sign-up stage's camera faces the two characters that stand, turned to it, at the stage's centre.
 		Engine.LevelContents["SignUp3DScene"] = new[] { "SignUp3DScene", "Main Camera/Camera" };
 		Engine.LevelPlaces["SignUp3DScene/Main Camera"] = Engine.LevelPlaces["SignUp3DScene/renderCamera"] = new[] { new Vector3(0f, 5.5f, -30f), Vector3.zero };
-		// The duel's player stands ten metres before the opponent, facing them.
-		Engine.LevelPlaces["Duel/Player"] = new[] { new Vector3(0f, 0f, -10f), Vector3.zero };
+		// The duel's player faces the opponent from so far (40) that the stretch the opponent walks (x -9 to 22, as his
+		// controller bounds it) lies within the aim's turn (30 degrees each way); his eyes are as high as the duel's items aim
+		// on the opponent (4.6 above his feet), so that the phone held up (tilt 0 -0.7 -0.7) looks at the opponent's body.
+		Engine.LevelPlaces["Duel/Player"] = new[] { new Vector3(0f, 4.6f, -40f), Vector3.zero };
+		// The duel's GUI camera stands at the viewport's centre, where its crosshair is drawn (its x is the crosshair's).
+		Engine.LevelPlaces["NGUI/DuelScene/GUICamera"] = new[] { new Vector3(0.5f, 0.5f, 0f), Vector3.zero };
 		// The saloon's practice target is a board on a post that takes a tap.
 		Engine.LevelContents["NGUI/Practice"] = new[] { "Target/BoxCollider" };
 		Engine.LevelPlaces["NGUI/Practice/Target"] = new[] { new Vector3(0f, 2.9f, 0f), Vector3.zero };

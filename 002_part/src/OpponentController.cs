@@ -602,7 +602,7 @@ public class OpponentController : CharacterBaseController
         // Movement per frame is capped at the distance left, so the avatar stops on the target and
         // never passes it; mvTimeScale slows or speeds it along with the clips.
         moveDist = mvTimeScale * Mathf.Min(Mathf.Abs(dist), opponentDataMv * mvFactor * Time.deltaTime);
-        transform.Translate(moveDist * transDir, 0, 0);
+        transform.Translate(new Vector3(moveDist * transDir, 0, 0), Space.World);
     }
 
     /// <summary>

@@ -16,7 +16,7 @@ public class UIPanel : MonoBehaviour
 public class UIRoot : MonoBehaviour
 {
 	// The stand-in's screen height, so that one UI unit is one pixel.
-	public int manualHeight = 640;
+	public int manualHeight = 960;
 }
 
 public class UIAnchor : MonoBehaviour

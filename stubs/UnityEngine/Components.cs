@@ -134,12 +134,15 @@ namespace UnityEngine
 
 	public class Camera : Behaviour
 	{
-		/// <summary>A scene has its main camera: with none tagged so, a placeholder one stands for it.</summary>
+		/// <summary>A scene has its main camera: with none tagged so, the first enabled camera whose projection the code shaped
+		/// as a 3D view stands for the one the editor tagged (the duel's player camera); with none, a placeholder one.</summary>
 		public static Camera main
 		{
 			get
 			{
 				GameObject go = GameObject.FindWithTag("MainCamera");
+				Camera shaped = go == null || go == StandIn.Engine.fallbackCamera ? allCameras.FirstOrDefault(c => c.projectionSet != null && !c.orthographic) : null;
+				if (shaped != null) return shaped;
 				if (go == null) { go = StandIn.Engine.fallbackCamera = StandIn.Engine.Placeholder("Main Camera", null); go.tag = "MainCamera"; }
 				return go.GetComponent<Camera>();
 			}
@@ -147,7 +150,10 @@ namespace UnityEngine
 		public static Camera[] allCameras { get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray(); } }
 		public Rect pixelRect { get { return new Rect(0f, 0f, Screen.width, Screen.height); } }
 
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth, aspect = 1.5f;
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+		float aspectSet;
+		/// <summary>The screen's width over its height, unless the code sets one.</summary>
+		public float aspect { get { return aspectSet > 0f ? aspectSet : (float)Screen.width / Screen.height; } set { aspectSet = value; } }
 		public bool orthographic;
 		public int cullingMask = -1;
 		public Color backgroundColor;
@@ -157,35 +163,52 @@ namespace UnityEngine
 		public float pixelWidth { get { return Screen.width; } }
 		public float pixelHeight { get { return Screen.height; } }
 
-		public Matrix4x4 projectionMatrix = Matrix4x4.identity;
+		Matrix4x4? projectionSet;
+		/// <summary>The projection the camera's rays and screen points go through: the one the code set (an off-centre one
+		/// shifts the picture), else the one its field of view, aspect and clip planes make.</summary>
+		public Matrix4x4 projectionMatrix
+		{
+			get
+			{
+				if (projectionSet != null) return projectionSet.Value;
+				float f = 1f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
+				Matrix4x4 m = Matrix4x4.zero;
+				m[0, 0] = f / aspect; m[1, 1] = f; m[2, 2] = -(farClipPlane + nearClipPlane) / (farClipPlane - nearClipPlane);
+				m[2, 3] = -2f * farClipPlane * nearClipPlane / (farClipPlane - nearClipPlane); m[3, 2] = -1f;
+				return m;
+			}
+			set { projectionSet = value; }
+		}
 
-		public void ResetProjectionMatrix() { projectionMatrix = Matrix4x4.identity; }
+		public void ResetProjectionMatrix() { projectionSet = null; }
 		public Matrix4x4 cameraToWorldMatrix { get { return transform.localToWorldMatrix; } }
 
 		public void CopyFrom(Camera other)
 		{
 			fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane; orthographicSize = other.orthographicSize;
 			depth = other.depth; aspect = other.aspect; orthographic = other.orthographic; cullingMask = other.cullingMask; backgroundColor = other.backgroundColor;
-			clearFlags = other.clearFlags; rect = other.rect; projectionMatrix = other.projectionMatrix;
+			clearFlags = other.clearFlags; rect = other.rect; projectionSet = other.projectionSet;
 			transform.position = other.transform.position; transform.rotation = other.transform.rotation;
 		}
 
 		public Vector3 ScreenToViewportPoint(Vector3 s) { return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }
 
-		// A simple pinhole camera looking along the transform's forward.
+		// A pinhole camera looking along the transform's forward, through its projection (the view's x and y over the
+		// depth z, shifted by the projection's off-centre terms).
 		public Vector3 WorldToScreenPoint(Vector3 p)
 		{
 			Vector3 v = transform.InverseTransformPoint(p);
 			if (orthographic) return new Vector3(Screen.width / 2f + v.x / orthographicSize * Screen.height / 2f, Screen.height / 2f + v.y / orthographicSize * Screen.height / 2f, v.z);
-			float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f), z = v.z == 0f ? 1e-5f : v.z;
-			return new Vector3(Screen.width / 2f + v.x * f / z, Screen.height / 2f + v.y * f / z, v.z);
+			Matrix4x4 m = projectionMatrix;
+			float z = v.z == 0f ? 1e-5f : v.z;
+			return new Vector3((m[0, 0] * v.x / z - m[0, 2] + 1f) * Screen.width / 2f, (m[1, 1] * v.y / z - m[1, 2] + 1f) * Screen.height / 2f, v.z);
 		}
 
 		public Vector3 ScreenToWorldPoint(Vector3 s)
 		{
 			if (orthographic) return transform.TransformPoint(new Vector3((s.x - Screen.width / 2f) * orthographicSize * 2f / Screen.height, (s.y - Screen.height / 2f) * orthographicSize * 2f / Screen.height, s.z));
-			float f = Screen.height / 2f / Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2f);
-			return transform.TransformPoint(new Vector3((s.x - Screen.width / 2f) * s.z / f, (s.y - Screen.height / 2f) * s.z / f, s.z));
+			Matrix4x4 m = projectionMatrix;
+			return transform.TransformPoint(new Vector3((s.x * 2f / Screen.width - 1f + m[0, 2]) * s.z / m[0, 0], (s.y * 2f / Screen.height - 1f + m[1, 2]) * s.z / m[1, 1], s.z));
 		}
 
 		public Vector3 WorldToViewportPoint(Vector3 p) { Vector3 s = WorldToScreenPoint(p); return new Vector3(s.x / Screen.width, s.y / Screen.height, s.z); }

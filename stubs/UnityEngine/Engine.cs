@@ -1035,7 +1035,7 @@ namespace UnityEngine.StandIn
 
 		/// <summary>
 		/// The 3D objects a finger can tap now: each enabled collider that takes no touch of its own, with the point on the
-		/// 960x640 screen where a tap's ray through the main camera hits it first.
+		/// screen where a tap's ray through the main camera hits it first.
 		/// </summary>
 		public static List<KeyValuePair<GameObject, Vector2>> TapTargets()
 		{

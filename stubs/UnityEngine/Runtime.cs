@@ -122,10 +122,11 @@ namespace UnityEngine
 		public static bool multiTouchEnabled;
 	}
 
+	/// <summary>The 640x960 portrait screen the game is made for (its UI roots, aim spread and camera shaping).</summary>
 	public static class Screen
 	{
-		public static int width { get { return 960; } }
-		public static int height { get { return 640; } }
+		public static int width { get { return 640; } }
+		public static int height { get { return 960; } }
 	}
 
 	/// <summary>Key/value settings kept in a file in the working folder (Folder), written at each change.</summary>

@@ -84,7 +84,7 @@ public class CasinoTests
 	{
 		PlayerStart.NewPlayerInSaloon(server);
 		PlayerState me = server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
-		Program.Run("drag 100 320 600 320");
+		Program.Run("drag 67 480 400 480");
 		Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.EndsWith("] CasinoEntrance"))));
 		Program.Run("click CasinoEntrance");
 		Assert.True(Engine.RunUntil(LobbyReady));
@@ -278,7 +278,7 @@ public class CasinoTests
 			PlayerStart.NewPlayerInSaloon(server);
 			PlayerState me = server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
 			me.TutorialLevel = BJTutorialLevel.GAME;
-			Program.Run("drag 100 320 600 320");
+			Program.Run("drag 67 480 400 480");
 			Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.EndsWith("] CasinoEntrance"))));
 			Program.Run("click CasinoEntrance");
 			Assert.True(Engine.RunUntil(LobbyReady));

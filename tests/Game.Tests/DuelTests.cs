@@ -23,7 +23,8 @@ public class DuelTests
 		return other;
 	}
 
-	/// <summary>Both sides fight: the game's player through the challenge's Fight button, then the holster, until its duel runs.</summary>
+	/// <summary>Both sides fight: the game's player through the challenge's Fight button, then the holster, until its duel runs;
+	/// the phone is held up to aim at the opponent.</summary>
 	static void Fight(SecondPlayer other)
 	{
 		Program.Run("click Button - Fight");
@@ -31,6 +32,8 @@ public class DuelTests
 		Assert.True(Engine.RunUntil(() => DuelManager.duelScene != null && DuelManager.duelScene.Running));
 		// The gun is drawn.
 		Engine.Tick(60);
+		Program.Run("tilt 0 -0.7 -0.7");
+		Engine.Tick(30);
 	}
 
 	/// <summary>A tap, again while the gun isn't ready, until the other side is shot at.</summary>
@@ -39,7 +42,7 @@ public class DuelTests
 		ShootMessage shot = null;
 		for (int i = 0; i < 100 && shot == null; i++)
 		{
-			Program.Run("tap 480 320");
+			Program.Run("tap 320 480");
 			Engine.RunUntil(() => other.Received.TryPeek(out object m) && m is ShootMessage, 20);
 			while (shot == null && other.Received.TryDequeue(out object m)) shot = m as ShootMessage;
 		}
@@ -55,7 +58,7 @@ public class DuelTests
 		{
 			PlayerStart.NewPlayerInSaloon(server);
 			other = new SecondPlayer(server, "Bob");
-			Assert.True(Engine.RunUntil(() => Shows("[tap 685 242] Opponent_" + other.Me.Id + "/male")));
+			Assert.True(Engine.RunUntil(() => Shows("[tap 457 428] Opponent_" + other.Me.Id + "/male")));
 			Program.Run("click Opponent_" + other.Me.Id + "/male");
 			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is OpponentDetailScene detail && detail.Enable));
 			Program.Run("click Challenge");
@@ -81,7 +84,7 @@ public class DuelTests
 		{
 			PlayerStart.NewPlayerInSaloon(server);
 			bob = new SecondPlayer(server, "Bob");
-			Assert.True(Engine.RunUntil(() => Shows("[tap 685 242] Opponent_" + bob.Me.Id + "/male")));
+			Assert.True(Engine.RunUntil(() => Shows("[tap 457 428] Opponent_" + bob.Me.Id + "/male")));
 			Program.Run("click Opponent_" + bob.Me.Id + "/male");
 			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is OpponentDetailScene detail && detail.Enable));
 			carl = new SecondPlayer(server, "Carl");
@@ -125,7 +128,7 @@ public class DuelTests
 	}
 
 	[Fact]
-	public void AfterTheHolsterTheDuelsTapsShootTheOpponentDown()
+	public void AfterTheHolsterAShotHitsWhereThePhoneAimsAndTheTapsShootTheOpponentDown()
 	{
 		GameServerHost server = PlayerStart.Server();
 		SecondPlayer other = null;
@@ -133,8 +136,16 @@ public class DuelTests
 		{
 			other = ChallengedBy(server, "Bob");
 			Fight(other);
-			// The Player can't tilt a phone: every holster faults, and the fault costs a fifth of the hit points.
+			// The phone lay flat through the holster: it faults, and the fault costs a fifth of the hit points.
 			Assert.Equal(80, other.Wait<HolsterFaultResponseMessage>().Hp);
+			// Turned away (the phone tilted to the left), the opponent is off the screen and the shot misses.
+			Program.Run("tilt 0.5 -0.7 -0.7");
+			Engine.Tick(60);
+			Assert.DoesNotContain(TypedInput.Show(), line => line.EndsWith("] male"));
+			Assert.Equal(0, Shot(other).Hp);
+			// Turned back, the opponent stands where the crosshair is, and the shots hit.
+			Program.Run("tilt 0 -0.7 -0.7");
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.EndsWith("] male"))));
 			for (int shot = 0; shot < 5 && server.World.FindById(other.Me.Id).Duel != null; shot++) Assert.True(Shot(other).Hp > 0);
 
 			Assert.Equal(0, other.Wait<UpdateTPlayerHpMessage>().My_hp);

@@ -272,7 +272,7 @@ public class GangTests
 			// A page button takes no tap while the street slides or the gang's poll reloads it: the finger tries again.
 			for (int i = 0; i < 20 && !Taps("previousPageButton"); i++)
 			{
-				Program.Run(Taps("nextPageButton") ? "click nextPageButton" : "drag 900 320 100 320");
+				Program.Run(Taps("nextPageButton") ? "click nextPageButton" : "drag 600 480 67 480");
 				Engine.Tick(90);
 			}
 			Assert.True(Taps("previousPageButton"));
@@ -331,7 +331,12 @@ public class GangTests
 			InHideout();
 			Until(() => !Shows("Cole"));
 
-			// Leaving asks first: No keeps the gang.
+			// Leaving asks first: No keeps the gang. Back from a member, the street shows the members: a drag brings the door in.
+			for (int i = 0; i < 10 && !Taps("settingsButton"); i++)
+			{
+				Program.Run("drag 67 480 400 480");
+				Engine.Tick(60);
+			}
 			Program.Run("click settingsButton");
 			Until(() => Current<GangSettingsScene>());
 			Program.Run("click QuitGang");

@@ -9,7 +9,7 @@ using Xunit;
 /// the board that buys the day's missions at 480 545), their dialogs, the boss and the mission scene.</summary>
 public class MissionTests
 {
-	const string Slot0 = "tap 640 545", Slot1 = "tap 480 545", BatchBoard = "tap 480 545";
+	const string Slot0 = "tap 427 630", Slot1 = "tap 320 630", BatchBoard = "tap 320 630";
 
 	static PlayerState SaloonWithMissions(GameServerHost server)
 	{
@@ -200,11 +200,13 @@ public class MissionTests
 			Until(() => Application.loadedLevelName == "ChallengeScene" && Shows("[click] Button - Fight"));
 			Program.Run("click Button - Fight");
 			Until(() => DuelManager.duelScene != null && DuelManager.duelScene.Running);
-			// The gun is drawn; a tap fires when it is ready again.
+			// The gun is drawn and held up to aim at him; a tap fires when it is ready again.
 			Engine.Tick(60);
+			Program.Run("tilt 0 -0.7 -0.7");
+			Engine.Tick(30);
 			for (int i = 0; i < 300 && me.Duel != null; i++)
 			{
-				Program.Run("tap 480 320");
+				Program.Run("tap 320 480");
 				Engine.RunUntil(() => me.Duel == null, 10);
 			}
 			Until(() => DuelResult.instance != null && DuelResult.instance.Enable && Shows("Stranger" + me.Player.Id + " outdrew Black Bart."));

@@ -15,7 +15,7 @@ public class PracticeTests
 		try
 		{
 			PlayerStart.NewPlayerInSaloon(server);
-			Program.Run("drag 100 320 600 320");
+			Program.Run("drag 67 480 400 480");
 			Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.StartsWith("[tap ") && line.EndsWith("] Target"))));
 			Program.Run("click Target");
 			Assert.True(Engine.RunUntil(() => DuelManager.duelScene is PracticeDuelScene practice && practice.Running && Shows("[click] Run(Clone)/btnGroup/Run")));

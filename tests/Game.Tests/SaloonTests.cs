@@ -19,7 +19,7 @@ public class SaloonTests
 			Assert.Subset(new System.Collections.Generic.HashSet<string>(TypedInput.Show()), new System.Collections.Generic.HashSet<string> {
 				"[click] Shitlist", "[click] Chat", "[click] GangChat", "[click] LadderBar", "[click] Store", "[click] GetMoreWampum" });
 			// The doors stand at the right end of the street: a drag brings them in.
-			Program.Run("drag 100 320 600 320");
+			Program.Run("drag 67 480 400 480");
 			Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.StartsWith("[tap ") && line.EndsWith("] CasinoEntrance"))));
 
 			Program.Run("click Shitlist");
@@ -40,8 +40,8 @@ public class SaloonTests
 		{
 			PlayerStart.NewPlayerInSaloon(server);
 			FingerGestures.OnTap += faulty;
-			Program.Run("tap 480 600");
-			Program.Run("drag 100 320 600 320");
+			Program.Run("tap 320 667");
+			Program.Run("drag 67 480 400 480");
 			Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.EndsWith("] CasinoEntrance"))));
 			Program.Run("click CasinoEntrance");
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASLobbyScene"));

@@ -1,3 +1,5 @@
+using System.Globalization;
+using System.Linq;
 using GameServerStandIn;
 using NGUI.StandIn;
 using UnityEngine;
@@ -16,6 +18,16 @@ public class TutorialTests
 		// What opens shows its buttons before it takes a touch.
 		Engine.Tick(30);
 		Program.Run("click " + name);
+	}
+
+	/// <summary>A user's aim, the phone held up: a little turn toward where `show` lists the opponent (off the crosshair's
+	/// x, 320, to the right: turned right), as the one who sees him there does.</summary>
+	static float Aim(float turn)
+	{
+		string seen = TypedInput.Show().FirstOrDefault(line => line.StartsWith("[tap ") && line.EndsWith("] male"));
+		if (seen != null) turn -= (int.Parse(seen.Split(' ')[1]) - 320) / 2000f;
+		Program.Run("tilt " + turn.ToString(CultureInfo.InvariantCulture) + " -0.7 -0.7");
+		return turn;
 	}
 
 	[Fact]
@@ -64,14 +76,19 @@ public class TutorialTests
 			Program.Run("tilt 0 -0.7 -0.7");
 			// The duel starts two seconds (of the clock) after the holster.
 			Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep(2); return DuelManager.duelScene.Running; }));
-			for (int i = 0; i < 3000 && !(HNSceneManager.instance.currentScene is DuelResult); i++)
+			// The wildcat moves: the player follows him with the phone and fires.
+			float turn = 0f;
+			int shots = 0;
+			for (; shots < 60 && !(HNSceneManager.instance.currentScene is DuelResult); shots++)
 			{
-				Program.Run("tap 480 320");
+				turn = Aim(turn);
+				Engine.Tick(10);
+				Program.Run("tap 320 480");
 				Engine.Tick(20);
 				// The first shot stops the duel until the dynamite (the item at the screen's lower left) is thrown.
-				Program.Run("tap 50 50");
-				Engine.Tick(20);
+				if (shots == 0) Program.Run("tap 50 50");
 			}
+			Assert.True(shots < 60, "shots: " + shots);
 			Click("LevelUpBtn");
 			// The list of what the level brings scrolls to its end before YeeHaw takes a touch.
 			for (int i = 0; i < 100 && !(SaloonScene.instance != null && AlertDialogModule.CurrentAlerting); i++)
@@ -85,7 +102,7 @@ public class TutorialTests
 			Click("Button_Continue");
 			Assert.True(Engine.RunUntil(() => !AlertDialogModule.CurrentAlerting && TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.SCROLL));
 			// The last step: the street scrolls (after the duel, the saloon's gestures are back).
-			Program.Run("drag 600 320 100 320");
+			Program.Run("drag 400 480 67 480");
 			Assert.True(TutorialUtils.FixedStepsFinished);
 			Assert.True(Engine.RunUntil(() => Me(server).TutorialStep == "end"));
 

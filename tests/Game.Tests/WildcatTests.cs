@@ -27,7 +27,7 @@ public class WildcatTests
 			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable), string.Join("\n", TypedInput.Show()));
 
 			ann = new SecondPlayer(server, "Ann");
-			Assert.True(Engine.RunUntil(() => Shows("[tap 261 153] WildcatCharacter/male")));
+			Assert.True(Engine.RunUntil(() => Shows("[tap 174 368] WildcatCharacter/male")));
 			Program.Run("click WildcatCharacter/male");
 			// The challenge opens over the wildcat, who fades out as Ann shows; Ann is challenged too.
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ChallengeScene" && Shows("Ann") && Shows("[click] Button - Fight") && !Shows("[click] Back")));
