@@ -87,6 +87,9 @@ public static class Program
 		// The store's index buttons are named after the page they open ("Index_<page>").
 		foreach (string page in new[] { "gunShop:gun-shop", "generalStore:general-store", "westernWear:western-wear", "barberShop:barber-shop", "indianTrading:indian-trading-post", "wampum:wampum" })
 			Engine.PlaceholderNames["StoreViewController." + page.Split(':')[0] + "IndexButton"] = "Index_" + page.Split(':')[1];
+		// The opponent detail's buttons that its lock tells by name (OnLock), each calling its handler (ShitlistButton: OnShitlist).
+		foreach (string button in new[] { "shitlistCheckbox:ShitlistButton", "blockCheckbox:BlockButton", "stealGoldButton:StealGoldButton", "viewRankingButton:ViewRankingButton", "viewShitistButton:ViewShitlistButton" })
+			Engine.PlaceholderNames["OpponentDetailSceneViewController." + button.Split(':')[0]] = button.Split(':')[1];
 		// The store popup's buttons are named after the handlers they call.
 		Engine.PlaceholderNames["StorePopupController.useButton"] = "UseBtn";
 		Engine.PlaceholderNames["StorePopupController.closeButton"] = "CloseDetailBtn";

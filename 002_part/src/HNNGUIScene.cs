@@ -164,13 +164,20 @@ public class HNNGUIScene : HNScene
 
 	/// <summary>
 	/// Calls target's public "On" + eventName taking no argument, or taking the sender when there
-	/// is one; an event with no such method is ignored.
+	/// is one; a button named after its handler with a "Button" ending (the opponent detail's
+	/// "ShitlistButton" for OnShitlist) calls that handler; an event with no such method is ignored.
 	/// </summary>
 	internal static void SendUIEvent(MonoBehaviour target, string eventName, GameObject sender)
 	{
-		foreach (MethodInfo method in target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance))
+		MethodInfo[] methods = target.GetType().GetMethods(BindingFlags.Public | BindingFlags.Instance);
+		string handler = "On" + eventName;
+		if (eventName.EndsWith("Button") && !System.Array.Exists(methods, m => m.Name == handler))
 		{
-			if (method.Name != "On" + eventName)
+			handler = handler.Substring(0, handler.Length - "Button".Length);
+		}
+		foreach (MethodInfo method in methods)
+		{
+			if (method.Name != handler)
 			{
 				continue;
 			}

@@ -164,6 +164,10 @@ public class HNViewController : HNBaseBehaviour
 		if (lockTransform != null)
 		{
 			lockTransform.gameObject.SetActive(show);
+			if (show && lockTransform.collider is BoxCollider)
+			{
+				AddUIEventListenerForCollider((BoxCollider)lockTransform.collider);
+			}
 		}
 	}
 

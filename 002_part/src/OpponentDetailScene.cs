@@ -225,7 +225,7 @@ public class OpponentDetailScene : PlayerDetailScene
 		if(TutorialUtils.currentFixedStep != 15) {
 			// Matches the button by its parent's name in the hierarchy. Renaming a prefab object
 			// silently disables its prompt.
-			if(go.transform.parent.name == "StealGoldBbutton") {
+			if(go.transform.parent.name == "StealGoldButton") {
 				TutorialUtils.PromptLockedFeature(TutorialUtils.LOCKED_BUTTONS.STEAL_GOLD);	
 			}
 			else if(go.transform.parent.name == "ShitlistButton") {

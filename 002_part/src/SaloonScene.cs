@@ -1445,6 +1445,8 @@ public class SaloonScene : HN3DMoveableScene
         if (myDetailTab != null)
         {
             myDetailTab.RefreshAppearance();
+            // The tab that SceneWillDisappear (or a tap on it) turned off takes touches again with the saloon.
+            myDetailTab.Enable = Enable;
         }
 
         if(shitlistBoard != null)

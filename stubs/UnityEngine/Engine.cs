@@ -262,6 +262,8 @@ namespace UnityEngine.StandIn
 			{
 				Transform next = t.children.FirstOrDefault(c => c.name == part);
 				t = next != null ? next : Placeholder(part, t).transform;
+				// One named after a handler of its screen (a button's Lock: OnLock) is a button of that handler.
+				if (next == null && ScreenOf(t) is Component screen && Handlers(screen).Contains(part)) t.gameObject.AddComponent<BoxCollider>();
 			}
 			return t;
 		}
@@ -652,7 +654,7 @@ namespace UnityEngine.StandIn
 			}
 			List<string> names = Walk(c.gameObject).Select(g => g.name).ToList();
 			foreach (string button in Handlers(c))
-				if (!names.Contains(button)) Placeholder(button, parent).AddComponent<BoxCollider>();
+				if (!names.Contains(button) && !names.Contains(button + "Button")) Placeholder(button, parent).AddComponent<BoxCollider>();
 		}
 
 		// The literals that OnClick(GameObject) loads (ldstr, IL 0x72) right after reading a name (a call of get_name).

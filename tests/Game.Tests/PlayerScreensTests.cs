@@ -64,17 +64,17 @@ public class PlayerScreensTests
 			TapCharacter(bob.Player.Id);
 			Assert.True(Engine.RunUntil(() => Shown<OpponentDetailScene>() && Shows("Bob")));
 
-			Program.Run("click Shitlist");
+			Program.Run("click ShitlistButton");
 			Assert.True(Engine.RunUntil(() => Current<OpponentDetailScene>().shitlisted && Current<OpponentDetailScene>().Enable));
 			Assert.Contains(bob.Player.Id, Me(server).Shitlist);
-			Program.Run("click Shitlist");
+			Program.Run("click ShitlistButton");
 			Assert.True(Engine.RunUntil(() => !Current<OpponentDetailScene>().shitlisted && Current<OpponentDetailScene>().Enable));
 
-			Program.Run("click Block");
+			Program.Run("click BlockButton");
 			Assert.True(Engine.RunUntil(() => Current<OpponentDetailScene>().blocked && AlertDialogModule.CurrentAlerting && Shows("Blocked")));
 			Assert.Contains(bob.Player.Id, Me(server).Blocked);
 
-			Program.Run("click StealGold");
+			Program.Run("click StealGoldButton");
 			Assert.True(Engine.RunUntil(() => UserContext.instance.me.Money == 550 && TypedInput.Show().Contains("450")));
 			Assert.Equal(450, bob.Player.Money);
 			Assert.Equal(4, Me(server).Player.Energy);
@@ -84,9 +84,36 @@ public class PlayerScreensTests
 			// With no energy left nothing is taken, and the server says why.
 			Me(server).Player.Energy = 0;
 			Program.Run("click Button_OK");
-			Program.Run("click StealGold");
+			Program.Run("click StealGoldButton");
 			Assert.True(Engine.RunUntil(() => Shows("You need energy to steal")));
 			Assert.Equal(450, bob.Player.Money);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AnOpponentsDetailLocksItsButtonsBelowTheirLevels()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState bob = SecondPlayer(server, "Bob");
+			PlayerStart.NewPlayerInSaloon(server);
+			TapCharacter(bob.Player.Id);
+			Assert.True(Engine.RunUntil(() => Shown<OpponentDetailScene>() && Shows("Bob")));
+
+			// One button a handler, the editor's, each locked at level 1 and showing its lock.
+			foreach (string button in new[] { "ShitlistButton", "BlockButton", "StealGoldButton" })
+			{
+				Assert.Contains("[click] " + button + "/Lock", TypedInput.Show());
+				Assert.DoesNotContain("[click] " + button, TypedInput.Show());
+			}
+			Assert.DoesNotContain("[click] Block", TypedInput.Show());
+			Program.Run("click ShitlistButton");
+			Assert.False(Engine.RunUntil(() => Me(server).Shitlist.Count > 0, 60));
 		}
 		finally
 		{

@@ -32,6 +32,26 @@ public class SaloonTests
 	}
 
 	[Fact]
+	public void TheDetailTabAnswersAgainAfterAScreenOverTheSaloonIsClosedWithBack()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			Program.Run("click PersonalDetail");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is PlayerDetailScene detail && detail.Enable));
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is SaloonScene && SaloonScene.instance.Enable));
+			Program.Run("click Store");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is StoreScene));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
 	public void AFaultInATouchIsLoggedAndThePlayerGoesOn()
 	{
 		GameServerHost server = PlayerStart.Server();

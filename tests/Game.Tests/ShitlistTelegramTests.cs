@@ -172,13 +172,15 @@ public class ShitlistTelegramTests
 			SecondPlayer(server, "Bob");
 			PlayerStart.NewPlayerInSaloon(server);
 			server.World.AddToShitlist(Me(server), Named(server, "Bob"));
+			// The shitlist button unlocks at level 2.
+			Me(server).Player.Level = 2;
 			Restart(server);
 			Program.Run("click Shitlist");
 			long bob = Named(server, "Bob").Player.Id;
 			Assert.True(Engine.RunUntil(() => Shows("[click] " + bob + "-ShitlistItem")));
 			Program.Run("click " + bob + "-ShitlistItem");
 			WaitFor<OpponentDetailScene>();
-			Program.Run("click OpponentDetailScene(Clone)/Shitlist");
+			Program.Run("click ShitlistButton");
 			Assert.True(Engine.RunUntil(() => UserContext.instance.shitlistIdSet.Count == 0));
 			Program.Run("click Back");
 			Engine.Tick(60);
@@ -204,12 +206,12 @@ public class ShitlistTelegramTests
 			// At level 1 the button is locked.
 			TapOpponent();
 			Assert.True(Shows("[click] SendTelegram"));
-			Assert.False(Shows("[click] ViewShitlist"));
+			Assert.False(Shows("[click] ViewShitlistButton"));
 
 			Me(server).Player.Level = 2;
 			Restart(server);
 			TapOpponent();
-			Program.Run("click ViewShitlist");
+			Program.Run("click ViewShitlistButton");
 			WaitFor<OpponentShitlistScene>();
 			Assert.True(Engine.RunUntil(() => Shows("Bob's shitlist") && Shows("Carl") && Shows("Dan")));
 			Program.Run("click OpponentShitlistItem");
