@@ -180,7 +180,8 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
     if(!LoadingCharacter.activeSelf)
      return; 
 
-    SaloonCharacter myCharacter = SaloonScene.instance.charactersRoot.GetMyCharacter();
+    // The next level may be another than the saloon (a tapped store push opens the store).
+    SaloonCharacter myCharacter = SaloonScene.instance != null ? SaloonScene.instance.charactersRoot.GetMyCharacter() : null;
     if(myCharacter != null && loadingavatar != null)
     {
       // Gives the progress of the move from tweenTime. For example, 0.6 s after the start with a

@@ -117,6 +117,16 @@ public class HNNGUIScene : HNScene
 		}
 	}
 
+	/// <summary>
+	/// A closing screen takes no more answers: the screen under it may ask again as it appears
+	/// (the saloon's telegram poll), and its answer is that screen's.
+	/// </summary>
+	public override void SceneWillClose()
+	{
+		base.SceneWillClose();
+		LeaveHandlerChain();
+	}
+
 	public override void SceneDidClose()
 	{
 		base.SceneDidClose();

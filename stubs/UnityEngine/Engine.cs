@@ -628,7 +628,8 @@ namespace UnityEngine.StandIn
 		/// The game's screens take a button's click as a UI event from their view controller, which their HandleUIEvent turns
 		/// into a call of their On&lt;ButtonName&gt;(); a placeholder screen gets its view controller (the game's
 		/// &lt;Screen&gt;ViewController, or &lt;Screen&gt; less "Scene", or the one its code casts to) and under it a blank button (a
-		/// collider named ButtonName) for each such handler that no field's button stands for.
+		/// collider named ButtonName) for each such handler that no button stands for (a field's, one of its name with a "Button"
+		/// ending, or a "Prefix - Name" one).
 		/// </summary>
 		static void AddButtonPlaceholders(Component c)
 		{
@@ -654,7 +655,7 @@ namespace UnityEngine.StandIn
 			}
 			List<string> names = Walk(c.gameObject).Select(g => g.name).ToList();
 			foreach (string button in Handlers(c))
-				if (!names.Contains(button) && !names.Contains(button + "Button")) Placeholder(button, parent).AddComponent<BoxCollider>();
+				if (!names.Contains(button) && !names.Contains(button + "Button") && !names.Any(n => n.EndsWith(" - " + button))) Placeholder(button, parent).AddComponent<BoxCollider>();
 		}
 
 		// The literals that OnClick(GameObject) loads (ldstr, IL 0x72) right after reading a name (a call of get_name).
