@@ -540,6 +540,8 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
   public void LinkSSOSucceed(bool isFacebookAccount)
   {
     HNDebug.Log("[AccountManageScene] LinkSSOSucceed. Is facebook account: " + isFacebookAccount);
+    // As after a sign-up, the record opens over this scene alone, so that it closes before the next level loads.
+    CleanSSOScene();
     needSSORecordScene = true;
     EnableLoadingAvatar(false);
     if (isFacebookAccount)

@@ -105,7 +105,8 @@ public class AccountTests
 			EmailLogin("ann@example.com", "pw1");
 			Assert.True(Engine.RunUntil(() => Shown<SSOSignUpRecordScene>() && Shows("Account: ann@example.com")));
 			Program.Run("click Continue");
-			Assert.True(Engine.RunUntil(InSaloon));
+			// The record closes as after a sign-up.
+			Assert.True(Engine.RunUntil(() => InSaloon() && !Shows("Account: ann@example.com")));
 			Assert.Equal(me, UserContext.instance.me.Id);
 			Assert.Equal(AccountUtils.SSO_SESSION_STATUS.NORMAL, AccountUtils.GetSSOSessionStatus());
 			Assert.Contains("\"status_code\":356", server.Accounts.Answer("/account/check_email_available", "{\"email\":\"ann@example.com\"}"));
