@@ -98,6 +98,11 @@ public class CASBJPokerViewController : CASViewController
     // Refresh players item list
     itemsManager.RefreshPlayersItems();
     itemsManager.OnItemStatusChangedEvent += OnPlayersItemStatusChanged;
+    // With no walk-in (a rematch) the room is joined once the new logic takes its messages.
+    if (!needWalkInAnimation)
+    {
+      OpponentAvatarReadyOnTable();
+    }
   }
 
   public override void SceneWillDisappear()
@@ -158,7 +163,6 @@ public class CASBJPokerViewController : CASViewController
     }
     else
     {
-      OpponentAvatarReadyOnTable();
       opponent.RestartIdleLoop(animations);
     }
     // The avatar is snapped to its local origin 0.1 s after Init.

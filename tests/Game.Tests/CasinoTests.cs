@@ -179,8 +179,9 @@ public class CasinoTests
 			Assert.Equal(bank, me.Chips);
 			Assert.Subset(new HashSet<string>(TypedInput.Show()), new HashSet<string> { "Lucky Lou", bank.ToString("N0") });
 			long room = me.Room.Id;
+			// The frames run at the Player's pace, so the server's answers come while the result pops, as in the Player.
 			Program.Run("click Rematch");
-			Assert.True(Engine.RunUntil(() => Offers(Table().middleButton, CASButtonType.Check, CASButtonType.Call) && me.Room.Id != room));
+			Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep((int)(Engine.FrameStep * 1000)); return Offers(Table().middleButton, CASButtonType.Check, CASButtonType.Call) && me.Room.Id != room; }, 300));
 			Assert.Equal(bank - 500, me.Chips);
 		}
 		finally
