@@ -1,6 +1,7 @@
 // The start: does the Unity player's part. Loads the first level, runs frames until quit, prints the
 // game's log, and reads typed commands in place of touches:
-//   click NAME|PATH (a 3D object: a tap where it shows), type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, show, quit;
+//   click NAME|PATH (a 3D object: a tap where it shows), type NAME TEXT, slide NAME 0..1 (a slider's thumb dragged there),
+//   tap X Y, drag X1 Y1 X2 Y2, show, quit;
 //   notify JSON (a push arrives while the game is in front), notify-open JSON (its notification is tapped).
 // Usage: Player [SERVER_HOST:PORT] [PREFS_FOLDER]   (default 127.0.0.1:8950 and the working folder)
 using System;
@@ -135,6 +136,10 @@ public static class Program
 			case "type":
 				if (words.Length < 2 || !TypedInput.Type(words[1], words.Length > 2 ? words[2] : "")) Console.WriteLine("no input there");
 				break;
+			case "slide":
+				if (words.Length < 3 || !float.TryParse(words[2], System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float value)
+					|| !TypedInput.Slide(words[1], value)) Console.WriteLine("no slider there");
+				break;
 			case "tap":
 			case "drag":
 				float[] xy = Array.ConvertAll(command.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries)[1..], float.Parse);
@@ -157,7 +162,7 @@ public static class Program
 				Application.Quit();
 				break;
 			default:
-				Console.WriteLine("commands: click NAME|PATH, type NAME TEXT, tap X Y, drag X1 Y1 X2 Y2, tilt X Y Z, show, notify JSON, notify-open JSON, quit");
+				Console.WriteLine("commands: click NAME|PATH, type NAME TEXT, slide NAME 0..1, tap X Y, drag X1 Y1 X2 Y2, tilt X Y Z, show, notify JSON, notify-open JSON, quit");
 				break;
 		}
 	}

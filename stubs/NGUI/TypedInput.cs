@@ -1,4 +1,4 @@
-// Replacement for the NGUI toolkit: its touch input. Typed commands (the Player's `click`, `type`, `show`,
+// Replacement for the NGUI toolkit: its touch input. Typed commands (the Player's `click`, `type`, `slide`, `show`,
 // and the tests) reach the UI the way NGUI's camera delivers touches.
 using System.Collections.Generic;
 using System.Linq;
@@ -49,6 +49,19 @@ namespace NGUI.StandIn
 			input.selected = true;
 			input.text = text;
 			input.Submit();
+			return true;
+		}
+
+		/// <summary>
+		/// Drags the thumb of the slider on the object named so (or on its children) to a place between its ends (0 to 1), as
+		/// NGUI's slider takes a drag: the value moves there and the slider sends OnSliderChange. False when there is no slider.
+		/// </summary>
+		public static bool Slide(string nameOrPath, float value)
+		{
+			UISlider slider = Find(nameOrPath, g => g.GetComponentsInChildren<UISlider>().Length > 0).Where(Touchable)
+				.Select(g => g.GetComponentsInChildren<UISlider>()[0]).FirstOrDefault();
+			if (slider == null) return false;
+			slider.sliderValue = value;
 			return true;
 		}
 

@@ -353,7 +353,7 @@ namespace UnityEngine.StandIn
 						if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
 						f.SetValue(o, f.FieldType == typeof(GameObject) ? go : (object)(go.GetComponents(made).FirstOrDefault() ?? go.AddComponent(made)));
 					}
-				if (o == owner) { AddButtonPlaceholders(owner); AddNamedButtons(owner); }
+				if (o == owner) { AddButtonPlaceholders(owner); AddNamedButtons(owner); AddFirstChildren(owner); }
 				if (o == owner) WireInputs(owner);
 			}
 			finally
@@ -470,6 +470,31 @@ namespace UnityEngine.StandIn
 					{
 						string name = prefixes[0] + " - " + word;
 						if (!c.transform.children.Any(x => x.name == name)) Placeholder(name, c.transform).AddComponent<BoxCollider>();
+					}
+				}
+		}
+
+		/// <summary>
+		/// A component whose code takes the first T among its own children (GetComponentsInChildren&lt;T&gt;(...)[0] on itself:
+		/// ldarg.0, an optional bool, the call, ldc.i4.0, ldelem) holds a blank child with a T, as the editor made it (a
+		/// slider's sprite).
+		/// </summary>
+		static void AddFirstChildren(Component c)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					byte[] il = m.GetMethodBody()?.GetILAsByteArray();
+					for (int i = 1; il != null && i + 6 < il.Length; i++)
+					{
+						if (il[i] != 0x28 && il[i] != 0x6F || il[i + 5] != 0x16 || il[i + 6] != 0x9A && il[i + 6] != 0xA3) continue;
+						if (il[i - 1] != 0x02 && (i < 2 || il[i - 2] != 0x02 || il[i - 1] != 0x16 && il[i - 1] != 0x17)) continue;
+						MethodBase call;
+						try { call = t.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1)); }
+						catch (Exception) { continue; }
+						if (call.Name != "GetComponentsInChildren" || !call.IsGenericMethod) continue;
+						Type wanted = call.GetGenericArguments()[0];
+						if (!wanted.IsAbstract && c.gameObject.GetComponentsInChildren(wanted, true).Length == 0) Placeholder(wanted.Name, c.transform).AddComponent(wanted);
 					}
 				}
 		}

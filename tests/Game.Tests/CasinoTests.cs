@@ -80,10 +80,11 @@ public class CasinoTests
 	}
 
 	/// <summary>A new player walks from the saloon's door into the casino lobby, which the server's join answer unblocks.</summary>
-	static PlayerState InLobby(GameServerHost server)
+	static PlayerState InLobby(GameServerHost server, bool tutorialDone = false)
 	{
 		PlayerStart.NewPlayerInSaloon(server);
 		PlayerState me = server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
+		if (tutorialDone) me.TutorialLevel = BJTutorialLevel.GAME;
 		Program.Run("drag 100 320 600 320");
 		Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.EndsWith("] CasinoEntrance"))));
 		Program.Run("click CasinoEntrance");
@@ -183,6 +184,33 @@ public class CasinoTests
 			Program.Run("click Rematch");
 			Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep((int)(Engine.FrameStep * 1000)); return Offers(Table().middleButton, CASButtonType.Check, CASButtonType.Call) && me.Room.Id != room; }, 300));
 			Assert.Equal(bank - 500, me.Chips);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ABetIsTheAmountTheSlidersThumbIsDraggedToAndTheTableLogsNoFault()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = InLobby(server, true);
+			List<string> faults = new List<string>();
+			Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) faults.Add(text + " " + stack); });
+			Program.Run("click QuickMatch");
+			// The player starts the first hand: Bet, then the thumb at the top, the table's bet limit (250).
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame" && Offers(Table().rightButton, CASButtonType.Bet)));
+			Engine.Tick(30);
+			Program.Run("click rightButton");
+			Assert.True(Engine.RunUntil(() => Offers(Table().rightButton, CASButtonType.ConfirmBet) && Table().isSliderShown));
+			Program.Run("slide betSlider 1");
+			Assert.Contains("250", TypedInput.Show());
+			Program.Run("click rightButton");
+			Assert.True(Engine.RunUntil(() => me.Room.Stacks[0] == 225 && me.Room.Stacks[1] == 225));
+			Assert.Empty(faults);
 		}
 		finally
 		{
