@@ -257,6 +257,8 @@ namespace GameServerStandIn
 			playing = false;
 			long pot = put[Me] + put[House];
 			for (int i = 0; i < 2; i++) Stacks[i] += winner < 0 ? put[i] : i == winner ? pot : 0;
+			// What the player took from the server's player counts on the high-roller ladder.
+			if (winner == Me) Player.ChipsWon += put[House];
 			Send(new BJGameResultMessage
 			{
 				Chips = new Dictionary<long, long> { { ids[Me], Stacks[Me] }, { ids[House], Stacks[House] } },

@@ -219,6 +219,46 @@ public class CasinoTests
 	}
 
 	[Fact]
+	public void TheChipsTakenInAHandWonCountOnTheHighRollerLadder()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = InLobby(server, true);
+			Program.Run("click QuickMatch");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame"));
+			// The server's deck follows the room: the player, who checks, calls and stands, wins the sixth hand.
+			long stack = 500, taken = 0;
+			for (int hand = 0; taken == 0; hand++)
+			{
+				Assert.True(hand < 6);
+				if (hand > 0) Program.Run("click rightBigButton");
+				PlayAHand();
+				taken = Math.Max(0, me.Room.Stacks[0] - stack);
+				stack = me.Room.Stacks[0];
+			}
+			Assert.Equal(taken, me.ChipsWon);
+
+			Program.Run("click leftButton");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASGameResultScene result && result.Enable && Shows("[click] BackToLobby")));
+			Program.Run("click BackToLobby");
+			Assert.True(Engine.RunUntil(LobbyReady));
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
+			Program.Run("click LadderBar");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is LadderHomePageScene home && home.Enable));
+			Program.Run("click WorldwideLadder");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is LadderDetailScene detail && detail.Enable));
+			Program.Run("click HighRoller");
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().SkipWhile(l => l != "Top gunslingers").Skip(1).Take(3).SequenceEqual(new[] { me.Player.Name, taken.ToString("N0"), "1" })));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
 	public void ANewPlayerPlaysTheFourTutorialLevelsAndTheNextJoinBringsTheBonus()
 	{
 		GameServerHost server = PlayerStart.Server();
