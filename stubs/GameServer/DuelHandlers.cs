@@ -2,9 +2,9 @@
 // free to duel) puts both in a duel and sends each the other's player; when both are ready each gets its start (the
 // holster's stop time and both sides' duel data, the weapon's damage from the catalog's levels); shots are relayed and
 // counted against the target's hit points; at 0 hp, or when one runs, both get the finish and the result (bounty, money,
-// level, the winner's mission progress; a player's first win over another player asks for a review, the dialog whose
-// slug the game shows as a comic). A mission's boss is a side the server holds: it is ready when the player is, stands
-// and doesn't shoot. Rules of the stand-in, not the real server's.
+// level, the winner's mission progress, the competition of each player in one; a player's first win over another player
+// asks for a review, the dialog whose slug the game shows as a comic). A mission's boss is a side the server holds: it is
+// ready when the player is, stands and doesn't shoot. Rules of the stand-in, not the real server's.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -247,6 +247,15 @@ namespace GameServerStandIn
 			MissionProgressMessageList progress = result == DUEL_RESULT_CODE.ESCAPE_BEFORE_DUEL || duel.Held(winnerSide) ? null
 				: world.MissionProgress(duel.Sides[winnerSide], "duel", true, loser.Id, out rankUp);
 			shown.Mission_rank_info = winner.Mission_rank_info;
+			// A fought duel between players counts for each one in a competition (of a league's levels, from the level
+			// the game shows it at), whose result carries the competition as it stands after it.
+			bool[] counted = new bool[2];
+			for (int s = 0; s < 2; s++)
+			{
+				counted[s] = result != DUEL_RESULT_CODE.ESCAPE_BEFORE_DUEL && !duel.Held(0) && !duel.Held(1)
+					&& duel.Sides[s].Player.Level >= world.Setting("competitionMinLevel") && world.CompetitionInfo(duel.Sides[s], false).Group_id != -1;
+				if (counted[s]) world.CompetitionDuel(duel.Sides[s], s == winnerSide);
+			}
 			TDialog review = result == DUEL_RESULT_CODE.DUEL_FINISHED && winner.Win_count == 1 && !duel.Held(1 - winnerSide)
 				? new TDialog { Slug = "review-in-itune-first-time", Title = "Your first win", Desc = "Tell other gunslingers how you like the game.", Yes_btn = "OK" } : null;
 			for (int s = 0; s < 2; s++)
@@ -258,7 +267,8 @@ namespace GameServerStandIn
 					Winner = shown, Loser = loser, Result = result, Desc = desc, Desc1 = string.Empty, Desc2 = string.Empty,
 					Winner_collected_bounty = bounty, Winner_collected_money = money, NewLevel = s == winnerSide ? newLevel : null,
 					Mission_progress = s == winnerSide ? progress : null, Mission_rankup_reward = s == winnerSide ? rankUp : null,
-					Dialog = s == winnerSide ? review : null
+					Dialog = s == winnerSide ? review : null,
+					Competition_info = counted[s] ? world.CompetitionInfo(duel.Sides[s], false) : null, Show_competition_info = counted[s]
 				});
 			}
 		}

@@ -24,7 +24,7 @@ public class DuelTests
 	}
 
 	/// <summary>Both sides fight: the game's player through the challenge's Fight button, then the holster, until its duel runs.</summary>
-	static void Fight(SecondPlayer other)
+	internal static void Fight(SecondPlayer other)
 	{
 		Program.Run("click Button - Fight");
 		other.Send(new DuelReadyMessage { Weapon_slug = "rusty-revolver" });
