@@ -80,10 +80,11 @@ public class CasinoTests
 	}
 
 	/// <summary>A new player walks from the saloon's door into the casino lobby, which the server's join answer unblocks.</summary>
-	static PlayerState InLobby(GameServerHost server)
+	static PlayerState InLobby(GameServerHost server, bool tutorialDone = false)
 	{
 		PlayerStart.NewPlayerInSaloon(server);
 		PlayerState me = server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
+		if (tutorialDone) me.TutorialLevel = BJTutorialLevel.GAME;
 		Program.Run("drag 67 480 400 480");
 		Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.EndsWith("] CasinoEntrance"))));
 		Program.Run("click CasinoEntrance");
@@ -179,9 +180,77 @@ public class CasinoTests
 			Assert.Equal(bank, me.Chips);
 			Assert.Subset(new HashSet<string>(TypedInput.Show()), new HashSet<string> { "Lucky Lou", bank.ToString("N0") });
 			long room = me.Room.Id;
+			// The frames run at the Player's pace, so the server's answers come while the result pops, as in the Player.
 			Program.Run("click Rematch");
-			Assert.True(Engine.RunUntil(() => Offers(Table().middleButton, CASButtonType.Check, CASButtonType.Call) && me.Room.Id != room));
+			Assert.True(Engine.RunUntil(() => { System.Threading.Thread.Sleep((int)(Engine.FrameStep * 1000)); return Offers(Table().middleButton, CASButtonType.Check, CASButtonType.Call) && me.Room.Id != room; }, 300));
 			Assert.Equal(bank - 500, me.Chips);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ABetIsTheAmountTheSlidersThumbIsDraggedToAndTheTableLogsNoFault()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = InLobby(server, true);
+			List<string> faults = new List<string>();
+			Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Exception) faults.Add(text + " " + stack); });
+			Program.Run("click QuickMatch");
+			// The player starts the first hand: Bet, then the thumb at the top, the table's bet limit (250).
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame" && Offers(Table().rightButton, CASButtonType.Bet)));
+			Engine.Tick(30);
+			Program.Run("click rightButton");
+			Assert.True(Engine.RunUntil(() => Offers(Table().rightButton, CASButtonType.ConfirmBet) && Table().isSliderShown));
+			Program.Run("slide betSlider 1");
+			Assert.Contains("250", TypedInput.Show());
+			Program.Run("click rightButton");
+			Assert.True(Engine.RunUntil(() => me.Room.Stacks[0] == 225 && me.Room.Stacks[1] == 225));
+			Assert.Empty(faults);
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void TheChipsTakenInAHandWonCountOnTheHighRollerLadder()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = InLobby(server, true);
+			Program.Run("click QuickMatch");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "CASMainGame"));
+			// The server's deck follows the room: the player, who checks, calls and stands, wins the sixth hand.
+			long stack = 500, taken = 0;
+			for (int hand = 0; taken == 0; hand++)
+			{
+				Assert.True(hand < 6);
+				if (hand > 0) Program.Run("click rightBigButton");
+				PlayAHand();
+				taken = Math.Max(0, me.Room.Stacks[0] - stack);
+				stack = me.Room.Stacks[0];
+			}
+			Assert.Equal(taken, me.ChipsWon);
+
+			Program.Run("click leftButton");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is CASGameResultScene result && result.Enable && Shows("[click] BackToLobby")));
+			Program.Run("click BackToLobby");
+			Assert.True(Engine.RunUntil(LobbyReady));
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
+			Program.Run("click LadderBar");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is LadderHomePageScene home && home.Enable));
+			Program.Run("click WorldwideLadder");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is LadderDetailScene detail && detail.Enable));
+			Program.Run("click HighRoller");
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().SkipWhile(l => l != "Top gunslingers").Skip(1).Take(3).SequenceEqual(new[] { me.Player.Name, taken.ToString("N0"), "1" })));
 		}
 		finally
 		{

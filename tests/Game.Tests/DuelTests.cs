@@ -25,7 +25,7 @@ public class DuelTests
 
 	/// <summary>Both sides fight: the game's player through the challenge's Fight button, then the holster, until its duel runs;
 	/// the phone is held up to aim at the opponent.</summary>
-	static void Fight(SecondPlayer other)
+	internal static void Fight(SecondPlayer other)
 	{
 		Program.Run("click Button - Fight");
 		other.Send(new DuelReadyMessage { Weapon_slug = "rusty-revolver" });
