@@ -153,7 +153,8 @@ public class ShitlistTelegramTests
 			Assert.Equal(new[] { bob.Player.Id }, Me(server).Shitlist);
 			// The list as it loads again.
 			Program.Run("click ReverseShitlist");
-			Engine.Tick(30);
+			// The tab takes touches again once its list has come.
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene.Enable));
 			Program.Run("click MyShitlist");
 			Assert.True(Engine.RunUntil(() => Shows("Bob") && !Shows("Carl")));
 		}
