@@ -64,6 +64,8 @@ public static class Program
 		Engine.PlaceholderNames["RunButtonController.btn"] = "Run";
 		Engine.PlaceholderNames["ChallengeScene.openWeaponSelector"] = "Button - OpenWeaponSelector";
 		Engine.PlaceholderNames["ChallengeScene.openItemSelector"] = "Button - OpenItemSelector";
+		// The challenge's weapon displayer is the weapon's (weaponOrItem; the item displayer's is left false).
+		Engine.EditorFields["ChallengeScene.weaponDisplayer"] = new[] { "weaponDisplayer weaponOrItem=True" };
 		// The challenge's weapons and items to pick from take a touch.
 		Engine.PrefabContents["NGUI/ChallengeSelectableObject"] = new[] { "BoxCollider" };
 		// A weapon takes the duel's GUI when the duel gives it one.
@@ -87,9 +89,15 @@ public static class Program
 		// The store's index buttons are named after the page they open ("Index_<page>").
 		foreach (string page in new[] { "gunShop:gun-shop", "generalStore:general-store", "westernWear:western-wear", "barberShop:barber-shop", "indianTrading:indian-trading-post", "wampum:wampum" })
 			Engine.PlaceholderNames["StoreViewController." + page.Split(':')[0] + "IndexButton"] = "Index_" + page.Split(':')[1];
+		// A locked index button's lock is its child "Lock" (HNViewController.LockButton shows it).
+		Engine.PlaceholderNames["StoreViewController.gunShopIndexLock"] = "Index_gun-shop/Lock";
+		Engine.PlaceholderNames["StoreViewController.indianTradingIndexLock"] = "Index_indian-trading-post/Lock";
 		// The store popup's buttons are named after the handlers they call.
 		Engine.PlaceholderNames["StorePopupController.useButton"] = "UseBtn";
 		Engine.PlaceholderNames["StorePopupController.closeButton"] = "CloseDetailBtn";
+		// So are the purchase screen's (PurchaseScene.HandleUIEventWithObject).
+		Engine.PlaceholderNames["PurchaseSceneViewController.freeWampumBtn"] = "GetFree";
+		Engine.PlaceholderNames["PurchaseSceneViewController.backBtn"] = "Wait";
 		// Wampum is bought through Google billing, as on the Android build (the billing stand-in answers).
 		Settings.enableGoogleIAB = true;
 		if (prefsFolder != null) PlayerPrefs.Folder = prefsFolder;

@@ -53,7 +53,7 @@ namespace NGUI.StandIn
 		}
 
 		/// <summary>
-		/// What a person would see: the texts of the active labels (not empty, not faded out), then `[click] NAME` for each
+		/// What a person would see: the texts of the active labels (not empty, not faded out or shrunk to nothing), then `[click] NAME` for each
 		/// active object that takes touches, `[tap X Y] NAME` for each 3D object a finger can tap (Engine.TapTargets), then `[gui] TEXT` for the last OnGUI pass. The top screen comes first: the
 		/// roots of the scene in the reverse order of their making, each root's objects in hierarchy order.
 		/// </summary>
@@ -63,7 +63,7 @@ namespace NGUI.StandIn
 			List<string> lines = new List<string>();
 			foreach (GameObject g in all)
 				foreach (UILabel l in g.GetComponents<UILabel>())
-					if (l.enabled && l.text.Trim().Length > 0 && Alpha(l) > 0f) lines.Add(l.text);
+					if (l.enabled && l.text.Trim().Length > 0 && Alpha(l) > 0f && Shown(g)) lines.Add(l.text);
 			List<GameObject> clickable = all.Where(g => Touchable(g) && !Is3D(g) && (g.GetComponents<Collider>().Length > 0 || g.GetComponents<UIButton>().Length > 0 || g.GetComponents<UIEventListener>().Length > 0)).ToList();
 			foreach (GameObject g in clickable)
 			{
@@ -95,7 +95,15 @@ namespace NGUI.StandIn
 		static bool Touchable(GameObject g)
 		{
 			Collider[] colliders = g.GetComponents<Collider>();
-			return colliders.Length == 0 || colliders.Any(c => c.enabled);
+			return Shown(g) && (colliders.Length == 0 || colliders.Any(c => c.enabled));
+		}
+
+		// What is shrunk to nothing (a closed popup, scaled down), or stands in something that is, is not seen.
+		static bool Shown(GameObject g)
+		{
+			for (Transform t = g.transform; t != null; t = t.parent)
+				if (Mathf.Abs(t.localScale.x) <= 0.01f || Mathf.Abs(t.localScale.y) <= 0.01f) return false;
+			return true;
 		}
 
 		static float Alpha(UIWidget w)

@@ -347,7 +347,10 @@ namespace UnityEngine.StandIn
 						bool prefab = f.Name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase), wasAsset = creatingAsset;
 						creatingAsset |= prefab;
 						GameObject go;
-						try { go = Placeholder(PlaceholderNames.GetValueOrDefault(f.DeclaringType.Name + "." + f.Name) ?? HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, prefab ? null : Placeholder(f.Name + "Group", parent).transform); }
+						string named = PlaceholderNames.GetValueOrDefault(f.DeclaringType.Name + "." + f.Name);
+						// A name "A/B" is the child B of the object A that the component holds already.
+						GameObject within = named != null && named.Contains('/') ? Walk(owner.gameObject).FirstOrDefault(g => g.name == named.Split('/')[0]) : null;
+						try { go = within != null ? PlaceholderAt(within.transform, named.Substring(named.IndexOf('/') + 1)).gameObject : Placeholder(named ?? HandlerNamed(owner, f.Name, o == owner ? null : groupName) ?? f.Name, prefab ? null : Placeholder(f.Name + "Group", parent).transform); }
 						finally { creatingAsset = wasAsset; }
 						// An NGUI button or checkbox is an object with a collider that takes the touch.
 						if (IsButton(f) && !(typeof(Collider).IsAssignableFrom(made))) go.AddComponent<BoxCollider>();
@@ -420,14 +423,17 @@ namespace UnityEngine.StandIn
 		static IEnumerable<Type> Hierarchy(Type t) { for (; t != null; t = t.BaseType) yield return t; }
 		/// <summary>
 		/// The part of a view that holds its buttons: the GameObject or Transform field whose colliders its own
-		/// AddUIEventListeners wires (ldfld of the field, then GetComponentsInChildren); null when it wires its own.
+		/// AddUIEventListeners wires (ldfld of the field, then GetComponentsInChildren), or another of its methods (then
+		/// GetComponentsInChildren of a collider type); null when it wires its own.
 		/// </summary>
 		static FieldInfo ButtonPart(Type type)
 		{
-			for (Type t = type; t != null && t.Assembly != typeof(Engine).Assembly; t = t.BaseType)
+			foreach (MethodInfo m in Hierarchy(type).TakeWhile(t => t.Assembly != typeof(Engine).Assembly)
+				.SelectMany(t => t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).OrderBy(x => x.Name == "AddUIEventListeners" ? 0 : 1)))
 			{
-				MethodInfo m = t.GetMethod("AddUIEventListeners", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, Type.EmptyTypes, null);
-				byte[] il = m?.GetMethodBody()?.GetILAsByteArray();
+				Type t = m.DeclaringType;
+				bool listeners = m.Name == "AddUIEventListeners" && m.GetParameters().Length == 0;
+				byte[] il = m.GetMethodBody()?.GetILAsByteArray();
 				for (int i = 0; il != null && i + 10 < il.Length; i++)
 				{
 					// The call may follow a one-byte argument (includeInactive: ldc.i4.0 or ldc.i4.1).
@@ -437,7 +443,8 @@ namespace UnityEngine.StandIn
 					{
 						FieldInfo f = t.Module.ResolveField(BitConverter.ToInt32(il, i + 1));
 						MethodBase call = t.Module.ResolveMethod(BitConverter.ToInt32(il, at + 1));
-						if ((f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform)) && call.Name == "GetComponentsInChildren") return f;
+						if ((f.FieldType == typeof(GameObject) || f.FieldType == typeof(Transform)) && call.Name == "GetComponentsInChildren"
+							&& (listeners || call.IsGenericMethod && typeof(Collider).IsAssignableFrom(call.GetGenericArguments()[0]))) return f;
 					}
 					catch (Exception) { }
 				}

@@ -93,9 +93,7 @@ public class PlatformJobsTests
 
 			Program.Run("click GetMoreWampum");
 			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is PurchaseScene && HNSceneManager.instance.currentScene.Enable));
-			// The screen's GetFree button is issue 14's to join: its handler is called as the button would.
-			PurchaseScene purchase = (PurchaseScene)HNSceneManager.instance.currentScene;
-			string log = CaptureLog(() => purchase.OnGetFree(null));
+			string log = CaptureLog(() => Program.Run("click GetFree"));
 			Assert.Contains("[Tapjoy] offer wall for user " + Me(server).Player.Id + ": no offers", log);
 			Assert.DoesNotContain("Exception", log);
 		}

@@ -47,9 +47,29 @@ public class StoreTests
 			Assert.True(Engine.RunUntil(() => Shows("Energy refill") && Shows("5") && Shows("Unlocks at level 1") && Shows("[click] 015-BuyBtn")));
 			Assert.Contains("[click] 001-CategoryDuel", TypedInput.Show());
 			Click("CloseDetailBtn");
-			Assert.True(Engine.RunUntil(() => !((StoreScene)HNSceneManager.instance.currentScene).popupController.IsShowing));
+			// The closed popup shows nothing and takes no touch.
+			Assert.True(Engine.RunUntil(() => !((StoreScene)HNSceneManager.instance.currentScene).popupController.IsShowing && !Shows("Energy refill") && Offers("BackBtn")));
 			Click("001-CategoryDuel");
 			Assert.True(Engine.RunUntil(() => Offers("000-Item-dynamite_1/Button")));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ALevelOnePlayersGunShopLockSaysWhenItOpens()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.NewPlayerInSaloon(server);
+			Click("Store");
+			Click("Index_gun-shop/Lock");
+			Assert.True(Engine.RunUntil(() => Shows("Reach level 2 to unlock the gun shop.")));
+			Click("Button_OK");
+			Assert.True(((StoreScene)HNSceneManager.instance.currentScene).outerViewController.IsInIndexPage);
 		}
 		finally
 		{
@@ -192,9 +212,9 @@ public class StoreTests
 		Assert.True(Engine.RunUntil(() => UserContext.myWeapons.ContainsKey("peacemaker-revolver")));
 		Click("UseBtn");
 		Assert.True(Engine.RunUntil(() => !((StoreScene)HNSceneManager.instance.currentScene).popupController.IsShowing));
-		Click("outerViewController/backBtnGroup/BackBtn");
+		Click("BackBtn");
 		Assert.True(Engine.RunUntil(() => ((StoreScene)HNSceneManager.instance.currentScene).outerViewController.IsInIndexPage));
-		Click("outerViewController/backBtnGroup/BackBtn");
+		Click("BackBtn");
 		Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable));
 	}
 
@@ -223,23 +243,27 @@ public class StoreTests
 	public void TheHolsteredWeaponIsTheOneTheChallengeGoesToTheDuelWith()
 	{
 		GameServerHost server = PlayerStart.Server();
+		SecondPlayer other = null;
 		try
 		{
 			HolsterPeacemaker(server);
-			Assert.Equal(new[] { "peacemaker-revolver", "rusty-revolver" }, new System.Collections.Generic.SortedSet<string>(UserContext.myWeapons.Keys));
-			// The challenge screen's weapon (ObjectDisplayer), which its DuelReadyMessage names, is the one in hand when the
-			// catalog has it at the player's level.
-			Assert.Equal("peacemaker-revolver", UserContext.instance.me.DressDict["weapon"]);
-			Assert.True(((TWeaponItem)ItemConfigManager.GetItemConfig("peacemaker-revolver")).Base_info.Required_level <= UserContext.instance.me.Level);
+			other = new SecondPlayer(server, "Bob");
+			Assert.True(Engine.RunUntil(() => Me(server).State == PLAYER_STATE.FREE));
+			other.Send(new ChallengeMessage { Opponent_id = Me(server).Player.Id });
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "ChallengeScene" && Shows("Peacemaker revolver") && Offers("Button - Fight")));
+			Program.Run("click Button - Fight");
+			other.Send(new DuelReadyMessage { Weapon_slug = "rusty-revolver" });
+			Assert.Equal("peacemaker-revolver", other.Wait<DuelStartMessage>().Opponent_data.Duel_weapon_item.Slug);
 		}
 		finally
 		{
+			other?.Close();
 			PlayerStart.Stop(server);
 		}
 	}
 
 	[Fact]
-	public void WampumProductsAreListedAndAPurchaseStartsButIsNeverPaid()
+	public void WampumProductsAreListedAPurchaseStartsButIsNeverPaidAndWaitLeavesTheScreen()
 	{
 		GameServerHost server = PlayerStart.Server();
 		try
@@ -253,6 +277,8 @@ public class StoreTests
 			Assert.Equal(new[] { "1" }, Me(server).Transactions);
 			Assert.Equal(10, Me(server).Player.Wampum);
 			Assert.Equal(10, UserContext.instance.me.Wampum);
+			Click("Wait");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance.Enable && Object.FindObjectOfType<PurchaseScene>() == null && Offers("Store")));
 		}
 		finally
 		{
