@@ -98,11 +98,13 @@ namespace NGUI.StandIn
 			return Shown(g) && (colliders.Length == 0 || colliders.Any(c => c.enabled));
 		}
 
-		// What is shrunk to nothing (a closed popup, scaled down), or stands in something that is, is not seen.
+		// What is shrunk to nothing (a closed popup, scaled down), or stands in something that is, is not seen; a UI root (its
+		// manualHeight) scales the UI to the screen.
 		static bool Shown(GameObject g)
 		{
 			for (Transform t = g.transform; t != null; t = t.parent)
-				if (Mathf.Abs(t.localScale.x) <= 0.01f || Mathf.Abs(t.localScale.y) <= 0.01f) return false;
+				if ((Mathf.Abs(t.localScale.x) <= 0.01f || Mathf.Abs(t.localScale.y) <= 0.01f)
+					&& !t.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetField("manualHeight") != null)) return false;
 			return true;
 		}
 
