@@ -22,6 +22,9 @@ namespace UnityEngine
 		static readonly string[] textExtensions = { ".txt", ".bytes", ".json", ".xml", ".csv" };
 		static readonly Dictionary<string, Object> loaded = new Dictionary<string, Object>();
 
+		// A new player start (Engine.Reset) has loaded nothing yet: its prefabs are made from the tables it gives the engine.
+		static Resources() { Engine.Resetting += loaded.Clear; }
+
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
 
 		/// <summary>
