@@ -66,8 +66,15 @@ public static class Program
 		Engine.PlaceholderNames["ChallengeScene.openItemSelector"] = "Button - OpenItemSelector";
 		// The challenge's weapons and items to pick from take a touch.
 		Engine.PrefabContents["NGUI/ChallengeSelectableObject"] = new[] { "BoxCollider" };
-		// A weapon takes the duel's GUI when the duel gives it one.
+		// A weapon takes the duel's GUI, and its reload indicators' manager, when the duel gives it one.
 		Engine.LeftEmpty.Add("Weapon.guiScript");
+		Engine.LeftEmpty.Add("Weapon.reloadIndicatorManager");
+		// The revolver's prefab holds the revolver, whose chamber holds its six bullets, and its reload indicators' prefab their
+		// manager, which takes the duel's revolver.
+		Engine.PrefabContents["DuelWeapon/RevolverPrefab"] = new[] { "WeaponRevolver" };
+		Engine.EditorFields["WeaponRevolver.chamber"] = new[] { "chamber", "bullet0", "bullet1", "bullet2", "bullet3", "bullet4", "bullet5" };
+		Engine.PrefabContents["DuelWeapon/RevolverIndicatorManagerPrefab"] = new[] { "RevolverReloadIndicatorManager" };
+		Engine.LeftEmpty.Add("RevolverReloadIndicatorManager.gun");
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
 		Engine.LevelContents["CASMainGame"] = new[] { "CASMainGameScene", "CASSound" };
 		// The saloon's theater carries the reward videos' sign (Movies).

@@ -68,7 +68,7 @@ public class AlertDialogModule
 	{
 		if (layout != null)
 		{
-			Alert(new AlertDialogData(layout, null, DefaultCallback));
+			Alert(new AlertDialogData(layout, layout, DefaultCallback));
 		}
 	}
 
@@ -171,7 +171,16 @@ public class AlertDialogModule
 		return !string.IsNullOrEmpty(slug) && slug.Contains(EXHAUSTED_SLUG_PART);
 	}
 
+	/// <summary>
+	/// The pressed button's action, as its dialog (the context) names it: a link that the game's URL
+	/// handler opens as an alert's.
+	/// </summary>
 	public static void DefaultCallback(string buttonIdentifier, string inputText, object context)
 	{
+		TDialog layout = context as TDialog;
+		if (layout != null)
+		{
+			GenericUrlHandler.HandleUrl(buttonIdentifier == layout.Yes_btn ? layout.Yes_action : buttonIdentifier == layout.No_btn ? layout.No_action : null, "CustomAlertView");
+		}
 	}
 }

@@ -7,7 +7,7 @@ public enum TDIALOG_STYLE
 	NO_BUTTONS = 4,
 	NEWS = 5,
 	// LEFT_RIGHT_SWAP (a Yes/No pair with the sides swapped) and RIGHT match no other layout:
-	// layouts of their own. AlertDialogController has no case for them.
+	// layouts of their own. AlertDialogController has no case for RIGHT.
 	LEFT_RIGHT_SWAP = 6,
 	SINGLE = ONE_BUTTON,
 	DOUBLE = TWO_BUTTONS,

@@ -272,6 +272,12 @@ public class AlertDialogController : MonoBehaviour {
 			cancelButton = composer.AddElement(ElementPrimitiveType.BUTTON, data.cancelButtonTitle);
 			composer.EndHorizontal();
 			break;
+		case TDIALOG_STYLE.LEFT_RIGHT_SWAP:
+			composer.BeginHorizontal(240);
+			cancelButton = composer.AddElement(ElementPrimitiveType.BUTTON, data.cancelButtonTitle);
+			composer.AddElement(ElementPrimitiveType.BUTTON, data.confirmButtonTitle);
+			composer.EndHorizontal();
+			break;
 		case TDIALOG_STYLE.NEWS: break;
 		case TDIALOG_STYLE.NO_BUTTONS: break;
 		default:

@@ -376,7 +376,8 @@ namespace UnityEngine.StandIn
 		/// <summary>
 		/// What the editor set on a prefab's field that neither the code nor the rules here tell, by "Class.field" (the
 		/// component's class or a base class that declares the field): an object for each entry (one for a single field, one
-		/// for each element of an array or list), made as a placeholder is. An entry is the object's name (a path "A/B": B inside
+		/// for each element of an array or list; a single field's further entries are objects inside its own, as a revolver's
+		/// chamber holds its bullets), made as a placeholder is. An entry is the object's name (a path "A/B": B inside
 		/// a new A), then the game's components it holds besides the field's type, "field=value" for their serialized fields
 		/// and "@x,y,z" for where it stands, blank-separated.
 		/// </summary>
@@ -394,7 +395,7 @@ namespace UnityEngine.StandIn
 			foreach (string entry in entries)
 			{
 				string[] words = entry.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-				GameObject go = group.gameObject;
+				GameObject go = f.FieldType.IsArray || list || made.Count == 0 ? group.gameObject : (made[0] as GameObject ?? ((Component)made[0]).gameObject);
 				foreach (string name in words[0].Split('/')) go = Placeholder(name, go.transform);
 				foreach (string w in words.Skip(1).Where(w => !w.Contains('=') && !w.StartsWith("@"))) go.AddComponent(FindType(w));
 				if (IsButton(f)) go.AddComponent<BoxCollider>();

@@ -133,12 +133,50 @@ public class DuelTests
 		{
 			other = ChallengedBy(server, "Bob");
 			Fight(other);
-			// The Player can't tilt a phone: every holster faults, and the fault costs a fifth of the hit points.
+			// The phone lies flat (no `tilt 0 1 0`): the holster faults, and the fault costs a fifth of the hit points.
 			Assert.Equal(80, other.Wait<HolsterFaultResponseMessage>().Hp);
 			for (int shot = 0; shot < 5 && server.World.FindById(other.Me.Id).Duel != null; shot++) Assert.True(Shot(other).Hp > 0);
 
 			Assert.Equal(0, other.Wait<UpdateTPlayerHpMessage>().My_hp);
 			Assert.Equal(Me(server).Player.Id, other.Wait<DuelFinishMessage>().Winner_id);
+		}
+		finally
+		{
+			other?.Close();
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AnEmptiedRevolverReloadsByTiltAndTheDuelGoesOnPastSixShots()
+	{
+		GameServerHost server = PlayerStart.Server();
+		SecondPlayer other = null;
+		try
+		{
+			other = ChallengedBy(server, "Bob");
+			server.World.FindById(other.Me.Id).Player.Life = 200;
+			// Held upright, the phone holsters the gun: no fault.
+			Program.Run("tilt 0 1 0");
+			Fight(other);
+			Program.Run("tilt 0 -0.7 -0.7");
+			for (int shot = 0; shot < 6; shot++) Assert.True(Shot(other).Hp > 0);
+			Assert.Equal(0, DuelManager.duelScene.player.weapon.currentBulletNumber);
+
+			// Tilted down, the cylinder swings out with an indicator for each chamber; each tap loads one.
+			Program.Run("tilt 0 1 0");
+			Assert.True(Engine.RunUntil(() => Shows("[click] indicatorPrefab(Clone)_5")));
+			Program.Run("click indicatorPrefab(Clone)_0");
+			Engine.Tick(10);
+			Program.Run("click indicatorPrefab(Clone)_1");
+			Program.Run("tilt 0 -0.7 -0.7");
+			Assert.True(Engine.RunUntil(() => DuelManager.duelScene.player.weapon.state == WeaponState.Ready));
+			Assert.Equal(2, DuelManager.duelScene.player.weapon.currentBulletNumber);
+
+			// The server counts the reload that goes with the seventh shot: it hurts.
+			Assert.True(Shot(other).Hp > 0);
+			Assert.InRange(other.Wait<UpdateTPlayerHpMessage>().My_hp, 1, 80);
+			Assert.NotNull(server.World.FindById(other.Me.Id).Duel);
 		}
 		finally
 		{

@@ -127,9 +127,12 @@ public class MissionTests
 			Program.Run(BatchBoard);
 			Until(() => MissionPopUpDialog.instance is MissionBuyDialog && Shows("25"));
 			Program.Run("click buyButton");
-			Until(() => Shows("You don't have enough wampum."));
+			Until(() => Shows("You don't have enough wampum.") && AlertDialogModule.CurrentAlerting);
 			Assert.All(me.Missions, m => Assert.Equal(MissionState.WAITING, m.State));
+			Program.Run("click Button_Cancel");
+			Until(() => !AlertDialogModule.Alerting);
 			Program.Run("click closeButton");
+			Until(() => MissionPopUpDialog.instance == null && me.State == PLAYER_STATE.FREE);
 
 			// The server's word on the balance reaches the player (as after a purchase elsewhere).
 			me.Player.Wampum = 40;
@@ -140,6 +143,33 @@ public class MissionTests
 			Program.Run("click buyButton");
 			Until(() => MissionPopUpDialog.instance == null && UserContext.instance.me.Wampum == 15);
 			Assert.All(me.Missions, m => Assert.Equal(MissionState.ACTIVATED, m.State));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AMissionTheWampumDoesntPayOffersTheShopWhoseGetWampumOpensThePurchaseScreen()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerState me = SaloonWithMissions(server);
+			me.Player.Wampum = 2;
+			me.Connection.Send(new GetMyInfoResponseMessage { Player = me.Player });
+			Until(() => UserContext.instance.me.Wampum == 2);
+			Program.Run(Slot1);
+			Until(() => MissionPopUpDialog.instance is MissionBuyDialog && Shows("[click] buyButton"));
+			Program.Run("click buyButton");
+
+			// The offer's buttons, sides swapped: Cancel on the left, Get wampum on the right.
+			Until(() => AlertDialogModule.CurrentAlerting && Shows("[click] Button_Get wampum"));
+			Assert.True(GameObject.Find("Button_Cancel").transform.position.x < GameObject.Find("Button_Get wampum").transform.position.x);
+			Program.Run("click Button_Get wampum");
+			Until(() => HNSceneManager.instance.currentScene is PurchaseScene purchase && purchase.Enable && Shows("Where's your wampum?"));
+			Assert.Equal(MissionState.WAITING, me.Missions[1].State);
 		}
 		finally
 		{
