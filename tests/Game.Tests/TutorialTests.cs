@@ -71,6 +71,20 @@ public class TutorialTests
 				// The first shot stops the duel until the dynamite (the item at the screen's lower left) is thrown.
 				Program.Run("tap 50 50");
 				Engine.Tick(20);
+				// An emptied revolver is reloaded: tilted down, a tap on each chamber's indicator, then up again.
+				if (DuelManager.duelScene != null && DuelManager.duelScene.player.weapon.currentBulletNumber == 0)
+				{
+					Program.Run("tilt 0 1 0");
+					Engine.RunUntil(() => Shows("[click] indicatorPrefab(Clone)_5"), 200);
+					// The cylinder turns to each chamber loaded before the next tap takes.
+					for (int chamber = 0; chamber < 6; chamber++)
+					{
+						Program.Run("click indicatorPrefab(Clone)_" + chamber);
+						Engine.Tick(10);
+					}
+					Program.Run("tilt 0 -0.7 -0.7");
+					Engine.Tick(60);
+				}
 			}
 			Click("LevelUpBtn");
 			// The list of what the level brings scrolls to its end before YeeHaw takes a touch.
