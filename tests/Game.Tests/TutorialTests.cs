@@ -87,6 +87,20 @@ public class TutorialTests
 				Engine.Tick(20);
 				// The first shot stops the duel until the dynamite (the item at the screen's lower left) is thrown.
 				if (shots == 0) Program.Run("tap 50 50");
+				// An emptied revolver is reloaded: tilted down, a tap on each chamber's indicator, then up again.
+				if (DuelManager.duelScene != null && DuelManager.duelScene.player.weapon.currentBulletNumber == 0)
+				{
+					Program.Run("tilt 0 1 0");
+					Engine.RunUntil(() => Shows("[click] indicatorPrefab(Clone)_5"), 200);
+					// The cylinder turns to each chamber loaded before the next tap takes.
+					for (int chamber = 0; chamber < 6; chamber++)
+					{
+						Program.Run("click indicatorPrefab(Clone)_" + chamber);
+						Engine.Tick(10);
+					}
+					turn = Aim(turn);
+					Engine.Tick(60);
+				}
 			}
 			Assert.True(shots < 60, "shots: " + shots);
 			Click("LevelUpBtn");
