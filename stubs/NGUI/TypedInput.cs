@@ -67,7 +67,7 @@ namespace NGUI.StandIn
 
 		/// <summary>
 		/// What a person would see: the texts of the active labels (not empty, not faded out or shrunk to nothing), then `[click] NAME` for each
-		/// active object that takes touches, `[tap X Y] NAME` for each 3D object a finger can tap (Engine.TapTargets), then `[gui] TEXT` for the last OnGUI pass. The top screen comes first: the
+		/// active object that takes touches, `[slide] NAME` for each slider, `[tap X Y] NAME` for each 3D object a finger can tap (Engine.TapTargets), then `[gui] TEXT` for the last OnGUI pass. The top screen comes first: the
 		/// roots of the scene in the reverse order of their making, each root's objects in hierarchy order.
 		/// </summary>
 		public static List<string> Show()
@@ -83,6 +83,8 @@ namespace NGUI.StandIn
 				List<GameObject> same = clickable.Where(o => PathOf(o) == PathOf(g)).ToList();
 				lines.Add("[click] " + ShortName(g, clickable) + (same.Count > 1 && same[0] != g ? "#" + (same.IndexOf(g) + 1) : ""));
 			}
+			List<GameObject> sliders = all.Where(g => g.GetComponents<UISlider>().Length > 0 && Touchable(g)).ToList();
+			foreach (GameObject g in sliders) lines.Add("[slide] " + ShortName(g, sliders));
 			List<KeyValuePair<GameObject, Vector2>> taps = Engine.TapTargets();
 			foreach (KeyValuePair<GameObject, Vector2> t in taps) lines.Add("[tap " + t.Value.x + " " + t.Value.y + "] " + ShortName(t.Key, taps.Select(o => o.Key).ToList()));
 			foreach (string t in GUIInput.Texts) lines.Add("[gui] " + t);

@@ -206,6 +206,7 @@ public class CasinoTests
 			Engine.Tick(30);
 			Program.Run("click rightButton");
 			Assert.True(Engine.RunUntil(() => Offers(Table().rightButton, CASButtonType.ConfirmBet) && Table().isSliderShown));
+			Assert.Contains("[slide] betSlider", TypedInput.Show());
 			Program.Run("slide betSlider 1");
 			Assert.Contains("250", TypedInput.Show());
 			Program.Run("click rightButton");
