@@ -345,13 +345,7 @@ public class CasinoTests
 		GameServerHost server = PlayerStart.Server();
 		try
 		{
-			PlayerStart.NewPlayerInSaloon(server);
-			PlayerState me = server.World.FindBySession(PlayerPrefs.GetString("ACCOUNT_SESSION_ID"));
-			me.TutorialLevel = BJTutorialLevel.GAME;
-			Program.Run("drag 67 480 400 480");
-			Assert.True(Engine.RunUntil(() => TypedInput.Show().Exists(line => line.EndsWith("] CasinoEntrance"))));
-			Program.Run("click CasinoEntrance");
-			Assert.True(Engine.RunUntil(LobbyReady));
+			PlayerState me = InLobby(server, true);
 			Program.Run("click QuickMatch");
 			// The store's two categories, each with the items of the store's file that the server sells.
 			Assert.True(Engine.RunUntil(() => Shows("[click] gifts") && Shows("[click] 0000000050 Whiskey")));

@@ -170,7 +170,6 @@ public class DuelTests
 			// Held upright, the phone holsters the gun: no fault.
 			Program.Run("tilt 0 1 0");
 			Fight(other);
-			Program.Run("tilt 0 -0.7 -0.7");
 			for (int shot = 0; shot < 6; shot++) Assert.True(Shot(other).Hp > 0);
 			Assert.Equal(0, DuelManager.duelScene.player.weapon.currentBulletNumber);
 
