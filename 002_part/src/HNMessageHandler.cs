@@ -221,7 +221,7 @@ public class HNMessageHandler
 	}
 
 	/// <summary>
-	/// Adds the stolen silver; a theft that costs energy takes one.
+	/// Adds the stolen silver; a theft that costs energy takes one. The detail tab shows them.
 	/// </summary>
 	public bool OnStealMoneyResponseMessage(StealMoneyResponseMessage msg)
 	{
@@ -231,6 +231,7 @@ public class HNMessageHandler
 		{
 			me.Energy--;
 		}
+		UserContext.instance.needsUpdate = true;
 		return true;
 	}
 

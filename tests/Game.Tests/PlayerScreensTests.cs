@@ -73,6 +73,7 @@ public class PlayerScreensTests
 			Program.Run("click BlockButton");
 			Assert.True(Engine.RunUntil(() => Current<OpponentDetailScene>().blocked && AlertDialogModule.CurrentAlerting && Shows("Blocked")));
 			Assert.Contains(bob.Player.Id, Me(server).Blocked);
+			Program.Run("click Button_OK");
 
 			Program.Run("click StealGoldButton");
 			Assert.True(Engine.RunUntil(() => UserContext.instance.me.Money == 550 && TypedInput.Show().Contains("450")));
@@ -83,10 +84,16 @@ public class PlayerScreensTests
 
 			// With no energy left nothing is taken, and the server says why.
 			Me(server).Player.Energy = 0;
-			Program.Run("click Button_OK");
 			Program.Run("click StealGoldButton");
 			Assert.True(Engine.RunUntil(() => Shows("You need energy to steal")));
 			Assert.Equal(450, bob.Player.Money);
+
+			// The saloon's detail tab shows the thief's silver and energy.
+			Program.Run("click Button_OK");
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance.Enable && Shows("550")));
+			System.Collections.Generic.List<string> shown = TypedInput.Show();
+			Assert.Equal("4", shown[shown.IndexOf("/5") - 1]);
 		}
 		finally
 		{
@@ -311,7 +318,8 @@ public class PlayerScreensTests
 			Assert.True(Engine.RunUntil(() => Shown<DailySurpriseScene>() && Shows("5")));
 			other.Close();
 			Program.Run("click CollectRewardBtn");
-			Assert.True(Engine.RunUntil(() => Me(server).Player.Money == 600 && DailySurpriseScene.instance == null && SaloonScene.instance.Enable));
+			Assert.True(Engine.RunUntil(() => DailySurpriseScene.instance == null && SaloonScene.instance.Enable && Shows("600")));
+			Assert.Equal(600, Me(server).Player.Money);
 
 			// Taken today: the next sign-in brings none.
 			SocketsManager.instance.DisconnectFromServer();
