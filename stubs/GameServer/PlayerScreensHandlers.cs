@@ -97,7 +97,8 @@ namespace GameServerStandIn
 
 		public void OnDialogResultMessage(DialogResultMessage msg)
 		{
-			if (client.Player != null && msg.Slug == "daily_surprise" && msg.Button == "yes") world.TakeSurprise(client.Player);
+			if (client.Player != null && msg.Slug == "daily_surprise" && msg.Button == "yes" && world.TakeSurprise(client.Player))
+				client.Send(new GetMyInfoResponseMessage { Player = client.Player.Player, Hnu_tutorial_fixed_step = client.Player.TutorialStep });
 		}
 
 		public void OnGangInviteMessage(GangInviteMessage msg)
