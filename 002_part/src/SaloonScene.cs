@@ -1468,7 +1468,11 @@ public class SaloonScene : HN3DMoveableScene
             yield return new WaitForEndOfFrame();
         }
 
-        HNSceneManager.instance.SetNGUISceneCameraActive(false);
+        // Not under a screen pushed while the saloon appeared (a tapped push's page): its move would stop.
+        if (HNSceneManager.instance.GetPrevScene() != this)
+        {
+            HNSceneManager.instance.SetNGUISceneCameraActive(false);
+        }
 
         isSceneReadyToShow = true;
         

@@ -52,7 +52,14 @@ public class PlatformJobsTests
 		GameServerHost server = PlayerStart.Server();
 		try
 		{
-			PlayerStart.NewPlayerInSaloon(server);
+			// A notification tapped on the login screen opens its page once signed in, and Back leaves it for the saloon.
+			PlayerStart.Start(server);
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance != null && HNSceneManager.instance.currentScene is SSOLoginSelectScene && HNSceneManager.instance.currentScene.Enable));
+			Program.Run("notify-open {\"type\":11,\"aps\":{\"alert\":\"You were robbed\"}}");
+			Program.Run("click LoginLater");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is JournalScene && HNSceneManager.instance.currentScene.Enable && SaloonScene.instance.IsUIReady()));
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is SaloonScene && SaloonScene.instance.Enable));
 			// A chat push without the opponent's id is dropped.
 			Program.Run("notify {\"type\":12,\"aps\":{\"alert\":{\"name\":\"Bob\",\"body\":\"Howdy\"}}}");
 			Engine.Tick(5);
@@ -68,8 +75,6 @@ public class PlatformJobsTests
 			// Tapped notifications go to the saloon's navigation: a numeric opponent id, as the push's own path takes it.
 			Program.Run("notify-open {\"type\":12,\"opponent_id\":1003,\"aps\":{\"alert\":{\"name\":\"Ann\",\"body\":\"Draw\"}}}");
 			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is TelegramComposeScene && TypedInput.Show().Contains("Ann")));
-			Program.Run("notify-open {\"type\":11,\"aps\":{\"alert\":\"You were robbed\"}}");
-			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is JournalScene));
 		}
 		finally
 		{
