@@ -41,9 +41,10 @@ public class SSOSignUpRecordScene : HNNGUIScene
         HNDebug.Log("[SSOSignUpRecordScene] Send FBReward request list");
 
         // do not go back to the email login scene from here
-        if (HNSceneManager.instance.prevScene.GetType() == typeof(SSOEmailLoginScene))
+        if (HNSceneManager.instance.prevScene.GetType() == typeof(SSOEmailLoginScene) || HNSceneManager.instance.prevScene.GetType() == typeof(SSOLoginSelectScene))
         {
-            // The email login screen is removed from the stack, so Back cannot return to it.
+            // The email login (or, after a Facebook login, the login select) screen is closed, so
+            // Back cannot return to it.
             HNSceneManager.instance.PopScene(HNSceneManager.instance.prevScene);
         }
 

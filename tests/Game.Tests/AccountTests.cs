@@ -235,6 +235,19 @@ public class AccountTests
 			SaveCharacter();
 			Program.Run("click LoginFacebook");
 			Assert.True(Engine.RunUntil(() => Dialog("Switch to that character?")));
+
+			// On a server that doesn't know the login, the login select's Facebook makes a new player: after the record, the
+			// saloon without the login select.
+			FacebookAndroid.logout();
+			PlayerStart.Stop(server);
+			server = PlayerStart.Server();
+			PlayerStart.Start(server);
+			Assert.True(Engine.RunUntil(() => Shown<SSOLoginSelectScene>()));
+			Program.Run("click LoginFacebook");
+			Assert.True(Engine.RunUntil(() => Shown<SSOSignUpRecordScene>() && Shows("Player ID: " + Me(server).Player.Hn_id)));
+			Program.Run("click Continue");
+			Assert.True(Engine.RunUntil(InSaloon));
+			Assert.DoesNotContain("[click] LoginLater", TypedInput.Show());
 		}
 		finally
 		{
