@@ -73,7 +73,6 @@ public class PlayerScreensTests
 			Program.Run("click BlockButton");
 			Assert.True(Engine.RunUntil(() => Current<OpponentDetailScene>().blocked && AlertDialogModule.CurrentAlerting && Shows("Blocked")));
 			Assert.Contains(bob.Player.Id, Me(server).Blocked);
-			Program.Run("click Button_OK");
 
 			Program.Run("click StealGoldButton");
 			Assert.True(Engine.RunUntil(() => UserContext.instance.me.Money == 550 && TypedInput.Show().Contains("450")));
@@ -84,6 +83,7 @@ public class PlayerScreensTests
 
 			// With no energy left nothing is taken, and the server says why.
 			Me(server).Player.Energy = 0;
+			Program.Run("click Button_OK");
 			Program.Run("click StealGoldButton");
 			Assert.True(Engine.RunUntil(() => Shows("You need energy to steal")));
 			Assert.Equal(450, bob.Player.Money);
