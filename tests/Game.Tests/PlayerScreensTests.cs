@@ -87,6 +87,13 @@ public class PlayerScreensTests
 			Program.Run("click StealGoldButton");
 			Assert.True(Engine.RunUntil(() => Shows("You need energy to steal")));
 			Assert.Equal(450, bob.Player.Money);
+
+			// The saloon's detail tab shows the thief's silver and energy.
+			Program.Run("click Button_OK");
+			Program.Run("click Back");
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance.Enable && Shows("550")));
+			System.Collections.Generic.List<string> shown = TypedInput.Show();
+			Assert.Equal("4", shown[shown.IndexOf("/5") - 1]);
 		}
 		finally
 		{
@@ -311,7 +318,8 @@ public class PlayerScreensTests
 			Assert.True(Engine.RunUntil(() => Shown<DailySurpriseScene>() && Shows("5")));
 			other.Close();
 			Program.Run("click CollectRewardBtn");
-			Assert.True(Engine.RunUntil(() => Me(server).Player.Money == 600 && DailySurpriseScene.instance == null && SaloonScene.instance.Enable));
+			Assert.True(Engine.RunUntil(() => DailySurpriseScene.instance == null && SaloonScene.instance.Enable && Shows("600")));
+			Assert.Equal(600, Me(server).Player.Money);
 
 			// Taken today: the next sign-in brings none.
 			SocketsManager.instance.DisconnectFromServer();
