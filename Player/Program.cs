@@ -82,6 +82,10 @@ public static class Program
 		Engine.EditorFields["WeaponRevolver.chamber"] = new[] { "chamber", "bullet0", "bullet1", "bullet2", "bullet3", "bullet4", "bullet5" };
 		Engine.PrefabContents["DuelWeapon/RevolverIndicatorManagerPrefab"] = new[] { "RevolverReloadIndicatorManager" };
 		Engine.LeftEmpty.Add("RevolverReloadIndicatorManager.gun");
+		Engine.PrefabContents["DuelWeapon/RiflePrefab"] = new[] { "WeaponRifle" };
+		Engine.PrefabContents["DuelWeapon/RifleIndicatorManagerPrefab"] = new[] { "RifleReloadIndicatorManager indicatorScaleFactor=1" };
+		Engine.LeftEmpty.Add("RifleReloadIndicatorManager.gun");
+		Engine.EditorFields["RifleReloadIndicatorManager.indicatorPrefab"] = new[] { "indicatorPrefab BaseReloadIndicatorController" };
 		Engine.LevelContents["HolsterScene"] = new[] { "HolsterScene", "ChallengeAudioController" };
 		Engine.LevelContents["CASMainGame"] = new[] { "CASMainGameScene", "CASSound" };
 		// The saloon's theater carries the reward videos' sign (Movies).

@@ -395,7 +395,10 @@ namespace UnityEngine.StandIn
 			if (entries == null) return false;
 			bool list = f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>);
 			Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : list ? f.FieldType.GetGenericArguments()[0] : f.FieldType;
-			Transform group = Placeholder(f.Name + "Group", owner.transform).transform;
+			// A field named ...Prefab links prefabs: assets outside the scene, which the clones of the object that links them share.
+			bool prefab = f.Name.EndsWith("Prefab", StringComparison.OrdinalIgnoreCase), wasAsset = creatingAsset;
+			creatingAsset |= prefab;
+			Transform group = Placeholder(f.Name + "Group", prefab ? null : owner.transform).transform;
 			IList made = (IList)Activator.CreateInstance(typeof(List<>).MakeGenericType(type));
 			foreach (string entry in entries)
 			{
@@ -405,12 +408,7 @@ namespace UnityEngine.StandIn
 				foreach (string w in words.Skip(1).Where(w => !w.Contains('=') && !w.StartsWith("@"))) go.AddComponent(FindType(w));
 				if (IsButton(f)) go.AddComponent<BoxCollider>();
 				object item = type == typeof(GameObject) ? go : (object)(go.GetComponents(type).FirstOrDefault() ?? go.AddComponent(PlaceholderType(new[] { owner }, type) ?? type));
-				foreach (string w in words.Skip(1).Where(w => w.Contains('=')))
-				{
-					string[] kv = w.Split('=');
-					FieldInfo set = go.components.SelectMany(c => Hierarchy(c.GetType())).Select(t => t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)).FirstOrDefault(x => x != null);
-					set.SetValue(go.components.First(c => set.DeclaringType.IsInstanceOfType(c)), Convert.ChangeType(kv[1], set.FieldType, System.Globalization.CultureInfo.InvariantCulture));
-				}
+				foreach (string w in words.Skip(1).Where(w => w.Contains('='))) SetSerialized(go, w);
 				foreach (string w in words.Where(w => w.StartsWith("@")))
 				{
 					float[] xyz = w.Substring(1).Split(',').Select(n => float.Parse(n, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
@@ -418,9 +416,18 @@ namespace UnityEngine.StandIn
 				}
 				made.Add(item);
 			}
+			creatingAsset = wasAsset;
 			if (f.FieldType.IsArray) { Array a = Array.CreateInstance(type, made.Count); made.CopyTo(a, 0); f.SetValue(o, a); }
 			else f.SetValue(o, list ? made : made[0]);
 			return true;
+		}
+
+		/// <summary>A serialized field that the editor set ("field=value") on the object's component that has it.</summary>
+		internal static void SetSerialized(GameObject go, string assignment)
+		{
+			string[] kv = assignment.Split('=');
+			FieldInfo set = go.components.SelectMany(c => Hierarchy(c.GetType())).Select(t => t.GetField(kv[0], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)).FirstOrDefault(x => x != null);
+			set.SetValue(go.components.First(c => set.DeclaringType.IsInstanceOfType(c)), Convert.ChangeType(kv[1], set.FieldType, System.Globalization.CultureInfo.InvariantCulture));
 		}
 
 		static IEnumerable<Type> Hierarchy(Type t) { for (; t != null; t = t.BaseType) yield return t; }
@@ -920,7 +927,8 @@ namespace UnityEngine.StandIn
 		/// </summary>
 		public static readonly Dictionary<string, string[]> LevelContents = new Dictionary<string, string[]>();
 
-		/// <summary>What a prefab held that its name doesn't tell, by its path under Resources: the game's components by name.</summary>
+		/// <summary>What a prefab held that its name doesn't tell, by its path under Resources: the game's components by name, each
+		/// followed by "field=value" for what the editor set on its serialized fields.</summary>
 		public static readonly Dictionary<string, string[]> PrefabContents = new Dictionary<string, string[]>();
 
 		/// <summary>Where an object of LevelContents, or one that the level's component links, stands, by "Level/Object" (a prefab's

@@ -70,7 +70,12 @@ namespace UnityEngine
 					// A class the game derives from is left out: the editor set one of them, or the code adds it.
 					if (t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract && !t.Assembly.GetTypes().Any(s => s.BaseType == t)) { go.AddComponent(t); break; }
 				}
-				if (Engine.PrefabContents.TryGetValue(path, out string[] contents)) foreach (string typeName in contents) go.AddComponent(Engine.FindType(typeName));
+				if (Engine.PrefabContents.TryGetValue(path, out string[] contents))
+					foreach (string[] words in contents.Select(entry => entry.Split(' ')))
+					{
+						go.AddComponent(Engine.FindType(words[0]));
+						foreach (string assignment in words.Skip(1)) Engine.SetSerialized(go, assignment);
+					}
 				return go;
 			}
 			finally { Engine.creatingAsset = false; }
