@@ -82,6 +82,8 @@ public static class Program
 		Engine.EditorFields["WeaponRevolver.chamber"] = new[] { "chamber", "bullet0", "bullet1", "bullet2", "bullet3", "bullet4", "bullet5" };
 		Engine.PrefabContents["DuelWeapon/RevolverIndicatorManagerPrefab"] = new[] { "RevolverReloadIndicatorManager" };
 		Engine.LeftEmpty.Add("RevolverReloadIndicatorManager.gun");
+		// The long rifle's prefab holds the rifle, and its reload indicators' prefab their manager, which takes the duel's rifle; its
+		// one indicator, at the rifle's trap door, shows at its own size and tells the manager of a touch, as the revolver's do.
 		Engine.PrefabContents["DuelWeapon/RiflePrefab"] = new[] { "WeaponRifle" };
 		Engine.PrefabContents["DuelWeapon/RifleIndicatorManagerPrefab"] = new[] { "RifleReloadIndicatorManager indicatorScaleFactor=1" };
 		Engine.LeftEmpty.Add("RifleReloadIndicatorManager.gun");

@@ -11,11 +11,19 @@ public class DuelTests
 
 	static bool Shows(string text) { return TypedInput.Show().Contains(text); }
 
-	/// <summary>The game's player in the saloon, challenged there by a second player: the challenge screen is open.</summary>
-	static SecondPlayer ChallengedBy(GameServerHost server, string name)
+	/// <summary>The game's player in the saloon (a new one, or one who comes back as the server changed him), challenged there by
+	/// a second player: the challenge screen is open.</summary>
+	static SecondPlayer ChallengedBy(GameServerHost server, string name, System.Action<PlayerState> returning = null)
 	{
 		server.World.HolsterSeconds = 1;
 		PlayerStart.NewPlayerInSaloon(server);
+		if (returning != null)
+		{
+			returning(Me(server));
+			SocketsManager.instance.DisconnectFromServer();
+			PlayerStart.Start(server, PlayerPrefs.Folder);
+			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && Object.FindObjectOfType<Practice>() != null && SaloonScene.instance.Enable));
+		}
 		SecondPlayer other = new SecondPlayer(server, name);
 		Assert.True(Engine.RunUntil(() => Me(server).State == PLAYER_STATE.FREE));
 		other.Send(new ChallengeMessage { Opponent_id = Me(server).Player.Id });
@@ -186,6 +194,50 @@ public class DuelTests
 			// The server counts the reload that goes with the seventh shot: it hurts.
 			Assert.True(Shot(other).Hp > 0);
 			Assert.InRange(other.Wait<UpdateTPlayerHpMessage>().My_hp, 1, 80);
+			Assert.NotNull(server.World.FindById(other.Me.Id).Duel);
+		}
+		finally
+		{
+			other?.Close();
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void AnEmptiedLongRifleReloadsATapABulletAtItsTrapDoorAndTheDuelGoesOn()
+	{
+		GameServerHost server = PlayerStart.Server();
+		SecondPlayer other = null;
+		try
+		{
+			// A player of level 3 who bought the long rifle and holds it.
+			other = ChallengedBy(server, "Bob", me =>
+			{
+				me.Player.Level = 3;
+				me.Items["long-rifle"] = new TPlayerItem { Slug = "long-rifle", Level = 1, Owned_qty = 1 };
+				server.World.SetDressing(me, MiniJSON.JsonEncodeToBinary(new System.Collections.Hashtable { { "weapon", "long-rifle" } }));
+			});
+			server.World.FindById(other.Me.Id).Player.Life = 500;
+			Program.Run("tilt 0 1 0");
+			Fight(other);
+			Weapon rifle = DuelManager.duelScene.player.weapon;
+			Assert.IsType<WeaponRifle>(rifle);
+			// The catalog's rifle: four bullets, 45 a hit.
+			for (int shot = 0; shot < 4; shot++) Assert.InRange(Shot(other).Hp, 1, 90);
+			Assert.Equal(0, rifle.currentBulletNumber);
+
+			// Tilted down, the rifle opens its trap door with one indicator; each tap on it loads a bullet.
+			Program.Run("tilt 0 1 0");
+			Assert.True(Engine.RunUntil(() => Shows("[click] indicatorPrefab(Clone)_0")));
+			Program.Run("click indicatorPrefab(Clone)_0");
+			Engine.Tick(10);
+			Program.Run("click indicatorPrefab(Clone)_0");
+			Program.Run("tilt 0 -0.7 -0.7");
+			Assert.True(Engine.RunUntil(() => rifle.state == WeaponState.Ready));
+			Assert.Equal(2, rifle.currentBulletNumber);
+
+			// The server counts the reload that goes with the fifth shot: it hurts.
+			Assert.True(Shot(other).Hp > 0);
 			Assert.NotNull(server.World.FindById(other.Me.Id).Duel);
 		}
 		finally
