@@ -61,6 +61,10 @@ public static class Program
 		// The saloon's practice target is a board on a post that takes a tap.
 		Engine.LevelContents["NGUI/Practice"] = new[] { "Target/BoxCollider" };
 		Engine.LevelPlaces["NGUI/Practice/Target"] = new[] { new Vector3(0f, 2.9f, 0f), Vector3.zero };
+		// The practice's boards each hold, on a child (PracticeDuelScene.GetOpponentForHit), the collider that a shot hits, tagged
+		// and named as an avatar's body part (PlayerController.Shoot): the box that the code bounds a figure with.
+		Engine.LevelContents["Duel/CardboardOpponent"] = new[] { "g_Chest_collider/BoxCollider tag=AvatarCollider" };
+		Engine.LevelPlaces["Duel/CardboardOpponent/g_Chest_collider"] = new[] { GameUtils.AVATAR_LOCALBOUNDS_CENTER, Vector3.zero, GameUtils.AVATAR_LOCALBOUNDS_SIZE };
 		Engine.LevelContents["DuelScene"] = new[] { "DuelManager", "ChallengeAudioController" };
 		Engine.LevelContents["ChallengeScene"] = new[] { "ChallengeAudioController", "ChallengeScene" };
 		// The challenge and the duel's run button take a touch by the name of the object touched.

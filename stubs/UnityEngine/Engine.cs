@@ -916,7 +916,7 @@ namespace UnityEngine.StandIn
 		/// What a level's scene holds, as the build's scenes did: the game's components by name on the level's root object,
 		/// or "Object/Component" on an object of its own beside it (one named Main Camera is the scene's main camera). A
 		/// level not listed holds the game's component named after it. A prefab that isn't shipped holds, by its Resources
-		/// path, "Child/Component" entries.
+		/// path, "Child/Component" entries (" tag=TAG" after one gives the child that tag).
 		/// </summary>
 		public static readonly Dictionary<string, string[]> LevelContents = new Dictionary<string, string[]>();
 
@@ -924,7 +924,7 @@ namespace UnityEngine.StandIn
 		public static readonly Dictionary<string, string[]> PrefabContents = new Dictionary<string, string[]>();
 
 		/// <summary>Where an object of LevelContents, or one that the level's component links, stands, by "Level/Object" (a prefab's
-		/// by its Resources path): its position, then its rotation (Euler angles).</summary>
+		/// by its Resources path): its position, then its rotation (Euler angles); a prefab's child may add its scale.</summary>
 		public static readonly Dictionary<string, Vector3[]> LevelPlaces = new Dictionary<string, Vector3[]>();
 
 		/// <summary>The Java side that the Android Java bridge reaches, by Java class name: an object whose public methods answer the Java methods of their name.</summary>

@@ -53,14 +53,17 @@ namespace UnityEngine
 			try
 			{
 				GameObject go = new GameObject(name) { isPlaceholder = true };
-				// What the prefab held, as Engine.LevelContents gives it by the prefab's path: children with a component each,
-				// where Engine.LevelPlaces puts them.
+				// What the prefab held, as Engine.LevelContents gives it by the prefab's path: children with a component each
+				// (and the tag that a " tag=TAG" gives), where Engine.LevelPlaces puts them and as large as it says.
 				if (Engine.LevelContents.TryGetValue(path, out string[] held))
 					foreach (string entry in held)
 					{
-						GameObject child = Engine.Placeholder(entry.Split('/')[0], go.transform);
+						string[] words = entry.Split(" tag=");
+						GameObject child = Engine.Placeholder(words[0].Split('/')[0], go.transform);
 						if (Engine.LevelPlaces.TryGetValue(path + "/" + child.name, out Vector3[] place)) { child.transform.localPosition = place[0]; child.transform.localEulerAngles = place[1]; }
-						child.AddComponent(Engine.FindType(entry.Split('/')[^1]));
+						if (place != null && place.Length > 2) child.transform.localScale = place[2];
+						if (words.Length > 1) child.tag = words[1];
+						child.AddComponent(Engine.FindType(words[0].Split('/')[^1]));
 					}
 				// An NGUI button, or a list's row (an ...Item), is an object with a collider that takes the touch.
 				if (name.Contains("Button") || name.EndsWith("Item")) go.AddComponent<BoxCollider>();
