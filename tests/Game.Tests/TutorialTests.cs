@@ -30,8 +30,21 @@ public class TutorialTests
 		return turn;
 	}
 
+	/// <summary>A user's aim at a practice board: aimed at the middle board, where `show` lists every board standing, the
+	/// phone turns toward the first one listed (right of the crosshair, 320 442: turned right; above it: held up more).</summary>
+	static void AimAtBoard()
+	{
+		Program.Run("tilt -0.104 -0.82 -0.58");
+		Engine.Tick(60);
+		string seen = TypedInput.Show().FirstOrDefault(line => line.StartsWith("[tap ") && line.EndsWith("g_Chest_collider"));
+		if (seen == null) return;
+		float turn = -0.104f - (int.Parse(seen.Split(' ')[1]) - 320) / 2000f, up = 0.12f + (int.Parse(seen.Split(' ', ']')[2]) - 442) / 1160f;
+		Program.Run(string.Format(CultureInfo.InvariantCulture, "tilt {0} {1} {2}", turn, -0.7f - up, -0.7f + up));
+		Engine.Tick(60);
+	}
+
 	[Fact]
-	public void ANewPlayerBeginsTheTutorialOnThePracticeTargetAndTheServerKeepsTheStep()
+	public void ANewPlayerGoesFromThePracticeTargetThroughThePracticeStepsToTheSignUpAndTheServerKeepsTheStep()
 	{
 		GameServerHost server = PlayerStart.Server("intro");
 		try
@@ -45,6 +58,31 @@ public class TutorialTests
 			Click("Next");
 			Assert.True(Engine.RunUntil(() => DuelManager.duelScene is PracticeDuelScene practice && practice.Running && Shows("Drag your finger to aim at the target.")));
 			Assert.Equal("aim_1", Me(server).TutorialStep);
+			// A shot that misses (the phone held up straight, the board off to the right) fells nothing.
+			Program.Run("tilt 0 -0.7 -0.7");
+			Engine.Tick(60);
+			Program.Run("tap 320 480");
+			Engine.Tick(60);
+			Assert.Equal((int)TutorialUtils.TUTORIAL_FIXED_STEPS.AIM_1, TutorialUtils.CurrentFixedStep);
+			// Each step of the practice moves on as its boards fall, one shot each; at the reload step the emptied revolver's
+			// comic shows, and the cylinder swung out (the phone upright) takes a bullet.
+			for (int shots = 0; shots < 40 && !Shows("[click] Button_Stop practicing"); shots++)
+			{
+				if (Shows("[click] Next"))
+				{
+					Click("Next");
+					Program.Run("tilt 0 1 0");
+					Click("indicatorPrefab(Clone)_0");
+				}
+				AimAtBoard();
+				Program.Run("tap 320 480");
+				Engine.Tick(60);
+			}
+			Assert.Equal((int)TutorialUtils.TUTORIAL_FIXED_STEPS.SIGN_UP, TutorialUtils.CurrentFixedStep);
+			// After the practice the player picks a name.
+			Click("Button_Stop practicing");
+			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "SignUp3DScene" && Shows("[click] Button - Confirm")));
+			Assert.Equal("sign_up", Me(server).TutorialStep);
 		}
 		finally
 		{
