@@ -274,6 +274,11 @@ public class AccountTests
 			Program.Run("type inputScript Calamity");
 			Program.Run("click Button - Confirm");
 			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable && UserContext.instance.me.Name == "Calamity"));
+			// The saloon's detail tab shows the signed-up player's silver and energy, as the server holds them.
+			Engine.Tick(30);
+			System.Collections.Generic.List<string> shown = TypedInput.Show();
+			Assert.Contains("500", shown);
+			Assert.Equal("5", shown[shown.IndexOf("/5") - 1]);
 			Assert.True(UserContext.instance.me.Is_female);
 			Assert.Equal("Calamity", Me(server).Player.Name);
 			Assert.True(Me(server).Player.Is_female);
