@@ -82,6 +82,8 @@ public class MyDetailTab : HNNGUIiHud
 	
 	void OnTutorialComplete ()
 	{
+		// The player's values replace the blank player that the tutorial's saloon showed.
+		UserContext.instance.needsUpdate = true;
 	}
 	
 	/// <summary>

@@ -157,6 +157,8 @@ public class TutorialTests
 			Program.Run("drag 400 480 67 480");
 			Assert.True(TutorialUtils.FixedStepsFinished);
 			Assert.True(Engine.RunUntil(() => Me(server).TutorialStep == "end"));
+			// The detail tab, blank through the tutorial's second part, shows the player's silver at its end.
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().Contains(UserContext.instance.me.Money.ToString()), 100));
 
 			// A returning player who finished it sees the saloon as it is, the practice target at the street's end.
 			SocketsManager.instance.DisconnectFromServer();
