@@ -158,7 +158,7 @@ public class TutorialTests
 			Assert.True(TutorialUtils.FixedStepsFinished);
 			Assert.True(Engine.RunUntil(() => Me(server).TutorialStep == "end"));
 			// The detail tab, blank through the tutorial's second part, shows the player's silver at its end.
-			Assert.True(Engine.RunUntil(() => TypedInput.Show().Contains(UserContext.instance.me.Money.ToString()), 100));
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().Contains(UserContext.instance.me.Money.ToString())), string.Join(" | ", TypedInput.Show()));
 
 			// A returning player who finished it sees the saloon as it is, the practice target at the street's end.
 			SocketsManager.instance.DisconnectFromServer();
