@@ -275,7 +275,7 @@ public class AccountTests
 			Program.Run("click Button - Confirm");
 			Assert.True(Engine.RunUntil(() => SaloonScene.instance != null && SaloonScene.instance.Enable && UserContext.instance.me.Name == "Calamity"));
 			// The saloon's detail tab shows the signed-up player's silver and energy, as the server holds them.
-			Engine.Tick(30);
+			Engine.RunUntil(() => TypedInput.Show().Contains("500"));
 			System.Collections.Generic.List<string> shown = TypedInput.Show();
 			Assert.Contains("500", shown);
 			Assert.Equal("5", shown[shown.IndexOf("/5") - 1]);

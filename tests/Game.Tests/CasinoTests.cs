@@ -107,7 +107,12 @@ public class CasinoTests
 		{
 			Assert.True(Engine.RunUntil(() => Offers(hud.middleButton, CASButtonType.Check, CASButtonType.Call, CASButtonType.Stand)
 				|| Offers(hud.bottomButton, CASButtonType.CollectWinnings) || Offers(hud.rightBigButton, CASButtonType.NextHand)));
-			if (Offers(hud.rightBigButton, CASButtonType.NextHand)) return;
+			if (Offers(hud.rightBigButton, CASButtonType.NextHand))
+			{
+				// The buttons that the hand's result brings slide in before they take a tap.
+				Engine.Tick(30);
+				return;
+			}
 			Program.Run("click " + (Offers(hud.bottomButton, CASButtonType.CollectWinnings) ? "bottomButton" : "middleButton"));
 			Engine.Tick(90);
 		}
@@ -359,8 +364,11 @@ public class CasinoTests
 			Assert.True(Engine.RunUntil(() => Shows("[click] buyForMeButton") && Shows("[click] buyForOpponentButton")));
 			Program.Run("click buyForMeButton");
 			Assert.True(Engine.RunUntil(() => me.Chips == 450 && me.Item == "whiskey"));
+			// Each answer reaches the table before the next tap.
+			Assert.True(Engine.RunUntil(() => CASUserContext.chips == 450));
 			Program.Run("click buyForOpponentButton");
 			Assert.True(Engine.RunUntil(() => me.Chips == 400 && me.Room.HouseItem == "whiskey"));
+			Assert.True(Engine.RunUntil(() => CASUserContext.chips == 400));
 			// A second gift while the first runs is refused and costs nothing.
 			Program.Run("click buyForOpponentButton");
 			Engine.Tick(60);

@@ -26,6 +26,13 @@ public class MissionTests
 		if (!Engine.RunUntil(condition)) Assert.Fail(string.Join("\n", TypedInput.Show()));
 	}
 
+	/// <summary>Counts the mission lists the client takes in.</summary>
+	sealed class ListsCome : IMissionListListener
+	{
+		public int Count;
+		public void NotifyGetMissionList() { Count++; }
+	}
+
 	/// <summary>The first mission has reached its boss: the next list puts him in town.</summary>
 	static MissionRecord BossInTown(PlayerState me)
 	{
@@ -49,7 +56,10 @@ public class MissionTests
 			Assert.Equal(3, TypedInput.Show().Count(l => l.StartsWith("[tap ") && l.EndsWith("MissionBoard")));
 
 			MissionRecord first = BossInTown(me);
+			ListsCome lists = new ListsCome();
+			UserContext.instance.missionManager.RegisterMissionListListener(lists);
 			UserContext.instance.missionManager.SendGetMissionInfoListMessage();
+			Until(() => lists.Count > 0);
 			Engine.Tick(60);
 			Assert.Single(Object.FindObjectsOfType(typeof(SaloonMissionBossCharacter)));
 			Assert.Single(TypedInput.Show(), l => l.EndsWith("] Boss_" + first.Id + "/male"));

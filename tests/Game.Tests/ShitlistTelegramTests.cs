@@ -113,7 +113,8 @@ public class ShitlistTelegramTests
 			// One's own id fails: nothing is added.
 			Program.Run("type input " + Me(server).Player.Hn_id);
 			Program.Run("click AddToShitlistBtn");
-			Engine.Tick(60);
+			// The scene takes touches again with the server's answer.
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene.Enable));
 			Assert.Empty(UserContext.instance.shitlistIdSet);
 			Assert.False(Shows("[click] Button_OK"));
 

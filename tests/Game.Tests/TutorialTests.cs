@@ -57,7 +57,7 @@ public class TutorialTests
 			Program.Run("click Target");
 			Click("Next");
 			Assert.True(Engine.RunUntil(() => DuelManager.duelScene is PracticeDuelScene practice && practice.Running && Shows("Drag your finger to aim at the target.")));
-			Assert.Equal("aim_1", Me(server).TutorialStep);
+			Assert.True(Engine.RunUntil(() => Me(server).TutorialStep == "aim_1"));
 			// A shot that misses (the phone held up straight, the board off to the right) fells nothing.
 			Program.Run("tilt 0 -0.7 -0.7");
 			Engine.Tick(60);
@@ -82,7 +82,7 @@ public class TutorialTests
 			// After the practice the player picks a name.
 			Click("Button_Stop practicing");
 			Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "SignUp3DScene" && Shows("[click] Button - Confirm")));
-			Assert.Equal("sign_up", Me(server).TutorialStep);
+			Assert.True(Engine.RunUntil(() => Me(server).TutorialStep == "sign_up"));
 		}
 		finally
 		{
@@ -142,6 +142,8 @@ public class TutorialTests
 			}
 			Assert.True(shots < 60, "shots: " + shots);
 			Click("LevelUpBtn");
+			// The level-up screen opens with the server's answer.
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is LevelUpScene));
 			// The list of what the level brings scrolls to its end before YeeHaw takes a touch.
 			for (int i = 0; i < 100 && !(SaloonScene.instance != null && AlertDialogModule.CurrentAlerting); i++)
 			{
