@@ -26,8 +26,8 @@ public class AnimationTools : MonoBehaviour
 				currentAnimationIndex = animationWillToPlay.Count - 1;
 			}
 		}
-		// Indexes the list directly, so an empty list throws here on every GUI pass.
-		if (GUILayout.Button(animationWillToPlay[currentAnimationIndex] as string)) {
+		// Indexes the list directly, so the name button is drawn only when the list has entries.
+		if (animationWillToPlay.Count > 0 && GUILayout.Button(animationWillToPlay[currentAnimationIndex] as string)) {
 			animation.Play(animationWillToPlay[currentAnimationIndex] as string);
 		}
 		if (GUILayout.Button(">")) {
