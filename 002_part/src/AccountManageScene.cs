@@ -1208,6 +1208,7 @@ public class AccountManageScene : HNNGUIScene, IAccountEventHandler
       NotificationHandler.ExtractNavigationParameters(notification, out notificationType, out nextLevelName, out optionalDefaultPageName);
       LogSystem.LogClickedNotification(notificationType);
       if (nextLevelName == GameUtils.SALOON_LEVEL_NAME || nextLevelName == null) {  // May be old version, APNS only works with versions that have the GM feature. 
+        nextLevelName = GameUtils.SALOON_LEVEL_NAME;
         SaloonScene.defaultOpenGUIPageName = optionalDefaultPageName;
         SaloonScene.defaultOpenGUIPageData = notification;
       }
