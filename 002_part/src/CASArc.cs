@@ -11,7 +11,7 @@ class CASArc : CASProgress {
 	
 	public override float Value {
 		get {
-			return (endDeg - startDeg) / 360.0f;
+			return (endDeg - startDeg) / progressLength;
 		}
 		set {
 			// Scales against the sweep captured in Start, so a value of 0.5 with a 360 degree
