@@ -146,7 +146,7 @@ public class CASBJPokerTutorialLogic
                 break;
             case CASTipEvent.ShowDown:
                 // show down opponent cards
-                opponentHand.Insert(0, levelLogic.opponentFinalHand[0]);
+                opponentHand[0] = levelLogic.opponentFinalHand[0];
                 opponent.showDownCards = opponentHand;
                 // Show down
                 opponent.ShowDown();
