@@ -73,6 +73,8 @@ public class CASBJPokerTutorialViewController : CASBJPokerViewController
 		// Unsubscribed here to balance the subscription made in Init; otherwise a reloaded scene
 		// would receive card events twice.
 		animations.CardAnimationDoneEvent -= OnCardAnimationDone;
+		opponent.ReceivedCardEvent -= OnReceivedCard;
+		player.ReceivedCardEvent -= OnReceivedCard;
 		
 		// Must mirror the registration in SceneDidAppear so a disposed tutorial stops receiving
 		// socket messages.
