@@ -121,6 +121,9 @@ public class CASBJPokerViewController : CASViewController
 
     // Deattach logic's event handler
     animations.CardAnimationDoneEvent -= OnCardAnimationDone;
+    player.ReceivedCardEvent -= OnReceivedCard;
+    opponent.ReceivedCardEvent -= OnReceivedCard;
+    hudViewController.betSlider.ValueChangedEvent -= OnBetChanged;
 
     // Unregister
     SocketsManager.instance.UnregisterMessageHandler(gameLogic);
