@@ -84,6 +84,7 @@ public class CASBuyItemButtonContainer : MonoBehaviour
     {
         // After the opponent leaves, the gift button stays disabled until RefreshForOpponentButton
         // runs again.
+        StopCoroutine("StartRefreshingForOpponentLabelCo");
         HNLocalizationUtils.SetUILabelText(buyForOpponentLabel, HNStrings.Get(buyAsGiftKey));
         buyForOpponentButton.isEnabled = false;
     }
@@ -131,8 +132,7 @@ public class CASBuyItemButtonContainer : MonoBehaviour
             int leftTime = itemsManager.myItem.Left_time;
             if (leftTime == 0)
             {
-                HNLocalizationUtils.SetUILabelText(buyForMeLabel, HNStrings.Get(buyForMeKey));
-                buyForMeButton.isEnabled = true;
+                RefreshForMeButton();
                 break;
             }
             else
@@ -187,8 +187,7 @@ public class CASBuyItemButtonContainer : MonoBehaviour
             int leftTime = itemsManager.opponentItem.Left_time;
             if (leftTime == 0)
             {
-                HNLocalizationUtils.SetUILabelText(buyForOpponentLabel, HNStrings.Get(buyAsGiftKey));
-                buyForOpponentButton.isEnabled = true;
+                RefreshForOpponentButton();
                 break;
             }
             else
