@@ -25,7 +25,7 @@ public class CASGameUtil
         Vector2 v = s * (float)l.font.size;
         
         // Width is clamped to lineWidth. A missing font returns zero.
-        if (v.x > l.lineWidth)
+        if (l.lineWidth > 0 && v.x > l.lineWidth)
             v.x = l.lineWidth;
         
         return v;
