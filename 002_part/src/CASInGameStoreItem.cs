@@ -101,7 +101,7 @@ public class CASInGameStoreItem : MonoBehaviour
         // does not hide the buttons.
         if (ButtonsContainer != null && ButtonsContainer.transform.parent == buttonsParent)
         {
-            ButtonsContainer.container.transform.parent = transform.parent;
+            ButtonsContainer.transform.parent = transform.parent;
             ButtonsContainer.container.SetActive(false);
             ButtonsContainer.currentSelectedItem = null;
         }
@@ -124,9 +124,9 @@ public class CASInGameStoreItem : MonoBehaviour
 
     void OnDestroy()
     {
-        if (ButtonsContainer != null && ButtonsContainer.container.transform.parent == buttonsParent)
+        if (ButtonsContainer != null && ButtonsContainer.transform.parent == buttonsParent)
         {
-            ButtonsContainer.container.transform.parent = transform.parent;
+            ButtonsContainer.transform.parent = transform.parent;
             ButtonsContainer.container.SetActive(false);
         }
     }
