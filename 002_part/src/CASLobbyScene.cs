@@ -196,6 +196,7 @@ public class CASLobbyScene : HNNGUIScene {
 
   private void CancelQuickMatch() {
     isQuickMatching = false;
+    CancelInvoke("SendQuickMatchMessage");
     SendCancelQuickMatchMessage();
     _viewController.UpdateQuickMatchButtonLabel(isQuickMatching);
   }
