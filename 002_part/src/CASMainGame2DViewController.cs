@@ -36,6 +36,7 @@ public class CASMainGame2DViewController : HNViewController {
 	public UILabel potAmountLabel;
 	public UISprite potAmountIconSprite;
 	private Vector3 potAmountObjLossyScale = new Vector3(.002f, .002f, .002f);
+	private Transform potAmountObjParent;
 
 	public CASTimeoutTimer playerTimeoutTimer;
 	public CASTimeoutTimer opponentTimeoutTimer;
@@ -188,7 +189,8 @@ public class CASMainGame2DViewController : HNViewController {
         Vector3 screenPoint = nguiCamera.ViewportToScreenPoint(viewPortPoint);
         Vector3 worldPoint = nguiCamera.ScreenToWorldPoint(screenPoint);
 
-        Transform parent = potAmountObj.transform.parent;
+        Transform parent = potAmountObj.transform.parent != null ? potAmountObj.transform.parent : potAmountObjParent;
+        potAmountObjParent = parent;
         potAmountObj.parent = null;
         potAmountObj.transform.localScale = potAmountObjLossyScale;
         worldPoint.z = potAmountObj.position.z;
