@@ -269,6 +269,7 @@ public class CASSound : MonoBehaviour {
 	/// </summary>
 	public void StopBackground() {
 		if (UserContext.instance.ambientSoundsSetting <= 0.0f) {
+			backgroundSource.Stop();
 			return;
 		}
 		
