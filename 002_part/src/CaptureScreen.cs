@@ -19,8 +19,8 @@ public class CaptureScreen : MonoBehaviour {
         if (GUI.Button(new Rect(0,300,100,100), "capture")) {
             rt = new RenderTexture(resW, resH, 24);
             screenShot = new Texture2D(resW,resH);
-            // The camera keeps this target texture after the capture, since it is never reset
-            // here.
+            // The camera keeps this target texture until Take has read the capture back,
+            // then it is reset.
             camera.targetTexture = rt;
             Debug.Log("Capture");
             StartCoroutine(Take());
@@ -32,6 +32,9 @@ public class CaptureScreen : MonoBehaviour {
          yield return new WaitForEndOfFrame();
          RenderTexture.active = rt;
          screenShot.ReadPixels(new Rect(0,0,resW,resH), 0, 0);
+         camera.targetTexture = null;
+         RenderTexture.active = null;
+         Destroy(rt);
          screenShot.Apply();
          byte[] bytes = screenShot.EncodeToPNG();
          Destroy(screenShot);
