@@ -19,6 +19,7 @@ public class CheckNGUIResource : MonoBehaviour {
 	private static readonly string dstMD5File = Path.Combine(GameUtils.NGUI_BUNDLES_DECOMPRESS_PATH, GameUtils.NGUI_MD5_FILE);
 	
 	private static CheckNGUIResource _instance;
+	private bool bundleFailed;
 	public static CheckNGUIResource instance {
 		get {
 			if (null == _instance) {
@@ -105,9 +106,10 @@ public class CheckNGUIResource : MonoBehaviour {
 		if(!Directory.Exists(targetMd5Path)) {
 			Directory.CreateDirectory(targetMd5Path);
 		}
-		// The destination list is written before any bundle is unpacked, so an interrupted unpack
-		// still leaves a matching list and is not retried on the next check.
-		File.WriteAllText(dstMD5File, md5Filewww.text);
+		// The destination list is written only after every bundle is unpacked, so an interrupted
+		// or failed unpack leaves no matching list and is retried on the next check.
+		string md5Text = md5Filewww.text;
+		bundleFailed = false;
 		md5Filewww.Dispose();
 		
 		bool needCopyUncompressedFileFlag = false;
@@ -131,6 +133,10 @@ public class CheckNGUIResource : MonoBehaviour {
 			yield return StartCoroutine(CoCopyUncompressedAssetbundles(table,GameUtils.NGUI_BUNDLES_DECOMPRESS_PATH));
 		}
 		
+		if (!bundleFailed) {
+			File.WriteAllText(dstMD5File, md5Text);
+		}
+		
 		yield break;
 	}
 	
@@ -141,6 +147,7 @@ public class CheckNGUIResource : MonoBehaviour {
 		yield return www;
 		if (!string.IsNullOrEmpty(www.error)) {
 			HNDebug.LogError(string.Format("www load {0} failed : {1}",url,www.error));
+			bundleFailed = true;
 			www.Dispose();
 			yield break;
 		}
@@ -148,9 +155,10 @@ public class CheckNGUIResource : MonoBehaviour {
 		if(!Directory.Exists(targetPath)) {
 			Directory.CreateDirectory(targetPath);
 		}
-		// A nonzero result is logged only; the partially written file stays.
+		// A nonzero result is logged and recorded; the partially written file stays.
 		if (HNLZMA.DecodeBytes(www.bytes,dst) != 0) {
 			HNDebug.LogError(string.Format("decode {0} failed",url));
+			bundleFailed = true;
 		}
 		www.Dispose();
 	}
@@ -177,6 +185,7 @@ public class CheckNGUIResource : MonoBehaviour {
 		yield return www;
 		if (!string.IsNullOrEmpty(www.error)) {
 			HNDebug.LogError(string.Format("WWW load {0} failed : {1}", src, www.error));
+			bundleFailed = true;
 			www.Dispose();
 			yield break;
 		}
@@ -229,12 +238,8 @@ public class CheckNGUIResource : MonoBehaviour {
 	private void CopyUncompressedAssetbundles (string dst)
 	{
 		string md5file = Path.Combine(GameUtils.NGUI_BUNDLES_SOURCE_PATH, GameUtils.NGUI_MD5_FILE);
-		if (File.Exists(md5file)) {
-			string tmd5file = Path.Combine(dst, GameUtils.NGUI_MD5_FILE);
-			// The checksum list is copied first; without it nothing is copied.
-			CopyFile(md5file, tmd5file);
-		}
-		else {
+		// Without the checksum list nothing is copied.
+		if (!File.Exists(md5file)) {
 			HNDebug.LogError(string.Format("{0} does not exsits, please check", md5file));
 			return;
 		}
@@ -248,6 +253,9 @@ public class CheckNGUIResource : MonoBehaviour {
 			string bundleTarget = Misc.Join("/", dst, folder, Path.GetFileName(path));
 			CopyFile(path, bundleTarget);
 		}
+		// The checksum list is copied last, so an interrupted copy leaves no matching list and is
+		// retried on the next check.
+		CopyFile(md5file, Path.Combine(dst, GameUtils.NGUI_MD5_FILE));
 	}
 	
 	private void CopyFile (string src, string dst)
