@@ -175,6 +175,10 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
     SocketGameManager socketGameManager = server as SocketGameManager;
     // The socket is closed on every disconnect, not just at the end.
     socketGameManager.CloseSocket();
+    if(!isFinalizing)
+    {
+      isReplacingAccount = false;
+    }
     if(isFinalizing)
     {
       // A disconnect during account replacement clears only the replace flag; isFinalizing stays
@@ -283,6 +287,7 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
     {
       HNDebug.Log("[Debug Finalize] Reset: ");
       AccountUtils.ResetAccount(true);
+      isResetting = false;
     }
 
     return true;
