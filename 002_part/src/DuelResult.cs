@@ -553,10 +553,12 @@ public class DuelResult : HNNGUIScene {
         if (msg.Is_cost_energy) {
             (viewController as DuelResultViewController).ShowLoseEnergyEffect();
         }
+        bool askForNewMissions = MissionScene.needAskForNewMissions;
         UpdateMissionManager(
             msg.Mission_progress,
             msg.Mission_rankup_reward,
             UserContext.instance.missionManager.hasOldMissionData ? MissionManager.UpdateMissionOption.WithInsertion : MissionManager.UpdateMissionOption.SendSignal);
+        MissionScene.needAskForNewMissions |= askForNewMissions;
         return true;
     }
 
@@ -890,9 +892,9 @@ public class DuelResult : HNNGUIScene {
     /// </summary>
     public void GoToNextScene() {
         if (UserContext.instance.me.Id == DuelContext.instance.cachedDuelResultMessage.Winner.Id) {  //synchornize data  
-            // Money and wampum are copied from the result only when this player won.
-            UserContext.instance.me.Money = DuelContext.instance.cachedDuelResultMessage.Winner.Money;
-            UserContext.instance.me.Wampum = DuelContext.instance.cachedDuelResultMessage.Winner.Wampum;
+            // Money and wampum are copied from the result, plus any level-2 reward, only when this player won.
+            UserContext.instance.me.Money = DuelContext.instance.cachedDuelResultMessage.Winner.Money + upToLevel2SilverReward;
+            UserContext.instance.me.Wampum = DuelContext.instance.cachedDuelResultMessage.Winner.Wampum + upToLevel2WampumReward;
         }       
 
         if (NeedToGoToLevelUpScene()) {                 //level up scene
