@@ -36,8 +36,10 @@ public class ExhaustedScene : HNNGUIScene
 
 	public void OnDestroy()
 	{
-		go = null;
-		instance = null;
+		if(go == gameObject)
+			go = null;
+		if(instance == this)
+			instance = null;
 
 		if(isFirstTime)
 		{
