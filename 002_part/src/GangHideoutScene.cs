@@ -28,6 +28,7 @@ public class GangHideoutScene : HN3DScene
         // These handlers are static events, so they are removed in OnDestroy; without that a
         // destroyed scene would keep receiving gestures.
         FingerGestures.OnFingerDown += OnFingerDown;
+        FingerGestures.OnTap += OnTap;
         FingerGestures.OnDragBegin += OnDragBegin;
         FingerGestures.OnDragEnd += OnDragEnd;
         FingerGestures.OnDragMove += OnDragMove;
@@ -74,6 +75,7 @@ public class GangHideoutScene : HN3DScene
     void OnDestroy ()
     {
         FingerGestures.OnFingerDown -= OnFingerDown;
+        FingerGestures.OnTap -= OnTap;
         FingerGestures.OnDragBegin -= OnDragBegin;
         FingerGestures.OnDragEnd -= OnDragEnd;
         FingerGestures.OnDragMove -= OnDragMove;
@@ -261,8 +263,8 @@ public class GangHideoutScene : HN3DScene
         GameObject go = cameraTransform.gameObject;
         ht = new Hashtable ();
         ht.Add ("x", cameraOriginalPosition.x);
-        // Returns 15 units above the saved height rather than to the exact saved point.
-        ht.Add ("y", cameraOriginalPosition.y + 15);
+        // Returns to the exact saved point.
+        ht.Add ("y", cameraOriginalPosition.y);
         ht.Add ("z", cameraOriginalPosition.z);
         ht.Add ("time", 1);
         iTween.MoveTo (go, ht);
