@@ -113,9 +113,9 @@ public class LadderCompetitionScene : HNNGUIScene
 
     private void FailedToGetDataCallback(string buttonIdentifier, string inputText, object context)
     {
-        // The scene is popped only when it is still current and its view state is INVISIBLE;
+        // The scene is popped only when it is still current and its view state is not INVISIBLE;
         // otherwise the alert just closes.
-        if (this.IsCurrentScene() && viewState == ViewState.INVISIBLE) {
+        if (this.IsCurrentScene() && viewState != ViewState.INVISIBLE) {
             HNSceneManager.instance.PopScene(this);
         }
     }
