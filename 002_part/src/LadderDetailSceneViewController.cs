@@ -31,6 +31,7 @@ public class LadderDetailSceneViewController : HNViewController
 	public UILabel[] filterTypeLabels;
 
 	private long maxValue;
+	private int flashGeneration;
 
 	private List<LadderItem> top10LadderItems = new List<LadderItem>();
 	private List<LadderItem> ladderItems = new List<LadderItem>();
@@ -170,6 +171,7 @@ public class LadderDetailSceneViewController : HNViewController
 		// Reset once for both lists, so the maximum carries from the top list into the normal
 		// list.
 		this.maxValue = int.MinValue;
+		this.flashGeneration++;
 
 		// Top 10.
 		RefreshLadderItems(topLadders, 
@@ -284,6 +286,9 @@ public class LadderDetailSceneViewController : HNViewController
 			// Fill is relative to the largest value seen so far, e.g. 800 then 400 gives 1.0 then
 			// 0.5.
 			item.progressBar.fillAmount = (float)info.Value / (float)maxValue;
+			item.progressBar.alpha = ladderItemPrefab.progressBar.alpha;
+			item.nameLabel.playerNameLabel.effectStyle = ladderItemPrefab.nameLabel.playerNameLabel.effectStyle;
+			item.nameLabel.playerNameLabel.effectColor = ladderItemPrefab.nameLabel.playerNameLabel.effectColor;
 
 
 			// Every row that equals the running maximum when reached pulses, ties included.
@@ -321,13 +326,14 @@ public class LadderDetailSceneViewController : HNViewController
 	}
 
 	/// <summary>
-	/// Loops until this controller stops its coroutines. Bar alpha swings 0 to 0.25 over 0.5 s; the
+	/// Loops until the ladder content is refreshed again. Bar alpha swings 0 to 0.25 over 0.5 s; the
 	/// outline alpha stays within 0 to 0.0625.
 	/// </summary>
 	IEnumerator FlashItem(LadderItem item)
 	{
+		int generation = this.flashGeneration;
 		item.nameLabel.playerNameLabel.effectStyle = UILabel.Effect.Outline;
-		while (true)
+		while (generation == this.flashGeneration)
 		{
 			item.progressBar.alpha = Mathf.PingPong(Time.time, 0.25f);
 			item.nameLabel.playerNameLabel.effectColor = new Color(1, 1, 1, Mathf.PingPong(Time.time + 0.05f, 0.25f) / 4);
