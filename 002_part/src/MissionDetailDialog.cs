@@ -293,14 +293,14 @@ public class MissionDetailDialog : MissionPopUpDialog
 		
 		/// <summary>
 		/// OK is passed in the slot after CANCEL, and the abandon request is sent when the
-		/// identifier equals the CANCEL string, so the argument order and this comparison must
+		/// identifier equals the OK string, so the argument order and this comparison must
 		/// change together.
 		/// </summary>
 		private void AbandonPopupCallback(string buttonIdentifier, string inputText, System.Object context)
 		{
 			if (context != null)
 			{
-				if(buttonIdentifier == HNStrings.Get(HNString.CANCEL))
+				if(buttonIdentifier == HNStrings.Get("OK"))
 				{
 					AbandonMissionMessage message = new AbandonMissionMessage();
 					message.MissionID = mission.MissionGUID;

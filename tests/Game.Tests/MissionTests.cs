@@ -126,8 +126,8 @@ public class MissionTests
 			Program.Run("click abandonButton");
 			Until(() => Shows("Give up this mission?"));
 			Engine.Tick(30);
-			// The alert's first button (CANCEL) is the one that gives the mission up.
-			Program.Run("click Button_Cancel");
+			// The alert's OK gives the mission up.
+			Program.Run("click Button_OK");
 			Until(() => MissionPopUpDialog.instance == null && !Shows("Black Bart"));
 			Assert.DoesNotContain(me.Missions, m => m.Id == abandoned);
 			Assert.Null(UserContext.instance.missionManager.GetMissionByID(abandoned));
