@@ -137,7 +137,7 @@ public class OpponentBriefView : MonoBehaviour
     {
         int offline = 0;
 
-        for (int i = 0; i < maxBriefViewCount && i < idArrayInOrder.Length; i ++) {
+        for (int i = 0; i - offline < maxBriefViewCount && i < idArrayInOrder.Length; i ++) {
             long id = idArrayInOrder [i];
             // Offline offsets. For example,
             // If id[0], id[1], and id[2] are offline,
