@@ -75,8 +75,8 @@ public class OpponentShitlistItemViewController : HNViewController
 	
 	public override void LoadData(System.Collections.Hashtable data)
 	{
-		// The Id is read as a 32-bit int, so values beyond int range throw here.
-		playerId = Convert.ToInt32(data["id"]);
+		// The Id is read as a 64-bit long, matching the playerId field.
+		playerId = Convert.ToInt64(data["id"]);
 		
 		SetBackground();
 		
