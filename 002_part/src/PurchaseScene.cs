@@ -312,13 +312,13 @@ public class PurchaseScene : HNNGUIScene
         eventName = eventName.Split('-').First();
 
         // Only public methods named "On" + event name are found, and each is invoked with one
-        // argument, so a parameterless handler such as OnBack throws here.
+        // argument, or with none when the handler takes no parameters, such as OnBack.
         MethodInfo method = GetType().GetMethod("On" + eventName);
         object[] args = new object[] {parameter};
         
         if (method != null)
         {
-            method.Invoke(this, args);
+            method.Invoke(this, method.GetParameters().Length == 0 ? null : args);
         }
     }
     
