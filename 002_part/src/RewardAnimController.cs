@@ -124,7 +124,7 @@ public class RewardAnimController : MonoBehaviour
 			while( bountyAttr.growthTimer >= ANIM_TIMER * 0.6f )
 				yield return null;
 			bountyAttr.growthTimer = ANIM_TIMER;
-			yield return StartCoroutine(PlayCo(currentBounty, new_bounty,0, 0, 0, 0, 0, 0));
+			yield return StartCoroutine(xpBooster(currentBounty, new_bounty));
 		}
 		
 		// isFinished is set only after every counter has run out.
