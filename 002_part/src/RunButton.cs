@@ -16,6 +16,8 @@ public class RunButton : HNBaseBehaviour
 	
 	private bool canRun = true;
 	
+	private bool isListening;
+	
 	public void Awake()
 	{
 		viewController = (RunButtonController)gameObject.GetComponent<HNViewController>();
@@ -46,11 +48,20 @@ public class RunButton : HNBaseBehaviour
 	public void AddEventListener()
 	{
 		Messenger.AddListener<string, bool> (MessengerEventType.UI_PRESS_EVENT, new Callback<string,bool>(HandleUIPressEvent));
+		isListening = true;
 	}
 	
 	public void RemoveEventListener()
 	{
 		Messenger.RemoveListener<string, bool> (MessengerEventType.UI_PRESS_EVENT, new Callback<string,bool>(HandleUIPressEvent));
+		isListening = false;
+	}
+	
+	public void OnDestroy()
+	{
+		if (isListening) {
+			RemoveEventListener();
+		}
 	}
 	
 	public void HandleUIPressEvent (string eventName, bool isPressed) 
