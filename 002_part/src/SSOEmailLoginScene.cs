@@ -172,6 +172,7 @@ public class SSOEmailLoginScene : HNNGUIScene
         {
             // Group 2 is everything after the first "@" to the end. The domain is converted to
             // ASCII before the format check, so a Unicode domain can pass.
+            this.invalidEmail = false;
             strIn = Regex.Replace(strIn, @"(@)(.+)$", this.DomainMapper);
         }
         catch (Exception)
@@ -179,8 +180,8 @@ public class SSOEmailLoginScene : HNNGUIScene
             return false;
         }
 
-        // invalidEmail is set inside DomainMapper and is never reset in this class. After one bad
-        // domain, every later call on this instance returns false.
+        // invalidEmail is set inside DomainMapper and is cleared before each conversion, so it
+        // reflects only the domain of the current input.
         if (this.invalidEmail)
         {
             return false;
