@@ -197,15 +197,15 @@ public class SaloonCharacterManager : HNBaseBehaviour, IMissionListListener
 			saloonBriefView.SetWildCatBriefViewVisible(wildcatCharacter.IsVisible());
 		}
 		
-		if(UserContext.instance.needsUpdate)
+		if(UserContext.instance.needsUpdate && me != null)
 		{
-			// The flag is set to true rather than cleared, so the weapon effect is reapplied on
-			// every frame while it stays set.
+			// The flag is left set: MyDetailTab clears it in LateUpdate once it has redrawn the
+			// player's values.
 			UserContext.instance.needsUpdate = true;
 
 			// change the weapon effect
 			Hashtable hashTable = ItemConfigManager.ShowWeaponEffect(UserContext.instance.me.Current_weapon);
-			// Assumes the own character already exists once needsUpdate is set.
+			// Skipped until the own character exists.
 			me.avatarMisc.SetWeaponEffectStatus(hashTable);
 		}
 		
