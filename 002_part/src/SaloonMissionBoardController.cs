@@ -213,6 +213,7 @@ public class SaloonMissionBoardController : HNViewController
         
         if(gameObject.activeSelf)
         {
+            StopCoroutine(UPDATE_TIMER_FUNCTION);
             StartCoroutine(UPDATE_TIMER_FUNCTION);
         }
     }
@@ -275,9 +276,6 @@ public class SaloonMissionBoardController : HNViewController
                 HNLocalizationUtils.SetUILabelText(time, FormatZeroString());
                 yield break;
             }
-            // Activation time drops 0.2 s every 0.2 s tick, on top of the real clock advancing, so
-            // the countdown runs about twice as fast as real time.
-            this.activationTime -= 0.2f;
             HNLocalizationUtils.SetUILabelText(time, FormatDeltaTime(deltaTime));
             yield return new WaitForSeconds(0.2f);
         }
