@@ -96,7 +96,7 @@ public class SaloonPlayersBriefView: BasePlayersBriefView
 			if (opponentId != UserContext.instance.me.Id && UserContext.instance.onlinePlayers.TryGetValue(opponentId, out opponent))
 			{
 				// The pool index and x slot follow the array index, so a skipped id (the player or
-				// someone offline) leaves a gap and keeps its old view state.
+				// someone offline) leaves a gap whose view is hidden.
 				BriefView briefView = GetBriefView(i);
 				briefView.gameObject.SetActive(true);
 				idToBriefView[opponentId] = briefView;
@@ -114,10 +114,14 @@ public class SaloonPlayersBriefView: BasePlayersBriefView
 				briefView.transform.position = new Vector3(posX, briefViewsParent.position.y, briefViewsParent.position.z);
 
 			}
+			else if (i < allBriefViews.Count)
+			{
+				allBriefViews[i].gameObject.SetActive(false);
+			}
 				
 		}
-		// Only views beyond the array length are hidden; views at skipped indices inside it are
-		// not.
+		// Views beyond the array length are hidden here; views at skipped indices inside it are
+		// hidden in the loop above.
 		for (int i = allBriefViews.Count - 1; i >= opponentIds.Length; i--)
 		{
 			allBriefViews[i].gameObject.SetActive(false);
