@@ -1268,7 +1268,7 @@ public class SaloonScene : HN3DMoveableScene
             string featureDesc = string.Format(HNStrings.Get(HNString.INVITE_FRIENDS_DESC),
                 HNStrings.Get(HNString.SHITLIST));
             AlertDialogModule.Alert(null, featureDesc, null,
-                HNStrings.Get(HNString.CONTINUE), null, null);
+                HNStrings.Get(HNString.CONTINUE), InviteLockedPopupCallback, null);
         }
         else
         {
@@ -1281,6 +1281,11 @@ public class SaloonScene : HN3DMoveableScene
                 InviteMenuPage.Open();
             }
         }
+    }
+
+    private void InviteLockedPopupCallback(string buttonIdentifier, string inputText, object context)
+    {
+        HNPlayerStateManager.UnmarkBusy();
     }
 
     /// <summary>
