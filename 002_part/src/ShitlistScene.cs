@@ -324,9 +324,10 @@ public class ShitlistScene : HNNGUIScene
 	
 	public bool OnGetNearbyPlayersResponseMessage(GetNearbyPlayersResponseMessage msg)
 	{
-		// With no players the view is not reloaded and Enable stays false.
+		// With no players the view is not reloaded and input is enabled again.
 		if(msg.Players == null)
 		{
+			Enable = true;
 			return false;
 		}
 		
@@ -381,7 +382,7 @@ public class ShitlistScene : HNNGUIScene
         // The reverse count request sent from the my-list tab only updates the badge.
         if (currentTabKey == SHITLIST_TAB_KEY.MY_SHITLIST && msg.Is_reverse)
         {
-            shitlistController.UpdateUnreadRevBadgeLabel(msg.Players.Count);
+            shitlistController.UpdateUnreadRevBadgeLabel(msg.Players != null ? msg.Players.Count : 0);
             return true;
         }
 		
