@@ -221,13 +221,24 @@ public class StageAvatarController : MonoBehaviour {
 		}
 		Material newMaterial = new Material(Shader.Find(shaderName));
 		newMaterial.SetTexture("_MainTex", tex);
-		if(categoryName == "bodybase"){
+		if(categoryName == "head"){
 			    newMaterial.SetTexture("_ToonShade", StageScript.instance.skinCubeMap);
 			}else {
 			    newMaterial.SetTexture("_ToonShade", StageScript.instance.defaultCubeMap);
 			}
 
 		ren.sharedMaterial = newMaterial;
+
+		if(categoryName == "head"){
+				foreach(string key in avatarData.smrInUse.Keys){
+						Renderer smr = avatarData.smrInUse[key] ;
+						if(AvatarDressingController.SKIN_CATEGORIES.Contains(key) && smr.sharedMaterials.Length == 2) {
+						Material[] mats = smr.sharedMaterials;
+						mats[1] = ren.sharedMaterial;
+						smr.sharedMaterials = mats; 
+					}
+				}
+		}
 
 		AddSMRInUse(categoryName, ren);
 	}
@@ -327,9 +338,12 @@ public class StageAvatarController : MonoBehaviour {
 				// leaves a dress in place.
 				if(categoryName == "top"){
                     RemoveMeshOfCategory("dress");
+                    avatarData.itemInUse.Remove("dress");
                 }else if (categoryName == "dress") {
                     RemoveMeshOfCategory("top");
                     RemoveMeshOfCategory("bottom");
+                    avatarData.itemInUse.Remove("top");
+                    avatarData.itemInUse.Remove("bottom");
                 }
         }
         // Also set for "None", so GetCurrentItemIn then returns "None".
@@ -365,7 +379,7 @@ public class StageAvatarController : MonoBehaviour {
 		// Expressions run on layer 2, limited to the head bone, so they mix over body animation;
 		// this is set once per clip.
 		if (avatarObject.animation[animName].layer != 2) {
-            Transform mixTransform = avatarData.boneInUse["g_Head_M"];
+            Transform mixTransform = avatarObject.transform.Find(HeadTransformPaths[avatarName]);
             avatarObject.animation[animName].layer = 2;
             avatarObject.animation[animName].AddMixingTransform(mixTransform);
 		}
