@@ -29,8 +29,8 @@ public class StageCamera : HNBaseBehaviour {
 	
 	// Update is called once per frame
 	public void Update () {
-		// Recomputed every frame so the visibility test follows camera movement; planes stays null
-		// until the first Update.
+		// Recomputed every frame so the visibility test follows camera movement; before the first
+		// Update the visibility test computes planes itself.
 		planes = GeometryUtility.CalculateFrustumPlanes(cameraRef);
 	}
 
@@ -41,6 +41,9 @@ public class StageCamera : HNBaseBehaviour {
 	}
 
 	public bool TestVisiblityOfRendererOnThisCamera(Renderer renderer){
+		if (planes == null) {
+			planes = GeometryUtility.CalculateFrustumPlanes(GetComponent<Camera>());
+		}
 		return GeometryUtility.TestPlanesAABB(planes, renderer.bounds);
 	}
 }
