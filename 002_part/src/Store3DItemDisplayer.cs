@@ -103,8 +103,12 @@ public partial class Store3DItemDisplayer : MonoBehaviour
 	
 	private void DisplayWeapon(GameObject weapon)
 	{
-		// Each weapon event instantiates a new copy; the previous gameObjectToShow is not
+		// Each weapon event instantiates a new copy; the previous gameObjectToShow is
 		// destroyed here.
+		if(gameObjectToShow)
+		{
+			Destroy(gameObjectToShow);
+		}
 		gameObjectToShow = Instantiate(weapon) as GameObject;
 		
 		// Parks the copy far away so it is not visible before ConfigTransform moves it under the
@@ -220,9 +224,8 @@ public partial class Store3DItemDisplayer : MonoBehaviour
 		gameObjectToShow = CreateHairStand();
 		ConfigTransform(gameObjectToShow.transform);
 		
-		// The hair stand path sets the copied flag without adding asset references, yet OnDestroy
-		// still reduces them for it.
-		status |= GAMEOBJECT_COPIED;
+		// The hair stand path adds no asset references, so it leaves the copied flag unset and
+		// OnDestroy reduces nothing for it.
 	}
 	
 	private void CopyGameObject(Transform t)
