@@ -81,6 +81,7 @@ public class StoreBaseIconGroupViewController: HNViewController
 			// Assumes the previous key is still in the dictionary; a key set by SetDefaultIconKey
 			// that no icon has would throw here.
 			SetIconSelected(singleIconTransformDict[selectedIconKey], false);
+			selectedIconKey = null;
 		}
 		// Unknown keys leave nothing selected, since the old icon was already deselected above.
 		if(singleIconTransformDict.ContainsKey(newKey))
@@ -140,8 +141,8 @@ public class StoreCategoriesViewController: StoreBaseIconGroupViewController
 		if(needCategories)
 		{
 			List<StoreCategoryInfo> categoryInfos = data["categoryInfos"] as List<StoreCategoryInfo>;
-			// The game will crash if categoryInfos is an empty list
-			firstIconKey = categoryInfos[0].name;
+			// An empty categoryInfos list leaves the key empty
+			firstIconKey = categoryInfos.Count > 0 ? categoryInfos[0].name : string.Empty;
 			for(int i=0; i<categoryInfos.Count; i++)
 			{
 				StoreCategoryInfo itemCategory = categoryInfos[i];
