@@ -253,7 +253,7 @@ public class StoreItemsViewController : StoreBaseIconGroupViewController
 	{
 		if (x == null)
 		{
-			return -1;
+			return y == null ? 0 : -1;
 		}
 
 		if (y == null)
@@ -264,7 +264,7 @@ public class StoreItemsViewController : StoreBaseIconGroupViewController
 		TItemBase a = ItemConfigManager.GetItemBaseConfig(x.slug);
 		if (a == null)
 		{
-			return -1;
+			return ItemConfigManager.GetItemBaseConfig(y.slug) == null ? 0 : -1;
 		}
 
 		TItemBase b = ItemConfigManager.GetItemBaseConfig(y.slug);
