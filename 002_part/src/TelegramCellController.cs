@@ -367,15 +367,14 @@ public class TelegramCellController : MonoBehaviour {
             int tagStartIndex = urlHeadTagIndex + 9;
             if (originalContent.Length <= tagStartIndex) { return null; }
 
-            // The first closing quote and bracket is searched for from the start of the string,
-            // not from the tag position.
-            int tagEndIndex = originalContent.IndexOf(@""">");
+            // The first closing quote and bracket is searched for from the link address start.
+            int tagEndIndex = originalContent.IndexOf(@""">", tagStartIndex);
             if (tagEndIndex < 0) {
                 return null;
             }
             string url = originalContent.Substring(tagStartIndex, tagEndIndex - tagStartIndex);
 
-            int tailTagStartIndex = originalContent.IndexOf(@"</a>");
+            int tailTagStartIndex = originalContent.IndexOf(@"</a>", tagEndIndex + 2);
             if (tailTagStartIndex < 0) { return null; }
 
             // The 2 skips the closing quote and bracket; e.g. for "aa<a href=\"b\">cc</a>dd" the
