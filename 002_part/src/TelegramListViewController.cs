@@ -74,7 +74,10 @@ public class TelegramListViewController : HNViewController
 
         Dictionary<int, TelegramCellController> cells;
         cells = currentFilter == FilterType.POSTMASTER ? postmasterCells : generalCells;
-        UpdateCellsReadStatus(cells);
+        if (currentFilter != FilterType.HEADHUNTER)
+        {
+            UpdateCellsReadStatus(cells);
+        }
     }
 
     /// <summary>
