@@ -103,8 +103,8 @@ public class WeaponRifle : Weapon
 		
 		
 		// Scales the lever clip so it lasts exactly shootInterval. Example: a 0.5 s clip with a 1
-		// s interval plays at speed 2.
-		leverAnimationSpeed = this.shootInterval/modelAnimation[rifleFireLever].length;
+		// s interval plays at speed 0.5.
+		leverAnimationSpeed = modelAnimation[rifleFireLever].length/this.shootInterval;
 		modelAnimation[rifleFireLever].wrapMode = WrapMode.Once;
 		modelAnimation[rifleFireLever].blendMode = AnimationBlendMode.Blend;
 		modelAnimation[rifleFireLever].weight = 1.0f;
