@@ -130,11 +130,11 @@ public class AlertDialogComposer : MonoBehaviour {
 			return;
 		}
 		
-		// currentComposing is left set here, so a following Begin call logs an error and does
-		// nothing until Reset.
+		// currentComposing is cleared here, so a following Begin call can start a new segment.
 		if(currentComposing.ElementCount > 0) {
 			segments.Add(currentComposing);
 		}
+		currentComposing = null;
 	}
 
 	public Transform AddElement(ElementPrimitiveType type, string content, object context = null)
