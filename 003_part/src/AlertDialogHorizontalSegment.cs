@@ -66,8 +66,8 @@ public class AlertDialogHorizontalSegment : AlertDialogSegment {
 
 		float segmentWidth = 492f;
 		// Gap between elements across a fixed 492 width; e.g. two 240-wide elements leave a 12
-		// gap. With a single element count - 1 is zero and the gap is not finite.
-		float delta =  (segmentWidth - count * elementWidth) / (count - 1);
+		// gap. With a single element there is no gap.
+		float delta = count > 1 ? (segmentWidth - count * elementWidth) / (count - 1) : 0f;
 
 		// position
 		for(int i = 0 ; i < count ; ++i) {
