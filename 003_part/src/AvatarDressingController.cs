@@ -646,6 +646,7 @@ public class AvatarDressingController : HNBaseBehaviour
         AvatarElement element = AvatarAssetManager.Instance.RegisterElement(newElementName);
         if (element != null)
         {
+            DropQueuedElements(element.categoryName, element);
             textureSet.Add(element);
             if (newElementName.Contains("glasses"))
             {
@@ -657,8 +658,21 @@ public class AvatarDressingController : HNBaseBehaviour
         }
     }
 
+    private void DropQueuedElements(string categoryName, AvatarElement keep)
+    {
+        foreach (var queued in textureSet.ToArray())
+        {
+            if (queued != null && queued != keep && queued.categoryName == categoryName)
+            {
+                textureSet.Remove(queued);
+            }
+        }
+    }
+
     public void DestroyCategory(string categoryName, bool switchHair = true)
     {
+        DropQueuedElements(categoryName, null);
+
         if (currentRenderers.ContainsKey(categoryName))
         {
             Renderer rd = currentRenderers[categoryName];
