@@ -109,7 +109,7 @@ public class BasePlayerNameInfo
             return;
         }
         
-        if (playerName == playerNameLabel.text && gangTag == gangtagLabel.text)
+        if (labelStateChanged && playerName == playerNameLabel.text && gangTag == gangtagLabel.text)
         {
             return;
         }
