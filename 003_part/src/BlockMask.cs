@@ -56,11 +56,11 @@ public class BlockMask : HNNGUIiHud
 		blockMaskVC.LoadData(new Hashtable());
 	}
 	/// <summary>
-	/// Unlike Show, this does not activate the game object, so it only appears if the mask is
-	/// already active.
+	/// Like Show, this activates the game object, so it appears even after an earlier Hide.
 	/// </summary>
 	public void ShowWithLoading()
 	{
+        instance.gameObject.SetActive(true);
         this.root.transform.localPosition = Vector3.zero;
         this.callback = null;
         this.blockMaskVC.LoadData(new Hashtable {{"loading", true}});
