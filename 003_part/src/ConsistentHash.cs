@@ -268,7 +268,13 @@ public class ServerListManager : MonoBehaviour
 			resp["error"] = "other";
 			return resp;
 		}
-		decoded["ttl"] = int.Parse(www.responseHeaders["CACHE-CONTROL"].Replace("max-age=", string.Empty));		
+		string cacheControl;
+		int ttl;
+		if (www.responseHeaders == null || !www.responseHeaders.TryGetValue("CACHE-CONTROL", out cacheControl) || cacheControl == null || !int.TryParse(cacheControl.Replace("max-age=", string.Empty).Trim(), out ttl))
+		{
+			ttl = DEFAULT_TTL;
+		}
+		decoded["ttl"] = ttl;
 		return decoded;
 	}
 }
