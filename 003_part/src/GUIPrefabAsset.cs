@@ -100,10 +100,16 @@ public class GUIPrefabAsset : MonoBehaviour
         if (m_bIsReadyToUnload)
         {
             // Unload(true) also destroys objects already loaded from this bundle.
-            m_assetBundle.Unload(true);
+            if (m_assetBundle != null)
+            {
+                m_assetBundle.Unload(true);
+            }
             m_assetBundle = null;
 
-            m_www.Dispose();
+            if (m_www != null)
+            {
+                m_www.Dispose();
+            }
             m_www = null;
 
             Destroy(gameObject);
