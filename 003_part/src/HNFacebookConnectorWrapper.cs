@@ -76,11 +76,14 @@ public class HNFacebookConnectorWrapper
 	{
 		// Call method StartStaticLogout
 		Type classType = _connectorClass;
-		// Looked up by name on the chosen type and invoked with a null target, so each connector
-		// class must declare a public static parameterless StartStaticLogout; this path never
-		// creates the instance.
+		// Looked up by name on the chosen type and invoked with a null target, so only a connector
+		// class that declares a public static parameterless StartStaticLogout is called; this path
+		// never creates the instance.
 		System.Reflection.MethodInfo method = classType.GetMethod("StartStaticLogout");
-		method.Invoke(null, null);
+		if(method != null)
+		{
+			method.Invoke(null, null);
+		}
 	}
 	
 	public static string GetAccessToken()
