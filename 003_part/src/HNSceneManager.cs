@@ -136,9 +136,6 @@ public class HNSceneManager : MonoBehaviour {
 			
 			// at this point, pop this scene, we are over the limit and past the plx scenes
 			scenePopList.Add(scene);
-			// Remembers where the last popped scene was, for use as the camera reference in later
-			// pops.
-			origNguiSceneCameraPos = scene.transform.position;
 			if((--popCount)==0){
 				break;
 			}
