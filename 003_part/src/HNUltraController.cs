@@ -152,10 +152,10 @@ public class HNUltraController : MonoBehaviour {
 		yield return www;
 		HNDebug.Log("HNUltraController: providers order from ultra: "+www.text);
 		if(www.isDone && www.error == null && www.text != null && www.text.Length != 0) {
-			// A body that is not a JSON array makes the cast or Count throw. That ends the
-			// coroutine before the self-order fallback.
-			ArrayList ultraProvidersOrder = (ArrayList)MiniJSON.JsonDecode(www.text);
-			if(ultraProvidersOrder.Count > 0) {
+			// A body that is not a JSON array is treated like an empty array, so the
+			// self-order fallback below still applies.
+			ArrayList ultraProvidersOrder = MiniJSON.JsonDecode(www.text) as ArrayList;
+			if(ultraProvidersOrder != null && ultraProvidersOrder.Count > 0) {
 				isUltraOrder = true;
 				providersOrderList = ultraProvidersOrder;
 				AddExtraProviders();
