@@ -267,8 +267,9 @@ public class Misc
 		{
 			if (lastSlashIdx == path.Length - 1)
 			{
-				lastSlashIdx = path.LastIndexOf(Path.DirectorySeparatorChar);
-				lastPathComponent = path.Substring(lastSlashIdx + 1);
+				Int32 endIdx = lastSlashIdx;
+				lastSlashIdx = lastSlashIdx > 0 ? path.LastIndexOf(Path.DirectorySeparatorChar, lastSlashIdx - 1) : -1;
+				lastPathComponent = path.Substring(lastSlashIdx + 1, endIdx - lastSlashIdx - 1);
 			}
 			else
 			{
@@ -289,6 +290,8 @@ public class Misc
 		if (components.Length > 1)
 		{
 			components[components.Length - 1] = String.Empty;
+			if (components[0].Length == 0)
+				components[0] = Path.DirectorySeparatorChar.ToString();
 			return Misc.PathCombine(components);
 		}
 		else
