@@ -252,6 +252,11 @@ public class Mission
 		newMission.MissionExpireCountTime = MissionExpireCountTime;
 		newMission.BossDesc = BossDesc.Clone();
 		newMission.IsBeginner = IsBeginner;
+		newMission.MissionType = MissionType;
+		for (int i = 0; i < Descriptions.Count; ++i)
+		{
+			newMission.Descriptions.Add(CloneMissionDesc(Descriptions[i]));
+		}
 		return newMission;
 	}
 
