@@ -315,9 +315,9 @@ public class NotificationHandler
     }
 
 	public static void OnAlertDialogShitlistbackButtonClicked(string buttonIdentifier, string inputText, object context) {
-        // Any button other than NO sends the request, and a payload without opponent_id sends
+        // Only YES sends the request, and a payload without opponent_id sends
         // nothing.
-        if (buttonIdentifier == HNStrings.Get(HNString.NO))
+        if (buttonIdentifier != HNStrings.Get(HNString.YES))
         {
             return;
         }
