@@ -183,7 +183,7 @@ public class SocketsManager : MonoBehaviour
     public void Send(System.Object msg)
     {
         // if we're not signed in and haven't tried to connection, then we shouldn't be sending this
-        if (Settings.needConnectToServer && !IsConnected())
+        if ((Settings.needConnectToServer && !IsConnected()) || curSocket == null)
         {
             HNDebug.Log("[SocketsManager] Sending message failed: Connection is dropped or disconnected by user! Msg: " + msg);
             return;
