@@ -51,7 +51,7 @@ public class TutorialMaskViewController : HNViewController
         if (uiRoot == null)
         {
             uiRoot = GetComponent<NGUIUtilScalableUIRoot>();
-            if (isShowing)
+            if (isShowing && uiRoot != null)
             {
                 CalcToShow();
             }
