@@ -33,6 +33,9 @@ public class UITextureBlendController : MonoBehaviour
 		
 	public void Begin()
 	{
+		StopAllCoroutines();
+		uiTextureBlend.xOffset = threshhold;
+		uiTextureBlend.yOffset = threshhold*-1f;
 		beginTime = Time.time;
 		beginAnimation = true;
 	}
