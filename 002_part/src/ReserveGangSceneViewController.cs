@@ -88,6 +88,7 @@ public class ReserveGangSceneViewController : HNViewController
     // Writes the trimmed text back so the input matches the preview.
     gangTagInput.text = text;
     HNLocalizationUtils.SetUILabelText(tagPreviewLabel, text);
+    tagPreviewLabel.lineWidth = 0;
     Vector3 printedSize = CASGameUtil.GetLabelPrintedSize(tagPreviewLabel);
     tagPreviewLabel.lineWidth = (int)printedSize.x;
     if (text == string.Empty)
