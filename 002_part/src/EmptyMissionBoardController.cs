@@ -27,6 +27,7 @@ public class EmptyMissionBoardController : SaloonMissionBoardController
         // StartCoroutine fails on an inactive object, hence the check.
         if(gameObject.activeSelf)
         {
+            StopCoroutine(UPDATE_TIMER_FUNCTION);
             StartCoroutine(UPDATE_TIMER_FUNCTION);
         }
     }
