@@ -6,7 +6,7 @@ public class BackButtonScript : MonoBehaviour {
     	// With the opponent detail open, back closes it; otherwise it leaves for the pre-saloon
     	// scene.
     	if (GangHideoutScene.instance.oppDetailMask) {
-      		GangHideoutScene.instance.CloseOpponentDetail();
+      		GangHideoutScene.instance.StartCoroutine(GangHideoutScene.instance.CloseOpponentDetail());
     	} else {
  			HNSceneManager.instance.LoadLevel("PreSaloonScene");
 		}
