@@ -69,6 +69,13 @@ public class AccountTests
 			Assert.True(Engine.RunUntil(() => Dialog("That email address does not look right.")));
 			Program.Run("click Button_OK");
 			Assert.True(Engine.RunUntil(() => Shown<SSOEmailLoginScene>()));
+			// A domain that can't be converted is refused once; the address corrected on the same screen goes on.
+			EmailLogin("joe@exa..mple.com", "secret");
+			Assert.True(Engine.RunUntil(() => Dialog("That email address does not look right.")));
+			Program.Run("click Button_OK");
+			EmailLogin("joe@example.com", "secret");
+			Assert.True(Engine.RunUntil(() => Dialog("Sign up with it?")));
+			Program.Run("click Button_No thanks");
 
 			RegisterByEmail(server, "joe@example.com", "secret");
 			long joe = Me(server).Player.Id;

@@ -53,6 +53,9 @@ public class MissionTests
 			// Slot 0 is on, the two others wait for their time.
 			Assert.Contains("Win 3 duels in the saloon", TypedInput.Show());
 			Assert.Equal(2, TypedInput.Show().Count(l => l == "1h 59min"));
+			// They count down by the clock: 100 s of frames take nothing off while the clock hardly moves.
+			Engine.Tick(3000);
+			Assert.Equal(2, TypedInput.Show().Count(l => l == "1h 59min"));
 			Assert.Equal(3, TypedInput.Show().Count(l => l.StartsWith("[tap ") && l.EndsWith("MissionBoard")));
 
 			MissionRecord first = BossInTown(me);

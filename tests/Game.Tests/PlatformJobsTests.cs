@@ -64,6 +64,16 @@ public class PlatformJobsTests
 			Program.Run("notify {\"type\":12,\"aps\":{\"alert\":{\"name\":\"Bob\",\"body\":\"Howdy\"}}}");
 			Engine.Tick(5);
 			Assert.DoesNotContain("Howdy", TypedInput.Show());
+			// A shitlist push that only tells (with_back "0") shows OK, and OK adds no one; Yes on the asking form adds.
+			PlayerState teller = server.World.CreatePlayer("s-Teller", "Teller"), asker = server.World.CreatePlayer("s-Asker", "Asker");
+			Program.Run("notify {\"type\":21,\"opponent_id\":" + teller.Player.Id + ",\"with_back\":\"0\",\"aps\":{\"alert\":\"Teller shitlisted you\"}}");
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().Contains("[click] Button_OK")));
+			Program.Run("click Button_OK");
+			Program.Run("notify {\"type\":21,\"opponent_id\":" + asker.Player.Id + ",\"aps\":{\"alert\":\"Asker shitlisted you\"}}");
+			Assert.True(Engine.RunUntil(() => TypedInput.Show().Contains("[click] Button_Yes")));
+			Program.Run("click Button_Yes");
+			Assert.True(Engine.RunUntil(() => server.World.ShitlistIds(Me(server)).Count > 0));
+			Assert.Equal(new[] { asker.Player.Id }, server.World.ShitlistIds(Me(server)));
 
 			// The push service's form: the nested data quoted, the numbers as text.
 			Program.Run("notify {\"type\":\"12\",\"opponent_id\":\"1002\",\"aps\":\"{\\\"alert\\\":{\\\"name\\\":\\\"Bob\\\",\\\"body\\\":\\\"Howdy\\\"}}\"}");
@@ -75,6 +85,24 @@ public class PlatformJobsTests
 			// Tapped notifications go to the saloon's navigation: a numeric opponent id, as the push's own path takes it.
 			Program.Run("notify-open {\"type\":12,\"opponent_id\":1003,\"aps\":{\"alert\":{\"name\":\"Ann\",\"body\":\"Draw\"}}}");
 			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is TelegramComposeScene && TypedInput.Show().Contains("Ann")));
+		}
+		finally
+		{
+			PlayerStart.Stop(server);
+		}
+	}
+
+	[Fact]
+	public void ANotificationWithNoPageTappedOnTheLoginScreenLeavesTheSaloonToOpen()
+	{
+		GameServerHost server = PlayerStart.Server();
+		try
+		{
+			PlayerStart.Start(server);
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance != null && HNSceneManager.instance.currentScene is SSOLoginSelectScene && HNSceneManager.instance.currentScene.Enable));
+			Program.Run("notify-open {\"aps\":{\"alert\":\"Hello\"}}");
+			Program.Run("click LoginLater");
+			Assert.True(Engine.RunUntil(() => HNSceneManager.instance.currentScene is SaloonScene && SaloonScene.instance.Enable));
 		}
 		finally
 		{

@@ -161,6 +161,9 @@ public class TutorialTests
 			Assert.True(Engine.RunUntil(() => Me(server).TutorialStep == "end"));
 			// The detail tab, blank through the tutorial's second part, shows the player's silver at its end.
 			Assert.True(Engine.RunUntil(() => TypedInput.Show().Contains(UserContext.instance.me.Money.ToString())), string.Join(" | ", TypedInput.Show()));
+			// The level-two reward stays on top of the duel's winnings.
+			Assert.Equal(Me(server).Player.Money, UserContext.instance.me.Money);
+			Assert.Equal(Me(server).Player.Wampum, UserContext.instance.me.Wampum);
 
 			// A returning player who finished it sees the saloon as it is, the practice target at the street's end.
 			SocketsManager.instance.DisconnectFromServer();
