@@ -53,6 +53,9 @@ public class MissionTests
 			// Slot 0 is on, the two others wait for their time.
 			Assert.Contains("Win 3 duels in the saloon", TypedInput.Show());
 			Assert.Equal(2, TypedInput.Show().Count(l => l == "1h 59min"));
+			// They count down by the clock: 100 s of frames take nothing off while the clock hardly moves.
+			Engine.Tick(3000);
+			Assert.Equal(2, TypedInput.Show().Count(l => l == "1h 59min"));
 			Assert.Equal(3, TypedInput.Show().Count(l => l.StartsWith("[tap ") && l.EndsWith("MissionBoard")));
 
 			MissionRecord first = BossInTown(me);
@@ -126,8 +129,8 @@ public class MissionTests
 			Program.Run("click abandonButton");
 			Until(() => Shows("Give up this mission?"));
 			Engine.Tick(30);
-			// The alert's first button (CANCEL) is the one that gives the mission up.
-			Program.Run("click Button_Cancel");
+			// The alert's OK gives the mission up.
+			Program.Run("click Button_OK");
 			Until(() => MissionPopUpDialog.instance == null && !Shows("Black Bart"));
 			Assert.DoesNotContain(me.Missions, m => m.Id == abandoned);
 			Assert.Null(UserContext.instance.missionManager.GetMissionByID(abandoned));
