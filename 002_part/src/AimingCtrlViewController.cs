@@ -18,7 +18,7 @@ public class AimingCtrlViewController : HNViewController
 		{
 			accelerometerCheckbox.isChecked = (bool)data["aimingMethod"];
 			// The two aiming boxes always start in opposite states.
-			gyroCheckbox.isChecked = (bool)!((bool)data["aimingMethod"]);
+			gyroCheckbox.isChecked = !((bool)data["aimingMethod"]);
 		}
 		else
 		{

@@ -72,8 +72,8 @@ public class BloodSpatterManager : HNBaseBehaviour
 		float offset_y = UnityEngine.Random.Range(-grid_side_y / 2, grid_side_y / 2);
 		// The int Range upper bound is exclusive, so the last grid row and column are never
 		// chosen; with bloodLimit 8, cells 0 to 6.
-		int grid_x = UnityEngine.Random.Range(0, (int)this.bloodLimit - 1);
-		int grid_y = UnityEngine.Random.Range(0, (int)this.bloodLimit - 1);
+		int grid_x = UnityEngine.Random.Range(0, this.bloodLimit - 1);
+		int grid_y = UnityEngine.Random.Range(0, this.bloodLimit - 1);
 		
 		// Example: 800 px wide and limit 8 gives 100 px cells, so grid_x 2 centers at 250 plus up
 		// to ±50 jitter.

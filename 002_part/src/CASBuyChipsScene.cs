@@ -53,7 +53,7 @@ public class CASBuyChipsScene : HNNGUIScene {
     public override void SceneDidAppear() {
         base.SceneDidAppear();
         if (myDetailsTab == null) {
-            myDetailsTab = (CASMyDetailTab)CASMyDetailTab.Open();
+            myDetailsTab = CASMyDetailTab.Open();
             myDetailsTab.ShowGetMoreChipsButton(false);
             myDetailsTab.Enable = true;
             myDetailsTab.OnGetMoreWampum = OnGetMoreWampum;

@@ -230,7 +230,7 @@ public class CASChipStack
 			// one 50 chip, one 10 and a 5.
 			if (chipFaceValue == 25
 			    && (int) reverseValues[reverseValues.Count - 1] >= 10
-			    && money % (int) 10 != 5
+			    && money % 10 != 5
 			    && chipCount % 2 == 1) {
 				chipCount--;
 				remainingMoney += chipFaceValue;

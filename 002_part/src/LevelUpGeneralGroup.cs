@@ -39,9 +39,9 @@ public class LevelUpGeneralGroup : MonoBehaviour
 			buttonTrans.localScale = Vector3.one;
 			
 			// ImageLoader picks the picture by the item's key.
-			buttonObj.GetComponent<ImageLoader> ().Slug = key as string;
+			buttonObj.GetComponent<ImageLoader> ().Slug = key;
 			
-			HNLocalizationUtils.SetUILabelText(buttonObj.GetComponentInChildren<UILabel> (),GetStoreItemName (key as string, data[key] as string));
+			HNLocalizationUtils.SetUILabelText(buttonObj.GetComponentInChildren<UILabel> (),GetStoreItemName (key, data[key] as string));
 		}
 		gridScript.Reposition ();
 		

@@ -18,7 +18,7 @@ public class NotiSettingsScene : HNNGUIScene {
     public static void Open(GetAPNSettingsInfoResponseMessage msg) {
         Object prefab = WWWResourceManager.Instance().GetNGUIPrefab("SaloonGui", PREFAB_PATH);
         GameObject go = prefab ? Object.Instantiate(prefab) as GameObject : null;
-        NotiSettingsScene scene = go.GetComponent<NotiSettingsScene>() as NotiSettingsScene;
+        NotiSettingsScene scene = go.GetComponent<NotiSettingsScene>();
         scene.apnsInfo = msg.Apns_info;
         scene.offApns = msg.Off_apns;
         HNSceneManager.instance.PushScene(scene, HNSceneManager.SCENE_TRANSITION.RIGHT_IN_RIGHT_OUT);

@@ -12,7 +12,7 @@ public class MurmurHash2
 	
 	public static uint Hash(byte[] data)
 	{
-	    return Hash(data, (uint)0xc58f1a7b);
+	    return Hash(data, 0xc58f1a7b);
 	}
  
  
