@@ -409,7 +409,7 @@ public class ChallengeScene : HN3DScene
 	private void ShowFightButton()
 	{
 		// At fixed tutorial step 10 the Fight button appears only after an item is chosen.
-		if (!string.IsNullOrEmpty(itemDisplayer.currentSlug) || TutorialUtils.CurrentFixedStep != 10)
+		if (!string.IsNullOrEmpty(itemDisplayer.currentSlug) || TutorialUtils.CurrentFixedStep != (int)TutorialUtils.TUTORIAL_FIXED_STEPS.WILDCAT)
 		{
 			fightButton.Show();
 		}

@@ -161,7 +161,7 @@ public class GUIScript : HNBaseBehaviour
 	private void CreateAimingPrompt()
 	{
 		// The aiming prompt shows only at fixed tutorial step 3.
-		if (TutorialUtils.CurrentFixedStep != 3)
+		if (TutorialUtils.CurrentFixedStep != (int)TutorialUtils.TUTORIAL_FIXED_STEPS.AIM_1)
 		{
 			return;
 		}

@@ -81,7 +81,7 @@ public partial class LevelUpScene : HNNGUIScene
 
 	void  LogTutorial()
 	{
-		if (TutorialUtils.CurrentFixedStep == 11)
+		if (TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.MESSAGE_1)
 		{
 			LogSystem.LogTutorialStage (LogSystem.TUTORIAL_STAGE.LEVEL_UP, LogSystem.TUTORIAL_SUBSTAGE.LEVEL_UP_OK_CLICK);
 		}

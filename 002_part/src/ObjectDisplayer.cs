@@ -45,7 +45,7 @@ public class ObjectDisplayer : MonoBehaviour
         {
             // Only at fixed step 15 is the last used item restored, and only if its level
             // requirement is met.
-            if (TutorialUtils.CurrentFixedStep == 15)
+            if (TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.END)
             {
                 TSecondaryItem item = (TSecondaryItem)ItemConfigManager.GetItemConfig(UserContext.instance.latestUsedSecondary);
                 if (item != null && item.Base_info.Required_level <= UserContext.instance.me.Level) {

@@ -354,7 +354,7 @@ public class PlayerController : HNBaseBehaviour {
             }
 
             //@tutorial
-            if(weapon.crosshair != null && TutorialUtils.CurrentFixedStep == 3){
+            if(weapon.crosshair != null && TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.AIM_1){
                 RaycastHit wRay = GetWeaponRay();
                 if(wRay.transform != null && wRay.transform.tag == "AvatarCollider"){
                     weapon.crosshair.ChangeToRedColor();

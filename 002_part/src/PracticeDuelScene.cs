@@ -53,7 +53,7 @@ public class PracticeDuelScene : DuelScene
 
         // Step 7 practises reloading one bullet, so the gun starts with 2 bullets instead of a
         // full load.
-        if (TutorialUtils.CurrentFixedStep == 7) { // reload one bullet
+        if (TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.RELOAD_1) { // reload one bullet
             player.weapon.ForceSetBulletNumber(RELOAD_1_BULLET_NUMBER);
         }
         // ReviveAll runs first; SetOpponentsForTutorial later kills the targets a step should not
@@ -124,7 +124,7 @@ public class PracticeDuelScene : DuelScene
         }
         // Before practice is finished the bullet display is pushed to y = -99, out of view.
         bulletManagerTransform.localPosition = new Vector3(bulletManagerTransform.localPosition.x, -99, bulletManagerTransform.localPosition.z);
-        if (TutorialUtils.CurrentFixedStep < 7) {
+        if (TutorialUtils.CurrentFixedStep < (int)TutorialUtils.TUTORIAL_FIXED_STEPS.RELOAD_1) {
             // Steps before 7 also shift it 1 unit left in world space; SetGuiForTutorial shifts it
             // back from step 7 on.
             bulletManagerTransform.position = new Vector3(bulletManagerTransform.position.x - 1, bulletManagerTransform.position.y, bulletManagerTransform.position.z);
@@ -216,11 +216,11 @@ public class PracticeDuelScene : DuelScene
 
 
         // From step 5 on the crosshair goes back to its default color.
-        if (TutorialUtils.CurrentFixedStep > 4) {
+        if (TutorialUtils.CurrentFixedStep > (int)TutorialUtils.TUTORIAL_FIXED_STEPS.AIM_2) {
             player.weapon.crosshair.ChangeToDefaultColor();
         }
 
-        if( TutorialUtils.CurrentFixedStep >= 7 ) {
+        if( TutorialUtils.CurrentFixedStep >= (int)TutorialUtils.TUTORIAL_FIXED_STEPS.RELOAD_1 ) {
             // Undo the step-before-7 shift only while the display is still left of x = -100.
             if(bulletManagerTransform.localPosition.x < -100) {
                 Vector3 newPos = new Vector3( bulletManagerTransform.position.x + 1, bulletManagerTransform.position.y, bulletManagerTransform.position.z );
@@ -286,7 +286,7 @@ public class PracticeDuelScene : DuelScene
         // The dialog's cancel button is the "one more round" choice; any other button counts as
         // stop practising.
         if (buttonId == HNStrings.Get(HNString.ONE_MORE_ROUND)) {
-            if (TutorialUtils.CurrentFixedStep <= 9) {
+            if (TutorialUtils.CurrentFixedStep <= (int)TutorialUtils.TUTORIAL_FIXED_STEPS.SIGN_UP) {
                 LogSystem.LogTutorialStage(LogSystem.TUTORIAL_STAGE.Practice, LogSystem.TUTORIAL_SUBSTAGE.DIALOG_ONE_MORE_ROUND, LogSystem.TUTORIAL_ACTION.ButtonClick, LogSystem.TUTORIAL_CLICK_TYPE.ONE_MORE_ROUND);
             }
             ReviveAll();
@@ -294,7 +294,7 @@ public class PracticeDuelScene : DuelScene
         else {
             // Step 9 is the last tutorial step, so stopping there moves on to sign-up instead of
             // loading the saloon.
-            if (TutorialUtils.CurrentFixedStep == 9) {
+            if (TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.SIGN_UP) {
                 LogSystem.LogTutorialStage(LogSystem.TUTORIAL_STAGE.Practice, LogSystem.TUTORIAL_SUBSTAGE.DIALOG_ONE_MORE_ROUND, LogSystem.TUTORIAL_ACTION.ButtonClick, LogSystem.TUTORIAL_CLICK_TYPE.STOP_PRACTICING);
                 OptimizationSteps();
                 AppController.instance.PrepareSignUp();
@@ -360,7 +360,7 @@ public class PracticeDuelScene : DuelScene
             if (HasOpponentAlive) {
                 return;
             }
-            if (TutorialUtils.CurrentFixedStep == 4) {
+            if (TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.AIM_2) {
                 LogSystem.LogTutorialStage(LogSystem.TUTORIAL_STAGE.Practice, LogSystem.TUTORIAL_SUBSTAGE.FIRST_AIMING_TARGET_PRACTICE, LogSystem.TUTORIAL_ACTION.KilledECola);
             }
             TutorialUtils.GoToNextFixedStep();

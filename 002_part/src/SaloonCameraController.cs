@@ -38,11 +38,11 @@ public class SaloonCameraController : HNBaseBehaviour
 	/// </summary>
 	public void SetTutorialCamera()
 	{
-		if (TutorialUtils.CurrentFixedStep > 10) {
+		if (TutorialUtils.CurrentFixedStep > (int)TutorialUtils.TUTORIAL_FIXED_STEPS.WILDCAT) {
 			return ;
 		}
 		
-		if (TutorialUtils.CurrentFixedStep < 10) {
+		if (TutorialUtils.CurrentFixedStep < (int)TutorialUtils.TUTORIAL_FIXED_STEPS.WILDCAT) {
 			SetCameraForPractice() ;
 			return ;
 		}

@@ -207,7 +207,7 @@ public class WeaponRevolver : Weapon
 		// The comic only appears on the first empty shot during tutorial step 7; every other dry
 		// shot plays the normal animation.
 		if(this.currentBulletNumber <= 0
-			&& TutorialUtils.CurrentFixedStep == 7
+			&& TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.RELOAD_1
 			&& !didDryShoot)
 		{
 			// The flag is set before the comic opens so a second empty shot cannot open it again.
@@ -367,7 +367,7 @@ public class WeaponRevolver : Weapon
 		this.guiScript.HideReloadInstruction();
 
 		// Loading a round in tutorial step 7 finishes that step.
-		if (TutorialUtils.CurrentFixedStep == 7)
+		if (TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.RELOAD_1)
 		{
 			LogSystem.LogTutorialStage(LogSystem.TUTORIAL_STAGE.REVOLVER, LogSystem.TUTORIAL_SUBSTAGE.REVOLVER_RELOAD_2, LogSystem.TUTORIAL_ACTION.RELOAD_ONE_BULLET);
 			TutorialUtils.GoToNextFixedStep();

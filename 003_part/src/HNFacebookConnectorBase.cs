@@ -230,7 +230,7 @@ public abstract class HNFacebookConnectorBase {
         HNDebug.Log("====OnLoginSSOCompleted===status code=======" + statusInfo.status_code);
 
         // At tutorial step 2 both the request in LoginByFB and its return here are logged.
-        if (TutorialUtils.CurrentFixedStep == 2) {
+        if (TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.PRACTICE) {
             LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE.SSO_LOGIN,statusInfo.status_code == 1 ? LogSystem.TUTORIAL_ACTION.RETURN :LogSystem.TUTORIAL_ACTION.RETURN_FAILED, LogSystem.TUTORIAL_CLICK_TYPE.NONE);
         }
 
@@ -278,7 +278,7 @@ public abstract class HNFacebookConnectorBase {
     
     private void LoginByFB() {
         HappyUserServiceController.instance.LoginByFB(HNFacebookConnectorWrapper.GetAccessToken(), OnLoginSSOCompleted);
-        if (TutorialUtils.CurrentFixedStep == 2) {
+        if (TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.PRACTICE) {
             LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE.SSO_LOGIN, LogSystem.TUTORIAL_ACTION.REQUEST, LogSystem.TUTORIAL_CLICK_TYPE.NONE);
         }
     }
