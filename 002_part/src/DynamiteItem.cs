@@ -222,16 +222,16 @@ public class DynamiteItem : BaseDuelItem
 	/// </summary>
 	private int CalculateDamage(int count)
 	{
-		float num = Convert.ToSingle(this.description.Attributes["points"]);
-		int num2 = Convert.ToInt32(this.description.Attributes["quantity"]);
+		float points = Convert.ToSingle(this.description.Attributes["points"]);
+		int quantity = Convert.ToInt32(this.description.Attributes["quantity"]);
 		// A "quantity" of 0 gives a float division by zero, and Convert.ToInt32 throws
 		// OverflowException on the infinite result.
-		int num3 = Convert.ToInt32(num / (float)num2);
+		int blastDamage = Convert.ToInt32(points / (float)quantity);
 		if (count > 0)
 		{
-			return num3;
+			return blastDamage;
 		}
-		return (int)(num + (float)num3 - (float)(num3 * num2));
+		return (int)(points + (float)blastDamage - (float)(blastDamage * quantity));
 	}
 
 	private IEnumerator ThrowToPlayer()

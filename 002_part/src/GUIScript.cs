@@ -415,22 +415,22 @@ public class GUIScript : HNBaseBehaviour
 			return;
 		}
 		float left = 10f * GameUtils.SCREEN_SCALE.x;
-		float num = 60f * GameUtils.SCREEN_SCALE.y;
+		float firstRowTop = 60f * GameUtils.SCREEN_SCALE.y;
 		float width = 100f * GameUtils.SCREEN_SCALE.x;
 		float height = 30f * GameUtils.SCREEN_SCALE.y;
-		float num2 = 105f * GameUtils.SCREEN_SCALE.x;
-		float num3 = 40f * GameUtils.SCREEN_SCALE.y;
+		float columnStep = 105f * GameUtils.SCREEN_SCALE.x;
+		float rowStep = 40f * GameUtils.SCREEN_SCALE.y;
 		// The debug buttons show only in non-release, offline builds while the HUD is running. All
 		// sizes scale from a reference layout through SCREEN_SCALE.
 		if (Settings.needConnectToServer || !base.Running)
 		{
 			return;
 		}
-		if (UnityEngine.GUI.Button(new Rect(left, num, width, height), "Player.HP++"))
+		if (UnityEngine.GUI.Button(new Rect(left, firstRowTop, width, height), "Player.HP++"))
 		{
 			this.OnRecoverPlayerHp();
 		}
-		if (UnityEngine.GUI.Button(new Rect(left + num2, num, width, height), "Opp.HP++"))
+		if (UnityEngine.GUI.Button(new Rect(left + columnStep, firstRowTop, width, height), "Opp.HP++"))
 		{
 			this.OnRecoverOppHp();
 		}
@@ -441,19 +441,19 @@ public class GUIScript : HNBaseBehaviour
 			return;
 		}
 		ItemDescription itemDescription = this.mockItems[this.curItemIdx];
-		float top = num + num3;
-		float num4 = left;
-		if (UnityEngine.GUI.Button(new Rect(num4, top, width, height), itemDescription.Name))
+		float top = firstRowTop + rowStep;
+		float buttonLeft = left;
+		if (UnityEngine.GUI.Button(new Rect(buttonLeft, top, width, height), itemDescription.Name))
 		{
 			this.OnSwitchItem();
 		}
-		num4 += num2;
-		if (UnityEngine.GUI.Button(new Rect(num4, top, width, height), (DuelManager.duelScene.player.item == null) ? "Buy Item" : "Use Item"))
+		buttonLeft += columnStep;
+		if (UnityEngine.GUI.Button(new Rect(buttonLeft, top, width, height), (DuelManager.duelScene.player.item == null) ? "Buy Item" : "Use Item"))
 		{
 			this.OnBuyOrUsePlayerItem();
 		}
-		num4 += num2;
-		if (UnityEngine.GUI.Button(new Rect(num4, top, width, height), (DuelManager.duelScene.opponent.item == null) ? "Buy Opp's Item" : "Use Opp's Item"))
+		buttonLeft += columnStep;
+		if (UnityEngine.GUI.Button(new Rect(buttonLeft, top, width, height), (DuelManager.duelScene.opponent.item == null) ? "Buy Opp's Item" : "Use Opp's Item"))
 		{
 			this.OnBuyOrUseOppItem();
 		}

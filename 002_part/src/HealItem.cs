@@ -37,21 +37,21 @@ public class HealItem : BaseDuelItem
 	public override void ApplyToOpponent()
 	{
 		this.times--;
-		float num = (float)DuelContext.instance.myData.Max_hp;
+		float maxHp = (float)DuelContext.instance.myData.Max_hp;
 		if (DuelManager.duelScene != null && DuelManager.duelScene.dynamiteWorkingOnPlayer)
 		{
 			DynamiteItem dynamiteItem = this.oppController.item as DynamiteItem;
 			float currentHp = this.playerController.currentHp;
-			float num2 = currentHp - dynamiteItem.remainingDamage;
+			float hpAfterDynamite = currentHp - dynamiteItem.remainingDamage;
 			// Heal that would fit after the pending damage, minus the heal that fits now. Example:
 			// max 100, current 90, pending 30, heal 20 gives 20 - 10 = 10 notAddedHp.
-			float num3 = Mathf.Min(num2 + this.HpToIncrease, num) - num2;
-			float num4 = Mathf.Min(currentHp + this.HpToIncrease, num) - currentHp;
-			this.notAddedHp = num3 - num4;
+			float healAfterDynamite = Mathf.Min(hpAfterDynamite + this.HpToIncrease, maxHp) - hpAfterDynamite;
+			float healNow = Mathf.Min(currentHp + this.HpToIncrease, maxHp) - currentHp;
+			this.notAddedHp = healAfterDynamite - healNow;
 		}
 		this.playerController.ChangeHp(this.HpToIncrease);
 		// realHp, the dynamite's target, goes up by the same capped amount.
-		this.playerController.realHp = Mathf.Min(this.playerController.realHp + this.HpToIncrease, num);
+		this.playerController.realHp = Mathf.Min(this.playerController.realHp + this.HpToIncrease, maxHp);
 		this.animTarget.Play(this.ANIM_CLIP_NAME);
 		AudioController.PlaySoundClip(this.bottlePopSound, base.gameObject, true);
 		base.SendApplyItemMessage();
@@ -63,12 +63,12 @@ public class HealItem : BaseDuelItem
 		if (DuelManager.duelScene != null && DuelManager.duelScene.dynamiteWorkingOnOpponent)
 		{
 			DynamiteItem dynamiteItem = this.playerController.item as DynamiteItem;
-			float num = (float)DuelContext.instance.opponentData.Max_hp;
+			float maxHp = (float)DuelContext.instance.opponentData.Max_hp;
 			float currentHp = this.oppController.currentHp;
-			float num2 = currentHp - dynamiteItem.remainingDamage;
-			float num3 = Mathf.Min(num2 + this.HpToIncrease, num) - num2;
-			float num4 = Mathf.Min(currentHp + this.HpToIncrease, num) - currentHp;
-			this.notAddedHp = num3 - num4;
+			float hpAfterDynamite = currentHp - dynamiteItem.remainingDamage;
+			float healAfterDynamite = Mathf.Min(hpAfterDynamite + this.HpToIncrease, maxHp) - hpAfterDynamite;
+			float healNow = Mathf.Min(currentHp + this.HpToIncrease, maxHp) - currentHp;
+			this.notAddedHp = healAfterDynamite - healNow;
 		}
 		this.oppController.ChangeHp(this.HpToIncrease);
 	}
