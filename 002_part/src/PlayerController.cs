@@ -975,8 +975,7 @@ public class PlayerController : HNBaseBehaviour {
             AddBulletHole(hit, bulletHoleTargetType.BUILDINGS);
             var efx = hit.transform.GetComponent<EnvironmentSpecialHitEffect>();
             if(efx != null){
-                EnvironmentSpecialHitEffect effect = efx;
-                effect.EffectStart(hit);
+                efx.EffectStart(hit);
             }else{
                 StartCoroutine("ShowDustEffect", hit);
             }
