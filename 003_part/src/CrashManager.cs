@@ -125,10 +125,9 @@ public class CrashManager: MonoBehaviour
     {
         string[] splits = stackTraceString.Split(new char[]{'\n'}, StringSplitOptions.RemoveEmptyEntries);
         
-        int num = splits.Length;
         string result = string.Empty;
         
-        for (int i = 0; i < num; ++i)
+        for (int i = 0; i < splits.Length; ++i)
         {
             result += "  at " + splits[i] + " (unknown:unknown)\n";
         }

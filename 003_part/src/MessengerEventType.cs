@@ -106,8 +106,7 @@ public class MessengerEventType
 		// public static field of any other type would make the cast throw, which fails the whole
 		// class's initialization.
 		FieldInfo[] fields = typeof(MessengerEventType).GetFields(BindingFlags.DeclaredOnly | BindingFlags.Static | BindingFlags.Public);
-		FieldInfo[] array = fields;
-		foreach (FieldInfo fieldInfo in array)
+		foreach (FieldInfo fieldInfo in fields)
 		{
 			// Add returns false for text already in the set, so the field reported is the later
 			// one found. The order of fields from reflection is not guaranteed.
