@@ -240,7 +240,7 @@ public class AccountUtils {
 
         StatusInfo statusInfo = resp.Status;
         // Only status code 1 clears the alert data. Any other code is just logged.
-        if (statusInfo.status_code == 1)
+        if (statusInfo.status_code == (int)StatusCode.Success)
         {
             AlertDialogModule.ClearAllData();
         }

@@ -151,7 +151,7 @@ public abstract class HNFacebookConnectorBase {
         StatusInfo statusInfo = response.Status;
         HNDebug.Log("====OnLinkFBToAnonymousCompleted===status code=======" + statusInfo.status_code);
 
-        if (statusInfo.status_code == 1) {
+        if (statusInfo.status_code == (int)StatusCode.Success) {
             LinkFBToAnonymousSucceed();
         }
         else if (statusInfo.status_code == 301) {
@@ -175,7 +175,7 @@ public abstract class HNFacebookConnectorBase {
         StatusInfo statusInfo = response.Status;
         HNDebug.Log("====OnLinkNormalSessionCompleted===status code=======" + statusInfo.status_code);
 
-        if (statusInfo.status_code == 1) {
+        if (statusInfo.status_code == (int)StatusCode.Success) {
             LinkFBToNormalSucceed();
         }
         else if (statusInfo.status_code == 301) {
@@ -204,7 +204,7 @@ public abstract class HNFacebookConnectorBase {
         StatusInfo statusInfo = response.Status;
         HNDebug.Log("====OnAnotherAccountLoginSSOCompleted===status code=======" + statusInfo.status_code);
 
-        if (statusInfo.status_code == 1) {
+        if (statusInfo.status_code == (int)StatusCode.Success) {
             //facebook account登录了另一个账号，要求替换本地账号
             ServiceContext context = response.Context;
             HNDebug.Log("===another sessionid==" + (string.IsNullOrEmpty(context.session_id) ? "empty" : "set"));
@@ -231,10 +231,10 @@ public abstract class HNFacebookConnectorBase {
 
         // At tutorial step 2 both the request in LoginByFB and its return here are logged.
         if (TutorialUtils.CurrentFixedStep == (int)TutorialUtils.TUTORIAL_FIXED_STEPS.PRACTICE) {
-            LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE.SSO_LOGIN,statusInfo.status_code == 1 ? LogSystem.TUTORIAL_ACTION.RETURN :LogSystem.TUTORIAL_ACTION.RETURN_FAILED, LogSystem.TUTORIAL_CLICK_TYPE.NONE);
+            LogSystem.LogTutorialStage(LogSystem.TUTORIAL_SUBSTAGE.SSO_LOGIN,statusInfo.status_code == (int)StatusCode.Success ? LogSystem.TUTORIAL_ACTION.RETURN :LogSystem.TUTORIAL_ACTION.RETURN_FAILED, LogSystem.TUTORIAL_CLICK_TYPE.NONE);
         }
 
-        if (statusInfo.status_code == 1) {
+        if (statusInfo.status_code == (int)StatusCode.Success) {
             OnLoginSSOSucceeded(response);
         }
         else if (statusInfo.status_code == 355) {// email验证
