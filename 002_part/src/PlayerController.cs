@@ -378,7 +378,7 @@ public class PlayerController : HNBaseBehaviour {
     private void UpdateAimingWithAcce(){
         if(!Application.isEditor)cameraCursor = DetectAccelerometer();
         Vector3 eulerAngles = CursorToRotation(cameraCursor);
-        SetAimingPromptState(flipEffectPhase != 0 ? eulerAngles.x : eulerAngles.y);
+        SetAimingPromptState(flipEffectPhase != FLIP_PHASE_OFF ? eulerAngles.x : eulerAngles.y);
         UpdateRotation(eulerAngles.x, eulerAngles.y);
     }
 
@@ -403,7 +403,7 @@ public class PlayerController : HNBaseBehaviour {
         }else{
             cameraEulerAngles = new Vector3(flipAxis.y * temp.x, flipAxis.x * temp.y, 0f);
         }
-        SetAimingPromptState(flipEffectPhase != 0 ? cameraEulerAngles.x : cameraEulerAngles.y);
+        SetAimingPromptState(flipEffectPhase != FLIP_PHASE_OFF ? cameraEulerAngles.x : cameraEulerAngles.y);
         UpdateRotation(cameraEulerAngles.x, cameraEulerAngles.y);
     }
 
@@ -432,7 +432,7 @@ public class PlayerController : HNBaseBehaviour {
             return;
         }
 
-        float currentAngle = flipEffectPhase != 0 ? transform.eulerAngles.x : transform.eulerAngles.y;
+        float currentAngle = flipEffectPhase != FLIP_PHASE_OFF ? transform.eulerAngles.x : transform.eulerAngles.y;
         float deltaFromLastHorAngle = Mathf.Abs(Misc.ConvertAngle(newAngle - lastHorAngleToShowAimingPrompt));
         // Movement is accumulated every frame. If it stays under 10 degrees for a whole interval,
         // the player is treated as not aiming and the prompt reappears.
