@@ -222,7 +222,7 @@ public class OpponentDetailScene : PlayerDetailScene
 	
 	public void OnLock(GameObject go) {
 		// No locked-feature prompt appears while the tutorial is at fixed step 15.
-		if(TutorialUtils.currentFixedStep != 15) {
+		if(TutorialUtils.currentFixedStep != (int)TutorialUtils.TUTORIAL_FIXED_STEPS.END) {
 			// Matches the button by its parent's name in the hierarchy. Renaming a prefab object
 			// silently disables its prompt.
 			if(go.transform.parent.name == "StealGoldButton") {
