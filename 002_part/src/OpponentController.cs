@@ -624,8 +624,8 @@ public class OpponentController : CharacterBaseController
 			gunController.Fire(hit);
 		}
 		
-		int num = UnityEngine.Random.Range(0, fireSoundClips.Length);
-		AudioController.PlaySoundClip(fireSoundClips[num], objectRef, true);
+		int clipIndex = UnityEngine.Random.Range(0, fireSoundClips.Length);
+		AudioController.PlaySoundClip(fireSoundClips[clipIndex], objectRef, true);
 		
 		if(!lassoMark && avatarAnim.isPlaying) {
 			avatarAnim.Play("Duel_Shoot_");
@@ -707,8 +707,8 @@ public class OpponentController : CharacterBaseController
 	private void PlayGroanSound()
 	{
 		if(groanSounds != null && groanSounds.Length > 0) {
-			int num = UnityEngine.Random.Range(0, groanSounds.Length);
-			AudioController.PlaySoundClip(groanSounds[num], this.gameObject, true);
+			int clipIndex = UnityEngine.Random.Range(0, groanSounds.Length);
+			AudioController.PlaySoundClip(groanSounds[clipIndex], this.gameObject, true);
 		}
 	}
 	
