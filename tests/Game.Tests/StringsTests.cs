@@ -42,25 +42,24 @@ public class StringsTests
 			if (!keys.ContainsKey(key)) keys[key] = new HashSet<int>();
 			if (args >= 0) keys[key].Add(args);
 		}
-		foreach (string part in new[] { "001_part", "002_part", "003_part" })
-			foreach (string file in Directory.GetFiles(Path.Combine(root, part), "*.cs", SearchOption.AllDirectories))
+		foreach (string file in Directory.GetFiles(Path.Combine(root, "src"), "*.cs", SearchOption.AllDirectories))
+		{
+			string src = Regex.Replace(File.ReadAllText(file), "(?<!:)//.*", "");
+			foreach (Match m in Regex.Matches(src, @"\bHNString\.(\w+)|HNStrings\.Get\(\s*""(\w+)""|new CASTutorialTip\(\s*""(\w+)"""))
+				Read(m, -1);
+			foreach (Match m in Regex.Matches(src, @"HNStrings\.Get\(\s*(\w+)\s*\)"))
+				foreach (Match literal in Regex.Matches(src, @"\b" + m.Groups[1].Value + @"\s*=\s*""(\w+)"""))
+					Read(literal, -1);
+			foreach (Match m in Regex.Matches(src, @"\b[Ss]tring\.Format\s*\("))
 			{
-				string src = Regex.Replace(File.ReadAllText(file), "(?<!:)//.*", "");
-				foreach (Match m in Regex.Matches(src, @"\bHNString\.(\w+)|HNStrings\.Get\(\s*""(\w+)""|new CASTutorialTip\(\s*""(\w+)"""))
-					Read(m, -1);
-				foreach (Match m in Regex.Matches(src, @"HNStrings\.Get\(\s*(\w+)\s*\)"))
-					foreach (Match literal in Regex.Matches(src, @"\b" + m.Groups[1].Value + @"\s*=\s*""(\w+)"""))
-						Read(literal, -1);
-				foreach (Match m in Regex.Matches(src, @"\b[Ss]tring\.Format\s*\("))
-				{
-					List<string> args = Arguments(src, m.Index + m.Length - 1);
-					string format = args[0].Trim();
-					if (Regex.IsMatch(format, @"^\w+$"))
-						format = Regex.Matches(src.Substring(0, m.Index), @"\b" + format + @"\s*==?\s*([^;\n]*)").LastOrDefault()?.Groups[1].Value ?? "";
-					foreach (Match k in Regex.Matches(format, @"HNStrings\.Get\s*\(\s*" + Key))
-						Read(k, args.Count - 1);
-				}
+				List<string> args = Arguments(src, m.Index + m.Length - 1);
+				string format = args[0].Trim();
+				if (Regex.IsMatch(format, @"^\w+$"))
+					format = Regex.Matches(src.Substring(0, m.Index), @"\b" + format + @"\s*==?\s*([^;\n]*)").LastOrDefault()?.Groups[1].Value ?? "";
+				foreach (Match k in Regex.Matches(format, @"HNStrings\.Get\s*\(\s*" + Key))
+					Read(k, args.Count - 1);
 			}
+		}
 
 		HNStrings.Load("en");
 		Dictionary<string, string> texts = (Dictionary<string, string>)typeof(HNStrings).GetField("texts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
