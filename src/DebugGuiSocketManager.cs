@@ -175,10 +175,6 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
     SocketGameManager socketGameManager = server as SocketGameManager;
     // The socket is closed on every disconnect, not just at the end.
     socketGameManager.CloseSocket();
-    if(!isFinalizing)
-    {
-      isReplacingAccount = false;
-    }
     if(isFinalizing)
     {
       // A disconnect during account replacement clears only the replace flag; isFinalizing stays
@@ -190,6 +186,10 @@ public class DebugGuiSocketManager : MonoBehaviour, GameManagerDelegate
       }
       isFinalizing = false;
       SocketsManager.instance.UnregisterMessageHandler(this);
+    }
+    else
+    {
+      isReplacingAccount = false;
     }
     HNDebug.LogWarning("[Debug] OnDisconnected: "
                        + (ex == null ? "Exception is null" : ex.Message));    

@@ -292,9 +292,8 @@ public class MissionDetailDialog : MissionPopUpDialog
 		}
 		
 		/// <summary>
-		/// OK is passed in the slot after CANCEL, and the abandon request is sent when the
-		/// identifier equals the OK string, so the argument order and this comparison must
-		/// change together.
+		/// The abandon request is sent when the identifier equals the OK string, the title of the
+		/// alert's confirm button.
 		/// </summary>
 		private void AbandonPopupCallback(string buttonIdentifier, string inputText, System.Object context)
 		{

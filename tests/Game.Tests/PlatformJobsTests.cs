@@ -93,7 +93,7 @@ public class PlatformJobsTests
 	}
 
 	[Fact]
-	public void ANotificationWithNoPageTappedOnTheLoginScreenLeavesTheSaloonToOpen()
+	public void ANotificationWithNoPageTappedOnTheLoginScreenOpensTheSaloon()
 	{
 		GameServerHost server = PlayerStart.Server();
 		try
