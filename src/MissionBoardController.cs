@@ -14,7 +14,8 @@ public class MissionBoardController : SaloonMissionBoardController {
 	protected UISprite nextPaperBg;
 
 	/// <summary>
-	/// The UI references are found only when a mission exists. Otherwise they stay null.
+	/// The post is changed only when a mission exists; the UI references are found either way, as
+	/// every LoadData resets them.
 	/// </summary>
 	public override void Awake () {
 		base.Awake ();
@@ -22,11 +23,11 @@ public class MissionBoardController : SaloonMissionBoardController {
 		Mission currentMission = controller.GetMission ();
 		if (currentMission != null) {
 			ChangePost (currentMission.MissionType);
-
-			bossCaughtFence = this.transform.Find ("TextureBossCaughtFence").GetComponent<UITexture>();
-			missionProgressHighlight = this.transform.Find ("TextureMissionProgressHighlight").GetComponent<UITexture>();
-			nextPaperBg = this.transform.Find ("WaitingSpritePaperBg").GetComponent<UISprite>();
 		}
+
+		bossCaughtFence = this.transform.Find ("TextureBossCaughtFence").GetComponent<UITexture>();
+		missionProgressHighlight = this.transform.Find ("TextureMissionProgressHighlight").GetComponent<UITexture>();
+		nextPaperBg = this.transform.Find ("WaitingSpritePaperBg").GetComponent<UISprite>();
 	}
 
 	protected override void ResetLabelState() {

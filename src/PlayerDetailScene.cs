@@ -70,7 +70,7 @@ public class PlayerDetailScene : HNNGUIScene
 
         // A new avatar is parented under the avatar camera so it sits at a fixed offset that
         // depends on gender.
-        character = SaloonCharacter.CreateCharacter(playerInfo, 0, -1, CharacterPhysicalCondition.DEAD);
+        character = SaloonCharacter.CreateCharacter(playerInfo, 0, -1, CharacterPhysicalCondition.NORMAL);
 
         character.transform.parent = GetAvatarCamera().transform;
         character.transform.localPosition = GameUtils.GetAvatarLocalPositionToAvatarCamera(playerInfo.Is_female);
